@@ -1,0 +1,57 @@
+using UnityEngine;
+
+/// <summary>
+/// Diagonal cross with explicit UVs; uses corner heights when given.
+/// </summary>
+public class BlockShapeBillboardGrass3 : BlockShapeBillboardGrassBase
+{
+    public BlockShapeBillboardGrass3()
+    {
+    }
+
+	public override void renderFull(BlockValue _blockValue, Vector3 _drawPos, Vector3[] _vertices, LightingAround _lightingAround, MeshBuilder[] _meshes)
+	{
+        byte light = _lightingAround[LightingAround.Pos.Middle].sun;
+        byte light2 = _lightingAround[LightingAround.Pos.Middle].block;
+        float num = 1f;
+		float totalHeight = num;
+        if (_vertices == null)
+        {
+            float y = _drawPos.y;
+            float y2 = _drawPos.y;
+            float y3 = _drawPos.y;
+            float y4 = _drawPos.y;
+            this.offsetY[0] = new Vector3(_drawPos.x, y, _drawPos.z);
+            this.offsetY[1] = new Vector3(_drawPos.x + num, y2, _drawPos.z + num);
+            this.offsetY[2] = new Vector3(_drawPos.x + num, y3, _drawPos.z);
+            this.offsetY[3] = new Vector3(_drawPos.x, y4, _drawPos.z + num);
+            this.offsetY[4] = new Vector3(_drawPos.x, y + totalHeight, _drawPos.z);
+            this.offsetY[5] = new Vector3(_drawPos.x + num, y2 + totalHeight, _drawPos.z + num);
+            this.offsetY[6] = new Vector3(_drawPos.x + num, y3 + totalHeight, _drawPos.z);
+            this.offsetY[7] = new Vector3(_drawPos.x, y4 + totalHeight, _drawPos.z + num);
+        }
+        else
+        {
+            // Only base corners get the num2 shift that puts corner 0 at _drawPos.y; top corners
+            // are one unit above the unshifted corners, so when num2 is not zero panel heights
+            // become 1 - num2.
+            float num2 = _drawPos.y - _vertices[0].y;
+            this.offsetY[0] = _vertices[0] + new Vector3(0f, num2, 0f);
+            this.offsetY[1] = _vertices[7] + new Vector3(0f, num2, 0f);
+            this.offsetY[2] = _vertices[3] + new Vector3(0f, num2, 0f);
+            this.offsetY[3] = _vertices[4] + new Vector3(0f, num2, 0f);
+            this.offsetY[4] = new Vector3(_vertices[0].x, _vertices[0].y + totalHeight, _vertices[0].z);
+            this.offsetY[5] = new Vector3(_vertices[7].x, _vertices[7].y + totalHeight, _vertices[7].z);
+            this.offsetY[6] = new Vector3(_vertices[3].x, _vertices[3].y + totalHeight, _vertices[3].z);
+            this.offsetY[7] = new Vector3(_vertices[4].x, _vertices[4].y + totalHeight, _vertices[4].z);
+        }
+        MeshBuilder meshDescription = _meshes[this.meshIndex];
+        Rect _mesh_uv_coords = this.block.GetUVRect(this.meshIndex, BlockFace.Top, this.offsetY, _blockValue);
+        meshDescription.AddDoubleQuad(this.offsetY[0], BlockShape.uvZero, this.offsetY[1], BlockShape.uvRightBot, this.offsetY[5], BlockShape.uvOne, this.offsetY[4], BlockShape.uvLeftTop, Vector3.up, BlockShape.tngRight, _mesh_uv_coords, light, light2);
+        meshDescription.AddDoubleQuad(this.offsetY[3], BlockShape.uvZero, this.offsetY[2], BlockShape.uvRightBot, this.offsetY[6], BlockShape.uvOne, this.offsetY[7], BlockShape.uvLeftTop, Vector3.up, BlockShape.tngRight, _mesh_uv_coords, light, light2);
+        meshDescription.AddDoubleQuad(this.offsetY[0], BlockShape.uvZero, this.offsetY[4], BlockShape.uvLeftTop, this.offsetY[5], BlockShape.uvOne, this.offsetY[1], BlockShape.uvRightBot, Vector3.up, BlockShape.tngRight, _mesh_uv_coords, light, light2);
+        meshDescription.AddDoubleQuad(this.offsetY[3], BlockShape.uvZero, this.offsetY[7], BlockShape.uvLeftTop, this.offsetY[6], BlockShape.uvOne, this.offsetY[2], BlockShape.uvRightBot, Vector3.up, BlockShape.tngRight, _mesh_uv_coords, light, light2);
+	}
+
+	private Vector3[] offsetY = new Vector3[8];
+}

@@ -1,0 +1,10 @@
+public enum EnumForgeGridType
+{
+	/// <summary>
+	/// Values run from 0 to 3 in declared order, with Fuel first.
+	/// </summary>
+	Fuel,
+	Input,
+	Mold,
+	Output
+}

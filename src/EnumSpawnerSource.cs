@@ -1,0 +1,10 @@
+public enum EnumSpawnerSource
+{
+	/// <summary>
+	/// Unknown is 0, the default spawner source.
+	/// </summary>
+	Unknown,
+	Biome,
+	StaticSpawner,
+	Dynamic
+}

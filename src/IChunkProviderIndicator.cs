@@ -1,0 +1,7 @@
+public interface IChunkProviderIndicator
+{
+    /// <summary>
+    /// Chunks are identified by a long key, the same type RemoveChunk takes.
+    /// </summary>
+    long GetNextChunkToProvide();
+}
