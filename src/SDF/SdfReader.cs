@@ -43,7 +43,7 @@ namespace SDF
                     else if (tagType == SdfTagType.Binary)
                     {
                         short stringLength = br.ReadInt16();
-                        var sdfBinary = new SdfString(name, br.ReadString());
+                        var sdfBinary = new SdfBinary(name, GameUtils.DecodeBase64(br.ReadString()));
                         sdfTags.Add(name, sdfBinary);
                     }
                     else if (tagType == SdfTagType.Bool)

@@ -1,0 +1,52 @@
+// Stand-in for the engine's player: the program's start. It lists the scenes, builds the first one
+// (SceneIntroDedi with -dedicated, else the client's main menu) and runs the frame loop until the
+// game quits.
+using System;
+using UnityEngine;
+
+public static class Program
+{
+	public const string SceneClient = "SceneMainMenu";
+	public const string SceneDedicated = "SceneIntroDedi";
+
+	public static int Main(string[] _args)
+	{
+		Program.RegisterScenes();
+		Console.CancelKeyPress += delegate(object _sender, ConsoleCancelEventArgs _e)
+		{
+			_e.Cancel = true;
+			Application.Quit();
+		};
+		PlayerLoop.LoadScene(Array.IndexOf(_args, "-dedicated") >= 0 ? Program.SceneDedicated : Program.SceneClient);
+		PlayerLoop.Run();
+		return 0;
+	}
+
+	/// <summary>
+	/// The player's list of scenes: each builds its root objects with the scripts that the game's
+	/// code finds in them.
+	/// </summary>
+	public static void RegisterScenes()
+	{
+		PlayerLoop.Scenes[Program.SceneDedicated] = Program.BuildIntroDedi;
+		PlayerLoop.Scenes[Program.SceneClient] = Program.BuildMainMenu;
+	}
+
+	private static void BuildIntroDedi()
+	{
+		new GameObject("MainMenuMonoDedi").AddComponent<MainMenuMonoDedi>();
+	}
+
+	private static void BuildMainMenu()
+	{
+		// The client's menu scripts are not in the build yet (see the README).
+		Type menu = Type.GetType("MainMenuMono, Game");
+		if (menu == null)
+		{
+			Debug.LogError("The client's main menu (MainMenuMono) is not in the build yet");
+			Application.Quit();
+			return;
+		}
+		new GameObject("MainMenuMono").AddComponent(menu);
+	}
+}

@@ -1,0 +1,32 @@
+// Stand-in for the engine: frame time on a real clock.
+using System.Diagnostics;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		private static Stopwatch clock = Stopwatch.StartNew();
+		internal static float frameStart;
+		internal static float levelLoadTime;
+
+		public static float deltaTime;
+		public static float timeScale = 1f;
+		public static float fixedDeltaTime = 0.02f;
+		public static int frameCount;
+
+		public static float time
+		{
+			get { return Time.frameStart; }
+		}
+
+		public static float realtimeSinceStartup
+		{
+			get { return (float)Time.clock.Elapsed.TotalSeconds; }
+		}
+
+		public static float timeSinceLevelLoad
+		{
+			get { return Time.frameStart - Time.levelLoadTime; }
+		}
+	}
+}
