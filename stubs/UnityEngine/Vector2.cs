@@ -1,0 +1,29 @@
+// Stand-in for the engine: Vector2, a point or direction in the plane.
+using System;
+
+namespace UnityEngine
+{
+	public struct Vector2
+	{
+		public float x;
+		public float y;
+
+		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
+
+		public Vector2(float _x, float _y)
+		{
+			this.x = _x;
+			this.y = _y;
+		}
+
+		public void Normalize()
+		{
+			float num = (float)Math.Sqrt(this.x * this.x + this.y * this.y);
+			this = num > 1E-05f ? new Vector2(this.x / num, this.y / num) : Vector2.zero;
+		}
+
+		public static Vector2 operator -(Vector2 _a, Vector2 _b) { return new Vector2(_a.x - _b.x, _a.y - _b.y); }
+		public static Vector2 operator *(Vector2 _a, float _d) { return new Vector2(_a.x * _d, _a.y * _d); }
+		public static implicit operator Vector2(Vector3 _v) { return new Vector2(_v.x, _v.y); }
+	}
+}
