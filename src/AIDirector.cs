@@ -339,7 +339,7 @@ public partial class AIDirector
 		// offset is 14000 to 17999 into that day. Once that moment passes, the next roll still
 		// falls on the same day, and Tick fires again immediately because gameTime is already past
 		// it.
-		this.feralHordeTime = (ulong)(StaticDirectories.WorldTimeToDays(this.world.gameTime) - 1)*24000UL  + (ulong) UnityEngine.Random.Range(14000, AIDirector.kSpawnWanderingHordeMax);
+		this.feralHordeTime = (ulong)(StaticDirectories.GetWorldDay(this.world.gameTime) - 1)*24000UL  + (ulong) UnityEngine.Random.Range(14000, AIDirector.kSpawnWanderingHordeMax);
 
 		this.DisplayWanderingHordeTime();
 	}

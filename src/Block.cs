@@ -66,7 +66,7 @@ public class Block
 		this.Shape = new BlockShapeCube();
 		this.Shape.Init(this);
 		this.Properties = new DynamicProperties();
-		this.Material = BlockMaterial.fd0008;
+		this.Material = BlockMaterial.DefaultMaterial;
 	}
 	public virtual void ParseProperties()
 	{
@@ -623,7 +623,7 @@ public class Block
         }
 		// Reaching the threshold destroys the block first, then replaces it with its downgrade or
 		// air.
-		if (removeHealth >= BlockConstants.fd007a)
+		if (removeHealth >= BlockConstants.MaxDamage)
         {
 			this.OnBlockDestroyed(_world, _clrIdx, _blockPos, _blockValue, _entityId);
 			if (this.DowngradeBlockName != null)
@@ -651,7 +651,7 @@ public class Block
             }
             // Returns 0 when a downgrade block replaces this one, so callers see a fresh block at
             // full health rather than a destroyed one.
-            return (this.DowngradeBlockName != null) ? 0 : BlockConstants.fd007a;
+            return (this.DowngradeBlockName != null) ? 0 : BlockConstants.MaxDamage;
         }
 
         // Damage is stored in a byte, so the cast wraps above 255; only values below the destroy
@@ -737,7 +737,7 @@ public class Block
 		ChunkCluster chunkCluster = _world.ChunkClusters[_clrIdx];
 		if (chunkCluster != null)
 		{
-			chunkCluster.InvokeOnBlockDamagedDelegates(_blockPos, _blockValue, BlockConstants.fd007a, _playerThatStartedExpl);
+			chunkCluster.InvokeOnBlockDamagedDelegates(_blockPos, _blockValue, BlockConstants.MaxDamage, _playerThatStartedExpl);
 		}
 	}
 
@@ -803,7 +803,7 @@ public class Block
 			_world.SetBlockRPC(_blockPos, BlockValue.fd0028);
 			if (!inventoryField.md0003())
 			{
-				_world.GetGameManager().DropEntityItemServer((int)inventoryField.itemValue.rawData, inventoryField.count, _player.GetPosition(), Vector3.zero, new Vector3(0.5f, 0f, 0.5f), BlockConstants.fd0067, _player.fd00b8);
+				_world.GetGameManager().DropEntityItemServer((int)inventoryField.itemValue.rawData, inventoryField.count, _player.GetPosition(), Vector3.zero, new Vector3(0.5f, 0f, 0.5f), BlockConstants.DroppedItemLifetime, _player.fd00b8);
 				_player.PlayOneShot("itemdropped");
 			}
 			return true;

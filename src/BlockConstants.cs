@@ -240,6 +240,14 @@ public class BlockConstants
 
 	public static float DuskLengthSeconds = 60f;
 
+	public static float DroppedItemLifetime = 300f;
+
+	// Damage points that destroy a block; the damage a block keeps is a byte, so it stays below this.
+	public static int MaxDamage = 255;
+
+	// The number of damage overlay stages (BlockUvHelper's strips).
+	public static int MaxDamageStage = 10;
+
 	/// <summary>
 	/// float.MaxValue stands for an unbounded limit. Multiplying it by more than 1 gives positive
 	/// infinity.

@@ -126,6 +126,51 @@ public class BlockMaterial
 
 	public float SlipperyFactor = 1f;
 
+	// Whole hardness points, durability and its multiplier.
+	public int fd0010;
+
+	public float fd000c;
+
+	public float fd000d;
+
+	// Liquid (water, lava).
+	public bool fd0012;
+
+	// The surface category (sounds, destroy particles), and the particle and texture names that override it.
+	public string fd0014;
+
+	public string fd0015;
+
+	public string fd0016;
+
+	// Placing a block may replace one of this material.
+	public bool fd0020;
+
+	public bool IsPlantable;
+
+	// The material's weight and the load it carries.
+	public int Mass;
+
+	public int MaxAllowedMass;
+
+	public int FertileLevel;
+
+	public bool IsLiquid
+	{
+		get
+		{
+			return this.fd0012;
+		}
+	}
+
+	public string SurfaceCategory
+	{
+		get
+		{
+			return this.fd0014;
+		}
+	}
+
 	private float distortionXZ = 1f;
 
 	private float distortionY = 1f;

@@ -187,11 +187,11 @@ public class ChunkMeshGenerator : IMeshGenerator
 			{
 				nBlocks.Init(j, k);
 				int l = _start.y;
-				heights[0] = nBlocks.GetChunk(0, 0).GetHeight(ChunkCoordinates.md000b(j, k));
-				heights[1] = nBlocks.GetChunk(1, 0).GetHeight(ChunkCoordinates.md000b(j + 1, k));
-				heights[2] = nBlocks.GetChunk(0, -1).GetHeight(ChunkCoordinates.md000b(j, k - 1));
-				heights[3] = nBlocks.GetChunk(-1, 0).GetHeight(ChunkCoordinates.md000b(j - 1, k));
-				heights[4] = nBlocks.GetChunk(0, 1).GetHeight(ChunkCoordinates.md000b(j, k + 1));
+				heights[0] = nBlocks.GetChunk(0, 0).GetHeight(ChunkCoordinates.ToLocalIndex(j, k));
+				heights[1] = nBlocks.GetChunk(1, 0).GetHeight(ChunkCoordinates.ToLocalIndex(j + 1, k));
+				heights[2] = nBlocks.GetChunk(0, -1).GetHeight(ChunkCoordinates.ToLocalIndex(j, k - 1));
+				heights[3] = nBlocks.GetChunk(-1, 0).GetHeight(ChunkCoordinates.ToLocalIndex(j - 1, k));
+				heights[4] = nBlocks.GetChunk(0, 1).GetHeight(ChunkCoordinates.ToLocalIndex(j, k + 1));
 				// Slots 5 to 8 are zeroed so they cannot raise the maximum above the five sampled
 				// heights.
 				heights[5] = 0;
@@ -257,14 +257,14 @@ public class ChunkMeshGenerator : IMeshGenerator
 					}
 					lightingCube.SetBlockCacheAndPosition(nBlocks, pos);
 					lightingAround[LightingAround.Pos.Middle] = lightingCube[0, 0, 0];
-					lightingAround[LightingAround.Pos.Xm1] = lightingCube[-1, 0, 0];
-					lightingAround[LightingAround.Pos.Xp1] = lightingCube[1, 0, 0];
-					lightingAround[LightingAround.Pos.Zm1] = lightingCube[0, 0, -1];
-					lightingAround[LightingAround.Pos.Zp1] = lightingCube[0, 0, 1];
+					lightingAround[LightingAround.Pos.XMinus] = lightingCube[-1, 0, 0];
+					lightingAround[LightingAround.Pos.XPlus] = lightingCube[1, 0, 0];
+					lightingAround[LightingAround.Pos.ZMinus] = lightingCube[0, 0, -1];
+					lightingAround[LightingAround.Pos.ZPlus] = lightingCube[0, 0, 1];
 					// A block on layer 0 has nothing below it, so full lighting stands in for the
 					// missing sample.
-					lightingAround[LightingAround.Pos.Ym1] = ((i3 > 0) ? lightingCube[0, -1, 0] : Lighting.one);
-					lightingAround[LightingAround.Pos.Yp1] = lightingCube[0, 1, 0];
+					lightingAround[LightingAround.Pos.YMinus] = ((i3 > 0) ? lightingCube[0, -1, 0] : Lighting.one);
+					lightingAround[LightingAround.Pos.YPlus] = lightingCube[0, 1, 0];
 					// Each set bit marks a side this block already covers fully, so the
 					// neighbour's face on that side is not drawn. The bits are 1 top, 2 bottom, 4
 					// south, 8 north, 16 west and 32 east.

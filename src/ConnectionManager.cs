@@ -761,7 +761,7 @@ public class ConnectionManager : SingletonMonoBehaviour<ConnectionManager>
 	{
 		if (_bExecute)
 		{
-			this.gameManager.m_GUIConsole.ExecuteCommand(_line);
+			this.gameManager.m_GUIConsole.ExecuteImmediateCommand(_line);
 		}
 		else
 		{

@@ -86,9 +86,9 @@ public class ConsoleSdtd : GuiWindow
         }
         else
         {
-            if (!this.guiConsole.IsWindowOpen(ConsoleSdtd.WindowName))
+            if (!this.windowManager.IsWindowOpen(ConsoleSdtd.WindowName))
             {
-                this.guiConsole.Open(this, true);
+                this.windowManager.Open(this, true);
             }
         }
 
@@ -167,7 +167,7 @@ public class ConsoleSdtd : GuiWindow
         {
             if (Event.current.keyCode == KeyCode.Escape)
             {
-                this.guiConsole.Close(this);
+                this.windowManager.Close(this);
             }
             if (Event.current.keyCode == KeyCode.Return && commandString.Length > 0)
             {
@@ -182,7 +182,7 @@ public class ConsoleSdtd : GuiWindow
             }
             if (Event.current.keyCode == CustomInputs.Instance.default_inputKeys[17])
             {
-                this.guiConsole.Close(this);
+                this.windowManager.Close(this);
                 this.commandString = string.Empty;
             }
             if (Event.current.keyCode == KeyCode.UpArrow && historyCommands.Count > 0)

@@ -63,7 +63,7 @@ public class CraftingGrid
         int currentWeight = 0;
         for (int i = 0; i < this.m_itemStack.Length; i++)
         {
-            if (m_itemStack[i].isEmpty())
+            if (m_itemStack[i].IsEmpty())
                 continue;
 
             BlockMaterial material = ItemBase.list[m_itemStack[i].itemValue.type].MadeOfMaterial;
@@ -102,7 +102,7 @@ public class CraftingGrid
             int weight = (ItemBase.GetWeight(_recipe.itemValue) * _craftCount);
             for (int i = 0; i < this.m_itemStack.Length; i++)
             {
-                if (m_itemStack[i].isEmpty())
+                if (m_itemStack[i].IsEmpty())
                     continue;
 
                 BlockMaterial material = ItemBase.list[m_itemStack[i].itemValue.type].MadeOfMaterial;
@@ -111,7 +111,7 @@ public class CraftingGrid
                 {
                     int materialWeight = ItemBase.GetWeight(m_itemStack[i].itemValue);
 
-                    while (materialWeight > 0 && weight > 0 && !m_itemStack[i].isEmpty())
+                    while (materialWeight > 0 && weight > 0 && !m_itemStack[i].IsEmpty())
                     {
                         weight -= ItemBase.GetWeight(m_itemStack[i].itemValue);
                         m_itemStack[i].count--;

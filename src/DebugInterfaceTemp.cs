@@ -21,7 +21,7 @@ public class DebugInterfaceTemp : DebugInterface
         bool bDebugEnabled = GamePrefs.GetBool(EnumGamePrefs.DebugMenuEnabled);
         if (bDebugEnabled || GameStats.GetBool(EnumGameStats.IsFlyingEnabled))
         {
-            if (CustomInputs.instance.isInputDown[15])
+            if (CustomInputs.Instance.isInputDown[15])
             {
                 AudioManager.AudioManager.PlayButtonClick();
                 _world.GetLocalPlayer().god_mode_onoff = !_world.GetLocalPlayer().god_mode_onoff;

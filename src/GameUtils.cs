@@ -1,8 +1,12 @@
 using System;
+using System.Globalization;
+using System.IO;
+using System.Security.Cryptography;
 using System.Text;
+using UnityEngine;
 
 /// <summary>
-/// The game's helpers for strings and files.
+/// The game's helpers for strings, numbers, parsing and files.
 /// </summary>
 public static class GameUtils
 {
@@ -22,5 +26,147 @@ public static class GameUtils
 	public static string DecodeBase64(string _s)
 	{
 		return Encoding.UTF8.GetString(Convert.FromBase64String(_s));
+	}
+
+	/// <summary>
+	/// Gives the characters back as they stand: no key is written here.
+	/// </summary>
+	public static string DecodeBase64CharsXor(char[] _chars)
+	{
+		return new string(_chars);
+	}
+
+	public static int MinInt(int _a, int _b)
+	{
+		return _a < _b ? _a : _b;
+	}
+
+	public static int MaxInt(int _a, int _b)
+	{
+		return _a > _b ? _a : _b;
+	}
+
+	public static float MinFloat(float _a, float _b)
+	{
+		return _a < _b ? _a : _b;
+	}
+
+	public static float MaxFloat(float _a, float _b)
+	{
+		return _a > _b ? _a : _b;
+	}
+
+	public static float AbsFloat(float _v)
+	{
+		return _v < 0f ? -_v : _v;
+	}
+
+	public static byte MaxByte(byte _a, byte _b)
+	{
+		return _a > _b ? _a : _b;
+	}
+
+	public static int MaxOfFourInt(int _a, int _b, int _c, int _d)
+	{
+		return GameUtils.MaxInt(GameUtils.MaxInt(_a, _b), GameUtils.MaxInt(_c, _d));
+	}
+
+	/// <summary>
+	/// The cell of a tiling of _size cells that _v falls in, also for negative _v.
+	/// </summary>
+	public static int WrapIndex(float _v, int _size)
+	{
+		int i = (int)Math.Floor(_v) % _size;
+		return i < 0 ? i + _size : i;
+	}
+
+	/// <summary>
+	/// The SHA-256 of the password as hex; no password gives an empty hash.
+	/// </summary>
+	public static string HashPassword(string _password)
+	{
+		if (_password.Length == 0)
+		{
+			return string.Empty;
+		}
+		return Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(_password)));
+	}
+
+	public static Color ClampColor(Color _c)
+	{
+		return new Color(Mathf.Clamp01(_c.r), Mathf.Clamp01(_c.g), Mathf.Clamp01(_c.b), Mathf.Clamp01(_c.a));
+	}
+
+	public static float ParseFloat(string _s)
+	{
+		return float.Parse(_s, CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>
+	/// "r,g,b" with each channel 0..255.
+	/// </summary>
+	public static Color ParseColorFromInts(string _s)
+	{
+		string[] parts = _s.Split(',');
+		return new Color(int.Parse(parts[0].Trim()) / 255f, int.Parse(parts[1].Trim()) / 255f, int.Parse(parts[2].Trim()) / 255f);
+	}
+
+	public static Vector2i ParseVector2Int(string _s)
+	{
+		string[] parts = _s.Split(',');
+		return new Vector2i(int.Parse(parts[0].Trim()), int.Parse(parts[1].Trim()));
+	}
+
+	public static Vector3 ParseVector3(string _s)
+	{
+		string[] parts = _s.Split(',');
+		return new Vector3(GameUtils.ParseFloat(parts[0].Trim()), GameUtils.ParseFloat(parts[1].Trim()), GameUtils.ParseFloat(parts[2].Trim()));
+	}
+
+	public static void SetLayerRecursive(GameObject _go, int _layer)
+	{
+		_go.layer = _layer;
+		foreach (Transform child in _go.transform)
+		{
+			GameUtils.SetLayerRecursive(child.gameObject, _layer);
+		}
+	}
+
+	/// <summary>
+	/// The path under the game's folder (the working directory).
+	/// </summary>
+	public static string GetRelativePath(string _path)
+	{
+		return Directory.GetCurrentDirectory() + "/" + _path;
+	}
+
+	/// <summary>
+	/// The game's folder (the working directory).
+	/// </summary>
+	public static string GetBasePath()
+	{
+		return Directory.GetCurrentDirectory();
+	}
+
+	public static bool FileExists(string _path)
+	{
+		return File.Exists(_path);
+	}
+
+	public static Stream OpenFileStream(string _path)
+	{
+		return File.OpenRead(_path);
+	}
+
+	public static void DeleteFilesMatching(string _dir, string _pattern)
+	{
+		if (!Directory.Exists(_dir))
+		{
+			return;
+		}
+		foreach (string file in Directory.GetFiles(_dir, _pattern))
+		{
+			File.Delete(file);
+		}
 	}
 }

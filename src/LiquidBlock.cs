@@ -117,7 +117,7 @@ public class LiquidBlock : ConnectableBlock
             }
             // Only water forms new sources. It needs two adjacent sources and a solid floor or a
             // water source below.
-            if (adjacentSourceCount >= 2 && Material == BlockMaterial.Water)
+            if (adjacentSourceCount >= 2 && Material == BlockMaterial.WaterMaterial)
             {
                 if (Block.BlocksById[below.Type].Shape.IsSolid)
                 {
@@ -372,7 +372,7 @@ public class LiquidBlock : ConnectableBlock
         {
             return false;
         }
-        if (material == BlockMaterial.Lava)
+        if (material == BlockMaterial.LavaMaterial)
         {
             return false;
         }

@@ -224,15 +224,15 @@ public class MeshGeneratorMC2 : ChunkMeshGenerator
 			{
 				// Nine samples: the column itself, the four edge neighbours and the four
 				// diagonals.
-				heights[0] = chunkGrid[(l + 1) + (m + 1) * 19].GetHeight(ChunkCoordinates.ToBlockXZ(l, m));
-				heights[1] = chunkGrid[l + 1 + 1 + (m + 1) * 19].GetHeight(ChunkCoordinates.ToBlockXZ(l + 1, m));
-				heights[2] = chunkGrid[(l + 1) + (m + 1 - 1) * 19].GetHeight(ChunkCoordinates.ToBlockXZ(l, m - 1));
-				heights[3] = chunkGrid[l + 1 - 1 + (m + 1) * 19].GetHeight(ChunkCoordinates.ToBlockXZ(l - 1, m));
-				heights[4] = chunkGrid[(l + 1) + (m + 1 + 1) * 19].GetHeight(ChunkCoordinates.ToBlockXZ(l, m + 1));
-				heights[5] = chunkGrid[l + 1 + 1 + (m + 1 + 1) * 19].GetHeight(ChunkCoordinates.ToBlockXZ(l + 1, m + 1));
-				heights[6] = chunkGrid[l + 1 + 1 + (m + 1 - 1) * 19].GetHeight(ChunkCoordinates.ToBlockXZ(l + 1, m - 1));
-				heights[7] = chunkGrid[l + 1 - 1 + (m + 1 + 1) * 19].GetHeight(ChunkCoordinates.ToBlockXZ(l - 1, m + 1));
-				heights[8] = chunkGrid[l + 1 - 1 + (m + 1 - 1) * 19].GetHeight(ChunkCoordinates.ToBlockXZ(l - 1, m - 1));
+				heights[0] = chunkGrid[(l + 1) + (m + 1) * 19].GetHeight(ChunkCoordinates.ToLocalIndex(l, m));
+				heights[1] = chunkGrid[l + 1 + 1 + (m + 1) * 19].GetHeight(ChunkCoordinates.ToLocalIndex(l + 1, m));
+				heights[2] = chunkGrid[(l + 1) + (m + 1 - 1) * 19].GetHeight(ChunkCoordinates.ToLocalIndex(l, m - 1));
+				heights[3] = chunkGrid[l + 1 - 1 + (m + 1) * 19].GetHeight(ChunkCoordinates.ToLocalIndex(l - 1, m));
+				heights[4] = chunkGrid[(l + 1) + (m + 1 + 1) * 19].GetHeight(ChunkCoordinates.ToLocalIndex(l, m + 1));
+				heights[5] = chunkGrid[l + 1 + 1 + (m + 1 + 1) * 19].GetHeight(ChunkCoordinates.ToLocalIndex(l + 1, m + 1));
+				heights[6] = chunkGrid[l + 1 + 1 + (m + 1 - 1) * 19].GetHeight(ChunkCoordinates.ToLocalIndex(l + 1, m - 1));
+				heights[7] = chunkGrid[l + 1 - 1 + (m + 1 + 1) * 19].GetHeight(ChunkCoordinates.ToLocalIndex(l - 1, m + 1));
+				heights[8] = chunkGrid[l + 1 - 1 + (m + 1 - 1) * 19].GetHeight(ChunkCoordinates.ToLocalIndex(l - 1, m - 1));
 				int columnHeight = heights[0];
 				for (int n = 1; n < heights.Length; n++)
 				{

@@ -19,7 +19,7 @@ public sealed class MultiBuff : Buff
 		this.buffClass = buffClass;
 		// In MaxModifier mode the buff lasts as long as all modifier durations added up. Scheduled
 		// (int) durations win over float ones; modifiers of 2s and 3s give 5s.
-		if (buffClass.DurationMode == EnumMultiBuffDurationMode.MaxModifier)
+		if (buffClass.DurationMode == MultiBuffClass.EnumDurationMode.Automatic)
 		{
 			float num = 0f;
 			int num2 = 0;
@@ -122,7 +122,7 @@ public sealed class MultiBuff : Buff
 	public void Extend()
 	{
 		this.NetDirty = true;
-		if (this.buffClass.DurationMode == EnumMultiBuffDurationMode.MaxModifier)
+		if (this.buffClass.DurationMode == MultiBuffClass.EnumDurationMode.Automatic)
 		{
 			float num = 0f;
 			int num2 = 0;
@@ -254,7 +254,7 @@ public sealed class MultiBuff : Buff
 			MultiBuffClass multiBuffClass = MultiBuffClass.FindClass(this.buffClass.ExpiryBuff);
 			if (multiBuffClass != null)
 			{
-				MultiBuffClassAction.Execute(this.Entity.world, multiBuffClass, this.Entity, this.buffClass.ExpiryBuffChance, false);
+				MultiBuffClassAction.Execute(this.Entity.entityId, multiBuffClass, this.Entity, this.buffClass.ExpiryBuffChance, false);
 			}
 		}
 	}
@@ -270,7 +270,7 @@ public sealed class MultiBuff : Buff
 			MultiBuffClass multiBuffClass = MultiBuffClass.FindClass(this.buffClass.DebuffBuff);
 			if (multiBuffClass != null)
 			{
-				MultiBuffClassAction.Execute(this.Entity.world, multiBuffClass, this.Entity, this.buffClass.DebuffBuffChance, false);
+				MultiBuffClassAction.Execute(this.Entity.entityId, multiBuffClass, this.Entity, this.buffClass.DebuffBuffChance, false);
 			}
 		}
 	}

@@ -282,4 +282,28 @@ public class NetConnection
 	{
 		return true;
 	}
+
+	public bool disconnecting;
+
+	public virtual bool Connect()
+	{
+		return this.IsReady();
+	}
+
+	public virtual void Disconnect()
+	{
+		this.disconnecting = true;
+		this.RequestStop();
+	}
+
+	// Wakes the writer so that the queued packages go out.
+	public virtual void Flush()
+	{
+		this.SignalWriter();
+	}
+
+	public virtual void AppendReceivedData(byte[] _data)
+	{
+		this.ProcessRawData(_data);
+	}
 }

@@ -51,7 +51,8 @@ public enum PackageType : byte
     ConfigFile,
     EntitySpeeds,
     MapChunks,
-    MapPosition
+    MapPosition,
+    TileEntityUpdate
 }
 
 public partial class WorldDataPackage : Package

@@ -19,9 +19,9 @@ public class NetPackage_AudioManagerClientMessage : Package
 		this.PlayMode = playMode;
 	}
 			
-	public override Package.PackageType GetPackageType()
+	public override PackageType GetPackageType()
 	{
-		return Package.PackageType.AudioManagerClientMessage;
+		return PackageType.AudioManagerClientMessage;
 	}
 
 	public override void Read(BinaryReader _reader)

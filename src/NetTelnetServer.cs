@@ -17,12 +17,16 @@ public class NetTelnetServer
 
     public NetTelnetServer(int _port)
     {
-AllocsNetTelnetServer.init(_port);
+        this.currentConnections = new Dictionary<EndPoint, bool>();
+        this.tcpListener = new TcpListener(GamePrefs.GetString(EnumGamePrefs.ServerIP).Length == 0 ? IPAddress.Any : IPAddress.Parse(GamePrefs.GetString(EnumGamePrefs.ServerIP)), _port);
+        this.tcpListener.Start();
+        this.telnetListenThread = ThreadMaster.Create("thread_TelnetListenThread", this.thread_TelnetListenThread);
+        this.telnetListenThread.Start();
     }
 
     public void SetConsole(ConsoleSdtd _console)
     {
-AllocsNetTelnetServer.SetConsole(_console);
+        this.console = _console;
     }
 
     private void thread_TelnetListenThread()
@@ -88,6 +92,10 @@ AllocsNetTelnetServer.SetConsole(_console);
                 while (!running)
                 {
                     line = streamReader.ReadLine();
+                    if (line == null)
+                    {
+                        break;
+                    }
                     string cmd = string.Empty;
                     stripInputCommand(ref cmd);
                     cmd = cmd.Trim();
@@ -100,7 +108,7 @@ AllocsNetTelnetServer.SetConsole(_console);
 
                     if (!cmd.IsEmpty())
                     {
-                        console.processInput(cmd);
+                        console.QueueCommand(cmd);
                         line = string.Empty;
                     }
 
@@ -158,11 +166,32 @@ AllocsNetTelnetServer.SetConsole(_console);
 
     public void Disconnect()
     {
-AllocsNetTelnetServer.Disconnect();
+        this.running = true;
+        if (this.networkStream != null)
+        {
+            this.networkStream.Close();
+        }
     }
 
     public void WriteToClient(string _line)
     {
-AllocsNetTelnetServer.WriteToClient(_line);
+        // Before the password is given only the listener's own prompts go out, no console output.
+        NetworkStream stream = this.networkStream;
+        if (stream == null || (System.Threading.Thread.CurrentThread != this.telnetListenThread && !this.currentConnections.ContainsValue(true)))
+        {
+            return;
+        }
+        byte[] bytes = Encoding.UTF8.GetBytes(_line + "\r\n");
+        lock (this)
+        {
+            try
+            {
+                stream.Write(bytes, 0, bytes.Length);
+            }
+            catch (Exception)
+            {
+                stream.Close();
+            }
+        }
     }
 }

@@ -23,7 +23,7 @@ public abstract class Package
 		m_PackageTypeToClass.Add(PackageType.EntityRelPosAndRot, typeof(NetPackage_EntityRelPosAndRot));
 		m_PackageTypeToClass.Add(PackageType.EntityVelocity, typeof(NetPackage_EntityVelocity));
 		m_PackageTypeToClass.Add(PackageType.EntityRotation, typeof(NetPackage_EntityRotation));
-		m_PackageTypeToClass.Add(PackageType.EntityTeleportServerToClient, typeof(NetPackage_EntityTeleport));
+		m_PackageTypeToClass.Add(PackageType.EntityTeleport, typeof(NetPackage_EntityTeleport));
 		m_PackageTypeToClass.Add(PackageType.Chunk, typeof(NetPackage_Chunk));
 		m_PackageTypeToClass.Add(PackageType.PlayerStats, typeof(NetPackage_PlayerStats));
 		m_PackageTypeToClass.Add(PackageType.SimpleRPC, typeof(NetPackage_SimpleRPC));
@@ -46,7 +46,7 @@ public abstract class Package
 		m_PackageTypeToClass.Add(PackageType.RecipesList, typeof(NetPackage_RecipesList));
 		m_PackageTypeToClass.Add(PackageType.WorldInfo, typeof(NetPackage_WorldInfo));
 		m_PackageTypeToClass.Add(PackageType.ClientInfo, typeof(NetPackage_ClientInfo));
-		m_PackageTypeToClass.Add(PackageType.Npc, typeof(TileEntityUpdatePackage));
+		m_PackageTypeToClass.Add(PackageType.TileEntityUpdate, typeof(TileEntityUpdatePackage));
 		m_PackageTypeToClass.Add(PackageType.PlayerStealthState, typeof(NetPackage_PlayerStealthState));
 		m_PackageTypeToClass.Add(PackageType.PlayerInventory, typeof(NetPackage_PlayerInventory));
 		m_PackageTypeToClass.Add(PackageType.SetAttackTarget, typeof(NetPackage_SetAttackTarget));
@@ -87,7 +87,7 @@ public abstract class Package
 
 	public virtual void Write(BinaryWriter _writer)
 	{
-		VectorIO.Write(_writer, (int)(byte)GetPackageType());
+		VectorIO.Write(_writer, (byte)GetPackageType());
 	}
 
 	public virtual string GetFriendlyName()

@@ -19,6 +19,7 @@ public class StatModifierMax : StatModifier
     public override void Apply(float dt, ulong worldTime, bool immune)
     {
         base.Apply(dt, worldTime, immune);
+        mApplyTimer.Tick(dt, worldTime);
         if (!immune)
         {
             Stat.MaxModifier += mValue * mApplyTimer.TimeFraction * StackCount;

@@ -283,7 +283,7 @@ public class SteamMasterServer : MasterServerConnection
 
     public static IEnumerator SetUpNAT()
     {
-        WWW request = new WWW(BlockConstants.NatFacilitatorUrl);
+        WWW request = new WWW(BlockConstants.FacilitatorUrl);
         while (!request.isDone)
             yield return new WaitForEndOfFrame();
 

@@ -23,6 +23,39 @@ namespace UnityEngine
 			set { this.owner.name = value; }
 		}
 
+		public NetworkView networkView
+		{
+			get { return this.owner.GetComponent<NetworkView>(); }
+		}
+
+		public string tag
+		{
+			get { return this.owner.tag; }
+			set { this.owner.tag = value; }
+		}
+
+		public Collider collider
+		{
+			get { return this.owner.collider; }
+		}
+
+		public bool CompareTag(string _tag)
+		{
+			return this.owner.tag == _tag;
+		}
+
+		/// <summary>
+		/// Sends the message to this object and every object below it.
+		/// </summary>
+		public void BroadcastMessage(string _methodName, SendMessageOptions _options)
+		{
+			this.owner.SendMessage(_methodName);
+			foreach (Transform child in this.owner.transform)
+			{
+				child.BroadcastMessage(_methodName, _options);
+			}
+		}
+
 		public Component GetComponent(Type _type)
 		{
 			return this.owner.GetComponent(_type);

@@ -11,6 +11,9 @@ namespace UnityEngine
 		private bool active = true;
 		private Transform ownTransform;
 
+		public int layer;
+		public string tag = "Untagged";
+
 		public GameObject() : this("New Game Object")
 		{
 		}
@@ -98,6 +101,42 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			return (T)(object)this.GetComponent(typeof(T));
+		}
+
+		public Collider collider
+		{
+			get { return this.GetComponent<Collider>(); }
+		}
+
+		public T GetComponentInChildren<T>()
+		{
+			T[] found = this.GetComponentsInChildren<T>();
+			return found.Length > 0 ? found[0] : default(T);
+		}
+
+		/// <summary>
+		/// This object's components of the type, then those of the objects below it.
+		/// </summary>
+		public T[] GetComponentsInChildren<T>()
+		{
+			List<T> found = new List<T>();
+			foreach (Component c in this.components)
+			{
+				if (c is T && !c.destroyed)
+				{
+					found.Add((T)(object)c);
+				}
+			}
+			foreach (Transform child in this.ownTransform.children)
+			{
+				found.AddRange(child.gameObject.GetComponentsInChildren<T>());
+			}
+			return found.ToArray();
+		}
+
+		public void SendMessage(string _methodName, SendMessageOptions _options)
+		{
+			this.SendMessage(_methodName, null);
 		}
 
 		public void SendMessage(string _methodName)

@@ -56,6 +56,11 @@ namespace UnityEngine
 			PlayerLoop.Destroy(_o);
 		}
 
+		public static void DestroyObject(Object _o)
+		{
+			PlayerLoop.Destroy(_o);
+		}
+
 		public static void Destroy(Object _o, float _delay)
 		{
 			PlayerLoop.Destroy(_o);

@@ -9,6 +9,46 @@ namespace UnityEngine
 		internal List<Transform> children = new List<Transform>();
 		private Transform parentTransform;
 
+		public Vector3 localPosition = Vector3.zero;
+		public Quaternion localRotation = Quaternion.identity;
+		public Vector3 localScale = Vector3.one;
+
+		public Vector3 position
+		{
+			get
+			{
+				if (this.parentTransform == null)
+				{
+					return this.localPosition;
+				}
+				Vector3 s = this.parentTransform.LossyScale();
+				return this.parentTransform.position + this.parentTransform.rotation * new Vector3(this.localPosition.x * s.x, this.localPosition.y * s.y, this.localPosition.z * s.z);
+			}
+			set
+			{
+				if (this.parentTransform == null)
+				{
+					this.localPosition = value;
+					return;
+				}
+				Quaternion r = this.parentTransform.rotation;
+				Vector3 p = new Quaternion(-r.x, -r.y, -r.z, r.w) * (value - this.parentTransform.position);
+				Vector3 s = this.parentTransform.LossyScale();
+				this.localPosition = new Vector3(p.x / s.x, p.y / s.y, p.z / s.z);
+			}
+		}
+
+		public Quaternion rotation
+		{
+			get { return this.parentTransform == null ? this.localRotation : this.parentTransform.rotation * this.localRotation; }
+		}
+
+		private Vector3 LossyScale()
+		{
+			Vector3 s = this.parentTransform == null ? Vector3.one : this.parentTransform.LossyScale();
+			return new Vector3(s.x * this.localScale.x, s.y * this.localScale.y, s.z * this.localScale.z);
+		}
+
 		public Transform parent
 		{
 			get { return this.parentTransform; }
@@ -65,6 +105,11 @@ namespace UnityEngine
 				t = found;
 			}
 			return t;
+		}
+
+		public Transform FindChild(string _name)
+		{
+			return this.Find(_name);
 		}
 
 		public IEnumerator GetEnumerator()

@@ -1,0 +1,4 @@
+// A block class that blocks.xml names and TypeTableFactory lists; it keeps Block's behaviour.
+public class AdditionalBlock : Block
+{
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+
+// Helpers for BlockFaceFlag. Sides by axis: West -x, East +x, South -z, North +z.
+public class BlockFaceFlags
+{
+	// The horizontal sides of the block at _blockPos that face a position outside its column.
+	public static BlockFaceFlag FrontSidesFromPosition(Vector3i _blockPos, Vector3 _entityPos)
+	{
+		BlockFaceFlag blockFaceFlag = BlockFaceFlag.None;
+		if (_entityPos.x < (float)_blockPos.x)
+		{
+			blockFaceFlag |= BlockFaceFlag.West;
+		}
+		else if (_entityPos.x > (float)(_blockPos.x + 1))
+		{
+			blockFaceFlag |= BlockFaceFlag.East;
+		}
+		if (_entityPos.z < (float)_blockPos.z)
+		{
+			blockFaceFlag |= BlockFaceFlag.South;
+		}
+		else if (_entityPos.z > (float)(_blockPos.z + 1))
+		{
+			blockFaceFlag |= BlockFaceFlag.North;
+		}
+		return blockFaceFlag;
+	}
+}

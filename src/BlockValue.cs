@@ -1,0 +1,141 @@
+// One block in 32 bits: type (bits 0-11), child flag (12), texture instance / meta2 (13-15), meta (16-19), rotation (20-23), damage (24-31).
+public struct BlockValue
+{
+	public BlockValue(uint _rawData)
+	{
+		this.rawData = _rawData;
+	}
+
+	private uint get(int _shift, uint _mask)
+	{
+		return (this.rawData >> _shift) & _mask;
+	}
+
+	private void set(int _shift, uint _mask, uint _v)
+	{
+		this.rawData = (this.rawData & ~(_mask << _shift)) | ((_v & _mask) << _shift);
+	}
+
+	public int type
+	{
+		get { return (int)(this.rawData & BlockValue.fd0017); }
+		set { this.set(0, BlockValue.fd0017, (uint)value); }
+	}
+
+	public int Type
+	{
+		get { return this.type; }
+		set { this.type = value; }
+	}
+
+	public int prop0041
+	{
+		get { return this.type; }
+		set { this.type = value; }
+	}
+
+	public bool ischild
+	{
+		get { return this.get(12, 1u) != 0u; }
+		set { this.set(12, 1u, value ? 1u : 0u); }
+	}
+
+	public byte meta2
+	{
+		get { return (byte)this.get(13, 7u); }
+		set { this.set(13, 7u, value); }
+	}
+
+	public byte Meta2
+	{
+		get { return this.meta2; }
+		set { this.meta2 = value; }
+	}
+
+	public byte prop0047
+	{
+		get { return this.meta2; }
+		set { this.meta2 = value; }
+	}
+
+	public byte meta
+	{
+		get { return (byte)this.get(16, 15u); }
+		set { this.set(16, 15u, value); }
+	}
+
+	public byte Meta
+	{
+		get { return this.meta; }
+		set { this.meta = value; }
+	}
+
+	public byte prop0042
+	{
+		get { return this.meta; }
+		set { this.meta = value; }
+	}
+
+	public byte Rotation
+	{
+		get { return (byte)this.get(20, 15u); }
+		set { this.set(20, 15u, value); }
+	}
+
+	public byte prop0046
+	{
+		get { return this.Rotation; }
+		set { this.Rotation = value; }
+	}
+
+	public byte damage
+	{
+		get { return (byte)this.get(24, 255u); }
+		set { this.set(24, 255u, value); }
+	}
+
+	public byte Damage
+	{
+		get { return this.damage; }
+		set { this.damage = value; }
+	}
+
+	public byte prop0043
+	{
+		get { return this.damage; }
+		set { this.damage = value; }
+	}
+
+	public ItemValue md0013()
+	{
+		return new ItemValue((uint)this.type);
+	}
+
+	public bool Equals(BlockValue _other)
+	{
+		return this.rawData == _other.rawData;
+	}
+
+	public override bool Equals(object _obj)
+	{
+		return _obj is BlockValue && this.rawData == ((BlockValue)_obj).rawData;
+	}
+
+	public override int GetHashCode()
+	{
+		return (int)this.rawData;
+	}
+
+	public override string ToString()
+	{
+		return "id=" + this.type + " r=" + this.Rotation + " d=" + this.damage + " m=" + this.meta + " m2=" + this.meta2;
+	}
+
+	public const uint fd0017 = 4095u;
+
+	public static readonly BlockValue Air = new BlockValue(0u);
+
+	public static readonly BlockValue fd0028 = new BlockValue(0u);
+
+	public uint rawData;
+}

@@ -1,0 +1,371 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+// 16 x 256 x 16 blocks: one ChunkCoordinates and one ChunkDensityLayer per layer (null while empty), light, heights and biome blend per column, tile and block entities.
+public class Chunk : IChunk, IMemoryPoolableObject
+{
+	public enum LIGHT_TYPE
+	{
+		SUN,
+		BLOCK
+	}
+
+	public const uint WORLD_HEADER_VERSION = 19u;
+
+	public int X { get; set; }
+
+	public int Y { get; set; }
+
+	public int Z { get; set; }
+
+	public int ClrIdx;
+
+	public bool NeedsRegeneration;
+
+	public bool NeedsLightCalculation;
+
+	public bool NeedsDecoration;
+
+	public bool isModified;
+
+	private ChunkCoordinates[] layers = new ChunkCoordinates[256];
+
+	private ChunkDensityLayer[] densities = new ChunkDensityLayer[256];
+
+	// Sun light in the low four bits, block light in the high four, index x + z * 16 + y * 256.
+	private byte[] light = new byte[65536];
+
+	private byte[] heights = new byte[256];
+
+	private AtmosphereBlend[] biomeIntensities = new AtmosphereBlend[256];
+
+	private Dictionary<Vector3i, TileEntity> tileEntities = new Dictionary<Vector3i, TileEntity>();
+
+	private List<EntityBlockCreationData> blockEntities = new List<EntityBlockCreationData>();
+
+	public long Key
+	{
+		get { return ChunkCluster.MakeChunkKey(this.X, this.Z); }
+	}
+
+	public void Reset()
+	{
+		this.X = 0;
+		this.Y = 0;
+		this.Z = 0;
+		this.ClrIdx = 0;
+		for (int i = 0; i < 256; i++)
+		{
+			this.layers[i] = null;
+			this.densities[i] = null;
+		}
+		System.Array.Clear(this.light, 0, this.light.Length);
+		System.Array.Clear(this.heights, 0, this.heights.Length);
+		this.ResetBiomeIntensity(AtmosphereBlend.Default);
+		this.tileEntities.Clear();
+		this.blockEntities.Clear();
+		this.NeedsRegeneration = false;
+		this.NeedsLightCalculation = true;
+		this.NeedsDecoration = true;
+		this.isModified = false;
+	}
+
+	public void Cleanup()
+	{
+		this.tileEntities.Clear();
+		this.blockEntities.Clear();
+	}
+
+	public Vector3i GetWorldPos()
+	{
+		return new Vector3i(this.X << 4, this.Y << 8, this.Z << 4);
+	}
+
+	public BlockValue GetBlock(int _x, int _y, int _z)
+	{
+		if (_y < 0 || _y > 255 || this.layers[_y] == null)
+		{
+			return BlockValue.Air;
+		}
+		return this.layers[_y].GetAt(_x & 15, _z & 15);
+	}
+
+	public BlockValue GetBlock(int _offs, int _y)
+	{
+		if (_y < 0 || _y > 255 || this.layers[_y] == null)
+		{
+			return BlockValue.Air;
+		}
+		return this.layers[_y].GetAt(_offs);
+	}
+
+	public void SetBlockRaw(int _x, int _y, int _z, BlockValue _blockValue)
+	{
+		if (this.layers[_y] == null)
+		{
+			if (_blockValue.rawData == 0u)
+			{
+				return;
+			}
+			this.layers[_y] = new ChunkCoordinates();
+		}
+		this.layers[_y].SetAt(_x, _z, _blockValue.rawData);
+		int offs = ChunkCoordinates.ToLocalIndex(_x, _z);
+		if (_blockValue.type != 0 && _y > this.heights[offs])
+		{
+			this.heights[offs] = (byte)_y;
+		}
+		else if (_blockValue.type == 0 && _y == this.heights[offs])
+		{
+			int y = _y;
+			while (y > 0 && this.GetBlock(offs, y).type == 0)
+			{
+				y--;
+			}
+			this.heights[offs] = (byte)y;
+		}
+		this.isModified = true;
+	}
+
+	public int GetHeight(int _offs)
+	{
+		return this.heights[_offs];
+	}
+
+	public bool HasSameSolidState(int _y)
+	{
+		return _y < 0 || _y > 255 || this.layers[_y] == null || this.layers[_y].HasSameSolidState();
+	}
+
+	public bool GetSameSolidState(int _y)
+	{
+		return _y >= 0 && _y <= 255 && this.layers[_y] != null && this.layers[_y].GetSameSolidState();
+	}
+
+	public byte GetStability(int _x, int _y, int _z)
+	{
+		if (_y < 0 || _y > 255 || this.layers[_y] == null)
+		{
+			return 0;
+		}
+		return this.layers[_y].GetStabilityAt(_x & 15, _z & 15);
+	}
+
+	public void SetStability(int _x, int _y, int _z, byte _v)
+	{
+		if (this.layers[_y] == null)
+		{
+			this.layers[_y] = new ChunkCoordinates();
+		}
+		this.layers[_y].SetStabilityAt(_x, _z, _v);
+	}
+
+	public sbyte GetDensity(int _offs, int _y)
+	{
+		if (_y < 0)
+		{
+			return MarchingCubes.DensityTerrain;
+		}
+		if (_y > 255 || this.densities[_y] == null)
+		{
+			return MarchingCubes.DensityAir;
+		}
+		return this.densities[_y].Get(_offs);
+	}
+
+	public void SetDensity(int _offs, int _y, sbyte _density)
+	{
+		if (this.densities[_y] == null)
+		{
+			if (_density == MarchingCubes.DensityAir)
+			{
+				return;
+			}
+			this.densities[_y] = new ChunkDensityLayer(MarchingCubes.DensityAir);
+		}
+		this.densities[_y].Set(_offs, _density);
+	}
+
+	public bool HasSameDensityValue(int _y)
+	{
+		return _y < 0 || _y > 255 || this.densities[_y] == null || this.densities[_y].HasSameValue();
+	}
+
+	public sbyte GetSameDensityValue(int _y)
+	{
+		if (_y < 0)
+		{
+			return MarchingCubes.DensityTerrain;
+		}
+		if (_y > 255 || this.densities[_y] == null)
+		{
+			return MarchingCubes.DensityAir;
+		}
+		return this.densities[_y].Get(0);
+	}
+
+	public byte GetLight(int _x, int _y, int _z, Chunk.LIGHT_TYPE _type)
+	{
+		if (_y > 255)
+		{
+			return (byte)((_type == Chunk.LIGHT_TYPE.SUN) ? 15 : 0);
+		}
+		if (_y < 0)
+		{
+			return 0;
+		}
+		byte v = this.light[(_x & 15) + ((_z & 15) << 4) + (_y << 8)];
+		return (byte)((_type == Chunk.LIGHT_TYPE.SUN) ? (v & 15) : (v >> 4));
+	}
+
+	public void SetLight(int _x, int _y, int _z, byte _v, Chunk.LIGHT_TYPE _type)
+	{
+		int idx = (_x & 15) + ((_z & 15) << 4) + (_y << 8);
+		if (_type == Chunk.LIGHT_TYPE.SUN)
+		{
+			this.light[idx] = (byte)((this.light[idx] & 240) | (_v & 15));
+		}
+		else
+		{
+			this.light[idx] = (byte)((this.light[idx] & 15) | ((_v & 15) << 4));
+		}
+	}
+
+	public void ResetBiomeIntensity(AtmosphereBlend _v)
+	{
+		for (int i = 0; i < this.biomeIntensities.Length; i++)
+		{
+			this.biomeIntensities[i] = _v;
+		}
+	}
+
+	public void AddTileEntity(TileEntity _te)
+	{
+		this.tileEntities[_te.localChunkPos] = _te;
+		this.isModified = true;
+	}
+
+	public TileEntity GetTileEntity(Vector3i _localPos)
+	{
+		TileEntity te;
+		this.tileEntities.TryGetValue(_localPos, out te);
+		return te;
+	}
+
+	public TileEntity GetTileEntityForEntity(int _entityId)
+	{
+		foreach (TileEntity te in this.tileEntities.Values)
+		{
+			if (te.entityId == _entityId)
+			{
+				return te;
+			}
+		}
+		return null;
+	}
+
+	public void RemoveTileEntityAt<T>(GameWorld _world, Vector3i _localPos) where T : TileEntity
+	{
+		TileEntity te = this.GetTileEntity(_localPos);
+		if (te is T)
+		{
+			this.tileEntities.Remove(_localPos);
+			this.isModified = true;
+		}
+	}
+
+	public EntityBlockCreationData GetBlockEntity(Vector3i _blockPos)
+	{
+		for (int i = 0; i < this.blockEntities.Count; i++)
+		{
+			if (this.blockEntities[i].pos == _blockPos)
+			{
+				return this.blockEntities[i];
+			}
+		}
+		return null;
+	}
+
+	public EntityBlockCreationData GetBlockEntity(Transform _transform)
+	{
+		for (int i = 0; i < this.blockEntities.Count; i++)
+		{
+			if (this.blockEntities[i].transform == _transform)
+			{
+				return this.blockEntities[i];
+			}
+		}
+		return null;
+	}
+
+	public void save(BinaryWriter _bw)
+	{
+		byte[] buf = new byte[1024];
+		_bw.Write(this.X);
+		_bw.Write(this.Z);
+		for (int y = 0; y < 256; y++)
+		{
+			_bw.Write(this.layers[y] != null);
+			if (this.layers[y] != null)
+			{
+				this.layers[y].Write(_bw, null, false, buf);
+			}
+			_bw.Write(this.densities[y] != null);
+			if (this.densities[y] != null)
+			{
+				this.densities[y].Write(_bw);
+			}
+		}
+		_bw.Write(this.light);
+		_bw.Write(this.heights);
+		for (int i = 0; i < this.biomeIntensities.Length; i++)
+		{
+			this.biomeIntensities[i].md000d(_bw);
+		}
+		_bw.Write(this.tileEntities.Count);
+		foreach (TileEntity te in this.tileEntities.Values)
+		{
+			_bw.Write((int)te.GetTileEntityType());
+			te.write(_bw);
+		}
+	}
+
+	public void load(BinaryReader _br, uint _version)
+	{
+		byte[] buf = new byte[1024];
+		this.X = _br.ReadInt32();
+		this.Z = _br.ReadInt32();
+		for (int y = 0; y < 256; y++)
+		{
+			this.layers[y] = null;
+			if (_br.ReadBoolean())
+			{
+				this.layers[y] = new ChunkCoordinates();
+				this.layers[y].Read(_br, null, _version, false, buf);
+				this.layers[y].RecalculateCounts();
+			}
+			this.densities[y] = null;
+			if (_br.ReadBoolean())
+			{
+				this.densities[y] = new ChunkDensityLayer(MarchingCubes.DensityAir);
+				this.densities[y].Read(_br);
+			}
+		}
+		this.light = _br.ReadBytes(this.light.Length);
+		this.heights = _br.ReadBytes(this.heights.Length);
+		for (int i = 0; i < this.biomeIntensities.Length; i++)
+		{
+			this.biomeIntensities[i].md000e(_br);
+		}
+		this.tileEntities.Clear();
+		int count = _br.ReadInt32();
+		for (int i = 0; i < count; i++)
+		{
+			TileEntity te = TileEntity.Instantiate((TileEntityType)_br.ReadInt32(), this);
+			te.read(_br);
+			this.tileEntities[te.localChunkPos] = te;
+		}
+		this.isModified = false;
+	}
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Makes entities: a game object carrying the script of the entity's class.
+/// </summary>
+public class EntityFactory
+{
+	public static Entity2 CreateEntity(int _entityClass, Vector3 _pos, Vector3 _rot)
+	{
+		EntityClass entityClass = EntityClass.list[_entityClass];
+		GameObject gameObject = new GameObject(entityClass.entityClassName);
+		Entity2 entity = (Entity2)gameObject.AddComponent(entityClass.classname);
+		entity.entityId = EntityFactory.nextEntityId++;
+		entity.entityClass = _entityClass;
+		entity.position = _pos;
+		entity.rotation = _rot;
+		gameObject.transform.position = _pos;
+		return entity;
+	}
+
+	private static int nextEntityId = 1;
+}

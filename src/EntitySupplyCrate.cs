@@ -1,0 +1,6 @@
+/// <summary>
+/// A crate of supplies dropped from the air.
+/// </summary>
+public class EntitySupplyCrate : Entity2
+{
+}

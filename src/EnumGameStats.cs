@@ -1,0 +1,26 @@
+/// <summary>
+/// The game's running stats that the server sets and sends to every client.
+/// </summary>
+public enum EnumGameStats
+{
+	AirDropFrequency,
+	BlockDurabilityModifier,
+	CurrentRoundIx,
+	DayLimitActive,
+	DayLimitThisRound,
+	EnemyCount,
+	EnemyDifficulty,
+	EnemySenseMemory,
+	FragLimitActive,
+	FragLimitThisRound,
+	GameModeId,
+	GameState,
+	IsFlyingEnabled,
+	IsResetMapOnRestart,
+	IsSpawnEnemies,
+	LoadScene,
+	PlayerDamageGiven,
+	TimeLimitActive,
+	TimeLimitThisRound,
+	ZombieHordeMeter
+}

@@ -1,0 +1,8 @@
+public interface IChunkAccess
+{
+	IChunk GetChunkSync(int _x, int _y, int _z);
+
+	IChunk GetChunkFromWorldPos(int _x, int _y, int _z);
+
+	IChunk GetChunkFromWorldPos(Vector3i _blockPos);
+}

@@ -1,0 +1,76 @@
+/// <summary>
+/// One stack: an item and how many of it lie in a slot.
+/// </summary>
+public struct InventoryField
+{
+	public static InventoryField Empty = new InventoryField(ItemValue.None, 0);
+
+	public ItemValue itemValue;
+
+	public int count;
+
+	public InventoryField(ItemValue _itemValue, int _count)
+	{
+		this.itemValue = _itemValue;
+		this.count = _count;
+	}
+
+	public bool IsEmpty()
+	{
+		return this.count < 1 || this.itemValue.Equals(ItemValue.None);
+	}
+
+	public bool md0003()
+	{
+		return this.IsEmpty();
+	}
+
+	public void Clear()
+	{
+		this.itemValue = ItemValue.None;
+		this.count = 0;
+	}
+
+	/// <summary>
+	/// How many of _other this stack can still take: none unless it holds the same item, at most up
+	/// to the item's StackNumber.
+	/// </summary>
+	public int StackTransferCount(InventoryField _other)
+	{
+		if (this.IsEmpty() || !this.itemValue.Equals(_other.itemValue))
+		{
+			return 0;
+		}
+		return System.Math.Max(0, System.Math.Min(_other.count, ItemBase.list[this.itemValue.type].StackNumber - this.count));
+	}
+
+	public bool MaxStackCountIncludedWithIt(int _count)
+	{
+		return this.count + _count <= ItemBase.list[this.itemValue.type].StackNumber;
+	}
+
+	/// <summary>
+	/// Puts the whole stack into the first stack of the same item with room for all of it, else into
+	/// the first empty slot. Returns the slot's index, or -1 when it fits nowhere.
+	/// </summary>
+	public static int AddToItemStackArray(InventoryField[] _items, InventoryField _itemStack)
+	{
+		for (int i = 0; i < _items.Length; i++)
+		{
+			if (!_items[i].IsEmpty() && _items[i].itemValue.Equals(_itemStack.itemValue) && _items[i].MaxStackCountIncludedWithIt(_itemStack.count))
+			{
+				_items[i].count += _itemStack.count;
+				return i;
+			}
+		}
+		for (int j = 0; j < _items.Length; j++)
+		{
+			if (_items[j].IsEmpty())
+			{
+				_items[j] = _itemStack;
+				return j;
+			}
+		}
+		return -1;
+	}
+}

@@ -1,0 +1,124 @@
+using UnityEngine;
+
+/// <summary>
+/// The class of an item; ItemBase.list holds one per item type (blocks' items first, then items from
+/// Block.BlockBufferSize on). Its data are the fields its loader sets from Properties.
+/// </summary>
+public class ItemBase
+{
+	public static ItemBase[] list = new ItemBase[Block.BlockBufferSize * 2];
+
+	public static string PropSoundDestroy = "SoundDestroy";
+
+	public int id;
+
+	public string name;
+
+	public DynamicProperties Properties = new DynamicProperties();
+
+	public string GroupName;
+
+	public int StackNumber = 1;
+
+	public int MaxUseTimes;
+
+	public bool BreaksAfterUse;
+
+	public int Weight;
+
+	public int FuelValue;
+
+	public BlockMaterial MadeOfMaterial;
+
+	public ItemAction AttackAction;
+
+	public ItemAction UseAction;
+
+	public AIDirectorData.Smell Smell;
+
+	public ArmorClass Armor;
+
+	public EnumEquipmentSlot EquipSlot = EnumEquipmentSlot.None;
+
+	public string[] RepairTools;
+
+	public int RepairAmount;
+
+	public bool IsThrowableDecoy;
+
+	/// <summary>
+	/// Name of the child of the item's model that is on while the item is activated.
+	/// </summary>
+	public string ActivateObject;
+
+	public string LightSource;
+
+	/// <summary>
+	/// The item with that name, or ItemValue.None.
+	/// </summary>
+	public static ItemValue GetItem(string _name)
+	{
+		for (int i = 0; i < ItemBase.list.Length; i++)
+		{
+			if (ItemBase.list[i] != null && _name.Equals(ItemBase.list[i].name))
+			{
+				return new ItemValue((uint)i);
+			}
+		}
+		return ItemValue.None;
+	}
+
+	/// <summary>
+	/// Forge weight of one item: a block's Weight, else the item's.
+	/// </summary>
+	public static int GetWeight(ItemValue _itemValue)
+	{
+		ItemBase itemBase = ItemBase.list[_itemValue.type];
+		return itemBase.IsBlock() ? Block.BlocksById[_itemValue.type].Weight : itemBase.Weight;
+	}
+
+	public bool IsBlock()
+	{
+		return this.id < Block.BlockBufferSize;
+	}
+
+	public bool CanStack()
+	{
+		return this.StackNumber > 1;
+	}
+
+	public string GetItemName(ItemValue _itemValue)
+	{
+		return this.name;
+	}
+
+	public string GetIconName(ItemValue _itemValue)
+	{
+		return this.name;
+	}
+
+	public float GetLifetimeOnDrop()
+	{
+		return BlockConstants.DroppedItemLifetime;
+	}
+
+	public virtual bool IsActivated(ItemValue _value)
+	{
+		return false;
+	}
+
+	public virtual void SetActivated(ref ItemValue _value, bool _activated)
+	{
+	}
+
+	/// <summary>
+	/// A new object for the item's model, placed under _parent.
+	/// </summary>
+	public Transform CloneModel(World _world, ItemValue _itemValue, Vector3 _position, Transform _parent)
+	{
+		GameObject gameObject = new GameObject(this.name);
+		gameObject.transform.parent = _parent;
+		gameObject.transform.localPosition = _position;
+		return gameObject.transform;
+	}
+}

@@ -1,0 +1,6 @@
+namespace Legacy
+{
+	public class PathEntity
+	{
+	}
+}

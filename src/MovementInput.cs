@@ -1,0 +1,6 @@
+/// <summary>
+/// The movement a player's controls ask for in one frame.
+/// </summary>
+public class MovementInput
+{
+}

@@ -1,0 +1,88 @@
+/// <summary>
+/// The crafting grid. Whenever what lies in it changes it looks for the recipe it holds and shows
+/// that recipe's item in uiInvGridCraftedItem; taking the item from there uses up one craft's
+/// ingredients. uiBag and uiQuickAccess are the player's bag and belt grids.
+/// </summary>
+public class NGuiInvGridCrafting : NGuiInvGrid, IInvGridChangedListener
+{
+	public static NGuiInvGridCrafting Instance;
+
+	public NGuiInvGrid uiBag;
+
+	public NGuiInvGrid uiQuickAccess;
+
+	public NGuiInvGrid uiInvGridCraftedItem;
+
+	private Recipe craftableRecipe;
+
+	/// <summary>
+	/// Called by the window manager when it wakes, before the crafting window is ever shown.
+	/// </summary>
+	public void Initialize()
+	{
+		NGuiInvGridCrafting.Instance = this;
+		this.uiInvGridCraftedItem.AddChangeListener(this);
+	}
+
+	public override void OnItemAdded(int _idx, InventoryField _itemStack)
+	{
+		base.OnItemAdded(_idx, _itemStack);
+		this.UpdateCraftedItem();
+	}
+
+	public override void OnItemRemoved(int _idx)
+	{
+		base.OnItemRemoved(_idx);
+		this.UpdateCraftedItem();
+	}
+
+	/// <summary>
+	/// The first recipe of the crafting grid whose ingredients lie in their cells with nothing else
+	/// in the grid; its item goes into the crafted item grid, or nothing when none matches.
+	/// </summary>
+	public void UpdateCraftedItem()
+	{
+		InventoryField[] items = this.GetItemStack();
+		int used = 0;
+		for (int i = 0; i < items.Length; i++)
+		{
+			if (!items[i].IsEmpty())
+			{
+				used++;
+			}
+		}
+		CraftingGrid craftingGrid = new CraftingGrid(items, this.col, this.row);
+		this.craftableRecipe = null;
+		Recipe[] recipes = CraftingManager.GetAllRecipes();
+		for (int j = 0; j < recipes.Length; j++)
+		{
+			if (recipes[j].craftingArea.Equals(string.Empty) && recipes[j].ingredients.Count == used && craftingGrid.CanCraft(recipes[j]))
+			{
+				this.craftableRecipe = recipes[j];
+				break;
+			}
+		}
+		this.uiInvGridCraftedItem.SetContent(new InventoryField[]
+		{
+			(this.craftableRecipe == null) ? InventoryField.Empty : new InventoryField(this.craftableRecipe.itemValue, this.craftableRecipe.count)
+		});
+	}
+
+	/// <summary>
+	/// The crafted item was taken: one craft's ingredients leave the grid.
+	/// </summary>
+	public void OnInvGridItemRemoved(NGuiInvGrid _invGrid, int _idx, InventoryField _itemStack)
+	{
+		if (this.craftableRecipe == null)
+		{
+			return;
+		}
+		new CraftingGrid(this.GetItemStack(), this.col, this.row).Remove(this.craftableRecipe, 1);
+		this.UpdateContent();
+		this.UpdateCraftedItem();
+	}
+
+	public void OnInvGridItemAdded(NGuiInvGrid _invGrid, int _idx, InventoryField _itemStack)
+	{
+	}
+}

@@ -1,0 +1,53 @@
+using System.IO;
+using UnityEngine;
+
+// An entity the server made: its class, id and place; the client makes it too.
+public class NetPackage_EntitySpawn : Package
+{
+	private int entityClass;
+	private int entityId;
+	private Vector3 pos;
+	private Vector3 rot;
+
+	public NetPackage_EntitySpawn()
+	{
+	}
+
+	public override PackageType GetPackageType()
+	{
+		return PackageType.EntitySpawn;
+	}
+
+	public override void Read(BinaryReader _reader)
+	{
+		this.entityClass = _reader.ReadInt32();
+		this.entityId = _reader.ReadInt32();
+		this.pos = VectorIO.ReadVector3(_reader);
+		this.rot = VectorIO.ReadVector3(_reader);
+	}
+
+	public override void Write(BinaryWriter _writer)
+	{
+		base.Write(_writer);
+		_writer.Write(this.entityClass);
+		_writer.Write(this.entityId);
+		VectorIO.Write(_writer, this.pos);
+		VectorIO.Write(_writer, this.rot);
+	}
+
+	public override void Process(World _world, INetConnectionCallbacks _netConnectionCallback)
+	{
+		if (_world == null || _world.GetEntity(this.entityId) != null)
+		{
+			return;
+		}
+		Entity2 entity = EntityFactory.CreateEntity(this.entityClass, this.pos, this.rot);
+		entity.entityId = this.entityId;
+		_world.SpawnEntityInWorld(entity, true);
+	}
+
+	public override int GetEstimatedPackageSize()
+	{
+		return 32;
+	}
+}

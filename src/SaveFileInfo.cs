@@ -1,0 +1,5 @@
+// The files a save keeps its chunks in.
+public class SaveFileInfo
+{
+	public const string EXT = "ttc";
+}

@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using System.Threading;
+
+/// <summary>
+/// Makes the game's named background threads and keeps their names while they run.
+/// </summary>
+public static class ThreadMaster
+{
+	private static Dictionary<string, Thread> threads = new Dictionary<string, Thread>();
+
+	/// <summary>
+	/// The thread is named and background but not started.
+	/// </summary>
+	public static Thread Create(string _name, ThreadStart _start)
+	{
+		Thread thread = new Thread(_start);
+		thread.Name = _name;
+		thread.IsBackground = true;
+		lock (ThreadMaster.threads)
+		{
+			ThreadMaster.threads[_name] = thread;
+		}
+		return thread;
+	}
+
+	public static void Remove(string _name)
+	{
+		lock (ThreadMaster.threads)
+		{
+			ThreadMaster.threads.Remove(_name);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+// Stand-in for the UI plug-in: UIButton, a button that can be switched off.
+using UnityEngine;
+
+public class UIButton : MonoBehaviour
+{
+	public bool isEnabled = true;
+}

@@ -1,0 +1,8 @@
+// Stand-in for the UI plug-in: UIPanel, which draws the widgets below it in its depth and order.
+using UnityEngine;
+
+public class UIPanel : MonoBehaviour
+{
+	public int depth;
+	public int sortingOrder;
+}

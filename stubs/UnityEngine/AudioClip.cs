@@ -1,0 +1,7 @@
+// Stand-in for the engine: a sound asset, a blank placeholder.
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+	}
+}

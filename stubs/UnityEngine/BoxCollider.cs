@@ -1,0 +1,7 @@
+// Stand-in for the engine: a box-shaped collider.
+namespace UnityEngine
+{
+	public class BoxCollider : Collider
+	{
+	}
+}

@@ -1,0 +1,33 @@
+// Stand-in for the engine: the immediate-mode GUI's automatic layout; it draws nothing and a scroll view stays where it is.
+namespace UnityEngine
+{
+	public static class GUILayout
+	{
+		public static GUILayoutOption Width(float _width)
+		{
+			return new GUILayoutOption();
+		}
+
+		public static GUILayoutOption Height(float _height)
+		{
+			return new GUILayoutOption();
+		}
+
+		public static Vector2 BeginScrollView(Vector2 _scrollPosition, params GUILayoutOption[] _options)
+		{
+			return _scrollPosition;
+		}
+
+		public static void EndScrollView()
+		{
+		}
+
+		public static void Label(string _text, params GUILayoutOption[] _options)
+		{
+		}
+
+		public static void Space(float _pixels)
+		{
+		}
+	}
+}

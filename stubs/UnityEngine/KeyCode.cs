@@ -1,0 +1,47 @@
+// Stand-in for the engine: the keys and buttons, with the engine's numbers.
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		None = 0,
+		Tab = 9,
+		Return = 13,
+		Escape = 27,
+		Space = 32,
+		BackQuote = 96,
+		A = 97,
+		C = 99,
+		D = 100,
+		E = 101,
+		F = 102,
+		G = 103,
+		I = 105,
+		M = 109,
+		Q = 113,
+		R = 114,
+		S = 115,
+		T = 116,
+		V = 118,
+		W = 119,
+		Z = 122,
+		KeypadMultiply = 268,
+		KeypadMinus = 269,
+		KeypadPlus = 270,
+		KeypadEnter = 271,
+		UpArrow = 273,
+		DownArrow = 274,
+		RightShift = 303,
+		LeftShift = 304,
+		LeftControl = 306,
+		LeftAlt = 308,
+		Mouse0 = 323,
+		Mouse1 = 324,
+		Mouse2 = 325,
+		Mouse3 = 326,
+		Mouse4 = 327,
+		Mouse5 = 328,
+		Mouse6 = 329,
+		Joystick1Button0 = 350,
+		Joystick4Button0 = 410
+	}
+}

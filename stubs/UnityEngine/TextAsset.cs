@@ -1,0 +1,18 @@
+// Stand-in for the engine: a text file shipped with the game.
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		private string content;
+
+		public TextAsset(string _text)
+		{
+			this.content = _text;
+		}
+
+		public string text
+		{
+			get { return this.content; }
+		}
+	}
+}

@@ -1,0 +1,19 @@
+// Stand-in for the engine: a web request; nothing is sent off the machine, so each request ends at once with an error.
+namespace UnityEngine
+{
+	public class WWW : YieldInstruction
+	{
+		public bool isDone = true;
+		public string text = string.Empty;
+		public string error;
+
+		public WWW(string _url)
+		{
+			this.error = "No requests leave this machine: " + _url;
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+}
