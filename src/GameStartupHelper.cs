@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using UnityEngine;
 
 /// <summary>
 /// Runs the game's start for the main menu scenes: reads the prefs and the command line
@@ -49,6 +50,24 @@ public class GameStartupHelper
 			{
 				this.SetPref(arg.Substring(1, arg.IndexOf('=') - 1), arg.Substring(arg.IndexOf('=') + 1));
 			}
+		}
+		if (GamePrefs.GetBool(EnumGamePrefs.DedicatedServer))
+		{
+			this.bOpenMainMenuAfterAwake = false;
+			this.StartDedicatedServer();
+		}
+	}
+
+	/// <summary>
+	/// Starts the network as server; its OnServerInitialized message loads the game scene.
+	/// </summary>
+	private void StartDedicatedServer()
+	{
+		Network.incomingPassword = GamePrefs.GetString(EnumGamePrefs.ServerPassword);
+		NetworkConnectionError error = Network.InitializeServer(GamePrefs.GetInt(EnumGamePrefs.ServerMaxPlayerCount), GamePrefs.GetInt(EnumGamePrefs.ServerPort), !GamePrefs.GetBool(EnumGamePrefs.DisableNAT));
+		if (error != NetworkConnectionError.NoError)
+		{
+			Log.Error("Could not start the server: " + error);
 		}
 	}
 

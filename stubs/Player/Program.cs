@@ -8,6 +8,7 @@ public static class Program
 {
 	public const string SceneClient = "SceneMainMenu";
 	public const string SceneDedicated = "SceneIntroDedi";
+	public const string SceneGame = "SceneGame";
 
 	public static int Main(string[] _args)
 	{
@@ -30,11 +31,34 @@ public static class Program
 	{
 		PlayerLoop.Scenes[Program.SceneDedicated] = Program.BuildIntroDedi;
 		PlayerLoop.Scenes[Program.SceneClient] = Program.BuildMainMenu;
+		PlayerLoop.Scenes[Program.SceneGame] = Program.BuildGame;
+	}
+
+	/// <summary>
+	/// The network's ConnectionManager lives in the intro scenes and is kept across scene loads.
+	/// </summary>
+	private static void AddConnectionManager()
+	{
+		if (ConnectionManager.Instance)
+		{
+			return;
+		}
+		GameObject go = new GameObject("ConnectionManager");
+		go.SetActive(false);
+		go.AddComponent<NetworkView>();
+		go.AddComponent<ConnectionManager>().IsPersistant = true;
+		go.SetActive(true);
 	}
 
 	private static void BuildIntroDedi()
 	{
+		Program.AddConnectionManager();
 		new GameObject("MainMenuMonoDedi").AddComponent<MainMenuMonoDedi>();
+	}
+
+	private static void BuildGame()
+	{
+		new GameObject("GameManager").AddComponent<GameManager>();
 	}
 
 	private static void BuildMainMenu()
