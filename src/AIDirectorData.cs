@@ -16,6 +16,20 @@ public class AIDirectorData
 		return AIDirectorData.smells.TryGetValue(_name, out _smell);
 	}
 
+	/// <summary>
+	/// Empties both tables; the sounds config fills the noises again.
+	/// </summary>
+	public static void InitStatic()
+	{
+		AIDirectorData.noises.Clear();
+		AIDirectorData.smells.Clear();
+	}
+
+	public static void Cleanup()
+	{
+		AIDirectorData.InitStatic();
+	}
+
 	public static Dictionary<string, AIDirectorData.Noise> noises = new Dictionary<string, AIDirectorData.Noise>();
 
 	public static Dictionary<string, AIDirectorData.Smell> smells = new Dictionary<string, AIDirectorData.Smell>();

@@ -1015,6 +1015,12 @@ public class Block
 		return _texInst >= 0 && _texInst < this.blockNames.Length && this.blockNames[_texInst] != null;
 	}
 
+	// Whether entities climb it: the block property IsClimbable.
+	public bool IsClimbable
+	{
+		get { return this.Properties.Values.ContainsKey("IsClimbable") && bool.Parse(this.Properties.Values["IsClimbable"]); }
+	}
+
 	public static bool IsNotAir(BlockValue _blockValue)
 	{
 		return !_blockValue.Equals(BlockValue.fd0028);

@@ -242,6 +242,9 @@ public class BlockConstants
 
 	public static float DroppedItemLifetime = 300f;
 
+	// Config files come from the engine's resources rather than from files on disk.
+	public static bool useResources = false;
+
 	// Damage points that destroy a block; the damage a block keeps is a byte, so it stays below this.
 	public static int MaxDamage = 255;
 

@@ -25,4 +25,30 @@ public class BlockFaceFlags
 		}
 		return blockFaceFlag;
 	}
+
+	public static BlockFaceFlag FromBlockFace(BlockFace _face)
+	{
+		return (_face == BlockFace.None) ? BlockFaceFlag.None : (BlockFaceFlag)(1 << (int)_face);
+	}
+
+	public static BlockFace OppositeFace(BlockFace _face)
+	{
+		switch (_face)
+		{
+		case BlockFace.Top:
+			return BlockFace.Bottom;
+		case BlockFace.Bottom:
+			return BlockFace.Top;
+		case BlockFace.North:
+			return BlockFace.South;
+		case BlockFace.South:
+			return BlockFace.North;
+		case BlockFace.West:
+			return BlockFace.East;
+		case BlockFace.East:
+			return BlockFace.West;
+		default:
+			return BlockFace.None;
+		}
+	}
 }

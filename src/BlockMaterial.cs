@@ -155,6 +155,9 @@ public class BlockMaterial
 
 	public int FertileLevel;
 
+	// Blocks of it carry no load, so stability neither passes through them nor holds them.
+	public bool IsNonStructural;
+
 	public bool IsLiquid
 	{
 		get
@@ -168,6 +171,15 @@ public class BlockMaterial
 		get
 		{
 			return this.fd0014;
+		}
+	}
+
+	// Rock: a material of the stone surface category.
+	public bool IsRock
+	{
+		get
+		{
+			return "stone".Equals(this.fd0014);
 		}
 	}
 

@@ -15,7 +15,66 @@ public class BlockShape
 	// Index into MeshDescription.meshes of the mesh the shape draws into.
 	public byte fd0037;
 
-	public bool IsSolid;
+	public virtual bool IsSolid
+	{
+		get { return false; }
+	}
+
+	// How the shape sits among its neighbours, as the shapes set it.
+	public bool hasDecals;
+
+	public bool needsDecayCheck;
+
+	public float modelOffsetY;
+
+	public bool isMultiBlock;
+
+	public bool isNotify;
+
+	public byte lightOpacity;
+
+	public bool isRotatable;
+
+	public bool isDecoration;
+
+	public bool isOmni;
+
+	public bool isFacingEntity;
+
+	public int NameId;
+
+	// Collision boxes of shapes that keep them, relative to the block's corner.
+	protected Bounds[] boundsArr;
+
+	// Texture coordinates of a face's corners and middle, and the tangent of upright panels.
+	public static readonly Vector2 uvZero = new Vector2(0f, 0f);
+
+	public static readonly Vector2 uvOne = new Vector2(1f, 1f);
+
+	public static readonly Vector2 uvRightBot = new Vector2(1f, 0f);
+
+	public static readonly Vector2 uvLeftTop = new Vector2(0f, 1f);
+
+	public static readonly Vector2 uvMidBot = new Vector2(0.5f, 0f);
+
+	public static readonly Vector2 uvMidTop = new Vector2(0.5f, 1f);
+
+	public static readonly Vector2 uvMiddle = new Vector2(0.5f, 0.5f);
+
+	public static readonly Vector3 tngRight = Vector3.right;
+
+	// The mesh slot the shape draws into, under the names the shapes use for it.
+	public byte meshIndex
+	{
+		get { return this.fd0037; }
+		set { this.fd0037 = value; }
+	}
+
+	public byte textureId
+	{
+		get { return this.fd0037; }
+		set { this.fd0037 = value; }
+	}
 
 	public virtual void Init(Block _block)
 	{
@@ -107,7 +166,108 @@ public class BlockShape
 		meshBuilder.AddQuad(_vertices, _colors, this.block.GetUVRect((int)this.fd0037, _face, _vertices, _blockValue), meshBuilder.FindOrCreateSubMesh(textureId, textureId, textureId));
 	}
 
+	// What the chunk mesher draws of the block besides its faces: shapes without faces draw themselves whole.
 	public virtual void renderDecorations(BlockValue _blockValue, Vector3 _drawPos, Vector3[] _vertices, LightingAround _lightingAround, MeshBuilder[] _meshes)
 	{
+		this.renderFull(_blockValue, _drawPos, _vertices, _lightingAround, _meshes);
+	}
+
+	// Draws the whole shape at _drawPos, turned by the block's rotation; _vertices are the cell's eight corners, or null.
+	public virtual void renderFull(BlockValue _blockValue, Vector3 _drawPos, Vector3[] _vertices, LightingAround _lightingAround, MeshBuilder[] _meshes)
+	{
+	}
+
+	// Bits of the MeshDescription slots the shape draws into.
+	public virtual int GetMeshMask()
+	{
+		return 1 << this.fd0037;
+	}
+
+	public virtual Quaternion GetRotation(BlockValue _blockValue)
+	{
+		return Quaternion.identity;
+	}
+
+	// The rotation value after one step left or right; unrotated shapes keep theirs.
+	public virtual byte Rotate(bool _bLeft, int _rotation)
+	{
+		return (byte)_rotation;
+	}
+
+	// The block turned a quarter about the vertical axis.
+	public virtual BlockValue RotateY(bool _bLeft, BlockValue _blockValue)
+	{
+		_blockValue.rotation = this.Rotate(_bLeft, _blockValue.rotation);
+		return _blockValue;
+	}
+
+	// The light on the side of the block that faces _dir once turned by _rotation: the neighbour's light there, shaded as a side facing that way.
+	private Lighting lightFacing(byte _rotation, Vector3 _dir, LightingAround _lightingAround)
+	{
+		BlockValue blockValue = BlockValue.Air;
+		blockValue.rotation = _rotation;
+		Vector3 dir = this.GetRotation(blockValue) * _dir;
+		Lighting lighting;
+		if (dir.y > 0.5f)
+		{
+			lighting = _lightingAround[LightingAround.Pos.YPlus];
+			lighting.side = MeshBuilder.fd003e;
+		}
+		else if (dir.y < -0.5f)
+		{
+			lighting = _lightingAround[LightingAround.Pos.YMinus];
+			lighting.side = MeshBuilder.fd003f;
+		}
+		else if (dir.x > 0.5f)
+		{
+			lighting = _lightingAround[LightingAround.Pos.XPlus];
+			lighting.side = MeshBuilder.fd003d;
+		}
+		else if (dir.x < -0.5f)
+		{
+			lighting = _lightingAround[LightingAround.Pos.XMinus];
+			lighting.side = MeshBuilder.fd003b;
+		}
+		else if (dir.z > 0.5f)
+		{
+			lighting = _lightingAround[LightingAround.Pos.ZPlus];
+			lighting.side = MeshBuilder.fd003c;
+		}
+		else
+		{
+			lighting = _lightingAround[LightingAround.Pos.ZMinus];
+			lighting.side = MeshBuilder.fd003a;
+		}
+		return lighting;
+	}
+
+	protected Lighting lightTop(byte _rotation, LightingAround _lightingAround)
+	{
+		return this.lightFacing(_rotation, Vector3.up, _lightingAround);
+	}
+
+	protected Lighting lightBottom(byte _rotation, LightingAround _lightingAround)
+	{
+		return this.lightFacing(_rotation, Vector3.zero - Vector3.up, _lightingAround);
+	}
+
+	protected Lighting lightNorth(byte _rotation, LightingAround _lightingAround)
+	{
+		return this.lightFacing(_rotation, Vector3.forward, _lightingAround);
+	}
+
+	protected Lighting lightSouth(byte _rotation, LightingAround _lightingAround)
+	{
+		return this.lightFacing(_rotation, Vector3.zero - Vector3.forward, _lightingAround);
+	}
+
+	protected Lighting lightEast(byte _rotation, LightingAround _lightingAround)
+	{
+		return this.lightFacing(_rotation, Vector3.right, _lightingAround);
+	}
+
+	protected Lighting lightWest(byte _rotation, LightingAround _lightingAround)
+	{
+		return this.lightFacing(_rotation, Vector3.zero - Vector3.right, _lightingAround);
 	}
 }

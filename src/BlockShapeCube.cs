@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // A full unit cube: solid, one block high, and covering all six sides. Air (type 0) keeps the shape of the
-// placeholder it is made from, so a cube of type 0 draws and covers nothing.
+// placeholder it is made from, so a cube of type 0 is not solid and draws and covers nothing.
 public class BlockShapeCube : BlockShape
 {
 	// The eight corners: 0..3 run round the z = 0 side from the origin (up, across, down), 4..7 the same at z = 1.
@@ -17,9 +17,9 @@ public class BlockShapeCube : BlockShape
 		new Vector3(1f, 0f, 1f)
 	};
 
-	public BlockShapeCube()
+	public override bool IsSolid
 	{
-		this.IsSolid = true;
+		get { return this.block.BlockId != 0; }
 	}
 
 	public override bool IsMovementBlocked(BlockValue _blockValue, BlockFace _face)

@@ -58,7 +58,7 @@ public class BlockShapeWedged60CurbGrass : BlockShapeWedged60Curb
     {
         base.renderFull(_blockValue, _drawPos, _vertices, _lightingAround, _meshes);
         // Grass is lit with the light from the cell above rather than the cell's own light.
-        _lightingAround[LightingAround.Pos.Middle] = _lightingAround[LightingAround.Pos.Yp1];
+        _lightingAround[LightingAround.Pos.Middle] = _lightingAround[LightingAround.Pos.YPlus];
         Vector3[] array = rotateVertices(this.vertices, _drawPos, _blockValue);
         // The grass corners replace slots 0, 3, 4 and 7 of the caller's array; passing null leaves
         // that array untouched.

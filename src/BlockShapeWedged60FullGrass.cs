@@ -42,7 +42,7 @@ public class BlockShapeWedged60FullGrass : BlockShapeWedged60Full
 		// The grass sits above the wedge, so it takes the lighting from the cell above instead of
 		// the block's own cell. This overwrites the caller's lighting object after the base wedge
 		// is drawn.
-		_lightingAround[LightingAround.Pos.Middle] = _lightingAround[LightingAround.Pos.Yp1];
+		_lightingAround[LightingAround.Pos.Middle] = _lightingAround[LightingAround.Pos.YPlus];
 		
 		//the rotated vertices from the base class
 		Vector3[] rotatedVertices = rotateVertices(vertices, _drawPos, _blockValue);

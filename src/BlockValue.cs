@@ -22,6 +22,12 @@ public struct BlockValue
 		set { this.set(0, BlockValue.fd0017, (uint)value); }
 	}
 
+	public int blockNumber
+	{
+		get { return this.type; }
+		set { this.type = value; }
+	}
+
 	public int Type
 	{
 		get { return this.type; }
@@ -40,21 +46,27 @@ public struct BlockValue
 		set { this.set(12, 1u, value ? 1u : 0u); }
 	}
 
-	public byte meta2
+	public int meta2
 	{
-		get { return (byte)this.get(13, 7u); }
-		set { this.set(13, 7u, value); }
+		get { return (int)this.get(13, 7u); }
+		set { this.set(13, 7u, (uint)value); }
 	}
 
 	public byte Meta2
 	{
-		get { return this.meta2; }
+		get { return (byte)this.meta2; }
+		set { this.meta2 = value; }
+	}
+
+	public byte texture
+	{
+		get { return (byte)this.meta2; }
 		set { this.meta2 = value; }
 	}
 
 	public byte prop0047
 	{
-		get { return this.meta2; }
+		get { return (byte)this.meta2; }
 		set { this.meta2 = value; }
 	}
 
@@ -80,6 +92,12 @@ public struct BlockValue
 	{
 		get { return (byte)this.get(20, 15u); }
 		set { this.set(20, 15u, value); }
+	}
+
+	public byte rotation
+	{
+		get { return this.Rotation; }
+		set { this.Rotation = value; }
 	}
 
 	public byte prop0046

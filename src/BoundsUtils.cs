@@ -11,4 +11,15 @@ public static class BoundsUtils
 		bounds.SetMinMax(new Vector3(_minX, _minY, _minZ), new Vector3(_maxX, _maxY, _maxZ));
 		return bounds;
 	}
+
+	public static Bounds BoundsForMinMax(float _minX, float _minY, float _minZ, float _maxX, float _maxY, float _maxZ)
+	{
+		return BoundsUtils.FromMinMax(_minX, _minY, _minZ, _maxX, _maxY, _maxZ);
+	}
+
+	// A box from the block's corner: its lowest and highest corners.
+	public static Bounds fromOriginCube(float _minX, float _minY, float _minZ, float _maxX, float _maxY, float _maxZ)
+	{
+		return BoundsUtils.FromMinMax(_minX, _minY, _minZ, _maxX, _maxY, _maxZ);
+	}
 }

@@ -29,6 +29,13 @@ public class Chunk : IChunk, IMemoryPoolableObject
 
 	public bool isModified;
 
+	// The chunk's geometry as the world last meshed it, one MeshBuilder per MeshDescription slot; null before.
+	public MeshBuilder[] Meshes;
+
+	public bool InProgressSaving;
+
+	public bool InProgressUnloading;
+
 	private ChunkCoordinates[] layers = new ChunkCoordinates[256];
 
 	private ChunkDensityLayer[] densities = new ChunkDensityLayer[256];
@@ -38,11 +45,33 @@ public class Chunk : IChunk, IMemoryPoolableObject
 
 	private byte[] heights = new byte[256];
 
+	// The height of the terrain (what its densities make) per column, apart from the blocks built on it.
+	private byte[] terrainHeights = new byte[256];
+
 	private AtmosphereBlend[] biomeIntensities = new AtmosphereBlend[256];
 
 	private Dictionary<Vector3i, TileEntity> tileEntities = new Dictionary<Vector3i, TileEntity>();
 
 	private List<EntityBlockCreationData> blockEntities = new List<EntityBlockCreationData>();
+
+	private List<EntitySpawner> entitySpawners = new List<EntitySpawner>();
+
+	public bool NeedsSaving
+	{
+		get { return this.isModified; }
+	}
+
+	// Saving is the only work that holds a chunk besides unloading.
+	public bool IsLockedExceptUnloading
+	{
+		get { return this.InProgressSaving; }
+	}
+
+	// Taken back from the save queue: its mesh went with it, so it is rebuilt.
+	public void OnLoadedFromCache()
+	{
+		this.NeedsRegeneration = true;
+	}
 
 	public long Key
 	{
@@ -62,9 +91,11 @@ public class Chunk : IChunk, IMemoryPoolableObject
 		}
 		System.Array.Clear(this.light, 0, this.light.Length);
 		System.Array.Clear(this.heights, 0, this.heights.Length);
+		System.Array.Clear(this.terrainHeights, 0, this.terrainHeights.Length);
 		this.ResetBiomeIntensity(AtmosphereBlend.Default);
 		this.tileEntities.Clear();
 		this.blockEntities.Clear();
+		this.entitySpawners.Clear();
 		this.NeedsRegeneration = false;
 		this.NeedsLightCalculation = true;
 		this.NeedsDecoration = true;
@@ -128,9 +159,69 @@ public class Chunk : IChunk, IMemoryPoolableObject
 		this.isModified = true;
 	}
 
+	// How many blocks of the layer BlockTicker ticks: those that are force enabled.
+	public int GetTickRefCount(int _y)
+	{
+		return (this.layers[_y] != null) ? this.layers[_y].GetSolidBlockCount() : 0;
+	}
+
 	public int GetHeight(int _offs)
 	{
 		return this.heights[_offs];
+	}
+
+	public byte GetHeight(int _x, int _z)
+	{
+		return this.heights[ChunkCoordinates.ToLocalIndex(_x, _z)];
+	}
+
+	public void SetHeight(int _x, int _z, byte _h)
+	{
+		this.heights[ChunkCoordinates.ToLocalIndex(_x, _z)] = _h;
+	}
+
+	public byte GetTerrainHeight(int _x, int _z)
+	{
+		return this.terrainHeights[ChunkCoordinates.ToLocalIndex(_x, _z)];
+	}
+
+	public void SetTerrainHeight(int _x, int _z, byte _h)
+	{
+		this.terrainHeights[ChunkCoordinates.ToLocalIndex(_x, _z)] = _h;
+	}
+
+	public void SetBlockRaw(int _offs, int _y, BlockValue _blockValue)
+	{
+		this.SetBlockRaw(_offs & 15, _y, _offs >> 4, _blockValue);
+	}
+
+	// Stability is worked out anew from here.
+	public void ResetStability()
+	{
+		for (int y = 0; y < 256; y++)
+		{
+			if (this.layers[y] != null)
+			{
+				this.layers[y].ClearStability();
+			}
+		}
+	}
+
+	// Full sun light above each column's height, none at or below it.
+	public void RefreshSunlight()
+	{
+		for (int offs = 0; offs < 256; offs++)
+		{
+			for (int y = 0; y < 256; y++)
+			{
+				this.SetLight(offs & 15, y, offs >> 4, (byte)(y > this.heights[offs] ? 15 : 0), Chunk.LIGHT_TYPE.SUN);
+			}
+		}
+	}
+
+	public void OnDecorated()
+	{
+		this.NeedsDecoration = false;
 	}
 
 	public bool HasSameSolidState(int _y)
@@ -219,6 +310,12 @@ public class Chunk : IChunk, IMemoryPoolableObject
 		return (byte)((_type == Chunk.LIGHT_TYPE.SUN) ? (v & 15) : (v >> 4));
 	}
 
+	// The brighter of the sun and block light at the block, from 0 to 1.
+	public float GetLightBrightness(int _x, int _y, int _z, ChunkManager _chunkManager)
+	{
+		return (float)GameUtils.MaxInt(this.GetLight(_x, _y, _z, Chunk.LIGHT_TYPE.SUN), this.GetLight(_x, _y, _z, Chunk.LIGHT_TYPE.BLOCK)) / 15f;
+	}
+
 	public void SetLight(int _x, int _y, int _z, byte _v, Chunk.LIGHT_TYPE _type)
 	{
 		int idx = (_x & 15) + ((_z & 15) << 4) + (_y << 8);
@@ -240,10 +337,37 @@ public class Chunk : IChunk, IMemoryPoolableObject
 		}
 	}
 
+	public AtmosphereBlend GetBiomeIntensity(int _x, int _z)
+	{
+		return this.biomeIntensities[ChunkCoordinates.ToLocalIndex(_x, _z)];
+	}
+
+	public void SetBiomeIntensity(int _x, int _z, AtmosphereBlend _v)
+	{
+		this.biomeIntensities[ChunkCoordinates.ToLocalIndex(_x, _z)] = _v;
+	}
+
+	/// <summary>
+	/// The static entity spawners standing in this chunk.
+	/// </summary>
+	public List<EntitySpawner> GetEntitySpawners()
+	{
+		return this.entitySpawners;
+	}
+
 	public void AddTileEntity(TileEntity _te)
 	{
 		this.tileEntities[_te.localChunkPos] = _te;
 		this.isModified = true;
+	}
+
+	// Each tile entity's work of the world's tick.
+	public void UpdateTileEntities(World _world)
+	{
+		foreach (TileEntity te in new List<TileEntity>(this.tileEntities.Values))
+		{
+			te.UpdateTick(_world);
+		}
 	}
 
 	public TileEntity GetTileEntity(Vector3i _localPos)
@@ -319,6 +443,7 @@ public class Chunk : IChunk, IMemoryPoolableObject
 		}
 		_bw.Write(this.light);
 		_bw.Write(this.heights);
+		_bw.Write(this.terrainHeights);
 		for (int i = 0; i < this.biomeIntensities.Length; i++)
 		{
 			this.biomeIntensities[i].md000d(_bw);
@@ -354,6 +479,7 @@ public class Chunk : IChunk, IMemoryPoolableObject
 		}
 		this.light = _br.ReadBytes(this.light.Length);
 		this.heights = _br.ReadBytes(this.heights.Length);
+		this.terrainHeights = _br.ReadBytes(this.terrainHeights.Length);
 		for (int i = 0; i < this.biomeIntensities.Length; i++)
 		{
 			this.biomeIntensities[i].md000e(_br);

@@ -50,6 +50,29 @@ public class ChunkCluster : IChunkAccess
 		return chunk;
 	}
 
+	public List<Chunk> GetChunkArrayCopySync()
+	{
+		return new List<Chunk>(this.chunks.Values);
+	}
+
+	public Chunk GetChunkSync(long _key)
+	{
+		Chunk chunk;
+		this.chunks.TryGetValue(_key, out chunk);
+		return chunk;
+	}
+
+	// How big its blocks are in the world.
+	public float GetScale()
+	{
+		return (float)this.BlockSize;
+	}
+
+	public BlockValue GetBlock(int _x, int _y, int _z)
+	{
+		return this.GetBlock(new Vector3i(_x, _y, _z));
+	}
+
 	public IChunk GetChunkSync(int _x, int _y, int _z)
 	{
 		return this.GetChunkSync(_x, _z);

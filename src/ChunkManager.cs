@@ -20,6 +20,14 @@ public class ChunkManager
 		this.world = _world;
 	}
 
+	/// <summary>
+	/// The biomes of the generated world by id; none for a world only read from disc.
+	/// </summary>
+	public Dictionary<uint, Biome> GetBiomeMap()
+	{
+		return (BiomeGrid.Instance != null) ? BiomeGrid.Instance.Biomes.GetBiomeMap() : new Dictionary<uint, Biome>();
+	}
+
 	public void RemoveChunkObserver(ChunkManager.ChunkObserver _observer)
 	{
 		this.observers.Remove(_observer);

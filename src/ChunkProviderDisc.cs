@@ -1,7 +1,7 @@
 using System.IO;
 using UnityEngine;
 
-// Loads chunks from disc and saves them there, one file per chunk: a game keeps its chunks in its save and starts from the level's own; editing a level writes the level itself.
+// Loads chunks from the region files on disc and saves them there through a RegionFileManager: a game keeps its chunks in its save and starts from the level's own; editing a level writes the level itself.
 public class ChunkProviderDisc : IChunkProvider
 {
 	protected World world;
@@ -15,6 +15,11 @@ public class ChunkProviderDisc : IChunkProvider
 	private string loadDir;
 
 	private string saveDir;
+
+	private RegionFileManager regionFileManager;
+
+	// The level's static entity spawners (entityspawners.xml in its folder), put into its chunks as they come.
+	protected StaticEntitySpawnerDecorator entitySpawnerDecorator;
 
 	public ChunkProviderDisc(WorldFileHeader _header, string _levelName, string _gameName)
 	{
@@ -38,39 +43,23 @@ public class ChunkProviderDisc : IChunkProvider
 		}
 		else
 		{
-			this.saveDir = GamePrefs.GetString(EnumGamePrefs.SaveGameFolder) + "/" + this.levelName + "/" + this.gameName + "/Region";
+			this.saveDir = StaticDirectories.GetSaveGameRegionDir();
 		}
 		Directory.CreateDirectory(this.saveDir);
+		this.regionFileManager = new RegionFileManager(this.loadDir, this.saveDir, 0, true);
+		this.entitySpawnerDecorator = new StaticEntitySpawnerDecorator(_world);
+		this.entitySpawnerDecorator.Load(GameUtils.GetRelativePath("Data/Worlds"), this.levelName);
 		return true;
 	}
 
-	private static string chunkFile(string _dir, int _x, int _z)
-	{
-		return _dir + "/c." + _x + "." + _z + "." + SaveFileInfo.EXT;
-	}
-
+	// A chunk that was saved is finished: only finished chunks are saved.
 	public virtual void GetChunk(int _x, int _z)
 	{
-		string path = ChunkProviderDisc.chunkFile(this.saveDir, _x, _z);
-		if (!File.Exists(path))
+		Chunk chunk = this.regionFileManager.GetChunkSync(WorldChunkCache.MakeChunkKey(_x, _z));
+		if (chunk != null)
 		{
-			path = ChunkProviderDisc.chunkFile(this.loadDir, _x, _z);
-			if (!File.Exists(path))
-			{
-				return;
-			}
-		}
-		using (BinaryReader br = new BinaryReader(File.OpenRead(path)))
-		{
-			if (br.ReadByte() != 116 || br.ReadByte() != 116 || br.ReadByte() != 99 || br.ReadByte() != 0)
-			{
-				Log.Error("Wrong chunk header in " + path);
-				return;
-			}
-			uint version = br.ReadUInt32();
-			Chunk chunk = ChunkMemoryPools.PoolChunks.AllocSync(true);
-			chunk.load(br, version);
-			chunk.NeedsRegeneration = true;
+			chunk.NeedsDecoration = false;
+			this.entitySpawnerDecorator.DecorateChunk(this.world, chunk, this.world.GetRand());
 			this.world.ChunkCache.AddChunkSync(chunk);
 		}
 	}
@@ -84,18 +73,48 @@ public class ChunkProviderDisc : IChunkProvider
 
 	public void SaveAll()
 	{
+		this.regionFileManager.MakePersistent(this.world.ChunkCache, false);
+		this.regionFileManager.WaitSaveDone();
 		foreach (Chunk chunk in this.world.ChunkCache.chunks.Values)
 		{
-			using (BinaryWriter bw = new BinaryWriter(File.Create(ChunkProviderDisc.chunkFile(this.saveDir, chunk.X, chunk.Z))))
-			{
-				bw.Write((byte)116);
-				bw.Write((byte)116);
-				bw.Write((byte)99);
-				bw.Write((byte)0);
-				bw.Write(Chunk.WORLD_HEADER_VERSION);
-				chunk.save(bw);
-			}
 			chunk.isModified = false;
+		}
+		if (this.world.IsEditor())
+		{
+			this.entitySpawnerDecorator.Save(GameUtils.GetRelativePath("Data/Worlds"), this.levelName);
+		}
+	}
+
+	public StaticEntitySpawnerDecorator GetDynamicEntitySpawnerDecorator()
+	{
+		return this.entitySpawnerDecorator;
+	}
+
+	public virtual IBiomeProvider GetBiomeProvider()
+	{
+		return null;
+	}
+
+	public virtual TerrainGenerator GetTerrainGenerator()
+	{
+		return null;
+	}
+
+	/// <summary>
+	/// A generated world's map images: TerrainMapGenerator draws the 1024 x 1024 blocks from the
+	/// origin (what the generatemap command asks for) into Assets/Test.png and Assets/Test_n.png.
+	/// </summary>
+	public void GetOverviewMap(Vector2i _startPos, Vector2i _size, System.Action _onDone)
+	{
+		if (this.GetTerrainGenerator() == null)
+		{
+			Log.Out("No overview map: world " + this.levelName + " is not generated");
+			return;
+		}
+		new TerrainMapGenerator().GenerateTerrain(this);
+		if (_onDone != null)
+		{
+			_onDone();
 		}
 	}
 }

@@ -5,6 +5,13 @@ public abstract class ConsoleCommand
 {
 	public bool IsExecuteOnClient;
 
+	protected ConsoleSdtd m_Console;
+
+	public ConsoleCommand(ConsoleSdtd _console)
+	{
+		this.m_Console = _console;
+	}
+
 	/// <summary>
 	/// The names the command is called by; an empty one is unused.
 	/// </summary>

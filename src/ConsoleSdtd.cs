@@ -215,8 +215,9 @@ public class ConsoleSdtd : GuiWindow
         {
             lock (this.controlCommands)
             {
-                this.ExecuteRemoteCmdInternal(this.controlCommands[0], false);
+                string command = this.controlCommands[0];
                 this.controlCommands.RemoveAt(0);
+                this.ExecuteRemoteCmdInternal(command, false);
             }
         }
         ConsoleOutputSeparator.C_Run(this);

@@ -17,6 +17,25 @@ public class CraftingManager
 		CraftingManager.recipes.Clear();
 	}
 
+	public static void Cleanup()
+	{
+		CraftingManager.ClearAllRecipes();
+	}
+
+	// The recipes of a crafting area ("forge", "campfire").
+	public static List<Recipe> GetCraftingAreaRecipes(string _craftingArea)
+	{
+		List<Recipe> list = new List<Recipe>();
+		for (int i = 0; i < CraftingManager.recipes.Count; i++)
+		{
+			if (CraftingManager.recipes[i].craftingArea == _craftingArea)
+			{
+				list.Add(CraftingManager.recipes[i]);
+			}
+		}
+		return list;
+	}
+
 	public static Recipe[] GetAllRecipes()
 	{
 		return CraftingManager.recipes.ToArray();

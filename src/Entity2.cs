@@ -9,9 +9,20 @@ public class Entity2 : MonoBehaviour
 
 	public const int InvalidId = -1;
 
+	public Vector3i GetBlockPosition()
+	{
+		return World.worldToBlockPos(this.position);
+	}
+
 	public Vector3 GetPosition()
 	{
 		return this.position;
+	}
+
+	// How brightly the world lights the entity's block, from 0 to 1.
+	public float GetLightBrightness()
+	{
+		return this.world.GetLightBrightness(this.GetBlockPosition());
 	}
 
 	public float GetWeight()
@@ -62,6 +73,14 @@ public class Entity2 : MonoBehaviour
 		}
 	}
 
+	public bool fd00b2
+	{
+		get
+		{
+			return this.isEntityRemote;
+		}
+	}
+
 	/// <summary>
 	/// Where a smell the entity gives off is placed: at the entity.
 	/// </summary>
@@ -88,6 +107,11 @@ public class Entity2 : MonoBehaviour
 	public int entityId = Entity2.InvalidEntityId;
 
 	public int entityClass;
+
+	public EntityType entityType;
+
+	// The entity's model.
+	public EModelBase emodel;
 
 	public World world;
 

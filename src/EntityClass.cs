@@ -22,6 +22,11 @@ public class EntityClass
 		return -1;
 	}
 
+	public static void Cleanup()
+	{
+		EntityClass.list.Clear();
+	}
+
 	public static Dictionary<int, EntityClass> list = new Dictionary<int, EntityClass>();
 
 	public string entityClassName;

@@ -18,5 +18,18 @@ public class EntityFactory
 		return entity;
 	}
 
+	/// <summary>
+	/// A fresh configuration numbers its entities from 1 again.
+	/// </summary>
+	public static void InitStatic()
+	{
+		EntityFactory.nextEntityId = 1;
+	}
+
+	public static void Cleanup()
+	{
+		EntityFactory.nextEntityId = 1;
+	}
+
 	private static int nextEntityId = 1;
 }

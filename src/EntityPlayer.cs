@@ -4,6 +4,11 @@
 /// </summary>
 public class EntityPlayer : EntityAlive
 {
+	public EntityPlayer()
+	{
+		this.entityType = EntityType.Player;
+	}
+
 	public override int BelongsPlayerId
 	{
 		get

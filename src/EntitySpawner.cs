@@ -16,6 +16,9 @@ public class EntitySpawner
 	public EntitySpawner(string _entitySpawnerClassName, Vector3i _position, Vector3i _size, int _triggerDiameter)
 	{
 		this.entitySpawnerClassName = _entitySpawnerClassName;
+		this.position = _position;
+		this.size = _size;
+		this.triggerDiameter = _triggerDiameter;
 	}
 
 	/// <summary>
@@ -65,6 +68,13 @@ public class EntitySpawner
 	}
 
 	public string entitySpawnerClassName;
+
+	// Where it stands (the middle of its box), its box's size and the width of the area a player triggers it in.
+	public Vector3i position;
+
+	public Vector3i size;
+
+	public int triggerDiameter;
 
 	public int CurrentWave;
 }

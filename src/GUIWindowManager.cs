@@ -92,6 +92,21 @@ public class GUIWindowManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Opens the window if it is closed, closes it if it is open.
+	/// </summary>
+	public void SwitchVisible(string _id)
+	{
+		if (this.IsWindowOpen(_id))
+		{
+			this.Close(_id);
+		}
+		else
+		{
+			this.Open(_id, false);
+		}
+	}
+
 	public bool IsWindowOpen(string _id)
 	{
 		foreach (GuiWindow window in this.openWindows)

@@ -15,6 +15,9 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 
 	public static bool bPhysicsActive = true;
 
+	// Whether blocks get their ticks (the debug menu turns it off).
+	public static bool bTickingActive = true;
+
 	/// <summary>
 	/// The version a client must send at login.
 	/// </summary>
@@ -73,12 +76,14 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	protected void Start()
 	{
 		this.isServer = Network.isServer || GameManager.IsDedicatedServer;
+		// The blocks, items and other config the world is made of come first.
+		WorldStaticData.Init2(false, (MeshDescriptionCollection)UnityEngine.Object.FindObjectOfType(typeof(MeshDescriptionCollection)), GameManager.IsDedicatedServer);
 		this.timeOfDayIncPerSec = 24000f / (float)(GamePrefs.GetInt(EnumGamePrefs.DayNightLength) * 60);
 		ConnectionManager cm = SingletonMonoBehaviour<ConnectionManager>.Instance;
 		cm.gameManager = this;
 		if (this.isServer)
 		{
-			this.chunkProvider = new ChunkProviderDisc(new WorldFileHeader(), GamePrefs.GetString(EnumGamePrefs.GameWorld), GamePrefs.GetString(EnumGamePrefs.GameName));
+			this.chunkProvider = GameManager.createChunkProvider();
 			this.createWorld(this.chunkProvider);
 			cm.StartServer(GamePrefs.GetInt(EnumGamePrefs.ServerPort), this, this.AddSingleTask);
 			this.gameStateManager.StartGame(true);
@@ -87,7 +92,7 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 			{
 				this.startRemoteConsoles();
 			}
-			Log.Out("Game started: " + GamePrefs.GetString(EnumGamePrefs.GameName) + " in " + GamePrefs.GetString(EnumGamePrefs.GameWorld));
+			Log.Out("Game started: " + GamePrefs.GetString(EnumGamePrefs.GameName) + " in " + GamePrefs.GetString(EnumGamePrefs.GameWorld) + "; the server is ready on port " + GamePrefs.GetInt(EnumGamePrefs.ServerPort));
 			return;
 		}
 		cm.StartClient(this.AddSingleTask);
@@ -134,13 +139,27 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		{
 			this.World.aiDirector.Tick((double)Time.deltaTime);
 		}
+		if (this.isGameRunning)
+		{
+			this.World.OnUpdateTick();
+		}
+		if (this.isGameRunning && this.World.trackingManager != null)
+		{
+			this.World.trackingManager.UpdateTrackers();
+		}
 	}
 
 	protected void OnApplicationQuit()
 	{
 		if (this.isServer && this.World != null)
 		{
+			this.savePlayers();
 			this.SaveAndCleanupWorld();
+		}
+		if (this.isServer)
+		{
+			// The admin file lies in the save-game folder, which the world's save made.
+			this.adminTools.Save();
 		}
 		if (this.m_GUIConsole.telnetServer != null)
 		{
@@ -182,16 +201,109 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	/// <summary>
 	/// Only the server's world has an AI director.
 	/// </summary>
+	/// <summary>
+	/// The world GameWorld names: a level made before (Data/Worlds/&lt;name&gt;/main.ttw, such as a flat world) is read
+	/// from disc; any other name is a world generated with the name as its seed.
+	/// </summary>
+	private static IChunkProvider createChunkProvider()
+	{
+		string levelName = GamePrefs.GetString(EnumGamePrefs.GameWorld);
+		if (File.Exists(GameUtils.GetRelativePath("Data/Worlds") + "/" + levelName + "/main.ttw"))
+		{
+			return new ChunkProviderDisc(new WorldFileHeader(), levelName, GamePrefs.GetString(EnumGamePrefs.GameName));
+		}
+		return new ChunkProviderGenerateWorld(levelName, GamePrefs.GetString(EnumGamePrefs.GameName));
+	}
+
 	private void createWorld(IChunkProvider _chunkProvider)
 	{
 		this.World = new World();
 		this.World.Init(this, _chunkProvider, new GameObject("Chunks").transform, this.isServer ? new AIDirector(this.World) : null, false);
 		this.m_ChunkManager = this.World.m_ChunkManager;
+		this.worldEnvironment = (WorldEnvironmentAbstract)UnityEngine.Object.FindObjectOfType(typeof(WorldEnvironmentAbstract));
+		this.addConsoleCommands();
+	}
+
+	/// <summary>
+	/// Every command of the console, on the world just made.
+	/// </summary>
+	private void addConsoleCommands()
+	{
+		ConsoleSdtd c = this.m_GUIConsole;
+		c.commands.Clear();
+		c.AddCommand(new Command_listplayers(c, this.World));
+		c.AddCommand(new Command_listthreads(c));
+		c.AddCommand(new Command_kick(c, this));
+		c.AddCommand(new Command_ban(c, this));
+		c.AddCommand(new Command_admin(c, this));
+		c.AddCommand(new Command_mod(c, this));
+		c.AddCommand(new Command_whitelist(c, this));
+		c.AddCommand(new Command_cp(c, this));
+		c.AddCommand(new Command_say(c, this));
+		c.AddCommand(new Command_shutdown(c, this));
+		c.AddCommand(new Command_saveworld(c, this));
+		c.AddCommand(new Command_gameover(c, this));
+		c.AddCommand(new Command_debugmenu(c, this));
+		c.AddCommand(new Command_enablescope(c));
+		c.AddCommand(new Command_aiddebug(c));
+		c.AddCommand(new Command_sounddebug(c));
+		c.AddCommand(new Command_spawnwanderinghorde(c, this));
+		c.AddCommand(new Command_spawnairdrop(c, this));
+		c.AddCommand(new Command_shownexthordetime(c, this));
+		c.AddCommand(new Command_buff(c, this));
+		c.AddCommand(new Command_debuff(c, this));
+		c.AddCommand(new Command_smoothworld(c, this));
+		c.AddCommand(new Command_generatemap(c, this));
+		c.AddCommand(new Command_convertdtm(c, this));
+	}
+
+	/// <summary>
+	/// Ends the game: the quit saves the world, the players and the admin file.
+	/// </summary>
+	public void Shutdown()
+	{
+		Application.Quit();
+	}
+
+	public IChunkProvider ChunkProvider
+	{
+		get { return this.chunkProvider; }
 	}
 
 	public NetworkView GetRPCNetworkView()
 	{
 		return SingletonMonoBehaviour<ConnectionManager>.Instance.networkView;
+	}
+
+	// The scene's sun, moon and daylight; a dedicated server has none.
+	public WorldEnvironmentAbstract worldEnvironment;
+
+	public GameStateManager gameStatsManager
+	{
+		get { return this.gameStateManager; }
+	}
+
+	public GUIWindowManager GetWindowManager()
+	{
+		return this.windowManager;
+	}
+
+	public PersistentPlayerList GetPersistentPlayerList()
+	{
+		return this.persistentPlayers;
+	}
+
+	/// <summary>
+	/// A line of text (a localization key) for the local player, in the tooltip window; a dedicated
+	/// server has no windows to show it in.
+	/// </summary>
+	public void ShowTooltip(string _text)
+	{
+		if (NGUIWindowManager.Instance != null)
+		{
+			NGUIWindowManager.Instance.SetLabelText(EnumNGUIWindow.TooltipLine, _text, true);
+			NGUIWindowManager.Instance.Show(EnumNGUIWindow.TooltipLine, true);
+		}
 	}
 
 	public GameStateManager GetGameStateManager()
@@ -200,9 +312,9 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	}
 
 	/// <summary>
-	/// Writes the chunks and the world's header, then drops the world.
+	/// Writes the chunks and the world's header.
 	/// </summary>
-	public void SaveAndCleanupWorld()
+	public void SaveWorld()
 	{
 		if (this.chunkProvider != null)
 		{
@@ -212,6 +324,11 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 			Directory.CreateDirectory(StaticDirectories.GetSaveGameDir());
 			header.Save(StaticDirectories.GetSaveGameDir() + "/main.ttw");
 		}
+	}
+
+	public void SaveAndCleanupWorld()
+	{
+		this.SaveWorld();
 		this.Cleanup();
 	}
 
@@ -323,6 +440,24 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 			}
 		}
 		return pdf;
+	}
+
+	/// <summary>
+	/// Writes each connected client's player where it stands.
+	/// </summary>
+	private void savePlayers()
+	{
+		ConnectionManager cm = SingletonMonoBehaviour<ConnectionManager>.Instance;
+		foreach (int clientId in new List<int>(this.clientPlayerIds.Keys))
+		{
+			EntityPlayer player = this.World.GetEntity(cm.GetEntityIdForClientId(clientId)) as EntityPlayer;
+			if (player != null)
+			{
+				PlayerDataFile pdf = new PlayerDataFile();
+				pdf.FromPlayer(player);
+				this.SavePlayerData(clientId, pdf);
+			}
+		}
 	}
 
 	public void SavePlayerData(int _clientId, PlayerDataFile _playerDataFile)
@@ -487,6 +622,19 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 			break;
 		}
 		this.ChatMessage(text, -1, "Server", false);
+	}
+
+	/// <summary>
+	/// A chat line: the server tells everyone, a client sends it to the server.
+	/// </summary>
+	public void SendChatMessage(string _msg, int _teamNo, string _playerName)
+	{
+		if (!this.isServer)
+		{
+			this.GetRPCNetworkView().RPC("RPC_ChatMessage", RPCMode.Server, _msg, _teamNo, _playerName, true);
+			return;
+		}
+		this.ChatMessage(_msg, _teamNo, _playerName, true);
 	}
 
 	public void ChatMessage(string _msg, int _teamNo, string _playerName, bool _bOpenWdw)

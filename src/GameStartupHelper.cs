@@ -1,10 +1,12 @@
 using System;
 using System.Globalization;
+using System.IO;
+using System.Xml;
 using UnityEngine;
 
 /// <summary>
 /// Runs the game's start for the main menu scenes: reads the prefs and the command line
-/// (`-dedicated`, `-PrefName=value`, `+connect ip:port`, `+connect_lobby id`).
+/// (`-dedicated`, `-PrefName=value`, `-configfile=path`, `+connect ip:port`, `+connect_lobby id`).
 /// </summary>
 public class GameStartupHelper
 {
@@ -46,6 +48,10 @@ public class GameStartupHelper
 				this.bJoinLobby = true;
 				this.iLobbyToJoin = ulong.Parse(_args[++i]);
 			}
+			else if (arg.StartsWith("-configfile="))
+			{
+				this.ReadConfigFile(arg.Substring("-configfile=".Length));
+			}
 			else if (arg.StartsWith("-") && arg.IndexOf('=') > 1)
 			{
 				this.SetPref(arg.Substring(1, arg.IndexOf('=') - 1), arg.Substring(arg.IndexOf('=') + 1));
@@ -68,6 +74,38 @@ public class GameStartupHelper
 		if (error != NetworkConnectionError.NoError)
 		{
 			Log.Error("Could not start the server: " + error);
+		}
+	}
+
+	/// <summary>
+	/// The server's config file: each <property name="PrefName" value="..."/> under its root sets
+	/// that pref as -PrefName=value would. A missing or broken file is reported and left out.
+	/// </summary>
+	private void ReadConfigFile(string _path)
+	{
+		if (!File.Exists(_path))
+		{
+			Log.Error("Server config file not found: " + Path.GetFullPath(_path));
+			return;
+		}
+		XmlDocument doc = new XmlDocument();
+		try
+		{
+			doc.Load(_path);
+		}
+		catch (XmlException e)
+		{
+			Log.Error("Server config file " + _path + " is broken: " + e.Message);
+			return;
+		}
+		Log.Out("Reading server config file " + _path);
+		foreach (XmlNode node in doc.DocumentElement.ChildNodes)
+		{
+			XmlElement property = node as XmlElement;
+			if (property != null && property.Name == "property")
+			{
+				this.SetPref(property.GetAttribute("name"), property.GetAttribute("value"));
+			}
 		}
 	}
 

@@ -18,6 +18,29 @@ public static class GameUtils
 		return _s;
 	}
 
+	/// <summary>
+	/// Hands the text back unchanged: no key is written here.
+	/// </summary>
+	public static string XorWithKey(string _s, string _key)
+	{
+		return _s;
+	}
+
+	/// <summary>
+	/// The key config resources are XORed with: none is written here.
+	/// </summary>
+	public static string sampleCatalogXml = string.Empty;
+
+	/// <summary>
+	/// Config names that are stored under another resource name; none is.
+	/// </summary>
+	public static System.Collections.Generic.Dictionary<string, string> modelFolders = new System.Collections.Generic.Dictionary<string, string>();
+
+	public static float MillisToSeconds(long _millis)
+	{
+		return (float)_millis / 1000f;
+	}
+
 	public static string EncodeBase64(string _s)
 	{
 		return Convert.ToBase64String(Encoding.UTF8.GetBytes(_s));
@@ -119,7 +142,7 @@ public static class GameUtils
 
 	public static Vector3 ParseVector3(string _s)
 	{
-		string[] parts = _s.Split(',');
+		string[] parts = _s.Trim().Trim('(', ')').Split(',');
 		return new Vector3(GameUtils.ParseFloat(parts[0].Trim()), GameUtils.ParseFloat(parts[1].Trim()), GameUtils.ParseFloat(parts[2].Trim()));
 	}
 
@@ -151,6 +174,28 @@ public static class GameUtils
 	public static bool FileExists(string _path)
 	{
 		return File.Exists(_path);
+	}
+
+	/// <summary>
+	/// The files in _dir matching _pattern (text assets in resource mode); null if the folder is missing.
+	/// </summary>
+	public static object[] GetFilesOrNull(string _dir, string _pattern)
+	{
+		if (BlockConstants.useResources)
+		{
+			return Resources.LoadAll(_dir, typeof(TextAsset));
+		}
+		if (!Directory.Exists(_dir))
+		{
+			return null;
+		}
+		return new DirectoryInfo(_dir).GetFiles(_pattern);
+	}
+
+	public static void SaveTextureAsPng(Texture2D _tex, string _path)
+	{
+		Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(_path)));
+		File.WriteAllBytes(_path, _tex.EncodeToPNG());
 	}
 
 	public static Stream OpenFileStream(string _path)

@@ -13,6 +13,8 @@ public abstract class GameWorld
 
 	private WorldBlockTicker wbt;
 
+	private BlockStabilityCalculator stabilityCalculator;
+
 	private static readonly Vector3i[] neighbours = new Vector3i[]
 	{
 		new Vector3i(1, 0, 0),
@@ -26,6 +28,7 @@ public abstract class GameWorld
 	protected GameWorld()
 	{
 		this.wbt = new WorldBlockTicker(this);
+		this.stabilityCalculator = new BlockStabilityCalculator(this);
 	}
 
 	public ChunkCluster ChunkCache
@@ -161,8 +164,32 @@ public abstract class GameWorld
 					Block.BlocksById[neighbour.type].OnNeighborBlockChanged(this, _clrIdx, pos, neighbour, _blockPos, _blockValue, old);
 				}
 			}
+			if (_clrIdx == 0 && !this.IsRemote())
+			{
+				this.updateStability(_blockPos, old, _blockValue);
+			}
 		}
 		return old;
+	}
+
+	// A block put in takes its stability from what holds it; one taken out lets the blocks that hung on it fall.
+	private void updateStability(Vector3i _blockPos, BlockValue _old, BlockValue _new)
+	{
+		if (_old.type == 0 && _new.type != 0)
+		{
+			this.stabilityCalculator.RecalculateStability(_blockPos, _new);
+		}
+		else if (_old.type != 0 && _new.type == 0)
+		{
+			foreach (Vector3i pos in this.stabilityCalculator.CollectUnsupportedBlocks(_blockPos))
+			{
+				int type = this.GetBlock(pos).type;
+				if (type != 0 && !Block.BlocksById[type].Material.IsNonStructural && this.GetStability(pos.x, pos.y, pos.z) == 0)
+				{
+					this.AddFallingBlock(pos.x, pos.y, pos.z, true);
+				}
+			}
+		}
 	}
 
 	// The block drops to the first free cell below it, or one cell only.
@@ -206,6 +233,33 @@ public abstract class GameWorld
 		return (chunk != null) ? chunk.GetStability(World.toBlockXZ(_x), _y, World.toBlockXZ(_z)) : (byte)0;
 	}
 
+	public void SetStability(int _x, int _y, int _z, byte _v)
+	{
+		Chunk chunk = (Chunk)this.ChunkClusters[0].GetChunkFromWorldPos(_x, _y, _z);
+		if (chunk != null)
+		{
+			chunk.SetStability(World.toBlockXZ(_x), _y, World.toBlockXZ(_z), _v);
+		}
+	}
+
+	// Whether every chunk holding a block of the box is loaded.
+	public bool IsChunkAreaLoaded(int _minX, int _minY, int _minZ, int _maxX, int _maxY, int _maxZ)
+	{
+		for (int x = World.ToChunkXZ(_minX); x <= World.ToChunkXZ(_maxX); x++)
+		{
+			for (int z = World.ToChunkXZ(_minZ); z <= World.ToChunkXZ(_maxZ); z++)
+			{
+				if (this.ChunkClusters[0].GetChunkSync(x, z) == null)
+				{
+					return false;
+				}
+			}
+		}
+		return true;
+	}
+
+	public abstract EntityPlayerLocal GetLocalPlayer();
+
 	public float GetLightBrightness(Vector3i _blockPos)
 	{
 		IChunk chunk = this.GetChunkFromWorldPos(_blockPos);
@@ -227,6 +281,6 @@ public abstract class GameWorld
 	public bool CanBlockSeeTheSky(int _x, int _y, int _z)
 	{
 		IChunk chunk = this.ChunkClusters[0].GetChunkFromWorldPos(_x, _y, _z);
-		return chunk == null || _y > chunk.GetHeight(ChunkCoordinates.ToLocalIndex(_x, _z));
+		return chunk == null || _y >= chunk.GetHeight(ChunkCoordinates.ToLocalIndex(_x, _z));
 	}
 }

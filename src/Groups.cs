@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,6 +8,20 @@ using UnityEngine;
 public class Groups
 {
 	private static Dictionary<string, Color> colors = new Dictionary<string, Color>();
+
+	/// <summary>
+	/// _color is "#RRGGBB"; a later group of the same name replaces the earlier.
+	/// </summary>
+	public static void Add(string _name, string _color, float _alpha)
+	{
+		int rgb = Convert.ToInt32(_color.TrimStart('#'), 16);
+		Groups.colors[_name] = new Color((float)((rgb >> 16) & 255) / 255f, (float)((rgb >> 8) & 255) / 255f, (float)(rgb & 255) / 255f, _alpha);
+	}
+
+	public static void Cleanup()
+	{
+		Groups.colors.Clear();
+	}
 
 	/// <summary>
 	/// The group's colour; white for no group or one not known.

@@ -23,6 +23,13 @@ public class GuiWindow
 		this.windowRect = _rect;
 	}
 
+	/// <summary>
+	/// A window of the size given, in the middle of the screen.
+	/// </summary>
+	public GuiWindow(string _id, int _width, int _height, bool _hasCaption) : this(_id, new Rect((float)((Screen.width - _width) / 2), (float)((Screen.height - _height) / 2), (float)_width, (float)_height))
+	{
+	}
+
 	public bool IsOpen
 	{
 		get { return this.windowManager.IsWindowOpen(this.Id); }
@@ -41,9 +48,22 @@ public class GuiWindow
 
 	public virtual void OnOpen()
 	{
+		this.InitializeWindow();
 	}
 
 	public virtual void OnClose()
+	{
+		this.CleanupWindow();
+	}
+
+	/// <summary>
+	/// Fills the window as it opens; CleanupWindow empties it as it closes.
+	/// </summary>
+	public virtual void InitializeWindow()
+	{
+	}
+
+	public virtual void CleanupWindow()
 	{
 	}
 
@@ -58,6 +78,11 @@ public class GuiWindow
 	/// Draws the window in the engine's GUI pass; _inputActive is false while a modal window above it takes the input.
 	/// </summary>
 	public virtual void DrawWindow(bool _inputActive)
+	{
+		this.DrawWindowContents(_inputActive);
+	}
+
+	public virtual void DrawWindowContents(bool _inputActive)
 	{
 	}
 

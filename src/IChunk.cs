@@ -30,6 +30,8 @@ public interface IChunk
 
 	byte GetLight(int _x, int _y, int _z, Chunk.LIGHT_TYPE _type);
 
+	float GetLightBrightness(int _x, int _y, int _z, ChunkManager _chunkManager);
+
 	EntityBlockCreationData GetBlockEntity(Vector3i _blockPos);
 
 	EntityBlockCreationData GetBlockEntity(Transform _transform);

@@ -9,4 +9,13 @@ public interface IChunkProvider
 	bool GetWorldExtent(out Vector3 _minSize, out Vector3 _maxSize);
 
 	void SaveAll();
+
+	StaticEntitySpawnerDecorator GetDynamicEntitySpawnerDecorator();
+
+	// A generated world's biomes and terrain; null for one that is only read from disc.
+	IBiomeProvider GetBiomeProvider();
+
+	TerrainGenerator GetTerrainGenerator();
+
+	void GetOverviewMap(Vector2i _startPos, Vector2i _size, System.Action _onDone);
 }

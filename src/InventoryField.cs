@@ -73,4 +73,22 @@ public struct InventoryField
 		}
 		return -1;
 	}
+
+	// A copy of the stacks, to change without changing these.
+	public static InventoryField[] Clone(InventoryField[] _items)
+	{
+		return (InventoryField[])_items.Clone();
+	}
+
+	public void Read(System.IO.BinaryReader _br)
+	{
+		this.itemValue = new ItemValue(_br.ReadUInt32());
+		this.count = _br.ReadInt32();
+	}
+
+	public void Write(System.IO.BinaryWriter _bw)
+	{
+		_bw.Write(this.itemValue.rawData);
+		_bw.Write(this.count);
+	}
 }

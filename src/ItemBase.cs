@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -53,6 +55,63 @@ public class ItemBase
 
 	public string LightSource;
 
+	public static void InitStatic()
+	{
+		ItemBase.list = new ItemBase[Block.BlockBufferSize * 2];
+	}
+
+	public static void Cleanup()
+	{
+		ItemBase.InitStatic();
+	}
+
+	/// <summary>
+	/// Reads every item's fields from its Properties, once all blocks, materials and items exist.
+	/// </summary>
+	public static void LateInitAll()
+	{
+		for (int i = 0; i < ItemBase.list.Length; i++)
+		{
+			if (ItemBase.list[i] != null)
+			{
+				ItemBase.list[i].LateInit();
+			}
+		}
+	}
+
+	private void LateInit()
+	{
+		Dictionary<string, string> values = this.Properties.Values;
+		if (values.ContainsKey("Group"))
+		{
+			this.GroupName = values["Group"];
+		}
+		if (values.ContainsKey("Stacknumber"))
+		{
+			this.StackNumber = int.Parse(values["Stacknumber"]);
+		}
+		if (values.ContainsKey("DegradationMax"))
+		{
+			this.MaxUseTimes = int.Parse(values["DegradationMax"]);
+		}
+		if (values.ContainsKey("Weight"))
+		{
+			this.Weight = int.Parse(values["Weight"]);
+		}
+		if (values.ContainsKey("FuelValue"))
+		{
+			this.FuelValue = int.Parse(values["FuelValue"]);
+		}
+		if (values.ContainsKey("Material"))
+		{
+			this.MadeOfMaterial = BlockMaterial.GetMaterial(values["Material"]);
+		}
+		if (values.ContainsKey("EquipSlot"))
+		{
+			this.EquipSlot = (EnumEquipmentSlot)Enum.Parse(typeof(EnumEquipmentSlot), values["EquipSlot"]);
+		}
+	}
+
 	/// <summary>
 	/// The item with that name, or ItemValue.None.
 	/// </summary>
@@ -77,6 +136,15 @@ public class ItemBase
 		return itemBase.IsBlock() ? Block.BlocksById[_itemValue.type].Weight : itemBase.Weight;
 	}
 
+	/// <summary>
+	/// How long one item burns, in seconds: a block's FuelValue, else the item's.
+	/// </summary>
+	public static int GetFuelValue(ItemValue _itemValue)
+	{
+		ItemBase itemBase = ItemBase.list[_itemValue.type];
+		return itemBase.IsBlock() ? Block.BlocksById[_itemValue.type].FuelValue : itemBase.FuelValue;
+	}
+
 	public bool IsBlock()
 	{
 		return this.id < Block.BlockBufferSize;
@@ -90,6 +158,14 @@ public class ItemBase
 	public string GetItemName(ItemValue _itemValue)
 	{
 		return this.name;
+	}
+
+	/// <summary>
+	/// The metadata a new item of this kind starts with: none.
+	/// </summary>
+	public byte GetInitialMetadata(ItemValue _itemValue)
+	{
+		return 0;
 	}
 
 	public string GetIconName(ItemValue _itemValue)

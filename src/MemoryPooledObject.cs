@@ -49,4 +49,12 @@ public class MemoryPooledObject<T> where T : class, IMemoryPoolableObject, new()
 	{
 		this.free.Add(_item);
 	}
+
+	public void FreeSync(T _item)
+	{
+		lock (this.free)
+		{
+			this.Free(_item);
+		}
+	}
 }

@@ -11,6 +11,13 @@ public class MeshDescription
 
 	public const int TerrainMeshIndex = 4;
 
+	// The slots under the names the shapes use: blocks, terrain, and the plants' panels, which carry tangents.
+	public const int MESH_BLOCK = 0;
+
+	public const int meshTerrain = MeshDescription.TerrainMeshIndex;
+
+	public const int meshTangents = MeshDescription.NonCollidingMeshIndexA;
+
 	public static MeshDescription[] meshes = new MeshDescription[]
 	{
 		new MeshDescription(),
@@ -21,6 +28,19 @@ public class MeshDescription
 	};
 
 	public TextureAtlas TextureAtlas = new TextureAtlas();
+
+	// The class of the atlas this mesh loads, by name (set in the inspector).
+	public string TextureAtlasClass;
+
+	public void Init(int _idx, TextureAtlas _textureAtlas)
+	{
+		this.TextureAtlas = _textureAtlas;
+	}
+
+	public static void ClearMeshes()
+	{
+		MeshDescription.meshes = new MeshDescription[0];
+	}
 
 	public TextureAtlas fd0021
 	{

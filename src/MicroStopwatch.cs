@@ -8,6 +8,11 @@ public class MicroStopwatch : Stopwatch
 		this.Start();
 	}
 
+	public long ElapsedMicroseconds
+	{
+		get { return this.ElapsedTicks * 1000000L / Stopwatch.Frequency; }
+	}
+
 	public void ResetAndRestart()
 	{
 		this.Restart();

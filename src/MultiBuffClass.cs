@@ -566,7 +566,7 @@ public class MultiBuffAction
                     value |= EnumBuffCategoryFlags.Sickness;
                     break;
                 case "disease":
-                    value |= EnumBuffCategoryFlags.StaminaDown;
+                    value |= EnumBuffCategoryFlags.Disease;
                     break;
                 case "armorup":
                     value |= EnumBuffCategoryFlags.ArmorUp;

@@ -212,9 +212,7 @@ public class NetConnection
 
 	            lock (sendQueue)
 	            {
-	                var temp = list;
-	                list = sendQueue;
-	                sendQueue = temp;
+	                list.AddRange(sendQueue);
 	                sendQueue.Clear();
 	                estimatedSendStreamSize = 0;
 	            }

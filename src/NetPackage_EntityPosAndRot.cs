@@ -12,6 +12,13 @@ public class NetPackage_EntityPosAndRot : Package
 	{
 	}
 
+	public NetPackage_EntityPosAndRot(Entity2 _entity)
+	{
+		this.entityId = _entity.entityId;
+		this.pos = _entity.position;
+		this.rot = _entity.rotation;
+	}
+
 	public override PackageType GetPackageType()
 	{
 		return PackageType.EntityPosAndRot;

@@ -13,6 +13,14 @@ public class NetPackage_EntitySpawn : Package
 	{
 	}
 
+	public NetPackage_EntitySpawn(Entity2 _entity)
+	{
+		this.entityClass = _entity.entityClass;
+		this.entityId = _entity.entityId;
+		this.pos = _entity.position;
+		this.rot = _entity.rotation;
+	}
+
 	public override PackageType GetPackageType()
 	{
 		return PackageType.EntitySpawn;

@@ -10,6 +10,12 @@ public class NetPackage_EntityVelocity : Package
 	{
 	}
 
+	public NetPackage_EntityVelocity(Entity2 _entity)
+	{
+		this.entityId = _entity.entityId;
+		this.motion = _entity.Motion;
+	}
+
 	public override PackageType GetPackageType()
 	{
 		return PackageType.EntityVelocity;

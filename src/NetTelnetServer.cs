@@ -4,20 +4,23 @@ using System.Net.Sockets;
 using System.IO;
 using System.Text;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 
 public class NetTelnetServer
 {
     TcpListener tcpListener;
-    NetworkStream networkStream;
+    // Each client is served on its own thread, with its own stream and input line.
+    [ThreadStatic] static NetworkStream networkStream;
     System.Threading.Thread telnetListenThread;
     ConsoleSdtd console;
     bool running;
-    string line = string.Empty;
-    Dictionary<EndPoint, bool> currentConnections;
+    [ThreadStatic] static string line;
+    IDictionary<EndPoint, bool> currentConnections;
+    Dictionary<EndPoint, NetworkStream> clientStreams = new Dictionary<EndPoint, NetworkStream>();
 
     public NetTelnetServer(int _port)
     {
-        this.currentConnections = new Dictionary<EndPoint, bool>();
+        this.currentConnections = new ConcurrentDictionary<EndPoint, bool>();
         this.tcpListener = new TcpListener(GamePrefs.GetString(EnumGamePrefs.ServerIP).Length == 0 ? IPAddress.Any : IPAddress.Parse(GamePrefs.GetString(EnumGamePrefs.ServerIP)), _port);
         this.tcpListener.Start();
         this.telnetListenThread = ThreadMaster.Create("thread_TelnetListenThread", this.thread_TelnetListenThread);
@@ -44,6 +47,20 @@ public class NetTelnetServer
                 continue;
             }
 
+            ThreadMaster.Create("thread_TelnetClient " + tcpClient.Client.RemoteEndPoint, delegate { this.thread_TelnetClient(tcpClient); }).Start();
+        } //while
+
+        Log.Out("Exited thread_TelnetListenThread()");
+        ThreadMaster.Remove(System.Threading.Thread.CurrentThread.Name);
+    }
+
+    private void thread_TelnetClient(TcpClient tcpClient)
+    {
+        EndPoint endPoint = tcpClient.Client.RemoteEndPoint;
+        lock (this.clientStreams)
+        {
+            this.clientStreams[endPoint] = tcpClient.GetStream();
+        }
             try
             {
                 currentConnections.Add(tcpClient.Client.RemoteEndPoint, false);
@@ -134,9 +151,10 @@ public class NetTelnetServer
                 networkStream.Close();
                 networkStream = null;
             }
-        } //while
-
-        Log.Out("Exited thread_TelnetListenThread()");
+        lock (this.clientStreams)
+        {
+            this.clientStreams.Remove(endPoint);
+        }
         ThreadMaster.Remove(System.Threading.Thread.CurrentThread.Name);
     }
 
@@ -167,30 +185,56 @@ public class NetTelnetServer
     public void Disconnect()
     {
         this.running = true;
-        if (this.networkStream != null)
+        lock (this.clientStreams)
         {
-            this.networkStream.Close();
+            foreach (NetworkStream stream in this.clientStreams.Values)
+            {
+                stream.Close();
+            }
         }
     }
 
+    /// <summary>
+    /// On a client's thread the line goes to that client (its prompts); otherwise (console output)
+    /// to every client that gave the password.
+    /// </summary>
     public void WriteToClient(string _line)
     {
-        // Before the password is given only the listener's own prompts go out, no console output.
-        NetworkStream stream = this.networkStream;
-        if (stream == null || (System.Threading.Thread.CurrentThread != this.telnetListenThread && !this.currentConnections.ContainsValue(true)))
+        if (networkStream != null)
         {
+            this.write(networkStream, _line);
             return;
         }
+        List<NetworkStream> streams = new List<NetworkStream>();
+        lock (this.clientStreams)
+        {
+            foreach (KeyValuePair<EndPoint, NetworkStream> client in this.clientStreams)
+            {
+                bool loggedIn;
+                if (this.currentConnections.TryGetValue(client.Key, out loggedIn) && loggedIn)
+                {
+                    streams.Add(client.Value);
+                }
+            }
+        }
+        foreach (NetworkStream stream in streams)
+        {
+            this.write(stream, _line);
+        }
+    }
+
+    private void write(NetworkStream _stream, string _line)
+    {
         byte[] bytes = Encoding.UTF8.GetBytes(_line + "\r\n");
         lock (this)
         {
             try
             {
-                stream.Write(bytes, 0, bytes.Length);
+                _stream.Write(bytes, 0, bytes.Length);
             }
             catch (Exception)
             {
-                stream.Close();
+                _stream.Close();
             }
         }
     }

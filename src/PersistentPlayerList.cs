@@ -6,6 +6,14 @@ public class PersistentPlayerList
 {
 	public Dictionary<string, PersistentPlayerData> Players = new Dictionary<string, PersistentPlayerData>();
 
+	// The player's data, or null for a player it does not know.
+	public PersistentPlayerData GetPlayerData(string _playerId)
+	{
+		PersistentPlayerData data;
+		this.Players.TryGetValue(_playerId, out data);
+		return data;
+	}
+
 	public static PersistentPlayerList Read(BinaryReader _br)
 	{
 		PersistentPlayerList list = new PersistentPlayerList();

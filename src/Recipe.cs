@@ -19,6 +19,12 @@ public class Recipe
 
 	public bool wildcardForgeCategory;
 
+	// The tool the crafting area needs for it (a campfire's utensil), ItemValue.None for none, and how long it
+	// takes in seconds.
+	public ItemValue craftingTool = ItemValue.None;
+
+	public float craftingTime;
+
 	private string itemName;
 
 	private Dictionary<Vector2i, string> ingredientNames = new Dictionary<Vector2i, string>();
@@ -34,6 +40,50 @@ public class Recipe
 		{
 			this.ingredients[current.Key] = new InventoryField(ItemBase.GetItem(current.Value), this.ingredients[current.Key].count);
 		}
+	}
+
+	/// <summary>
+	/// Takes the ingredients of up to _count batches from the stacks, wherever they lie in them, and
+	/// tells how many batches it took.
+	/// </summary>
+	public int RemoveRecipeFromItemStack(InventoryField[] _items, int _count)
+	{
+		for (int batch = 0; batch < _count; batch++)
+		{
+			foreach (InventoryField ingredient in this.ingredients.Values)
+			{
+				int have = 0;
+				for (int i = 0; i < _items.Length; i++)
+				{
+					if (!_items[i].IsEmpty() && _items[i].itemValue.type == ingredient.itemValue.type)
+					{
+						have += _items[i].count;
+					}
+				}
+				if (have < ingredient.count)
+				{
+					return batch;
+				}
+			}
+			foreach (InventoryField ingredient in this.ingredients.Values)
+			{
+				int left = ingredient.count;
+				for (int i = 0; i < _items.Length && left > 0; i++)
+				{
+					if (!_items[i].IsEmpty() && _items[i].itemValue.type == ingredient.itemValue.type)
+					{
+						int take = System.Math.Min(left, _items[i].count);
+						_items[i].count -= take;
+						left -= take;
+						if (_items[i].count == 0)
+						{
+							_items[i].Clear();
+						}
+					}
+				}
+			}
+		}
+		return _count;
 	}
 
 	public void Read(BinaryReader _br)

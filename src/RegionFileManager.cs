@@ -43,7 +43,7 @@ public class RegionFileManager : WorldChunkCache
 	private int iAPICS;
 
 	/// <summary>
-	/// Key of a chunk taken off chunksToSave but not yet written; other threads treat it as present
+	/// Key of a chunk or snapshot taken off its queue but not yet written; other threads treat it as present
 	/// and wait on it.
 	/// </summary>
 	private long snapshotInProgressKey = 9223372036854775807L;
@@ -127,6 +127,7 @@ public class RegionFileManager : WorldChunkCache
 							num2 = key;
 							pooledMemoryStream = chunksToSaveS[key];
 							chunksToSaveS.Remove(key);
+							snapshotInProgressKey = key;
 							break;
 						}
 					}
@@ -454,7 +455,7 @@ public class RegionFileManager : WorldChunkCache
 			}
 			lock (chunksToSave)
 			{
-				num += chunksToSave.Count;
+				num += chunksToSave.Count + (snapshotInProgressKey != InvalidChunk ? 1 : 0);
 			}
 			Thread.Sleep(20);
 		}

@@ -171,7 +171,7 @@ public class StaticEntitySpawnerDecorator : ISelectionBoxCallback, IDynamicDecor
 
     public void CleanAllSpawnersFromWorld(World _world)
     {
-        List<IChunk> array = _world.ChunkCache.GetChunkArrayCopySync();
+        List<Chunk> array = _world.ChunkCache.GetChunkArrayCopySync();
         for (int j = 0; j < array.Count; j++)
         {
             Chunk chunk = (Chunk)array[j];

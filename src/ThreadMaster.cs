@@ -23,6 +23,20 @@ public static class ThreadMaster
 		return thread;
 	}
 
+	/// <summary>
+	/// A copy of the running threads' names.
+	/// </summary>
+	public static List<string> ThreadNames
+	{
+		get
+		{
+			lock (ThreadMaster.threads)
+			{
+				return new List<string>(ThreadMaster.threads.Keys);
+			}
+		}
+	}
+
 	public static void Remove(string _name)
 	{
 		lock (ThreadMaster.threads)

@@ -36,6 +36,10 @@ public abstract class TileEntity
 			return new TileEntityForge(_chunk);
 		case TileEntityType.SecureDoor:
 			return new TileEntitySecureDoor(_chunk);
+		case TileEntityType.Campfire:
+			return new TileEntityCampfire(_chunk);
+		case TileEntityType.SecureLoot:
+			return new SecureTileEntity2(_chunk);
 		default:
 			Log.Warning("TileEntity.Instantiate: unknown type " + _type);
 			return null;
@@ -46,6 +50,11 @@ public abstract class TileEntity
 	{
 		Vector3i chunkPos = this.chunk.GetWorldPos();
 		return new Vector3i(chunkPos.x + this.localChunkPos.x, chunkPos.y + this.localChunkPos.y, chunkPos.z + this.localChunkPos.z);
+	}
+
+	// The tile entity's own work of one world tick.
+	public virtual void UpdateTick(World world)
+	{
 	}
 
 	public void NotifyListeners()

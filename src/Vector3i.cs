@@ -49,6 +49,11 @@ public struct Vector3i
 		return new Vector3i((int)((float)_a.x * _f), (int)((float)_a.y * _f), (int)((float)_a.z * _f));
 	}
 
+	public static Vector3i operator *(float _f, Vector3i _a)
+	{
+		return _a * _f;
+	}
+
 	public static bool operator ==(Vector3i _a, Vector3i _b)
 	{
 		return _a.x == _b.x && _a.y == _b.y && _a.z == _b.z;
@@ -69,6 +74,14 @@ public struct Vector3i
 		return this.x * 8976890 + this.y * 981131 + this.z;
 	}
 
+	/// <summary>
+	/// Reads back what ToString writes, "(x, y, z)".
+	/// </summary>
+	public static Vector3i Parse(string _s)
+	{
+		return new Vector3i(GameUtils.ParseVector3(_s));
+	}
+
 	public override string ToString()
 	{
 		return "(" + this.x + ", " + this.y + ", " + this.z + ")";
@@ -83,4 +96,15 @@ public struct Vector3i
 	public static readonly Vector3i zero = new Vector3i(0, 0, 0);
 
 	public static readonly Vector3i up = new Vector3i(0, 1, 0);
+
+	// The six neighbours' directions.
+	public static readonly Vector3i[] AllDirections = new Vector3i[]
+	{
+		new Vector3i(1, 0, 0),
+		new Vector3i(-1, 0, 0),
+		new Vector3i(0, 1, 0),
+		new Vector3i(0, -1, 0),
+		new Vector3i(0, 0, 1),
+		new Vector3i(0, 0, -1)
+	};
 }

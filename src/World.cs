@@ -11,6 +11,11 @@ public class World : GameWorld
 	public DictionaryList<int, EntityPlayer> playerEntities = new DictionaryList<int, EntityPlayer>();
 
 	public AIDirector aiDirector;
+
+	/// <summary>
+	/// The server's: which players' clients have which entities.
+	/// </summary>
+	public TrackingManager trackingManager;
 	public BlipCollection Blips = new BlipCollection();
 
 	public AudioManager.AudioManager audioManager;
@@ -25,17 +30,30 @@ public class World : GameWorld
 
 	private Dictionary<int, Entity2> entityById = new Dictionary<int, Entity2>();
 
+	public BlockTicker blockTicker;
+
+	// The loaded chunks, whose blocks the block ticker ticks.
+	private HashSet<long> activeChunks = new HashSet<long>();
+
+	private ChunkCacheNeighborChunks meshNeighbours;
+
+	private MeshGeneratorMC2 meshGenerator;
+
 	public void Init(GameManager _gameManager, IChunkProvider _chunkProvider, Transform _chunksParent, AIDirector _aiDirector, bool _bEditor)
 	{
 		this.gameManager = _gameManager;
 		this.bEditor = _bEditor;
 		this.aiDirector = _aiDirector;
+		this.trackingManager = this.IsRemote() ? null : new TrackingManager(this, TrackingManager.DefaultUpdateTicks);
 		this.audioManager = new AudioManager.AudioManager(!this.IsRemote());
 		this.m_ChunkManager = new ChunkManager(this);
 		this.fd0086 = this.m_ChunkManager;
 		this.entitySpawner = this.m_ChunkManager;
 		this.ChunkClusters.Clear();
 		this.ChunkClusters.Add(new ChunkCluster(0, _chunksParent));
+		this.blockTicker = new BlockTicker(this);
+		this.meshNeighbours = new ChunkCacheNeighborChunks(this.ChunkCache);
+		this.meshGenerator = new MeshGeneratorMC2(new ChunkCacheNeighborBlocks(this.meshNeighbours), this.meshNeighbours);
 		if (_chunkProvider != null)
 		{
 			_chunkProvider.Init(this);
@@ -68,6 +86,10 @@ public class World : GameWorld
 		{
 			this.playerEntities.Add(_entity.entityId, (EntityPlayer)_entity);
 		}
+		if (this.trackingManager != null)
+		{
+			this.trackingManager.OnEntityAdded(_entity);
+		}
 	}
 
 	public void RemoveEntity(int _entityId)
@@ -77,6 +99,10 @@ public class World : GameWorld
 		{
 			return;
 		}
+		if (this.trackingManager != null)
+		{
+			this.trackingManager.RemoveEntity(entity);
+		}
 		this.Entities.Remove(entity);
 		this.entityById.Remove(_entityId);
 		if (entity is EntityPlayer)
@@ -85,7 +111,62 @@ public class World : GameWorld
 		}
 	}
 
-	public EntityPlayerLocal GetLocalPlayer()
+	/// <summary>
+	/// The world's part of a frame: the game clock (GameClient) moves on, and each of its ticks ticks
+	/// the blocks, at random round the player this game is played by (on a server without one, round
+	/// each player in turn); then the tile entities work and the chunks changed since they were last
+	/// meshed are meshed again.
+	/// </summary>
+	public void OnUpdateTick()
+	{
+		GameClient.Instance.UpdateTicks();
+		List<Chunk> chunks = this.ChunkCache.GetChunkArrayCopySync();
+		this.activeChunks.Clear();
+		for (int i = 0; i < chunks.Count; i++)
+		{
+			this.activeChunks.Add(chunks[i].Key);
+		}
+		List<EntityPlayer> players = this.GetPlayers();
+		for (int j = 0; j < GameClient.Instance.TickCount; j++)
+		{
+			EntityPlayer player = this.GetLocalPlayer();
+			if (player == null && players.Count > 0)
+			{
+				player = players[(int)((GameClient.Instance.TotalTicks + (ulong)j) % (ulong)players.Count)];
+			}
+			this.blockTicker.Tick(this.activeChunks, player);
+		}
+		for (int k = 0; k < chunks.Count; k++)
+		{
+			chunks[k].UpdateTileEntities(this);
+			if (chunks[k].NeedsRegeneration)
+			{
+				this.meshChunk(chunks[k]);
+			}
+		}
+	}
+
+	// Meshes the chunk slice by slice, once its eight neighbours are there.
+	private void meshChunk(Chunk _chunk)
+	{
+		if (!this.meshNeighbours.Init(_chunk))
+		{
+			return;
+		}
+		MeshBuilder[] meshes = new MeshBuilder[MeshDescription.meshes.Length];
+		for (int i = 0; i < meshes.Length; i++)
+		{
+			meshes[i] = new MeshBuilder(i);
+		}
+		for (int j = 0; j < 16; j++)
+		{
+			this.meshGenerator.md0002(_chunk.GetWorldPos(), j, meshes);
+		}
+		_chunk.Meshes = meshes;
+		_chunk.NeedsRegeneration = false;
+	}
+
+	public override EntityPlayerLocal GetLocalPlayer()
 	{
 		for (int i = 0; i < this.playerEntities.list.Count; i++)
 		{
@@ -169,6 +250,21 @@ public class World : GameWorld
 	public static int ToChunkXZ(int _v)
 	{
 		return _v >> 4;
+	}
+
+	public static int toChunkXZ(int _v)
+	{
+		return _v >> 4;
+	}
+
+	/// <summary>
+	/// The biomes' blend at the place, from its chunk; false where no chunk is loaded.
+	/// </summary>
+	public bool GetBiomeIntensity(Vector3i _blockPos, out AtmosphereBlend _blend)
+	{
+		Chunk chunk = (Chunk)this.GetChunkFromWorldPos(_blockPos);
+		_blend = (chunk != null) ? chunk.GetBiomeIntensity(World.toBlockXZ(_blockPos.x), World.toBlockXZ(_blockPos.z)) : AtmosphereBlend.Default;
+		return chunk != null;
 	}
 
 	public static int ToChunkY(int _v)

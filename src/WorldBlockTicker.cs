@@ -1,4 +1,4 @@
-// Runs a block's scheduled update: a block that still has the scheduled id gets OnBlockPlaced again. Nothing ticks the world, so updates run when they are scheduled.
+// Schedules a block's update with the world's BlockTicker, which runs it (OnBlockPlaced again, if the block still has the scheduled id) when it is due.
 public class WorldBlockTicker
 {
 	private GameWorld world;
@@ -10,10 +10,6 @@ public class WorldBlockTicker
 
 	public void AddScheduledBlockUpdate(int _clrIdx, Vector3i _pos, int _blockId, int _ticks)
 	{
-		BlockValue blockValue = this.world.GetBlock(_clrIdx, _pos);
-		if (_blockId > 0 && blockValue.type == _blockId)
-		{
-			Block.BlocksById[_blockId].OnBlockPlaced(this.world, _clrIdx, _pos, blockValue);
-		}
+		((World)this.world).blockTicker.ScheduleTick(_clrIdx, _pos, _blockId, _ticks);
 	}
 }

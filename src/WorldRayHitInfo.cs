@@ -15,4 +15,17 @@ public class WorldRayHitInfo
 	}
 
 	public WorldRayHitInfo.HitInfoDetails hit = new WorldRayHitInfo.HitInfoDetails();
+
+	public virtual void Clear()
+	{
+		this.hit = new WorldRayHitInfo.HitInfoDetails();
+	}
+
+	public virtual void CopyFrom(WorldRayHitInfo _other)
+	{
+		this.hit.clrIdx = _other.hit.clrIdx;
+		this.hit.blockPos = _other.hit.blockPos;
+		this.hit.blockValue = _other.hit.blockValue;
+		this.hit.pos = _other.hit.pos;
+	}
 }

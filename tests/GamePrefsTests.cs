@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
+[Collection("Game")]
 public class GamePrefsTests
 {
 	[Fact]

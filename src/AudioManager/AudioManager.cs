@@ -3,6 +3,8 @@ namespace AudioManager
 	// The world's sounds: on the server it passes a player's sound on to the other clients (ServerAudio), on a client it plays it (ClientAudio).
 	public class AudioManager
 	{
+		public static bool DebugOutput;
+
 		public AudioManager ServerAudio;
 
 		public AudioManager ClientAudio;

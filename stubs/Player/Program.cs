@@ -58,6 +58,16 @@ public static class Program
 
 	private static void BuildGame()
 	{
+		// The chunk meshes' kinds, as the scene's inspector sets them: one per mesh, each with a plain atlas.
+		MeshDescriptionCollection meshes = new GameObject("MeshDescriptionCollection").AddComponent<MeshDescriptionCollection>();
+		meshes.meshes = new MeshDescription[MeshDescription.TerrainMeshIndex + 1];
+		for (int i = 0; i < meshes.meshes.Length; i++)
+		{
+			meshes.meshes[i] = new MeshDescription();
+			meshes.meshes[i].TextureAtlasClass = "TextureAtlas";
+		}
+		// Gives players their ids (blocks with owners ask it).
+		new GameObject("Authenticator").AddComponent<Authenticator>();
 		new GameObject("GameManager").AddComponent<GameManager>();
 	}
 

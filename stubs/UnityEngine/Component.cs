@@ -34,6 +34,11 @@ namespace UnityEngine
 			set { this.owner.tag = value; }
 		}
 
+		public Renderer renderer
+		{
+			get { return this.owner.GetComponent<Renderer>(); }
+		}
+
 		public Collider collider
 		{
 			get { return this.owner.collider; }

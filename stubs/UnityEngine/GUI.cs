@@ -26,5 +26,14 @@ namespace UnityEngine
 		{
 			return false;
 		}
+
+		public static void Label(Rect _position, string _text)
+		{
+		}
+
+		public static bool Toggle(Rect _position, bool _value, string _text)
+		{
+			return _value;
+		}
 	}
 }

@@ -29,5 +29,32 @@ namespace UnityEngine
 		public static void Space(float _pixels)
 		{
 		}
+
+		public static void BeginVertical(params GUILayoutOption[] _options)
+		{
+		}
+
+		public static void EndVertical()
+		{
+		}
+
+		public static void BeginHorizontal(params GUILayoutOption[] _options)
+		{
+		}
+
+		public static void EndHorizontal()
+		{
+		}
+
+		// Nothing is clicked or dragged: a control gives back the value it shows.
+		public static bool Toggle(bool _value, string _text, params GUILayoutOption[] _options)
+		{
+			return _value;
+		}
+
+		public static float HorizontalSlider(float _value, float _leftValue, float _rightValue, params GUILayoutOption[] _options)
+		{
+			return _value;
+		}
 	}
 }

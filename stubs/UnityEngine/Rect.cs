@@ -23,5 +23,11 @@ namespace UnityEngine
 		public Vector2 min { get { return new Vector2(this.x, this.y); } }
 		public Vector2 max { get { return new Vector2(this.x + this.width, this.y + this.height); } }
 		public Vector2 center { get { return new Vector2(this.x + this.width / 2f, this.y + this.height / 2f); } }
+
+		// The low edges are inside, the high ones not.
+		public bool Contains(Vector2 _point)
+		{
+			return _point.x >= this.x && _point.x < this.xMax && _point.y >= this.y && _point.y < this.yMax;
+		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the engine: assets from the Resources folders; no prefab ships, so LoadAll finds none.
+// Stand-in for the engine: assets from the Resources folders; no prefab or texture ships, so LoadAll finds none and a texture is blank.
 using System;
 using System.IO;
 
@@ -23,6 +23,22 @@ namespace UnityEngine
 				return null;
 			}
 			return new TextAsset(File.ReadAllText(files[0]));
+		}
+
+		/// <summary>
+		/// A text asset as above; any other asset (a texture) is a blank placeholder of its type.
+		/// </summary>
+		public static Object Load(string _path, Type _type)
+		{
+			if (_type == typeof(TextAsset))
+			{
+				return Resources.Load(_path);
+			}
+			return (Object)Activator.CreateInstance(_type);
+		}
+
+		public static void UnloadAsset(Object _asset)
+		{
 		}
 	}
 }

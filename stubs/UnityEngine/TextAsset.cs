@@ -14,5 +14,10 @@ namespace UnityEngine
 		{
 			get { return this.content; }
 		}
+
+		public byte[] bytes
+		{
+			get { return System.Text.Encoding.UTF8.GetBytes(this.content); }
+		}
 	}
 }

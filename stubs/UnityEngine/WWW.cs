@@ -12,6 +12,11 @@ namespace UnityEngine
 			this.error = "No requests leave this machine: " + _url;
 		}
 
+		public WWW(string _url, WWWForm _form)
+			: this(_url)
+		{
+		}
+
 		public void Dispose()
 		{
 		}

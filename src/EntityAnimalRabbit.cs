@@ -1,0 +1,6 @@
+/// <summary>
+/// A rabbit, an animal of the wild.
+/// </summary>
+public class EntityAnimalRabbit : EntityAlive
+{
+}

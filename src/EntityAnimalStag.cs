@@ -1,0 +1,6 @@
+/// <summary>
+/// A stag, an animal of the wild.
+/// </summary>
+public class EntityAnimalStag : EntityAlive
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A car in the world.
+/// </summary>
+public class EntityCar : Entity2
+{
+}

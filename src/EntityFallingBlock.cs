@@ -1,0 +1,6 @@
+/// <summary>
+/// A block that lost its hold and falls.
+/// </summary>
+public class EntityFallingBlock : Entity2
+{
+}

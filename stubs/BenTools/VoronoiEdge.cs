@@ -1,0 +1,7 @@
+// Stand-in for BenTools: an edge of the Voronoi graph.
+namespace BenTools.Mathematics
+{
+	public class VoronoiEdge
+	{
+	}
+}

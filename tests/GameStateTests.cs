@@ -1,0 +1,81 @@
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class GameStateTests
+{
+	private GameFixture game;
+
+	public GameStateTests(GameFixture _game)
+	{
+		this.game = _game;
+	}
+
+	/// <summary>
+	/// Restarts the running game's mode with the prefs given, as GameManager's start does.
+	/// </summary>
+	private GameStateManager Restart(string _mode, int _matchLength, int _dayCount)
+	{
+		GamePrefs.Set(EnumGamePrefs.GameMode, _mode);
+		GamePrefs.Set(EnumGamePrefs.MatchLength, _matchLength);
+		GamePrefs.Set(EnumGamePrefs.DayCount, _dayCount);
+		GameStateManager gsm = this.game.GameManager.GetGameStateManager();
+		gsm.StartGame(true);
+		return gsm;
+	}
+
+	[Fact]
+	public void PrefsModeStartsARoundCountsDownTheTimeLimitWrapsRoundsAndEnds()
+	{
+		try
+		{
+			GameStateManager gsm = this.Restart("GameModeSurvivalMP", 1, 0);
+			Assert.IsType<GameModeSurvivalMP>(gsm.GetGameMode());
+			Assert.True(gsm.IsGameStarted());
+			Assert.Equal((int)EnumGameMode.SurvivalMP, GameStats.GetInt(EnumGameStats.GameModeId));
+			Assert.Equal((int)EnumGameState.Running, GameStats.GetInt(EnumGameStats.GameState));
+			Assert.True(GameStats.GetBool(EnumGameStats.TimeLimitActive));
+			Assert.Equal(60, GameStats.GetInt(EnumGameStats.TimeLimitThisRound));
+			this.game.RunFrames(null, () => GameStats.GetInt(EnumGameStats.TimeLimitThisRound) < 60);
+
+			// Past the limit the next round starts with a fresh clock; the mode's one round wraps to 0.
+			GameStats.Set(EnumGameStats.TimeLimitThisRound, 0);
+			this.game.RunFrames(null, () => GameStats.GetInt(EnumGameStats.TimeLimitThisRound) == 60);
+			Assert.Equal(0, GameStats.GetInt(EnumGameStats.CurrentRoundIx));
+
+			gsm.EndGame();
+			Assert.False(gsm.IsGameStarted());
+			Assert.Equal((int)EnumGameState.Over, GameStats.GetInt(EnumGameStats.GameState));
+		}
+		finally
+		{
+			this.Restart("GameModeSurvivalMP", 0, 0);
+		}
+	}
+
+	[Fact]
+	public void UnknownModeFallsBackToTheDefaultAndADayLimitEndsTheRound()
+	{
+		ulong gameTime = this.game.World.gameTime;
+		try
+		{
+			GameStateManager gsm = this.Restart("NoSuchGameMode", 0, 1);
+			Assert.IsType<GameModeSurvivalMP>(gsm.GetGameMode());
+			Assert.True(GameStats.GetBool(EnumGameStats.DayLimitActive));
+
+			// Day 1 lasts; once day 2 begins the round restarts, which sets its stats anew.
+			this.game.World.gameTime = 0UL;
+			GameStats.Set(EnumGameStats.GameState, (int)EnumGameState.Loading);
+			PlayerLoop.RunFrame();
+			Assert.Equal((int)EnumGameState.Loading, GameStats.GetInt(EnumGameStats.GameState));
+			this.game.World.gameTime = 16000UL;
+			PlayerLoop.RunFrame();
+			Assert.Equal((int)EnumGameState.Running, GameStats.GetInt(EnumGameStats.GameState));
+		}
+		finally
+		{
+			this.game.World.gameTime = gameTime;
+			this.Restart("GameModeSurvivalMP", 0, 0);
+		}
+	}
+}
