@@ -152,7 +152,7 @@ public class AttackBlockTask : cl0058 {
 			// before the attack.
 			this.attackCooldown=25;
 			this.fd000f.SetLookPosition(Vector3.zero);
-			this.fd000f.rotation.y = this.attackAngle;
+			this.fd000f.rotation.x = this.attackAngle;
 			this.fd000f.IsBreakingBlocks = true;
 			this.fd000f.Attack(false);
 			this.fd000f.Attack(true);

@@ -3,7 +3,8 @@ using System.IO;
 // How strongly each of up to four biomes colours the atmosphere at a place.
 public struct AtmosphereBlend
 {
-	public static AtmosphereBlend Default = new AtmosphereBlend();
+	// The default atmosphere (slot 0) alone, at full weight: where no biome is known.
+	public static AtmosphereBlend Default = new AtmosphereBlend { m_biomeIntensity_id0 = 1f };
 	public static AtmosphereBlend fd0013 = AtmosphereBlend.Default;
 	public byte m_lastBiomeId_id0;
 	public byte m_lastBiomeId_id1;

@@ -19,5 +19,26 @@ public class Bag
 		return this.slots;
 	}
 
+	public int GetItemCount(ItemValue _itemValue)
+	{
+		int count = 0;
+		for (int i = 0; i < this.slots.Length; i++)
+		{
+			if (this.slots[i].itemValue.type == _itemValue.type)
+			{
+				count += this.slots[i].count;
+			}
+		}
+		return count;
+	}
+
+	/// <summary>
+	/// The bag window's grid shows the bag (see GUIWindowManager.OpenBag): its changes are the bag's.
+	/// </summary>
+	public void AddChangeListener(IInvGridChangedListener _listener)
+	{
+		NGUIWindowManager.Instance.NGuiUpperBackpack.GetComponent<NGuiInvGrid>().AddChangeListener(_listener);
+	}
+
 	private InventoryField[] slots;
 }

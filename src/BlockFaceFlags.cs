@@ -51,4 +51,38 @@ public class BlockFaceFlags
 			return BlockFace.None;
 		}
 	}
+
+	public static BlockFaceFlag OppositeFaceFlag(BlockFace _face)
+	{
+		return BlockFaceFlags.FromBlockFace(BlockFaceFlags.OppositeFace(_face));
+	}
+
+	// The first face of the flags, top to east; None for none.
+	public static BlockFace ToBlockFace(BlockFaceFlag _flags)
+	{
+		for (int i = 0; i < 6; i++)
+		{
+			if (((int)_flags & (1 << i)) != 0)
+			{
+				return (BlockFace)i;
+			}
+		}
+		return BlockFace.None;
+	}
+
+	// The yaw that faces the side: north (+z) 0, east (+x) 90, south 180, west 270.
+	public static float YawForDirection(BlockFace _face)
+	{
+		switch (_face)
+		{
+		case BlockFace.East:
+			return 90f;
+		case BlockFace.South:
+			return 180f;
+		case BlockFace.West:
+			return 270f;
+		default:
+			return 0f;
+		}
+	}
 }

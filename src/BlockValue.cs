@@ -156,4 +156,12 @@ public struct BlockValue
 	public static readonly BlockValue fd0028 = new BlockValue(0u);
 
 	public uint rawData;
+
+	// A decal drawn on one face of the block, with its texture; the 32 bits above are all taken, so a decal is
+	// carried beside them and not kept where only the raw data is stored (chunks, packages).
+	public bool decal;
+
+	public byte decalTextureIdx;
+
+	public BlockFace decalBlockFace;
 }

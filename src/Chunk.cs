@@ -32,6 +32,32 @@ public class Chunk : IChunk, IMemoryPoolableObject
 	// The chunk's geometry as the world last meshed it, one MeshBuilder per MeshDescription slot; null before.
 	public MeshBuilder[] Meshes;
 
+	// Triangles of the chunk's meshes, all and in one mesh, and the bytes that mesh's lists take.
+	public int GetTris()
+	{
+		int tris = 0;
+		for (int i = 0; this.Meshes != null && i < this.Meshes.Length; i++)
+		{
+			tris += this.GetTrisInMesh(i);
+		}
+		return tris;
+	}
+
+	public int GetTrisInMesh(int _idx)
+	{
+		return (this.Meshes != null) ? this.Meshes[_idx].triangles.Count / 3 : 0;
+	}
+
+	public int GetSizeOfMesh(int _idx)
+	{
+		if (this.Meshes == null)
+		{
+			return 0;
+		}
+		MeshBuilder mesh = this.Meshes[_idx];
+		return mesh.Vertices.Count * 12 + mesh.Colors.Count * 16 + mesh.Uvs.Count * 8 + mesh.Uvs2.Count * 8 + mesh.Normals.Count * 12 + mesh.triangles.Count * 4;
+	}
+
 	public bool InProgressSaving;
 
 	public bool InProgressUnloading;
@@ -205,6 +231,29 @@ public class Chunk : IChunk, IMemoryPoolableObject
 				this.layers[y].ClearStability();
 			}
 		}
+	}
+
+	/// <summary>
+	/// The map's colours of the chunk: the shaded colour of each column's top block, x + z * 16.
+	/// </summary>
+	public ushort[] GetMapColors()
+	{
+		ushort[] colors = new ushort[256];
+		for (int x = 0; x < 16; x++)
+		{
+			for (int z = 0; z < 16; z++)
+			{
+				int y = this.GetHeight(x, z);
+				BlockValue block = this.GetBlock(x, y, z);
+				colors[x + z * 16] = GameUtils.ColorToRgb555(Block.BlocksById[block.type].GetShadedColor(block, Vector3.up, y));
+			}
+		}
+		return colors;
+	}
+
+	public void ResetLights()
+	{
+		System.Array.Clear(this.light, 0, this.light.Length);
 	}
 
 	// Full sun light above each column's height, none at or below it.

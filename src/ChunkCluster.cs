@@ -55,6 +55,17 @@ public class ChunkCluster : IChunkAccess
 		return new List<Chunk>(this.chunks.Values);
 	}
 
+	public List<Chunk> GetChunkArray()
+	{
+		return new List<Chunk>(this.chunks.Values);
+	}
+
+	// What is locked while the cluster's chunks are worked on as a whole.
+	public object GetSyncRoot()
+	{
+		return this.chunks;
+	}
+
 	public Chunk GetChunkSync(long _key)
 	{
 		Chunk chunk;

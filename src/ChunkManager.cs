@@ -6,6 +6,9 @@ public class ChunkManager
 	public class ChunkObserver
 	{
 		public int entityId;
+
+		// The map of the chunks the player has seen.
+		public MapChunkDatabase mapDatabase = new MapChunkDatabase();
 	}
 
 	// Players further than this many blocks from an entity do not get its packages.
@@ -15,9 +18,32 @@ public class ChunkManager
 
 	private List<ChunkManager.ChunkObserver> observers = new List<ChunkManager.ChunkObserver>();
 
+	// The scene objects of chunks that wait to be used again; this build shows chunks without them.
+	private List<ChunkGameObject> freeChunkGameObjects = new List<ChunkGameObject>();
+
 	public ChunkManager(World _world)
 	{
 		this.world = _world;
+	}
+
+	public List<ChunkGameObject> GetFreeChunkGameObjects()
+	{
+		return this.freeChunkGameObjects;
+	}
+
+	// The chunks that are shown: those that have their meshes.
+	public int GetDisplayedChunkGameObjectsCount()
+	{
+		int count = 0;
+		List<Chunk> chunks = this.world.ChunkCache.GetChunkArrayCopySync();
+		for (int i = 0; i < chunks.Count; i++)
+		{
+			if (chunks[i].Meshes != null)
+			{
+				count++;
+			}
+		}
+		return count;
 	}
 
 	/// <summary>
@@ -26,6 +52,29 @@ public class ChunkManager
 	public Dictionary<uint, Biome> GetBiomeMap()
 	{
 		return (BiomeGrid.Instance != null) ? BiomeGrid.Instance.Biomes.GetBiomeMap() : new Dictionary<uint, Biome>();
+	}
+
+	public ChunkManager.ChunkObserver AddChunkObserver(int _entityId)
+	{
+		ChunkManager.ChunkObserver observer = new ChunkManager.ChunkObserver();
+		observer.entityId = _entityId;
+		this.observers.Add(observer);
+		return observer;
+	}
+
+	/// <summary>
+	/// The server saves and drops every chunk it holds, then loads them again from its chunk provider.
+	/// </summary>
+	public void RemoveAllChunksOnServer()
+	{
+		IChunkProvider provider = this.world.GetGameManager().ChunkProvider;
+		List<Chunk> chunks = this.world.ChunkCache.GetChunkArrayCopySync();
+		provider.SaveAll();
+		this.world.ChunkCache.chunks.Clear();
+		for (int i = 0; i < chunks.Count; i++)
+		{
+			provider.GetChunk(chunks[i].X, chunks[i].Z);
+		}
 	}
 
 	public void RemoveChunkObserver(ChunkManager.ChunkObserver _observer)

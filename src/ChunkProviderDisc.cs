@@ -21,6 +21,10 @@ public class ChunkProviderDisc : IChunkProvider
 	// The level's static entity spawners (entityspawners.xml in its folder), put into its chunks as they come.
 	protected StaticEntitySpawnerDecorator entitySpawnerDecorator;
 
+	private System.Collections.Generic.List<SpawnPoint> spawnPoints = new System.Collections.Generic.List<SpawnPoint>();
+
+	private bool bDecorationsEnabled = true;
+
 	public ChunkProviderDisc(WorldFileHeader _header, string _levelName, string _gameName)
 	{
 		this.header = _header;
@@ -48,6 +52,8 @@ public class ChunkProviderDisc : IChunkProvider
 		Directory.CreateDirectory(this.saveDir);
 		this.regionFileManager = new RegionFileManager(this.loadDir, this.saveDir, 0, true);
 		this.entitySpawnerDecorator = new StaticEntitySpawnerDecorator(_world);
+		// The boxes of the level's start points, placed in the spawner window.
+		SelectionBoxManager.Instance.AddCategory("StartPoint", Color.green, Color.green, Color.green, true, "StartPoint", null);
 		this.entitySpawnerDecorator.Load(GameUtils.GetRelativePath("Data/Worlds"), this.levelName);
 		return true;
 	}
@@ -59,7 +65,10 @@ public class ChunkProviderDisc : IChunkProvider
 		if (chunk != null)
 		{
 			chunk.NeedsDecoration = false;
-			this.entitySpawnerDecorator.DecorateChunk(this.world, chunk, this.world.GetRand());
+			if (this.bDecorationsEnabled)
+			{
+				this.entitySpawnerDecorator.DecorateChunk(this.world, chunk, this.world.GetRand());
+			}
 			this.world.ChunkCache.AddChunkSync(chunk);
 		}
 	}
@@ -88,6 +97,26 @@ public class ChunkProviderDisc : IChunkProvider
 	public StaticEntitySpawnerDecorator GetDynamicEntitySpawnerDecorator()
 	{
 		return this.entitySpawnerDecorator;
+	}
+
+	public PrefabDecorator GetDynamicPrefabDecorator()
+	{
+		return null;
+	}
+
+	public System.Collections.Generic.List<SpawnPoint> GetSpawnPointList()
+	{
+		return this.spawnPoints;
+	}
+
+	public bool IsDecorationsEnabled()
+	{
+		return this.bDecorationsEnabled;
+	}
+
+	public void SetDecorationsEnabled(bool _bEnabled)
+	{
+		this.bDecorationsEnabled = _bEnabled;
 	}
 
 	public virtual IBiomeProvider GetBiomeProvider()

@@ -10,5 +10,17 @@ public struct DamageResponse
 		return response;
 	}
 
+	public static DamageResponse New(DamageSource _source, bool _fatal)
+	{
+		DamageResponse response = DamageResponse.New(_fatal);
+		response.Source = _source;
+		return response;
+	}
+
+	public DamageSource Source;
+
+	// The body part the hit struck.
+	public EnumBodyPartHit HitBodyPart;
+
 	public bool Fatal;
 }

@@ -23,4 +23,9 @@ public class DynamicProperties
 			this.Params1[name] = _property.GetAttribute("param1");
 		}
 	}
+
+	public void Add(XmlNode _property)
+	{
+		this.Add((XmlElement)_property);
+	}
 }

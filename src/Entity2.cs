@@ -44,9 +44,82 @@ public class Entity2 : MonoBehaviour
 		return false;
 	}
 
+	/// <summary>
+	/// Once it is in the world: an entity whose class names a model gets it (EntityClass.modelType).
+	/// </summary>
+	public virtual void OnAddedToWorld()
+	{
+		EntityClass ec;
+		if (EntityClass.list.TryGetValue(this.entityClass, out ec) && ec.modelType != null)
+		{
+			this.emodel = (EModelBase)this.gameObject.AddComponent(ec.modelType);
+			this.emodel.Init(this.world, ec);
+		}
+	}
+
+	// One game tick of the entity.
+	public virtual void OnUpdateLive()
+	{
+	}
+
+	public float GetDistanceSq(Entity2 _other)
+	{
+		return (_other.position - this.position).sqrMagnitude;
+	}
+
+	// What a character controller moving it ran into.
+	public virtual void OnControllerColliderHit(ControllerColliderHit _hit)
+	{
+	}
+
 	public void MarkToUnload()
 	{
 		this.isMarkedForUnload = true;
+	}
+
+	public void SetPosition(Vector3 _pos)
+	{
+		this.position = _pos;
+		this.transform.position = _pos;
+	}
+
+	public void SetRotation(Vector3 _rot)
+	{
+		this.rotation = _rot;
+		this.transform.eulerAngles = _rot;
+	}
+
+	/// <summary>
+	/// While the entity is moveable (in the entity editor) it stands where oldPos is put, else oldPos follows it.
+	/// </summary>
+	protected void LateUpdate()
+	{
+		if (this.isMoveable)
+		{
+			this.SetPosition(this.oldPos);
+		}
+		else
+		{
+			this.oldPos = this.position;
+		}
+	}
+
+	public void SetSpawnerSource(EnumSpawnerSource _source)
+	{
+		this.spawnerSource = _source;
+	}
+
+	/// <summary>
+	/// What a player looking at the entity can do with it; an entity of its own offers nothing.
+	/// </summary>
+	public virtual EntityActivationCommand[] GetActivationCommands(Vector3i _tePos, EntityAlive _entityFocusing)
+	{
+		return new EntityActivationCommand[0];
+	}
+
+	public virtual bool OnEntityActivated(int _indexInBlockActivationCommands, Vector3i _tePos, EntityAlive _entityFocusing)
+	{
+		return false;
 	}
 
 	public int EntityId
@@ -106,6 +179,34 @@ public class Entity2 : MonoBehaviour
 
 	public int entityId = Entity2.InvalidEntityId;
 
+	// Entities made since the start.
+	public static int InstanceCount;
+
+	public Entity2()
+	{
+		Entity2.InstanceCount++;
+	}
+
+	// The chunk the entity is in.
+	public Vector3i chunkPosAddedEntityTo
+	{
+		get { return new Vector3i(World.toChunkXZ((int)Mathf.Floor(this.position.x)), World.ToChunkY((int)Mathf.Floor(this.position.y)), World.toChunkXZ((int)Mathf.Floor(this.position.z))); }
+	}
+
+	// The id of the entity this machine's player plays.
+	public static int LocalEntityId = Entity2.InvalidEntityId;
+
+	public const int DimensionNone = -1;
+
+	// The dimension of the world the entity is in.
+	public int Dimension;
+
+	public EnumSpawnerSource spawnerSource;
+
+	public bool isMoveable;
+
+	public Vector3 oldPos;
+
 	public int entityClass;
 
 	public EntityType entityType;
@@ -120,6 +221,11 @@ public class Entity2 : MonoBehaviour
 	public Vector3 rotation;
 
 	public Vector3 Motion;
+
+	// Its box's width and depth; EntityAlive adds its height.
+	public float width = 0.6f;
+
+	public float depth = 0.6f;
 
 	public bool isEntityRemote;
 

@@ -71,5 +71,6 @@ public abstract class EntityAiTask
         return theEntity.GetAttackTarget() != null || theEntity.CurrentDirectorMarker != null || theEntity.HasInvestigatePosition;
     }
     public EntityAlive OwnerEntity;
+    public int MutexBits;
     private int priority;
 }

@@ -3,7 +3,8 @@ using System.Xml;
 
 /// <summary>
 /// Builds the entity classes from entityclasses.xml: &lt;entity_class name=""&gt; with &lt;property name value/&gt;
-/// children; Class names the entity's script class, IsEnemyEntity marks enemies. A class's id is its place
+/// children; Class names the entity's script class, IsEnemyEntity marks enemies, AllowUserInstantiate offers it in
+/// the spawner window. A class's id is its place
 /// in the file, so server and clients reading the same file agree on it. Any error aborts the load, which is
 /// logged and reported as false.
 /// </summary>
@@ -35,6 +36,7 @@ public class EntityClassesFromXml
 				}
 				EntityClass entityClass = new EntityClass();
 				entityClass.entityClassName = element.GetAttribute("name");
+				entityClass.Init(properties);
 				string className = properties.Values.ContainsKey("Class") ? properties.Values["Class"] : string.Empty;
 				entityClass.classname = Type.GetType(className);
 				if (entityClass.classname == null || !typeof(Entity2).IsAssignableFrom(entityClass.classname))
@@ -44,6 +46,10 @@ public class EntityClassesFromXml
 				if (properties.Values.ContainsKey("IsEnemyEntity"))
 				{
 					entityClass.bIsEnemyEntity = bool.Parse(properties.Values["IsEnemyEntity"]);
+				}
+				if (properties.Values.ContainsKey("AllowUserInstantiate"))
+				{
+					entityClass.bAllowUserInstantiate = bool.Parse(properties.Values["AllowUserInstantiate"]);
 				}
 				EntityClass.list[EntityClass.list.Count] = entityClass;
 			}

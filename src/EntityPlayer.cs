@@ -19,7 +19,39 @@ public class EntityPlayer : EntityAlive
 
 	public SpawnPointList SpawnPoints = new SpawnPointList();
 
+	public Stat foodLevel = new Stat("food", 100f, 100f);
+
+	public Stat waterLevel = new Stat("water", 100f, 100f);
+
+	// Where the player last came into the world, SpawnPosition.Undef for none.
+	public SpawnPosition lastSpawnPosition = SpawnPosition.Undef;
+
+	// The biome at the player's place, null where the world has none.
+	public Biome biomeStandingOn;
+
 	public int selectedSpawnPointKey;
 
 	public ChunkManager.ChunkObserver ChunkObserver;
+
+	// The waypoint the player set on the map, zero for none.
+	public Vector3i markerPosition;
+
+	/// <summary>
+	/// The player goes to the place; Respawn then puts it into the world there.
+	/// </summary>
+	public void RequestTeleportTo(UnityEngine.Vector3 _pos)
+	{
+		this.teleportPos = _pos;
+	}
+
+	public void Respawn(RespawnType _type)
+	{
+		if (_type == RespawnType.Teleport && this.teleportPos != UnityEngine.Vector3.zero)
+		{
+			this.SetPosition(this.teleportPos);
+			this.teleportPos = UnityEngine.Vector3.zero;
+		}
+	}
+
+	private UnityEngine.Vector3 teleportPos;
 }

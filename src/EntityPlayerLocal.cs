@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// The player this game is played by: it is told its stealth state and horde warnings.
 /// </summary>
@@ -12,6 +14,38 @@ public class EntityPlayerLocal : EntityPlayer
 
 	// Still being placed into the world.
 	public bool m_bSpawned;
+
+	// Whether the camera looks from the player's eyes.
+	public bool bFirstPersonView = true;
+
+	/// <summary>
+	/// Switches between looking from the eyes and from behind the player.
+	/// </summary>
+	public void SwitchFirstPersonView(bool _bLerpPosition)
+	{
+		this.bFirstPersonView = !this.bFirstPersonView;
+	}
+
+	/// <summary>
+	/// The player's part of the HUD, drawn in the GUI pass: the crosshair in the middle of the screen.
+	/// </summary>
+	public void OnHUD(GUIInGame _gui)
+	{
+		if (_gui.CrosshairTexture != null)
+		{
+			GUI.DrawTexture(new Rect((float)((Screen.width - _gui.CrosshairTexture.width) / 2), (float)((Screen.height - _gui.CrosshairTexture.height) / 2), (float)_gui.CrosshairTexture.width, (float)_gui.CrosshairTexture.height), _gui.CrosshairTexture);
+		}
+	}
+
+	public override void OnUpdateLive()
+	{
+		base.OnUpdateLive();
+		if (BiomeGrid.Instance != null)
+		{
+			float intensity;
+			this.biomeStandingOn = BiomeGrid.Instance.GetBiomeAt((int)this.position.x, (int)this.position.z, out intensity);
+		}
+	}
 
 	public AIDirector.StealthReason StealthReason;
 

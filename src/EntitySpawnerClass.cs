@@ -9,6 +9,9 @@ public class EntitySpawnerClass
 {
 	public static Dictionary<string, EntitySpawnerClass> list = new Dictionary<string, EntitySpawnerClass>();
 
+	// The class a spawner placed in the editor starts with: the first one of spawning.xml.
+	public static EntitySpawnerClass DefaultClassName;
+
 	public string name;
 
 	public bool bDynamicSpawner;
@@ -55,5 +58,6 @@ public class EntitySpawnerClass
 	public static void Cleanup()
 	{
 		EntitySpawnerClass.list.Clear();
+		EntitySpawnerClass.DefaultClassName = null;
 	}
 }

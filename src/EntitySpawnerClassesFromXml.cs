@@ -37,6 +37,10 @@ public class EntitySpawnerClassesFromXml
 					}
 				}
 				EntitySpawnerClass.list[spawnerClass.name] = spawnerClass;
+				if (EntitySpawnerClass.DefaultClassName == null)
+				{
+					EntitySpawnerClass.DefaultClassName = spawnerClass;
+				}
 			}
 		}
 		catch (Exception ex)

@@ -48,6 +48,10 @@ public class EntityStats
 	public void AddBuff(Buff _buff, int _exclPlayer, bool _isRemote)
 	{
 		this.Buffs.Add(_buff);
+		for (int i = 0; i < this.buffChangedDelegates.Count; i++)
+		{
+			this.buffChangedDelegates[i].EntityBuffAdded(_buff);
+		}
 		if (!_isRemote)
 		{
 			this.entity.world.entitySpawner.BroadcastToTrackers(this.entity.entityId, _exclPlayer, new NetPackage_EntityStatBuff(this.entity, _exclPlayer, _buff, NetPackage_EntityStatBuff.BuffAction.Add));
@@ -70,11 +74,20 @@ public class EntityStats
 	{
 		Buff buff = this.Buffs[_index];
 		this.Buffs.RemoveAt(_index);
+		for (int i = 0; i < this.buffChangedDelegates.Count; i++)
+		{
+			this.buffChangedDelegates[i].EntityBuffRemoved(buff);
+		}
 		buff.Unlink();
 		if (!_isRemote)
 		{
 			this.entity.world.entitySpawner.BroadcastToTrackers(this.entity.entityId, _exclPlayer, new NetPackage_EntityStatBuff(this.entity, _exclPlayer, buff, NetPackage_EntityStatBuff.BuffAction.Remove));
 		}
+	}
+
+	public void AddBuffChangedDelegate(IEntityBuffsChanged _delegate)
+	{
+		this.buffChangedDelegates.Add(_delegate);
 	}
 
 	public Buff FindBuff(int _netId)
@@ -156,6 +169,8 @@ public class EntityStats
 	public List<Buff> Buffs = new List<Buff>();
 
 	private EntityAlive entity;
+
+	private List<IEntityBuffsChanged> buffChangedDelegates = new List<IEntityBuffsChanged>();
 
 	private EnumBuffCategoryFlags immunity;
 }

@@ -18,9 +18,15 @@ public enum EnumGameStats
 	IsFlyingEnabled,
 	IsResetMapOnRestart,
 	IsSpawnEnemies,
+	IsTeleportEnabled,
+	IsVersionCheckDone,
 	LoadScene,
+	LootTimer,
 	PlayerDamageGiven,
+	ShowWindow,
+	ShowZombieCounter,
 	TimeLimitActive,
 	TimeLimitThisRound,
+	TimeOfDayIncPerSec,
 	ZombieHordeMeter
 }

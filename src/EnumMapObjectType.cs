@@ -7,8 +7,9 @@ public enum EnumMapObjectType
 	Prefab,
 	EntitySpawner,
 	MapMarker,
+	Player,
 	/// <summary>
-	/// Last is 7, one past the final real type.
+	/// Last is 8, one past the final real type.
 	/// </summary>
 	Last
 }

@@ -9,8 +9,30 @@ public class ErrorDialogWindow : GuiWindow
 
 	public string Text = string.Empty;
 
+	private IGUIWindowMessageBoxCallback callback;
+
 	public ErrorDialogWindow() : base(ErrorDialogWindow.ID)
 	{
+	}
+
+	/// <summary>
+	/// The callback is told when Ok closes the dialog.
+	/// </summary>
+	public ErrorDialogWindow(IGUIWindowMessageBoxCallback _callback) : this()
+	{
+		this.callback = _callback;
+	}
+
+	public override void DrawContent(bool _inputActive)
+	{
+		if (this.CreateButton("Ok"))
+		{
+			this.windowManager.Close(this);
+			if (this.callback != null)
+			{
+				this.callback.GUIWindowMessageBox_OnOkPressed();
+			}
+		}
 	}
 
 	public override void OnOpen()

@@ -29,6 +29,7 @@ public class GUIWindowManager : MonoBehaviour
 		foreach (GuiWindow window in this.openWindows.ToArray())
 		{
 			window.Update();
+			window.UpdateTimer();
 		}
 	}
 
@@ -39,6 +40,11 @@ public class GUIWindowManager : MonoBehaviour
 		{
 			window.DrawWindow(!modalOpen || window.isModal);
 		}
+	}
+
+	public T GetWindow<T>(string _id) where T : GuiWindow
+	{
+		return (T)this.GetWindow(_id);
 	}
 
 	public GuiWindow GetWindow(string _id)
@@ -58,7 +64,9 @@ public class GUIWindowManager : MonoBehaviour
 		{
 			this.openWindows.Add(_window);
 		}
-		_window.OnOpen();
+		_window.bIsWindowOpen = true;
+		_window.UpdateSize();
+		_window.Open();
 		_window.OnActivated();
 	}
 
@@ -88,7 +96,8 @@ public class GUIWindowManager : MonoBehaviour
 	{
 		if (this.openWindows.Remove(_window))
 		{
-			_window.OnClose();
+			_window.bIsWindowOpen = false;
+			_window.Close();
 		}
 	}
 
@@ -129,5 +138,65 @@ public class GUIWindowManager : MonoBehaviour
 			}
 		}
 		return false;
+	}
+
+	public void Add(string _id, GuiWindow _window)
+	{
+		_window.windowManager = this;
+		this.windows[_id] = _window;
+	}
+
+	/// <summary>
+	/// Puts every window in the middle of a screen of the size given.
+	/// </summary>
+	public void RecenterAllWindows(int _width, int _height)
+	{
+		foreach (GuiWindow window in this.windows.Values)
+		{
+			window.SetPosition(((float)_width - window.m_WinPosition.width) / 2f, ((float)_height - window.m_WinPosition.height) / 2f);
+		}
+	}
+
+	/// <summary>
+	/// Closes every open window; false when none was open.
+	/// </summary>
+	public bool CloseAllOpenWindows()
+	{
+		if (this.openWindows.Count == 0)
+		{
+			return false;
+		}
+		foreach (GuiWindow window in this.openWindows.ToArray())
+		{
+			this.Close(window);
+		}
+		return true;
+	}
+
+	/// <summary>
+	/// Shows the bag window with the local player's bag in its grid.
+	/// </summary>
+	public void OpenBag(bool _bKeyboardOpening)
+	{
+		NGUIWindowManager.Instance.Open(EnumNGUIWindow.Bag);
+		EntityPlayerLocal player = ((GameManager)UnityEngine.Object.FindObjectOfType(typeof(GameManager))).World.GetLocalPlayer();
+		if (player != null)
+		{
+			NGUIWindowManager.Instance.NGuiUpperBackpack.GetComponent<NGuiInvGrid>().SetContent(player.bag.GetSlots());
+		}
+	}
+
+	/// <summary>
+	/// Hides the bag window; what its grid holds is the local player's bag.
+	/// </summary>
+	public void CloseBag()
+	{
+		NGUIWindowManager.Instance.Close(EnumNGUIWindow.Bag);
+		EntityPlayerLocal player = ((GameManager)UnityEngine.Object.FindObjectOfType(typeof(GameManager))).World.GetLocalPlayer();
+		if (player != null)
+		{
+			InventoryField[] items = NGUIWindowManager.Instance.NGuiUpperBackpack.GetComponent<NGuiInvGrid>().GetItemStack();
+			Array.Copy(items, player.bag.GetSlots(), Math.Min(items.Length, player.bag.GetSlots().Length));
+		}
 	}
 }

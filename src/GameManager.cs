@@ -15,6 +15,15 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 
 	public static bool bPhysicsActive = true;
 
+	// Whether the world is saved (the debug menu turns it off).
+	public static bool bSavingActive = true;
+
+	// Whether the AI director's nodes are drawn.
+	public static bool bShowDirectorNodes;
+
+	// The map of the whole world the minimap shows; none when the world has no map image.
+	public Texture2D MapTexture;
+
 	// Whether blocks get their ticks (the debug menu turns it off).
 	public static bool bTickingActive = true;
 
@@ -64,6 +73,14 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	{
 		GameManager.IsDedicatedServer = StaticDirectories.CheckIfStartedAsDedicatedServer();
 		this.windowManager = (GUIWindowManager)UnityEngine.Object.FindObjectOfType(typeof(GUIWindowManager));
+		this.windowManager.Add(DecalEditWindow.DecalWindowName, new DecalEditWindow(this));
+		// The windows the player opens in the game: crafting, creative menu, and those of the containers.
+		this.windowManager.Add(CraftingWindow.WindowName, new CraftingWindow(this));
+		this.windowManager.Add(CreativeMenuWindow.WindowName, new CreativeMenuWindow(this));
+		this.windowManager.Add(LootContainerWindow.WindowName, new LootContainerWindow(this));
+		this.windowManager.Add(CampfireWindowController.ControllerName, new CampfireWindowController(this));
+		this.windowManager.Add(ForgeWindow.ForgeWindowName, new ForgeWindow(this));
+		this.windowManager.Add(TileEntityInfoWindow.InfoWindowName, new TileEntityInfoWindow(this));
 		this.gameStateManager = new GameStateManager(this);
 		this.m_GUIConsole = new ConsoleSdtd(this);
 		this.adminTools = new AdminTools();
@@ -79,8 +96,10 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		// The blocks, items and other config the world is made of come first.
 		WorldStaticData.Init2(false, (MeshDescriptionCollection)UnityEngine.Object.FindObjectOfType(typeof(MeshDescriptionCollection)), GameManager.IsDedicatedServer);
 		this.timeOfDayIncPerSec = 24000f / (float)(GamePrefs.GetInt(EnumGamePrefs.DayNightLength) * 60);
+		GameStats.Set(EnumGameStats.TimeOfDayIncPerSec, (int)this.timeOfDayIncPerSec);
 		ConnectionManager cm = SingletonMonoBehaviour<ConnectionManager>.Instance;
 		cm.gameManager = this;
+		this.windowManager.Add(EnumNGUIWindow.EditEntity.ToString(), new EditEntityWindow());
 		if (this.isServer)
 		{
 			this.chunkProvider = GameManager.createChunkProvider();
@@ -91,6 +110,10 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 			if (GameManager.IsDedicatedServer)
 			{
 				this.startRemoteConsoles();
+			}
+			else
+			{
+				this.spawnLocalPlayer();
 			}
 			Log.Out("Game started: " + GamePrefs.GetString(EnumGamePrefs.GameName) + " in " + GamePrefs.GetString(EnumGamePrefs.GameWorld) + "; the server is ready on port " + GamePrefs.GetInt(EnumGamePrefs.ServerPort));
 			return;
@@ -142,10 +165,21 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		if (this.isGameRunning)
 		{
 			this.World.OnUpdateTick();
+			this.World.audioManager.Tick(Time.deltaTime);
+			this.World.Blips.TickBlips(Time.deltaTime);
+			if (this.worldEnvironment != null)
+			{
+				this.worldEnvironment.WorldTimeChanged();
+			}
 		}
 		if (this.isGameRunning && this.World.trackingManager != null)
 		{
 			this.World.trackingManager.UpdateTrackers();
+		}
+		// The score list shows the players while it is open.
+		if (NGUIWindowManager.Instance != null && NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.ScoreBoard))
+		{
+			NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.ScoreBoard).GetComponent<ScoreListMono>().UpdatePlayerRows(this.World.GetPlayers());
 		}
 	}
 
@@ -221,6 +255,10 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		this.World.Init(this, _chunkProvider, new GameObject("Chunks").transform, this.isServer ? new AIDirector(this.World) : null, false);
 		this.m_ChunkManager = this.World.m_ChunkManager;
 		this.worldEnvironment = (WorldEnvironmentAbstract)UnityEngine.Object.FindObjectOfType(typeof(WorldEnvironmentAbstract));
+		if (this.worldEnvironment != null)
+		{
+			this.worldEnvironment.Init(new WorldCreationData(), this.World, _chunkProvider.GetBiomeProvider());
+		}
 		this.addConsoleCommands();
 	}
 
@@ -275,12 +313,48 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		return SingletonMonoBehaviour<ConnectionManager>.Instance.networkView;
 	}
 
-	// The scene's sun, moon and daylight; a dedicated server has none.
+	// The scene's sun, moon and daylight, which follow the world's time round the local player.
 	public WorldEnvironmentAbstract worldEnvironment;
 
 	public GameStateManager gameStatsManager
 	{
 		get { return this.gameStateManager; }
+	}
+
+
+	// The block tool the local player uses (terrain tools), null for none.
+	private IBlockTool activeBlockTool;
+
+	public IBlockTool GetActiveBlockTool()
+	{
+		return this.activeBlockTool;
+	}
+
+	public void SetActiveBlockTool(IBlockTool _tool)
+	{
+		this.activeBlockTool = _tool;
+	}
+
+	/// <summary>
+	/// Leaves the game for the main menu; a server saves its world and players first.
+	/// </summary>
+	public void Disconnect()
+	{
+		if (this.isServer && this.World != null)
+		{
+			this.savePlayers();
+			this.SaveAndCleanupWorld();
+		}
+		Network.Disconnect();
+		Application.LoadLevel("SceneMainMenu");
+	}
+
+	/// <summary>
+	/// The game is one of editing a world (its game mode, as the server's stats tell).
+	/// </summary>
+	public bool IsEditMode()
+	{
+		return GameStats.GetInt(EnumGameStats.GameModeId) == (int)EnumGameMode.EditWorld;
 	}
 
 	public GUIWindowManager GetWindowManager()
@@ -316,7 +390,7 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	/// </summary>
 	public void SaveWorld()
 	{
-		if (this.chunkProvider != null)
+		if (this.chunkProvider != null && GameManager.bSavingActive)
 		{
 			this.chunkProvider.SaveAll();
 			WorldFileHeader header = new WorldFileHeader();
@@ -426,6 +500,23 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		this.World.SpawnEntityInWorld(player, true);
 		SingletonMonoBehaviour<ConnectionManager>.Instance.RegisterClientEntity(_playerId, player.entityId);
 		this.GameMessage(EnumGameMessages.JoinedGame, player, null);
+	}
+
+	/// <summary>
+	/// The player of a game this machine hosts: made as a client's is (RequestToSpawnPlayer), of the
+	/// model and name the options chose, as the local player.
+	/// </summary>
+	private void spawnLocalPlayer()
+	{
+		Vector3 pos = Vector3.zero;
+		if (this.spawnPoints.Count > 0)
+		{
+			pos = World.blockToTransformPos(this.spawnPoints[this.World.GetRand().Next(this.spawnPoints.Count)]);
+		}
+		EntityPlayerLocal player = (EntityPlayerLocal)EntityFactory.CreateEntity(EntityClass.FromString(GamePrefs.GetString(EnumGamePrefs.OptionsPlayerModel)), typeof(EntityPlayerLocal), pos, Vector3.zero);
+		player.EntityName = GamePrefs.GetString(EnumGamePrefs.PlayerName);
+		this.World.SpawnEntityInWorld(player, true);
+		Entity2.LocalEntityId = player.entityId;
 	}
 
 	private PlayerDataFile loadPlayerData(string _playerId)
@@ -640,6 +731,11 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	public void ChatMessage(string _msg, int _teamNo, string _playerName, bool _bOpenWdw)
 	{
 		Log.Out("Chat: '" + _playerName + "': " + _msg);
+		GUIInGame gui = (GUIInGame)UnityEngine.Object.FindObjectOfType(typeof(GUIInGame));
+		if (gui != null)
+		{
+			gui.wdwMessageView.QueueTeamMessage(_msg, _teamNo, _playerName);
+		}
 		if (this.isServer && SingletonMonoBehaviour<ConnectionManager>.Instance.IsNetworkStarted)
 		{
 			this.GetRPCNetworkView().RPC("RPC_ChatMessage", RPCMode.Others, _msg, _teamNo, _playerName, _bOpenWdw);
@@ -957,13 +1053,31 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	}
 
 	/// <summary>
-	/// The machine of the player that opened the container opens its window.
+	/// The machine of the player that opened the container opens its window: the campfire's, the
+	/// forge's or the loot container's (titled with its block's name).
 	/// </summary>
 	public void TEAccessClient(int _x, int _y, int _z, int _lootEntityId, int _entityIdThatOpenedIt)
 	{
-		if (this.World.GetLocalPlayerId() == _entityIdThatOpenedIt)
+		if (this.World.GetLocalPlayerId() != _entityIdThatOpenedIt)
 		{
-			NGUIWindowManager.Instance.Open(EnumNGUIWindow.LootContainer);
+			return;
+		}
+		Vector3i pos = new Vector3i(_x, _y, _z);
+		TileEntity te = (_lootEntityId == Entity2.InvalidId) ? this.World.GetTileEntity(pos) : this.World.GetTileEntity(_lootEntityId);
+		if (te is TileEntityCampfire)
+		{
+			((CampfireWindowController)this.windowManager.GetWindow(CampfireWindowController.ControllerName)).SetTileEntity((TileEntityCampfire)te);
+			this.windowManager.Open(CampfireWindowController.ControllerName, false);
+		}
+		else if (te is TileEntityForge)
+		{
+			((ForgeWindow)this.windowManager.GetWindow(ForgeWindow.ForgeWindowName)).SetTileEntity((TileEntityForge)te);
+			this.windowManager.Open(ForgeWindow.ForgeWindowName, false);
+		}
+		else if (te is TileEntityLootContainer)
+		{
+			((LootContainerWindow)this.windowManager.GetWindow(LootContainerWindow.WindowName)).SetLootContainer(Block.BlocksById[this.World.GetBlock(pos).type].GetBlockName(), (TileEntityLootContainer)te);
+			this.windowManager.Open(LootContainerWindow.WindowName, false);
 		}
 	}
 

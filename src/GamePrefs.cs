@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using SDF;
 using UnityEngine;
 
 /// <summary>
@@ -282,36 +283,36 @@ public class GamePrefs
 	}
 
 	/// <summary>
-	/// Writes the given prefs to a file: a count, then each pref's name and its value in the pref's type.
+	/// Writes the given prefs to an SDF file, one tag a pref, named after it and typed as it.
 	/// </summary>
 	public void Save(string _fileName, List<EnumGamePrefs> _prefs)
 	{
 		Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(_fileName)));
-		using (BinaryWriter writer = new BinaryWriter(File.Create(_fileName)))
+		Dictionary<string, SdfTag> tags = new Dictionary<string, SdfTag>();
+		for (int i = 0; i < _prefs.Count; i++)
 		{
-			writer.Write(_prefs.Count);
-			for (int i = 0; i < _prefs.Count; i++)
+			string name = _prefs[i].ToString();
+			object value = this.propertyValues[(int)_prefs[i]];
+			if (value is int)
 			{
-				object value = this.propertyValues[(int)_prefs[i]];
-				object def = this.defaultValues[(int)_prefs[i]];
-				writer.Write(_prefs[i].ToString());
-				if (def is int)
-				{
-					writer.Write((int)value);
-				}
-				else if (def is float)
-				{
-					writer.Write((float)value);
-				}
-				else if (def is bool)
-				{
-					writer.Write((bool)value);
-				}
-				else
-				{
-					writer.Write((string)value ?? string.Empty);
-				}
+				tags[name] = new SdfInt(name, (int)value);
 			}
+			else if (value is float)
+			{
+				tags[name] = new SdfFloat(name, (float)value);
+			}
+			else if (value is bool)
+			{
+				tags[name] = new SdfBool(name, (bool)value);
+			}
+			else
+			{
+				tags[name] = new SdfString(name, (string)value ?? string.Empty);
+			}
+		}
+		using (FileStream fs = File.Create(_fileName))
+		{
+			SdfWriter.Write(fs, tags);
 		}
 	}
 
@@ -325,29 +326,17 @@ public class GamePrefs
 			Log.Out("Game options file " + _fileName + " not found, keeping current options");
 			return;
 		}
-		using (BinaryReader reader = new BinaryReader(File.OpenRead(_fileName)))
+		Dictionary<string, SdfTag> tags;
+		using (FileStream fs = File.OpenRead(_fileName))
 		{
-			int count = reader.ReadInt32();
-			for (int i = 0; i < count; i++)
+			tags = SdfReader.Read(fs);
+		}
+		foreach (SdfTag tag in tags.Values)
+		{
+			EnumGamePrefs pref;
+			if (Enum.TryParse<EnumGamePrefs>(tag.Name, out pref))
 			{
-				EnumGamePrefs pref = (EnumGamePrefs)Enum.Parse(typeof(EnumGamePrefs), reader.ReadString());
-				object def = this.defaultValues[(int)pref];
-				if (def is int)
-				{
-					this.SetObject(pref, reader.ReadInt32());
-				}
-				else if (def is float)
-				{
-					this.SetObject(pref, reader.ReadSingle());
-				}
-				else if (def is bool)
-				{
-					this.SetObject(pref, reader.ReadBoolean());
-				}
-				else
-				{
-					this.SetObject(pref, reader.ReadString());
-				}
+				this.SetObject(pref, tag.Value);
 			}
 		}
 	}

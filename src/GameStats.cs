@@ -25,10 +25,16 @@ public class GameStats
 		{ EnumGameStats.IsFlyingEnabled, false },
 		{ EnumGameStats.IsResetMapOnRestart, false },
 		{ EnumGameStats.IsSpawnEnemies, true },
+		{ EnumGameStats.IsTeleportEnabled, false },
+		{ EnumGameStats.IsVersionCheckDone, false },
 		{ EnumGameStats.LoadScene, string.Empty },
+		{ EnumGameStats.LootTimer, 1 },
 		{ EnumGameStats.PlayerDamageGiven, 2 },
+		{ EnumGameStats.ShowWindow, string.Empty },
+		{ EnumGameStats.ShowZombieCounter, false },
 		{ EnumGameStats.TimeLimitActive, false },
 		{ EnumGameStats.TimeLimitThisRound, 0 },
+		{ EnumGameStats.TimeOfDayIncPerSec, 0 },
 		{ EnumGameStats.ZombieHordeMeter, false }
 	};
 

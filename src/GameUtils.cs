@@ -27,6 +27,14 @@ public static class GameUtils
 	}
 
 	/// <summary>
+	/// Hands the text back unchanged: no key is written here.
+	/// </summary>
+	public static string XorWithEncryptionKey(string _s)
+	{
+		return _s;
+	}
+
+	/// <summary>
 	/// The key config resources are XORed with: none is written here.
 	/// </summary>
 	public static string sampleCatalogXml = string.Empty;
@@ -64,6 +72,22 @@ public static class GameUtils
 		return _a < _b ? _a : _b;
 	}
 
+	/// <summary>
+	/// A label in the text colour with an outline in the other, for text readable over any background.
+	/// </summary>
+	public static void DrawOutlinedLabel(Rect _rect, string _text, GUIStyle _style, Color _outlineColor, Color _textColor)
+	{
+		Color color = GUI.color;
+		GUI.color = _outlineColor;
+		GUI.Label(new Rect(_rect.x - 1f, _rect.y, _rect.width, _rect.height), _text);
+		GUI.Label(new Rect(_rect.x + 1f, _rect.y, _rect.width, _rect.height), _text);
+		GUI.Label(new Rect(_rect.x, _rect.y - 1f, _rect.width, _rect.height), _text);
+		GUI.Label(new Rect(_rect.x, _rect.y + 1f, _rect.width, _rect.height), _text);
+		GUI.color = _textColor;
+		GUI.Label(_rect, _text);
+		GUI.color = color;
+	}
+
 	public static int MaxInt(int _a, int _b)
 	{
 		return _a > _b ? _a : _b;
@@ -77,6 +101,53 @@ public static class GameUtils
 	public static float MaxFloat(float _a, float _b)
 	{
 		return _a > _b ? _a : _b;
+	}
+
+	public static float ClampFloat(float _v, float _min, float _max)
+	{
+		return _v < _min ? _min : (_v > _max ? _max : _v);
+	}
+
+	public static int FloorToInt(float _v)
+	{
+		return (int)System.Math.Floor(_v);
+	}
+
+	/// <summary>
+	/// The name less its extension: "sun.png" gives "sun".
+	/// </summary>
+	public static string StripFileExtension(string _name)
+	{
+		int dot = _name.LastIndexOf('.');
+		return (dot > 0) ? _name.Substring(0, dot) : _name;
+	}
+
+	/// <summary>
+	/// A colour in 15 bits, five each for red, green and blue (red highest), as the map keeps them.
+	/// </summary>
+	public static ushort ColorToRgb555(Color _c)
+	{
+		return (ushort)(((int)(Mathf.Clamp01(_c.r) * 31f + 0.5f) << 10) | ((int)(Mathf.Clamp01(_c.g) * 31f + 0.5f) << 5) | (int)(Mathf.Clamp01(_c.b) * 31f + 0.5f));
+	}
+
+	public static Color32 Rgb555ToColor32(ushort _c)
+	{
+		return new Color32((byte)(((_c >> 10) & 31) * 255 / 31), (byte)(((_c >> 5) & 31) * 255 / 31), (byte)((_c & 31) * 255 / 31), 255);
+	}
+
+	public static int FloorToIntDouble(double _v)
+	{
+		return (int)System.Math.Floor(_v);
+	}
+
+	// Switches the object and everything below it on or off.
+	public static void SetActiveRecursive(Transform _t, bool _active)
+	{
+		_t.gameObject.SetActive(_active);
+		foreach (Transform child in _t)
+		{
+			GameUtils.SetActiveRecursive(child, _active);
+		}
 	}
 
 	public static float AbsFloat(float _v)

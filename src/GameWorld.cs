@@ -71,6 +71,12 @@ public abstract class GameWorld
 		return this.ChunkClusters[0].GetChunkSync(_x, _y, _z);
 	}
 
+	// The chunk column at the chunk position.
+	public IChunk GetChunkSync(int _x, int _z)
+	{
+		return this.ChunkClusters[0].GetChunkSync(_x, _z);
+	}
+
 	public IChunk GetChunkFromWorldPos(Vector3i _blockPos)
 	{
 		return this.ChunkClusters[0].GetChunkFromWorldPos(_blockPos);

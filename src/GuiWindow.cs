@@ -11,7 +11,12 @@ public class GuiWindow
 
 	public GUIWindowManager windowManager;
 
-	public Rect windowRect;
+	public Rect m_WinPosition;
+
+	public bool bIsWindowOpen;
+
+	// Whether a text field of the window has the keyboard.
+	public bool isInputActive;
 
 	public GuiWindow(string _id)
 	{
@@ -20,7 +25,11 @@ public class GuiWindow
 
 	public GuiWindow(string _id, Rect _rect) : this(_id)
 	{
-		this.windowRect = _rect;
+		this.m_WinPosition = _rect;
+	}
+
+	public GuiWindow(string _id, Rect _rect, bool _bDrawBackground) : this(_id, _rect)
+	{
 	}
 
 	/// <summary>
@@ -44,6 +53,24 @@ public class GuiWindow
 				this.windowManager.Close(this);
 			}
 		}
+	}
+
+	/// <summary>
+	/// GUIWindowManager opens and closes a window through these.
+	/// </summary>
+	public virtual void Open()
+	{
+		this.OnOpen();
+	}
+
+	public virtual void Close()
+	{
+		this.OnClose();
+	}
+
+	public void SetPosition(float _x, float _y)
+	{
+		this.m_WinPosition = new Rect(_x, _y, this.m_WinPosition.width, this.m_WinPosition.height);
 	}
 
 	public virtual void OnOpen()
@@ -82,14 +109,97 @@ public class GuiWindow
 		this.DrawWindowContents(_inputActive);
 	}
 
+	/// <summary>
+	/// Draws the window with its corner at the position, as its owner lays it out.
+	/// </summary>
+	public void DrawAtPosition(float _x, float _y)
+	{
+		this.SetPosition(_x, _y);
+		this.DrawWindow(true);
+	}
+
 	public virtual void DrawWindowContents(bool _inputActive)
 	{
+		this.DrawContent(_inputActive);
+	}
+
+	public virtual void DrawContent(bool _inputActive)
+	{
+	}
+
+	public bool DrawButton(string _text, params GUILayoutOption[] _options)
+	{
+		return GUILayout.Button(_text, _options);
+	}
+
+	/// <summary>
+	/// A check box: the value it shows, or the other one when it is clicked.
+	/// </summary>
+	public bool DrawButton(bool _value, string _text, params GUILayoutOption[] _options)
+	{
+		return GUILayout.Toggle(_value, _text, _options);
+	}
+
+	public bool md0007(Rect _rect, string _text)
+	{
+		return GUI.Button(_rect, _text);
+	}
+
+	public bool md000b(string _text, params GUILayoutOption[] _options)
+	{
+		return GUILayout.Button(_text, _options);
+	}
+
+	public bool md000c(Rect _rect, bool _value, string _text)
+	{
+		return GUI.Toggle(_rect, _value, _text);
+	}
+
+	public bool md000e(bool _value, string _text, params GUILayoutOption[] _options)
+	{
+		return GUILayout.Toggle(_value, _text, _options);
+	}
+
+	/// <summary>
+	/// The window takes the size given, in the middle of the screen.
+	/// </summary>
+	public void md0011(float _width, float _height)
+	{
+		this.m_WinPosition = new Rect(((float)Screen.width - _width) / 2f, ((float)Screen.height - _height) / 2f, _width, _height);
+	}
+
+	/// <summary>
+	/// Sizes the window to what it holds, as it opens.
+	/// </summary>
+	public virtual void UpdateSize()
+	{
+	}
+
+	public GUIWindowManager fd001f
+	{
+		get { return this.windowManager; }
 	}
 
 	/// <summary>
 	/// Runs each frame while the window is open.
 	/// </summary>
 	public virtual void Update()
+	{
+	}
+
+	public virtual void OnUpdate()
+	{
+	}
+
+	public bool CreateButton(string _text)
+	{
+		return GUILayout.Button(_text);
+	}
+
+	/// <summary>
+	/// Runs each frame while the window is open, after Update: a window's countdown.
+	/// </summary>
+	public virtual void UpdateTimer()
 	{
 	}
 }

@@ -1,8 +1,8 @@
 public enum GunAimingType
 {
 	/// <summary>
-	/// HoldInFront is 0, the default aiming type.
+	/// HoldNearCheek is 0, the default aiming type.
 	/// </summary>
-	HoldInFront,
+	HoldNearCheek,
 	PressOnBody
 }

@@ -12,6 +12,17 @@ public interface IChunkProvider
 
 	StaticEntitySpawnerDecorator GetDynamicEntitySpawnerDecorator();
 
+	// The prefabs placed by hand; null where there are none.
+	PrefabDecorator GetDynamicPrefabDecorator();
+
+	// The level's start points.
+	System.Collections.Generic.List<SpawnPoint> GetSpawnPointList();
+
+	// Whether chunks get their decorations (the entity spawners) as they come.
+	bool IsDecorationsEnabled();
+
+	void SetDecorationsEnabled(bool _bEnabled);
+
 	// A generated world's biomes and terrain; null for one that is only read from disc.
 	IBiomeProvider GetBiomeProvider();
 

@@ -15,5 +15,5 @@ public interface ISelectionBoxCallback
 
 	bool OnSelectionBoxIsAvailable(string _category, EnumSelectionBoxAvailabilities _criteria);
 
-	void OnSelectionBoxShowProperties(bool _bVisible, GUIWindowManager _windowManager);
+	void OnSelectionBoxShowProperties(bool _show, GUIWindowManager _windowManager);
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -6,6 +7,11 @@ using UnityEngine;
 public class Inventory
 {
 	protected InventoryField[] slots;
+
+	// The slot whose item the entity holds.
+	public int holdingItemIdx;
+
+	private List<IInventoryChangedListener> listeners = new List<IInventoryChangedListener>();
 
 	public Inventory(int _slotCount)
 	{
@@ -20,6 +26,81 @@ public class Inventory
 	public InventoryField GetItem(int _idx)
 	{
 		return this.slots[_idx];
+	}
+
+	public int GetItemCount(ItemValue _itemValue)
+	{
+		int count = 0;
+		for (int i = 0; i < this.slots.Length; i++)
+		{
+			if (this.slots[i].itemValue.type == _itemValue.type)
+			{
+				count += this.slots[i].count;
+			}
+		}
+		return count;
+	}
+
+	public ItemValue holdingItemItemValue
+	{
+		get { return this.slots[this.holdingItemIdx].itemValue; }
+	}
+
+	public ItemBase holdingItem
+	{
+		get { return ItemBase.list[this.holdingItemItemValue.type]; }
+	}
+
+	// The state of the held item's actions.
+	public ItemInventoryData holdingItemData = new ItemInventoryData();
+
+	public bool IsHoldingGun()
+	{
+		return this.holdingItem.IsGun();
+	}
+
+	// The held gun's attack.
+	public ItemActionAttack GetHoldingGun()
+	{
+		return (ItemActionAttack)this.holdingItem.AttackAction;
+	}
+
+	// No item of this build hides the HUD while it is held.
+	public bool IsHUDDisabled()
+	{
+		return false;
+	}
+
+	public int GetFocusedItemIdx()
+	{
+		return this.holdingItemIdx;
+	}
+
+	public InventoryField[] CloneItemStack()
+	{
+		return InventoryField.Clone(this.slots);
+	}
+
+	public void SetItem(int _idx, ItemValue _itemValue, int _count)
+	{
+		this.SetItem(_idx, new InventoryField(_itemValue, _count));
+	}
+
+	/// <summary>
+	/// Every change of a slot is told to the listeners.
+	/// </summary>
+	public void SetItem(int _idx, InventoryField _itemStack)
+	{
+		this.slots[_idx] = _itemStack;
+		for (int i = 0; i < this.listeners.Count; i++)
+		{
+			this.listeners[i].OnInventoryChanged(this);
+		}
+	}
+
+	public void AddChangeListener(IInventoryChangedListener _listener)
+	{
+		this.listeners.Add(_listener);
 	}
 
 	/// <summary>

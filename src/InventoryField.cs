@@ -5,6 +5,8 @@ public struct InventoryField
 {
 	public static InventoryField Empty = new InventoryField(ItemValue.None, 0);
 
+	public static InventoryField EMPTY = InventoryField.Empty;
+
 	public ItemValue itemValue;
 
 	public int count;
@@ -29,6 +31,17 @@ public struct InventoryField
 	{
 		this.itemValue = ItemValue.None;
 		this.count = 0;
+	}
+
+	public void RemoveItem()
+	{
+		this.Clear();
+	}
+
+	// A stack nothing was ever put in, as a new array holds.
+	public bool IsNew()
+	{
+		return this.itemValue.rawData == 0u && this.count == 0;
 	}
 
 	/// <summary>
@@ -78,6 +91,34 @@ public struct InventoryField
 	public static InventoryField[] Clone(InventoryField[] _items)
 	{
 		return (InventoryField[])_items.Clone();
+	}
+
+	public static InventoryField[] cloneItemStackAsArray(InventoryField[] _items)
+	{
+		return InventoryField.cloneItemStackAsArray(_items, 0, _items.Length);
+	}
+
+	// A copy of _count stacks from _start on.
+	public static InventoryField[] cloneItemStackAsArray(InventoryField[] _items, int _start, int _count)
+	{
+		InventoryField[] copy = new InventoryField[_count];
+		System.Array.Copy(_items, _start, copy, 0, _count);
+		return copy;
+	}
+
+	public static InventoryField[] ExtractTypedArrayPart(InventoryField[] _items, int _start, int _count)
+	{
+		return InventoryField.cloneItemStackAsArray(_items, _start, _count);
+	}
+
+	public static InventoryField[] CombineTypedArrayIntoNonTypedArray(InventoryField[] _items)
+	{
+		return InventoryField.Clone(_items);
+	}
+
+	public static InventoryField[] CopyItems(InventoryField[] _items)
+	{
+		return InventoryField.Clone(_items);
 	}
 
 	public void Read(System.IO.BinaryReader _br)

@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
 /// <summary>
 /// Attacking with the item: the damage it deals to entities and to blocks.
 /// </summary>
@@ -6,6 +10,79 @@ public class ItemActionAttack : ItemAction
 	public float DamageEntity;
 
 	public float DamageBlock;
+
+	// A gun's magazine: how many rounds it holds, and the item of its rounds (null for no gun).
+	public int BulletsPerMagazine;
+
+	public string MagazineItemName;
+
+	// The damage's bonus by body part.
+	public DamageMultiplier damageMultiplier = new DamageMultiplier();
+
+	public GunAimingType gunAimingType;
+
+	/// <summary>
+	/// Reads DamageEntity, DamageBlock, GunAimingType and the DamageBonus.&lt;part&gt; keys.
+	/// </summary>
+	public override void ReadFrom(DynamicProperties _properties, string _prefix)
+	{
+		base.ReadFrom(_properties, _prefix);
+		Dictionary<string, string> values = _properties.Values;
+		if (values.ContainsKey(_prefix + "DamageEntity"))
+		{
+			this.DamageEntity = GameUtils.ParseFloat(values[_prefix + "DamageEntity"]);
+		}
+		if (values.ContainsKey(_prefix + "DamageBlock"))
+		{
+			this.DamageBlock = GameUtils.ParseFloat(values[_prefix + "DamageBlock"]);
+		}
+		if (values.ContainsKey(_prefix + "GunAimingType"))
+		{
+			this.gunAimingType = (GunAimingType)Enum.Parse(typeof(GunAimingType), values[_prefix + "GunAimingType"]);
+		}
+		this.damageMultiplier = new DamageMultiplier(_properties, _prefix);
+	}
+
+	/// <summary>
+	/// A swing, when pressed: the holder's avatar swings; the entity it would hit now takes DamageEntity,
+	/// else the first block within Range along its look takes DamageBlock.
+	/// </summary>
+	public override void ExecuteAction(ItemActionData _data, bool _bReleased)
+	{
+		if (_bReleased)
+		{
+			return;
+		}
+		base.ExecuteAction(_data, _bReleased);
+		EntityAlive holder = _data.holder;
+		if (holder.emodel != null && holder.emodel.avatarController != null)
+		{
+			holder.emodel.avatarController.StartAnimationAttack();
+		}
+		EntityAlive target = holder.GetTargetIfAttackedNow();
+		if (target != null)
+		{
+			target.DamageEntity(new HitDamageSource(EnumDamageSourceType.Melee, holder.entityId, (target.position - holder.position).normalized), (int)this.DamageEntity);
+			return;
+		}
+		Vector3 eyes = holder.getHeadPosition();
+		Vector3 look = holder.GetLookVector();
+		for (float d = 0.25f; d <= this.Range; d += 0.25f)
+		{
+			Vector3i pos = World.worldToBlockPos(eyes + look * d);
+			BlockValue bv = holder.world.GetBlock(pos);
+			if (bv.type > 0 && !Block.BlocksById[bv.type].Material.IsLiquid)
+			{
+				Block.BlocksById[bv.type].DamageBlock(holder.world, 0, pos, bv, this.DamageBlock, holder.entityId);
+				return;
+			}
+		}
+	}
+
+	// A gun's muzzle flash follows its nozzle; no particles are shown here, so none is placed.
+	public void UpdateNozzleParticlesPosAndRot(ItemActionData _data)
+	{
+	}
 
 	public float GetEntityDamage()
 	{

@@ -42,6 +42,9 @@ public class ItemBase
 
 	public EnumEquipmentSlot EquipSlot = EnumEquipmentSlot.None;
 
+	// The item a mold makes in the forge, None for an item that is no mold.
+	public ItemValue MoldTarget = ItemValue.None;
+
 	public string[] RepairTools;
 
 	public int RepairAmount;
@@ -76,6 +79,11 @@ public class ItemBase
 			{
 				ItemBase.list[i].LateInit();
 			}
+			else
+			{
+				ItemBase.list[i] = new ItemUnknown();
+				ItemBase.list[i].id = i;
+			}
 		}
 	}
 
@@ -105,6 +113,15 @@ public class ItemBase
 		if (values.ContainsKey("Material"))
 		{
 			this.MadeOfMaterial = BlockMaterial.GetMaterial(values["Material"]);
+		}
+		if (values.ContainsKey("MoldTarget"))
+		{
+			this.MoldTarget = ItemBase.GetItem(values["MoldTarget"]);
+		}
+		if (values.ContainsKey("Action0.Class"))
+		{
+			this.AttackAction = (ItemAction)Activator.CreateInstance(Type.GetType(values["Action0.Class"]));
+			this.AttackAction.ReadFrom(this.Properties, "Action0.");
 		}
 		if (values.ContainsKey("EquipSlot"))
 		{
@@ -148,6 +165,18 @@ public class ItemBase
 	public bool IsBlock()
 	{
 		return this.id < Block.BlockBufferSize;
+	}
+
+	// A gun: its attack loads rounds of a magazine item.
+	public bool IsGun()
+	{
+		return this.AttackAction is ItemActionAttack && ((ItemActionAttack)this.AttackAction).MagazineItemName != null;
+	}
+
+	// Whether the player can hold it: every item of a block or of items.xml can.
+	public bool CanHold()
+	{
+		return true;
 	}
 
 	public bool CanStack()

@@ -150,7 +150,7 @@ public class MainMenuMono : MonoBehaviour, IGUIWindowMessageBoxCallback
             this.windowManager.Open(ConnectingWindow.ID, true);
 		if (ConnectionManager.LevelLoadOperation != null)
 		{
-            this.wdwLoadingScreen.SetMessage(string.Format("Loading please wait...", new object[0]));
+            this.wdwLoadingScreen.SetText(string.Format("Loading please wait...", new object[0]));
             // Scaled by 1.18 and capped at 1, so the bar is full at about 0.85 load progress. For
             // example, 0.5 shows as 0.59.
             this.wdwLoadingScreen.SetProgress(Mathf.Min(1f, ConnectionManager.LevelLoadOperation.progress * 1.18f));

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Keeps one keyed list per map object type. Seven slots exist, so a type value must be below 7.
+/// Keeps one keyed list per map object type, one slot for each type below Last.
 /// </summary>
 public class MapObjectManager
 {
@@ -11,7 +11,7 @@ public class MapObjectManager
 
 	public MapObjectManager()
 	{
-		for (int i = 0; i < 7; i++)
+		for (int i = 0; i < (int)EnumMapObjectType.Last; i++)
 		{
 			this.objectsByType.Add(new DictionaryList<int, MapObject>());
 		}

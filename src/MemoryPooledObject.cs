@@ -7,6 +7,11 @@ public class MemoryPooledObject<T> where T : class, IMemoryPoolableObject, new()
 	private int created;
 	private List<T> free = new List<T>();
 
+	public string GetDebugInfo()
+	{
+		return (this.created - this.free.Count) + "/" + this.created;
+	}
+
 	public MemoryPooledObject(int _maxCount)
 	{
 		this.maxCount = _maxCount;

@@ -37,6 +37,14 @@ public class MeshDescription
 		this.TextureAtlas = _textureAtlas;
 	}
 
+	// Whether the chunks are drawn with the debug shader, which shows the blocks' light.
+	public static bool bUseDebugShader;
+
+	public static void RefreshTextures(bool _bUseDebugShader)
+	{
+		MeshDescription.bUseDebugShader = _bUseDebugShader;
+	}
+
 	public static void ClearMeshes()
 	{
 		MeshDescription.meshes = new MeshDescription[0];

@@ -273,7 +273,7 @@ public class MonoGameOptionPanel : MonoBehaviour
         CreateGameOptionInt(EnumGamePrefs.DayNightLength, OptionCategory.Gameplay, "goDayLength", false, "goMinute", new object[] { 10, 20, 30, 40, 60, 120, 240 });
         // The port row offers a single value key, the default from BlockConstants, shown as text
         // in a textbox.
-        CreateGameOptionCustom(EnumGamePrefs.ServerPort, GOValueType.Int, OptionCategory.Multiplayer, "goPort", true, GOInputType.Textbox, "goPortDesc", new String[] { BlockConstants.ServerPort.ToString() });
+        CreateGameOptionCustom(EnumGamePrefs.ServerPort, GOValueType.Int, OptionCategory.Multiplayer, "goPort", true, GOInputType.Textbox, "goPortDesc", new String[] { BlockConstants.DefaultServerPort.ToString() });
         CreateGameOptionBool(EnumGamePrefs.DisableNAT, OptionCategory.Multiplayer, "goNATPunchthrough", false, "goNATOff", "goNATOn", new EnumGamePrefs[0]);
         CreateGameOptionInt(EnumGamePrefs.ServerMaxPlayerCount, OptionCategory.Multiplayer, "goMaxPlayers", true, "goPlayer", new object[] { 2, 4, 8});
         CreateGameOptionBool(EnumGamePrefs.ShowFriendPlayerOnMap, OptionCategory.Multiplayer, "goShowPlayersOnMap", true, "goOn", "goOff", new EnumGamePrefs[0]);

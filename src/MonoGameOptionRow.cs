@@ -81,7 +81,7 @@ public class MonoGameOptionRow : MonoBehaviour
 					this.textBox.text = Localization.Get(this.ValueLocalizationKeys[0]);
 				}
 			}
-			else if (this.InputType == GOInputType.Dropdownlist)
+			else if (this.InputType == GOInputType.Dropdown)
 			{
 				this.dropdownList.transform.parent.gameObject.SetActive(true);
 				if (this.textBox != null)
@@ -300,7 +300,7 @@ public class MonoGameOptionRow : MonoBehaviour
 		{
 			return;
 		}
-		if (this.InputType == GOInputType.Dropdownlist && this.dropdownList != null)
+		if (this.InputType == GOInputType.Dropdown && this.dropdownList != null)
 		{
 			if (isShowing)
 			{

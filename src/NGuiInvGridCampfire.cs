@@ -242,9 +242,9 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 			}
 			// The displayed time includes fuel still in storage, shown as minutes and zero-padded
 			// seconds. For example, 125 shows 2 and 05.
-			int num = this.te.GetFuelLeft(GameClient.Instance.localSteamId) + this.te.GetFuelInStorage();
+			int num = this.te.GetFuelLeft(GameClient.Instance.TotalTicks) + this.te.GetFuelInStorage();
 			this.fuelBurnTime.text = string.Format(Localization.Get("forgeFuelBurnTime"), num / 60, (num % 60).ToString("D2"));
-			int num2 = this.te.GetFuelLeft(GameClient.Instance.localSteamId);
+			int num2 = this.te.GetFuelLeft(GameClient.Instance.TotalTicks);
 			if (num <= 0)
 			{
 				this.burningItem.fillAmount = 0f;
@@ -255,7 +255,7 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 			{
 				// Lerping by deltaTime eases the burn fill toward the remaining share of the
 				// current item's fuel value instead of jumping there.
-				this.burningItem.fillAmount = Mathf.Lerp(this.burningItem.fillAmount, (float)this.te.GetFuelLeft(GameClient.Instance.localSteamId) / (float)this.burningTempItem, Time.deltaTime);
+				this.burningItem.fillAmount = Mathf.Lerp(this.burningItem.fillAmount, (float)this.te.GetFuelLeft(GameClient.Instance.TotalTicks) / (float)this.burningTempItem, Time.deltaTime);
 				this.burningItem.color = new Color(this.burningItem.fillAmount, this.burningItem.fillAmount, this.burningItem.fillAmount, 0.65f);
 				this.transTextureLit.gameObject.SetActive(true);
 			}
@@ -387,7 +387,7 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 
 	private void drop(InventoryField itemStack)
 	{
-		this.m_gameManager.DropEntityItemServer((int)itemStack.itemValue.rawData, itemStack.count, this.m_gameManager.World.GetLocalPlayer().GetPosition(), Vector3.zero, new Vector3(0.5f, 0f, 0.5f), BlockConstants.DefaultItemLifetime, this.m_gameManager.World.GetLocalPlayer().entityId);
+		this.m_gameManager.DropEntityItemServer((int)itemStack.itemValue.rawData, itemStack.count, this.m_gameManager.World.GetLocalPlayer().GetPosition(), Vector3.zero, new Vector3(0.5f, 0f, 0.5f), BlockConstants.DroppedItemLifetime, this.m_gameManager.World.GetLocalPlayer().entityId);
 		this.m_gameManager.World.audioManager.PlayOneShot(this.m_gameManager.World.GetLocalPlayer().entityId, "itemdropped");
 	}
 
@@ -420,7 +420,7 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 			this.m_gameManager.ShowTooltip("Cannot cook; No current recipe.");
 			return;
 		}
-		if (!this.te.CanOperate(GameClient.Instance.localSteamId))
+		if (!this.te.CanOperate(GameClient.Instance.TotalTicks))
 		{
 			this.m_gameManager.ShowTooltip("Cannot cook; Not enough fuel left.");
 			return;

@@ -11,9 +11,12 @@ public class NGuiInvGridCrafting : NGuiInvGrid, IInvGridChangedListener
 
 	public NGuiInvGrid uiQuickAccess;
 
-	public NGuiInvGrid uiInvGridCraftedItem;
+	public NGuiInvGridCrafted uiInvGridCraftedItem;
 
 	private Recipe craftableRecipe;
+
+	// The recipe picked in the crafting list, whose ingredients the grid outlines.
+	private Recipe selectedRecipe;
 
 	/// <summary>
 	/// Called by the window manager when it wakes, before the crafting window is ever shown.
@@ -84,5 +87,67 @@ public class NGuiInvGridCrafting : NGuiInvGrid, IInvGridChangedListener
 
 	public void OnInvGridItemAdded(NGuiInvGrid _invGrid, int _idx, InventoryField _itemStack)
 	{
+	}
+
+	public Recipe GetCraftableRecipe()
+	{
+		return this.craftableRecipe;
+	}
+
+	/// <summary>
+	/// Picking no recipe takes the outline of the last one away.
+	/// </summary>
+	public void SetSelectedRecipe(Recipe _recipe)
+	{
+		this.selectedRecipe = _recipe;
+		if (_recipe == null)
+		{
+			for (int i = 0; i < this.col * this.row; i++)
+			{
+				this.EnableBackgroundPreview(i, false, ItemValue.None);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Shows each ingredient of the recipe, faint, in its cell.
+	/// </summary>
+	public void OutlineRecipe(Recipe _recipe)
+	{
+		this.SetSelectedRecipe(null);
+		foreach (Vector2i pos in _recipe.ingredients.Keys)
+		{
+			this.EnableBackgroundPreview(CraftingGrid.GridPosToIdx(pos.x, pos.y, this.col, this.row), true, _recipe.ingredients[pos].itemValue);
+		}
+	}
+
+	// Where the player puts a weapon to break it down: the crafted item's grid.
+	public void HightlightCraftedGrid()
+	{
+		this.EnableBackground(false);
+		this.uiInvGridCraftedItem.EnableBackground(true);
+	}
+
+	// Where the player puts a weapon to repair: the crafting grid.
+	public void HightlightCraftingGrid()
+	{
+		this.uiInvGridCraftedItem.EnableBackground(false);
+		this.EnableBackground(true);
+	}
+
+	/// <summary>
+	/// Empties the cells whose stack holds no item any more: an unknown one, or none of it.
+	/// </summary>
+	public void ClearBadItems()
+	{
+		InventoryField[] items = this.GetItemStack();
+		for (int i = 0; i < items.Length; i++)
+		{
+			if (items[i].count < 1 || ItemBase.list[items[i].itemValue.type] is ItemUnknown)
+			{
+				items[i].Clear();
+			}
+		}
+		this.UpdateContent();
 	}
 }

@@ -107,9 +107,9 @@ public class NGuiInvGridCreativeMenu : NGuiInvGrid, INGuiButtonOnClick
 		}
 	}
 
-	public override void SetContent(InventoryField[] _items, bool _bResetPage)
+	public override void SetContent(InventoryField[] _items, bool _bSearchMode)
 	{
-		base.SetContent(_items, _bResetPage);
+		base.SetContent(_items, _bSearchMode);
 		for (int i = 0; i < this.PageButtons.Length; i++)
 		{
 			// Only the first numPages buttons stay visible; for example 3 pages with 5 buttons

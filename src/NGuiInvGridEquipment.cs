@@ -117,7 +117,7 @@ public class NGuiInvGridEquipment : NGuiInvGrid
     private void dropItemStack()
     {
         // the equipment slot keeps one piece, drop the rest
-        gameManager.DropEntityItemServer((int)items[0].itemValue.rawData, items[0].count - 1, gameManager.World.GetLocalPlayer().GetPosition(), Vector3.zero, new Vector3(0.5f, 0f, 0.5f), BlockConstants.Item, gameManager.World.GetLocalPlayer().entityId);
+        gameManager.DropEntityItemServer((int)items[0].itemValue.rawData, items[0].count - 1, gameManager.World.GetLocalPlayer().GetPosition(), Vector3.zero, new Vector3(0.5f, 0f, 0.5f), BlockConstants.DroppedItemLifetime, gameManager.World.GetLocalPlayer().entityId);
         gameManager.World.audioManager.PlayOneShot(gameManager.World.GetLocalPlayer().entityId, "itemdropped");
     }
 

@@ -160,7 +160,7 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
                 timer.Reset();                
                 this.tileEntityForge.UpdateTick(world);
             }            
-            int num1 = this.tileEntityForge.GetFuelLeft(GameClient.Instance.localUserId) + this.tileEntityForge.GetFuelInStorage();
+            int num1 = this.tileEntityForge.GetFuelLeft(GameClient.Instance.TotalTicks) + this.tileEntityForge.GetFuelInStorage();
             // Burn time is in seconds and shown as minutes and seconds; 125 gives 2 and "05".
             this.celsiusLabel.text = string.Format(Localization.Get("forgeFuelBurnTime"), (int)(num1 / 60), (num1 % 60).ToString("D2"));
         }
@@ -176,7 +176,7 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
                 iconName = string.Empty;
             }
             // Weight is stored in sixteenths; 40 units show as 2.5.
-            float weight = (this.tileEntityForge.GetInputWeight() + this.tileEntityForge.GetCurrentMetalInForge(GameClient.Instance.localUserId)) / 16f;
+            float weight = (this.tileEntityForge.GetInputWeight() + this.tileEntityForge.GetCurrentMetalInForge(GameClient.Instance.TotalTicks)) / 16f;
 
             this.forgeInputCategoryLabel.text = string.Format(Localization.Get("forgeInputWeight"), weight.ToString("0.0"));  
             this.forgeInputMetalType.text = string.Format(Localization.Get("forgeInputType"), iconName != null?Localization.Get(iconName) : string.Empty);  
@@ -185,28 +185,28 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
         {
             // Fuel going up means a new item started burning, so the bar jumps to full before
             // easing down.
-            if (this.tileEntityForge.GetFuelLeft(GameClient.Instance.localUserId) > this.currentFuel)
+            if (this.tileEntityForge.GetFuelLeft(GameClient.Instance.TotalTicks) > this.currentFuel)
             {
                 this.itemBurningSpr.fillAmount = 1f;
             }
-            if (this.tileEntityForge.GetFuelLeft(GameClient.Instance.localUserId) == 0)
+            if (this.tileEntityForge.GetFuelLeft(GameClient.Instance.TotalTicks) == 0)
             {
                 this.itemBurningSpr.fillAmount = 0f;
             }
-            this.currentFuel = this.tileEntityForge.GetFuelLeft(GameClient.Instance.localUserId);
+            this.currentFuel = this.tileEntityForge.GetFuelLeft(GameClient.Instance.TotalTicks);
             // Lerp by deltaTime eases the bar toward the fuel fraction instead of snapping.
-            this.itemBurningSpr.fillAmount = Mathf.Lerp(this.itemBurningSpr.fillAmount, (float)this.tileEntityForge.GetFuelLeft(GameClient.Instance.localUserId) / (float)this.itemValueFuelTime, Time.deltaTime);
+            this.itemBurningSpr.fillAmount = Mathf.Lerp(this.itemBurningSpr.fillAmount, (float)this.tileEntityForge.GetFuelLeft(GameClient.Instance.TotalTicks) / (float)this.itemValueFuelTime, Time.deltaTime);
             float fillCurrentTime = 0f;
             if (this.tileEntityForge.GetOutputWeight() != 0)
             {
                 // A drop in forged metal means a new cast started, so the fill resets to empty.
-                if (this.tileEntityForge.GetMetalForgedSoFar(GameClient.Instance.localUserId) < this.currentMetalForgedSoFar)
+                if (this.tileEntityForge.GetMetalForgedSoFar(GameClient.Instance.TotalTicks) < this.currentMetalForgedSoFar)
                 {
                     previewFillSpr.fillAmount = fillCurrentTime;
                 }
-                this.currentMetalForgedSoFar = this.tileEntityForge.GetMetalForgedSoFar(GameClient.Instance.localUserId);
+                this.currentMetalForgedSoFar = this.tileEntityForge.GetMetalForgedSoFar(GameClient.Instance.TotalTicks);
                 // Progress is forged metal over mold weight; 8 of 16 gives 0.5.
-                fillCurrentTime = (float)this.tileEntityForge.GetMetalForgedSoFar(GameClient.Instance.localUserId) / (float)this.tileEntityForge.GetOutputWeight();
+                fillCurrentTime = (float)this.tileEntityForge.GetMetalForgedSoFar(GameClient.Instance.TotalTicks) / (float)this.tileEntityForge.GetOutputWeight();
                 previewFillSpr.fillAmount = Mathf.Lerp(previewFillSpr.fillAmount, fillCurrentTime, Time.deltaTime);
                 this.sprFill.text = string.Format(Localization.Get("forgeMoldCapacity"), (this.tileEntityForge.GetOutputWeight() / 16f).ToString("F1"));
                 this.sprFill.gameObject.SetActive(true);
@@ -263,7 +263,7 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
 			{
 				if (!field[i].IsEmpty())
 				{
-					gm.DropEntityItemServer((int)field[i].itemValue.rawData, field[i].count, posDrop, Vector3.zero, Vector3.zero, BlockConstants.DEFAULT_LIFETIME, entityPlayerLocal.entityId);
+					gm.DropEntityItemServer((int)field[i].itemValue.rawData, field[i].count, posDrop, Vector3.zero, Vector3.zero, BlockConstants.DroppedItemLifetime, entityPlayerLocal.entityId);
                     	field[i].RemoveItem();
 				}
 			}
@@ -278,7 +278,7 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
 				InventoryField field = this.tileEntityForge.GetOutput();
 				EntityPlayer entityPlayerLocal = gm.World.GetLocalPlayer();
 				Vector3 posDrop = entityPlayerLocal.GetPosition() + (tileEntityForge.ToWorldPos().ToVector3() - entityPlayerLocal.GetPosition()) / 2;
-                gm.DropEntityItemServer((int)field.itemValue.rawData, field.count, posDrop, Vector3.zero, Vector3.zero, BlockConstants.DEFAULT_LIFETIME, entityPlayerLocal.entityId);
+                gm.DropEntityItemServer((int)field.itemValue.rawData, field.count, posDrop, Vector3.zero, Vector3.zero, BlockConstants.DroppedItemLifetime, entityPlayerLocal.entityId);
 				field.RemoveItem();
 				this.tileEntityForge.SetOutput(field);
 			}

@@ -22,7 +22,7 @@ public class NGuiInventoryMenu : MonoBehaviour, INGuiButtonOnClick
 		textColorActive = new Color(0.9607843f, 0.9019608f, 0.42745098f, 1f);
 		
 		gameManager = (GameManager)GameObject.FindObjectOfType(typeof(GameManager));
-		windowDesktop = (TabbedMenuWindow)gameManager.windowManager.GetWindow(TabbedMenuWindow.IdDesktopWindow);
+		windowDesktop = (TabbedMenuWindow)gameManager.windowManager.GetWindow(TabbedMenuWindow.InventoryWindowId);
 		
 		// Both buttons are optional, so only the ones assigned get routed to this handler.
 		if (btnCrafting != null)
@@ -36,9 +36,9 @@ public class NGuiInventoryMenu : MonoBehaviour, INGuiButtonOnClick
 	{
 		// Runs every frame, so the highlight follows sub-window changes made from anywhere, not
 		// just clicks here.
-		if (windowDesktop.GetActiveSubWindowID().Equals(CraftingWindow.WindowName) && btnCrafting != null)
+		if (windowDesktop.GetWindowTypeName().Equals(CraftingWindow.WindowName) && btnCrafting != null)
 			SetActiveButton(btnCrafting);
-		else if (windowDesktop.GetActiveSubWindowID().Equals(InventoryWindowController.ControllerName) && btnCharacter != null)
+		else if (windowDesktop.GetWindowTypeName().Equals(InventoryWindowController.ControllerName) && btnCharacter != null)
 			SetActiveButton(btnCharacter);
 	}
 	
@@ -46,11 +46,11 @@ public class NGuiInventoryMenu : MonoBehaviour, INGuiButtonOnClick
 	{
 		if (_t == btnCrafting)
 		{
-			windowDesktop.ShowSubWindow(CraftingWindow.WindowName);
+			windowDesktop.SwitchWindow(CraftingWindow.WindowName);
 		}
 		else if (_t == btnCharacter)
 		{
-			windowDesktop.ShowSubWindow(InventoryWindowController.ControllerName);
+			windowDesktop.SwitchWindow(InventoryWindowController.ControllerName);
 		}
 	}
 

@@ -38,7 +38,7 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
 	
 	List<NGuiListItem> items;
 	Recipe selectedRecipe = null;
-	ItemValue utensil = null;
+	ItemValue utensil = ItemValue.None;
 	
 	protected override void Awake()
 	{

@@ -441,7 +441,7 @@ public class NGuiListCraftableItems : NGuiList, INGuiButtonOnClick, INGuiButtonO
     private void dropItemStack(InventoryField itemStack)
     {
         // Spawned at the local player's position and owned by their entity id.
-        gameManager.DropEntityItemServer((int)itemStack.itemValue.rawData, itemStack.count, gameManager.World.GetLocalPlayer().GetPosition(), Vector3.zero, new Vector3(0.5f, 0f, 0.5f), BlockConstants.Item, gameManager.World.GetLocalPlayer().entityId);
+        gameManager.DropEntityItemServer((int)itemStack.itemValue.rawData, itemStack.count, gameManager.World.GetLocalPlayer().GetPosition(), Vector3.zero, new Vector3(0.5f, 0f, 0.5f), BlockConstants.DroppedItemLifetime, gameManager.World.GetLocalPlayer().entityId);
         gameManager.World.audioManager.PlayOneShot(gameManager.World.GetLocalPlayer().entityId, "itemdropped");
     }
 

@@ -92,9 +92,9 @@ public class NGuiListSavedGames : NGuiList
 								"{0} - {1}\nDay: {2} Time: {3}:{4} - Last played: {5} - {6}", 
 								directoryInfo.Name, 
 								gameinfo.Name, 
-								StaticDirectories.WorldTimeToDays(wfh.worldTime), 
-								StaticDirectories.DayTimeToHours(wfh.worldTime).ToString("D2"), 
-								StaticDirectories.DayTimeToMinutes(wfh.worldTime).ToString("D2"), 
+								StaticDirectories.GetWorldDay(wfh.worldTime), 
+								StaticDirectories.GetWorldHour(wfh.worldTime).ToString("D2"), 
+								StaticDirectories.GetWorldMinute(wfh.worldTime).ToString("D2"), 
 								File.GetLastWriteTimeUtc(path2).ToShortDateString(), 
 								File.GetLastWriteTimeUtc(path2).ToShortTimeString());
 

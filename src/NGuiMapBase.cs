@@ -482,7 +482,7 @@ public abstract class NGuiMapBase : MonoBehaviour, INGuiButtonOnClick
             }
         }
 
-        updateMapObjectList(world.objectsOnMap.GetList(EnumMapObjectType.DroppedBackpack));
+        updateMapObjectList(world.objectsOnMap.GetList(EnumMapObjectType.Backpack));
         updateMapObjectList(world.objectsOnMap.GetList(EnumMapObjectType.SleepingBag));
         updateMapObjectList(world.objectsOnMap.GetList(EnumMapObjectType.MapMarker));
         updateMapObjectList(world.objectsOnMap.GetList(EnumMapObjectType.Backpack));

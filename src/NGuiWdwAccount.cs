@@ -35,7 +35,7 @@ public class NGuiWdwAccount : MonoBehaviour, IGamePrefsChangedListener, INGuiBut
 		if (this.trBtnWebsite)
 		{
 			this.trBtnWebsite.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
-            trBtnWebsite.GetComponent<NGuiButtonWWW>().url = BlockConstants.cWebsiteURL + "/support";
+            trBtnWebsite.GetComponent<NGuiButtonWWW>().url = BlockConstants.LookupKeyOne + "/support";
 		}
 
 		this.UiName = window.Find("edtUsername").GetComponent<UIInput>();
@@ -47,14 +47,14 @@ public class NGuiWdwAccount : MonoBehaviour, IGamePrefsChangedListener, INGuiBut
 	protected void Update()
 	{
 		// Back stays hidden until account initialization is done.
-		if (!this.trBtnBack.gameObject.activeSelf && LoginService.InitiateAccountsDone())
+		if (!this.trBtnBack.gameObject.activeSelf && LoginService.IsSuccess())
 		{
 			this.trBtnBack.gameObject.SetActive(true);
 		}
 		// An empty status leaves the last message, such as a login reply, on screen.
-		if (LoginService.GetStatus().Length != 0)
+		if (LoginService.GetResult().Length != 0)
 		{
-			this.UiMessages.text = LoginService.GetStatus();
+			this.UiMessages.text = LoginService.GetResult();
 		}
 	}
 
@@ -102,8 +102,8 @@ public class NGuiWdwAccount : MonoBehaviour, IGamePrefsChangedListener, INGuiBut
 			GamePrefs.Set(EnumGamePrefs.PlayerPassword, str);
 			this.UiMessages.text = "Logging in. Please wait...";
 
-			LoginService.StartInitProcess();
-			StartCoroutine(PlayerLoginRequest.Login(GamePrefs.GetString(EnumGamePrefs.PlayerName), GameUtils.XorWithEncryptionKey(GamePrefs.GetString(EnumGamePrefs.PlayerPassword)), delegate(string _name, bool _result, string _msg)
+			LoginService.ClearResult();
+			StartCoroutine(PlayerLoginRequest.PlayerLogin(GamePrefs.GetString(EnumGamePrefs.PlayerName), GameUtils.XorWithEncryptionKey(GamePrefs.GetString(EnumGamePrefs.PlayerPassword)), delegate(string _name, bool _result, string _msg)
 			{
 				// On failure the window stays open and only the message is shown.
 				if (_result)

@@ -22,7 +22,7 @@ public class NGuiWdwCheckingVersion : MonoBehaviour, INGuiButtonOnClick
             btnStart.GetComponent<NGuiButtonOnClickHandler>().OnClickDelegate = this;
         wbWebsite = wnd.Find("btnWebsite");
         if (wbWebsite)
-            wbWebsite.GetComponent<NGuiButtonWWW>().url = BlockConstants.WebsiteUrl;
+            wbWebsite.GetComponent<NGuiButtonWWW>().url = BlockConstants.LookupKeyOne;
 
         lblText = wnd.Find("lblText").GetComponent<UILabel>();
     }
@@ -31,13 +31,13 @@ public class NGuiWdwCheckingVersion : MonoBehaviour, INGuiButtonOnClick
     {
         // The check result starts with OK when the version is accepted; exactly OK resumes
         // startup, and OK with a suffix carries newer version text after '#'.
-        if (PlayerLoginRequest.sCheckVersionResult.StartsWith(PlayerLoginRequest.OK))
+        if (PlayerLoginRequest.sCheckVersionResult.StartsWith(PlayerLoginRequest.OkPrefix))
         {
             // version is ok
-            if (PlayerLoginRequest.sCheckVersionResult.Equals(PlayerLoginRequest.OK))
+            if (PlayerLoginRequest.sCheckVersionResult.Equals(PlayerLoginRequest.OkPrefix))
             {
                 windowManager.Close(EnumNGUIWindow.CheckingVersion.ToString());
-                mainMenu.ResumeStartup();
+                mainMenu.StartAutoLogin();
             }
             else
             {
@@ -46,7 +46,7 @@ public class NGuiWdwCheckingVersion : MonoBehaviour, INGuiButtonOnClick
                 lblText.text = "A newer version is available:\n" + newVersionText;
             }
         }
-        else if (PlayerLoginRequest.sCheckVersionResult.Equals(PlayerLoginRequest.NOK))
+        else if (PlayerLoginRequest.sCheckVersionResult.Equals(PlayerLoginRequest.NokPrefix))
         {
             // version is invalid
             lblText.text = "This version is not valid any more!\n" +
@@ -78,7 +78,7 @@ public class NGuiWdwCheckingVersion : MonoBehaviour, INGuiButtonOnClick
         if (btnStart.gameObject.activeSelf && _t == btnStart)
         {
             windowManager.Close(EnumNGUIWindow.CheckingVersion.ToString());
-            mainMenu.ResumeStartup();
+            mainMenu.StartAutoLogin();
         }
     }
 }

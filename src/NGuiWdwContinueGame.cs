@@ -80,7 +80,7 @@ public class NGuiWdwContinueGame : MonoBehaviour, INGuiButtonOnClick
             {
                 ErrorDialogWindow resetCallback = (ErrorDialogWindow)windowManager.GetWindow(ErrorDialogWindow.ID);
                 resetCallback.Title = "Error initialising server: ";
-                resetCallback.Message = string.Empty + initializeServerRes;
+                resetCallback.Text = string.Empty + initializeServerRes;
                 windowManager.Open(resetCallback, true);
             }
         }

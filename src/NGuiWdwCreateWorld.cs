@@ -120,7 +120,7 @@ public class NGuiWdwCreateWorld : MonoBehaviour, IGamePrefsChangedListener, INGu
             // create world
             windowManager.Close(EnumNGUIWindow.CreateWorld.ToString());
             if (cbxCreateEmpty.isChecked)
-                StaticDirectories.CreateWorld(
+                StaticDirectories.CreateFlatWorld(
                     GamePrefs.GetString(EnumGamePrefs.CreateLevelName),
                     int.Parse(GamePrefs.GetString(EnumGamePrefs.CreateLevelDim)));
 
@@ -131,7 +131,7 @@ public class NGuiWdwCreateWorld : MonoBehaviour, IGamePrefsChangedListener, INGu
             {
                 ErrorDialogWindow resetCallback = (ErrorDialogWindow)windowManager.GetWindow(ErrorDialogWindow.ID);
                 resetCallback.Title = "Error initialising server: ";
-                resetCallback.Message = string.Empty + initializeServerRes;
+                resetCallback.Text = string.Empty + initializeServerRes;
                 // Unlike the continue screen, this opens the error dialog with false as the second
                 // argument.
                 windowManager.Open(resetCallback, false);

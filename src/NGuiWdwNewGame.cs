@@ -88,9 +88,9 @@ public class NGuiWdwNewGame : MonoBehaviour, IGamePrefsChangedListener, INGuiBut
             if (networkConnectionError == NetworkConnectionError.NoError)
                 return;
             ErrorDialogWindow window = (ErrorDialogWindow) this.windowManager.GetWindow(ErrorDialogWindow.ID);
-            window.errorHeader = "Error initialising server: ";
+            window.Title = "Error initialising server: ";
             // Concatenation turns the error enum into its name for the message.
-            window.errorMessage = string.Empty + (object) networkConnectionError;
+            window.Text = string.Empty + (object) networkConnectionError;
             this.windowManager.Open((GuiWindow) window, true);
         }
         else if ((UnityEngine.Object) _t == (UnityEngine.Object) this.btnBack)

@@ -10,6 +10,12 @@ public class NetPackage_MapPosition : Package
 	{
 	}
 
+	public NetPackage_MapPosition(int _entityId, Vector2i _pos)
+	{
+		this.entityId = _entityId;
+		this.pos = _pos;
+	}
+
 	public override PackageType GetPackageType()
 	{
 		return PackageType.MapPosition;

@@ -147,7 +147,7 @@ public class NetTelnetServer
 
             if (networkStream != null)
             {
-                currentConnections[tcpClient.Client.RemoteEndPoint] = false;
+                currentConnections[endPoint] = false;
                 networkStream.Close();
                 networkStream = null;
             }

@@ -45,4 +45,12 @@ public class PrefabDecorator
 	{
 		return this.prefabs;
 	}
+
+	// The prefabs placed in the world by hand.
+	public List<PrefabInstance> GetPrefabs()
+	{
+		return this.placed;
+	}
+
+	private List<PrefabInstance> placed = new List<PrefabInstance>();
 }

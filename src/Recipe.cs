@@ -25,12 +25,50 @@ public class Recipe
 
 	public float craftingTime;
 
+	// The text (a localization key) shown when the recipe is picked, null for none.
+	public string tooltip;
+
 	private string itemName;
 
 	private Dictionary<Vector2i, string> ingredientNames = new Dictionary<Vector2i, string>();
 
 	public Recipe()
 	{
+	}
+
+	// The name of the item it makes.
+	public string GetName()
+	{
+		return ItemBase.list[this.itemValue.type].GetItemName(this.itemValue);
+	}
+
+	/// <summary>
+	/// Whether items of these counts (by item) hold every ingredient.
+	/// </summary>
+	public bool CanBeCraftedWith(Dictionary<ItemValue, int> _items)
+	{
+		Dictionary<ItemValue, int> needed = new Dictionary<ItemValue, int>();
+		foreach (InventoryField ingredient in this.ingredients.Values)
+		{
+			int count;
+			needed.TryGetValue(ingredient.itemValue, out count);
+			needed[ingredient.itemValue] = count + ingredient.count;
+		}
+		foreach (KeyValuePair<ItemValue, int> current in needed)
+		{
+			int have;
+			if (!_items.TryGetValue(current.Key, out have) || have < current.Value)
+			{
+				return false;
+			}
+		}
+		return true;
+	}
+
+	// How many times the stacks hold the ingredients; the stacks stay as they are.
+	public int CanCraft(InventoryField[] _items)
+	{
+		return this.RemoveRecipeFromItemStack(InventoryField.Clone(_items), int.MaxValue);
 	}
 
 	public void Init()

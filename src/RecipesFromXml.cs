@@ -66,6 +66,45 @@ public class RecipesFromXml
 		return recipe;
 	}
 
+	/// <summary>
+	/// Writes every recipe of the CraftingManager to the file, in the form LoadRecipies reads.
+	/// </summary>
+	public static void SaveRecipes(string _fileName)
+	{
+		XmlDocument doc = new XmlDocument();
+		doc.AppendChild(doc.CreateXmlDeclaration("1.0", "UTF-8", null));
+		XmlElement root = doc.CreateElement("recipes");
+		doc.AppendChild(root);
+		foreach (Recipe recipe in CraftingManager.GetAllRecipes())
+		{
+			XmlElement element = doc.CreateElement("recipe");
+			element.SetAttribute("name", recipe.GetName());
+			element.SetAttribute("count", recipe.count.ToString());
+			if (recipe.craftingArea.Length > 0)
+			{
+				element.SetAttribute("craft_area", recipe.craftingArea);
+			}
+			if (!recipe.craftingTool.Equals(ItemValue.None))
+			{
+				element.SetAttribute("craft_tool", ItemBase.list[recipe.craftingTool.type].GetItemName(recipe.craftingTool));
+			}
+			if (recipe.craftingTime > 0f)
+			{
+				element.SetAttribute("craft_time", recipe.craftingTime.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			}
+			foreach (System.Collections.Generic.KeyValuePair<Vector2i, InventoryField> ingredient in recipe.ingredients)
+			{
+				XmlElement child = doc.CreateElement("ingredient");
+				child.SetAttribute("name", ItemBase.list[ingredient.Value.itemValue.type].GetItemName(ingredient.Value.itemValue));
+				child.SetAttribute("count", ingredient.Value.count.ToString());
+				child.SetAttribute("pos", ingredient.Key.x + "," + ingredient.Key.y);
+				element.AppendChild(child);
+			}
+			root.AppendChild(element);
+		}
+		doc.Save(_fileName);
+	}
+
 	private static ItemValue GetItem(string _name)
 	{
 		ItemValue itemValue = ItemBase.GetItem(_name);

@@ -7,15 +7,6 @@ using UnityEngine;
 /// </summary>
 public class SelectionBoxManager
 {
-	private class Category
-	{
-		public bool bVisible = true;
-
-		public ISelectionBoxCallback callback;
-
-		public Dictionary<string, Bounds> boxes = new Dictionary<string, Bounds>();
-	}
-
 	public static SelectionBoxManager Instance = new SelectionBoxManager();
 
 	public static Color ColEntitySpawnerActive = new Color(1f, 0.5f, 0f, 0.5f);
@@ -26,7 +17,7 @@ public class SelectionBoxManager
 
 	public static Color ColEntitySpawnerTrigger = new Color(1f, 0f, 0f, 0.1f);
 
-	private Dictionary<string, SelectionBoxManager.Category> categories = new Dictionary<string, SelectionBoxManager.Category>();
+	private Dictionary<string, SelectionCategory> categories = new Dictionary<string, SelectionCategory>();
 
 	private string selectedCategory;
 
@@ -37,7 +28,8 @@ public class SelectionBoxManager
 	/// </summary>
 	public void AddCategory(string _name, Color _colActive, Color _colInactive, Color _colFaceSel, bool _bSelectable, string _tag, ISelectionBoxCallback _callback)
 	{
-		SelectionBoxManager.Category category = new SelectionBoxManager.Category();
+		SelectionCategory category = new SelectionCategory();
+		category.name = _name;
 		category.callback = _callback;
 		this.categories[_name] = category;
 	}
@@ -45,6 +37,16 @@ public class SelectionBoxManager
 	public void SetVisible(string _category, bool _bVisible)
 	{
 		this.categories[_category].bVisible = _bVisible;
+	}
+
+	public bool IsVisible(string _category)
+	{
+		return this.categories[_category].bVisible;
+	}
+
+	public Dictionary<string, SelectionCategory> GetCategories()
+	{
+		return this.categories;
 	}
 
 	public void AddSelectionBox(string _category, string _name, Vector3i _pos, Vector3i _size)
@@ -61,7 +63,7 @@ public class SelectionBoxManager
 
 	public void Rename(string _category, string _name, string _newName)
 	{
-		SelectionBoxManager.Category category = this.categories[_category];
+		SelectionCategory category = this.categories[_category];
 		Bounds box;
 		if (category.boxes.TryGetValue(_name, out box))
 		{
@@ -85,7 +87,7 @@ public class SelectionBoxManager
 	}
 
 	/// <summary>
-	/// Selects the box (the one selected before is let go) or lets it go; the owners are told.
+	/// Selects the box (the one selected before is let go) or lets it go; the owners (a category may have none) are told.
 	/// </summary>
 	public void SetActive(string _category, string _name, bool _bActive)
 	{
@@ -99,7 +101,10 @@ public class SelectionBoxManager
 		}
 		this.selectedCategory = _bActive ? _category : null;
 		this.selectedName = _bActive ? _name : null;
-		this.categories[_category].callback.OnSelectionBoxActivated(_category, _name, _bActive);
+		if (this.categories[_category].callback != null)
+		{
+			this.categories[_category].callback.OnSelectionBoxActivated(_category, _name, _bActive);
+		}
 	}
 
 	public bool GetSelected(out string _category, out string _name)

@@ -5,8 +5,12 @@ public class SevenDaysServerList : IDisposable
 {
 	public bool isRefreshing;
 
+	/// <summary>
+	/// Steam never answers without sign-in, so the refresh stays pending.
+	/// </summary>
 	public void RefreshList()
 	{
+		this.isRefreshing = true;
 		Log.Out("Server list: Steam is not signed in, no servers to list");
 	}
 

@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using AudioManager;
+using AudioManager.Details;
 
 /// <summary>
-/// Reads sounds.xml: &lt;SoundDataNode name=""&gt; with &lt;AudioClip ClipName=""/&gt; children for
+/// Reads sounds.xml: &lt;SoundDataNode name="" maxDistance minDelay master&gt; (the mix its bundle plays with, under
+/// its master, "Default" if none is named) with &lt;AudioClip ClipName=""/&gt; children for
 /// AudioManagerConfig and an optional &lt;Noise range ttl muffledWhenCrouched hordeMeter priority playerOnly
 /// hordeMeterPlayerOnly/&gt; telling the AI director how far the sound carries. Any error aborts the load,
 /// which is logged and reported as false.
@@ -66,6 +68,13 @@ public class SoundsFromXml
 			}
 		}
 		AudioManagerConfig.Sounds[name] = clips;
+		SoundMix mix = new SoundMix();
+		if (_element.HasAttribute("maxDistance"))
+		{
+			mix.MaxDistance = (float)SoundsFromXml.ParseDouble(_element, "maxDistance");
+		}
+		mix.MinDelay = SoundsFromXml.ParseDouble(_element, "minDelay");
+		AudioManagerConfig.Bundles[name] = new SoundBundle(AudioManagerConfig.Bundles.Count, name, AudioManagerConfig.GetMaster(_element.HasAttribute("master") ? _element.GetAttribute("master") : "Default"), mix);
 	}
 
 	private static double ParseDouble(XmlElement _element, string _attribute)

@@ -49,6 +49,12 @@ public class Stat
 		this.Value = Mathf.Clamp(this.Value, 0f, this.Max);
 	}
 
+	// How full the stat is, from 0 to 1.
+	public float GetLifeLevelPrecentage()
+	{
+		return this.Value / this.Max;
+	}
+
 	public float Max
 	{
 		get

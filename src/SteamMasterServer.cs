@@ -14,8 +14,8 @@ using ManagedSteam.CallbackStructures;
 public class SteamMasterServer : MasterServerConnection
 {
     private IMatchmaking steam_matchmaking;
-    private List<GameServerInfo> gameservers;
-    private SevenDaysServerList serverList;
+    private List<GameServerInfo> gameservers = new List<GameServerInfo>();
+    private SevenDaysServerList serverList = new SevenDaysServerList();
     private SteamID lobbyID;
     private SteamID serverID;
     private float serverLoginTimeOut = 20f;

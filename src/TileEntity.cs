@@ -38,6 +38,8 @@ public abstract class TileEntity
 			return new TileEntitySecureDoor(_chunk);
 		case TileEntityType.Campfire:
 			return new TileEntityCampfire(_chunk);
+		case TileEntityType.Loot:
+			return new TileEntityLootContainer(_chunk);
 		case TileEntityType.SecureLoot:
 			return new SecureTileEntity2(_chunk);
 		default:
@@ -71,11 +73,13 @@ public abstract class TileEntity
 	}
 
 	/// <summary>
-	/// Every change goes through here so that the chunk gets saved with it.
+	/// Every change goes through here so that the chunk gets saved with it and the windows showing
+	/// it follow.
 	/// </summary>
 	protected virtual void setModified()
 	{
 		this.SetChunkModified();
+		this.NotifyListeners();
 	}
 
 	public virtual void read(BinaryReader _br)

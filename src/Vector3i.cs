@@ -97,6 +97,8 @@ public struct Vector3i
 
 	public static readonly Vector3i up = new Vector3i(0, 1, 0);
 
+	public static readonly Vector3i one = new Vector3i(1, 1, 1);
+
 	// The six neighbours' directions.
 	public static readonly Vector3i[] AllDirections = new Vector3i[]
 	{

@@ -18,6 +18,14 @@ public class World : GameWorld
 	public TrackingManager trackingManager;
 	public BlipCollection Blips = new BlipCollection();
 
+	// What the map and the compass show, by type.
+	public MapObjectManager objectsOnMap = new MapObjectManager();
+
+	// How much the sky light is darkened at this time of day, from 0 (noon) to 11 (night).
+	public int SkylightSubtracted;
+
+	private LightProcessor lightProcessor;
+
 	public AudioManager.AudioManager audioManager;
 
 	public ChunkManager m_ChunkManager;
@@ -34,6 +42,8 @@ public class World : GameWorld
 
 	// The loaded chunks, whose blocks the block ticker ticks.
 	private HashSet<long> activeChunks = new HashSet<long>();
+
+	private int tickCount;
 
 	private ChunkCacheNeighborChunks meshNeighbours;
 
@@ -52,6 +62,7 @@ public class World : GameWorld
 		this.ChunkClusters.Clear();
 		this.ChunkClusters.Add(new ChunkCluster(0, _chunksParent));
 		this.blockTicker = new BlockTicker(this);
+		this.lightProcessor = new LightProcessor(this);
 		this.meshNeighbours = new ChunkCacheNeighborChunks(this.ChunkCache);
 		this.meshGenerator = new MeshGeneratorMC2(new ChunkCacheNeighborBlocks(this.meshNeighbours), this.meshNeighbours);
 		if (_chunkProvider != null)
@@ -82,14 +93,57 @@ public class World : GameWorld
 		_entity.world = this;
 		this.Entities.Add(_entity);
 		this.entityById[_entity.entityId] = _entity;
+		_entity.OnAddedToWorld();
+		if (this.aiDirector != null)
+		{
+			this.aiDirector.AddEntity(_entity);
+		}
 		if (_entity is EntityPlayer)
 		{
 			this.playerEntities.Add(_entity.entityId, (EntityPlayer)_entity);
+			((EntityPlayer)_entity).ChunkObserver = this.m_ChunkManager.AddChunkObserver(_entity.entityId);
 		}
 		if (this.trackingManager != null)
 		{
 			this.trackingManager.OnEntityAdded(_entity);
 		}
+	}
+
+	/// <summary>
+	/// The entities the loaded chunks hold: all but the players.
+	/// </summary>
+	public List<Entity2> entitiesInRange
+	{
+		get
+		{
+			List<Entity2> list = new List<Entity2>();
+			for (int i = 0; i < this.Entities.Count; i++)
+			{
+				if (!(this.Entities[i] is EntityPlayer))
+				{
+					list.Add(this.Entities[i]);
+				}
+			}
+			return list;
+		}
+	}
+
+	public void UnloadEntities(List<Entity2> _entities)
+	{
+		for (int i = 0; i < _entities.Count; i++)
+		{
+			this.RemoveEntity(_entities[i].entityId);
+			UnityEngine.Object.Destroy(_entities[i].gameObject);
+		}
+	}
+
+	/// <summary>
+	/// 11 at night, less as the day's light rises, 0 in full day light.
+	/// </summary>
+	public int CalculateSkylightSubtracted(float _t)
+	{
+		float light = Mathf.Clamp01(Mathf.Cos(WorldEnvironment.GetSmoothedDayTime(this.gameTime, _t) * 2f * 3.14159274f) * 2f + 0.5f);
+		return (int)((1f - light) * 11f);
 	}
 
 	public void RemoveEntity(int _entityId)
@@ -103,6 +157,10 @@ public class World : GameWorld
 		{
 			this.trackingManager.RemoveEntity(entity);
 		}
+		if (this.aiDirector != null)
+		{
+			this.aiDirector.RemoveEntity(entity);
+		}
 		this.Entities.Remove(entity);
 		this.entityById.Remove(_entityId);
 		if (entity is EntityPlayer)
@@ -112,10 +170,11 @@ public class World : GameWorld
 	}
 
 	/// <summary>
-	/// The world's part of a frame: the game clock (GameClient) moves on, and each of its ticks ticks
-	/// the blocks, at random round the player this game is played by (on a server without one, round
-	/// each player in turn); then the tile entities work and the chunks changed since they were last
-	/// meshed are meshed again.
+	/// The world's part of a frame: the game clock (GameClient) moves on; the blocks get their tick, at
+	/// random round the player this game is played by (on a server without one, round each player in
+	/// turn), and each tick of the clock ticks the entities; then the tile entities work, the chunks whose light is to be worked out are
+	/// lit, the chunks changed since they were last meshed are meshed again, and the player this game is
+	/// played by maps the chunks it has not mapped yet.
 	/// </summary>
 	public void OnUpdateTick()
 	{
@@ -126,22 +185,40 @@ public class World : GameWorld
 		{
 			this.activeChunks.Add(chunks[i].Key);
 		}
+		EntityPlayer player = this.GetLocalPlayer();
 		List<EntityPlayer> players = this.GetPlayers();
+		if (player == null && players.Count > 0)
+		{
+			player = players[this.tickCount++ % players.Count];
+		}
+		this.blockTicker.Tick(this.activeChunks, player);
 		for (int j = 0; j < GameClient.Instance.TickCount; j++)
 		{
-			EntityPlayer player = this.GetLocalPlayer();
-			if (player == null && players.Count > 0)
+			Entity2[] entities = this.Entities.ToArray();
+			for (int e = 0; e < entities.Length; e++)
 			{
-				player = players[(int)((GameClient.Instance.TotalTicks + (ulong)j) % (ulong)players.Count)];
+				entities[e].OnUpdateLive();
 			}
-			this.blockTicker.Tick(this.activeChunks, player);
 		}
+		EntityPlayerLocal localPlayer = this.GetLocalPlayer();
 		for (int k = 0; k < chunks.Count; k++)
 		{
 			chunks[k].UpdateTileEntities(this);
+			if (chunks[k].NeedsLightCalculation)
+			{
+				this.lightProcessor.GenerateSunlight(chunks[k], false);
+				this.lightProcessor.GenerateSunlight(chunks[k], true);
+				this.lightProcessor.LightChunk(chunks[k]);
+				chunks[k].NeedsLightCalculation = false;
+				chunks[k].NeedsRegeneration = true;
+			}
 			if (chunks[k].NeedsRegeneration)
 			{
 				this.meshChunk(chunks[k]);
+			}
+			if (localPlayer != null && !localPlayer.ChunkObserver.mapDatabase.Contains(chunks[k].Key))
+			{
+				localPlayer.ChunkObserver.mapDatabase.Add(chunks[k].Key, chunks[k].GetMapColors());
 			}
 		}
 	}
@@ -164,6 +241,61 @@ public class World : GameWorld
 		}
 		_chunk.Meshes = meshes;
 		_chunk.NeedsRegeneration = false;
+	}
+
+	/// <summary>
+	/// The entities of the type (or a subtype) whose position lies in the box.
+	/// </summary>
+	public List<Entity2> md004e(System.Type _type, Bounds _bb)
+	{
+		List<Entity2> list = new List<Entity2>();
+		for (int i = 0; i < this.Entities.Count; i++)
+		{
+			Vector3 pos = this.Entities[i].position;
+			if (_type.IsInstanceOfType(this.Entities[i]) && pos.x >= _bb.min.x && pos.y >= _bb.min.y && pos.z >= _bb.min.z && pos.x <= _bb.max.x && pos.y <= _bb.max.y && pos.z <= _bb.max.z)
+			{
+				list.Add(this.Entities[i]);
+			}
+		}
+		return list;
+	}
+
+	/// <summary>
+	/// The living player nearest the entity within _distance, or null.
+	/// </summary>
+	public EntityPlayer md0065(Entity2 _entity, float _distance)
+	{
+		EntityPlayer closest = null;
+		float closestSq = _distance * _distance;
+		List<EntityPlayer> players = this.GetPlayers();
+		for (int i = 0; i < players.Count; i++)
+		{
+			float sq = _entity.GetDistanceSq(players[i]);
+			if (sq <= closestSq && !players[i].IsDead())
+			{
+				closest = players[i];
+				closestSq = sq;
+			}
+		}
+		return closest;
+	}
+
+	public byte GetLight(int _x, int _y, int _z, Chunk.LIGHT_TYPE _type)
+	{
+		Chunk chunk = (Chunk)this.GetChunkFromWorldPos(_x, _y, _z);
+		return (chunk != null) ? chunk.GetLight(World.toBlockXZ(_x), _y, World.toBlockXZ(_z), _type) : (byte)0;
+	}
+
+	public IChunk GetChunkFromWorldPos(int _x, int _y, int _z)
+	{
+		return this.GetChunkFromWorldPos(new Vector3i(_x, _y, _z));
+	}
+
+	// The terrain density at the block: below 0 inside the ground, 0 where no chunk is loaded.
+	public sbyte GetDensity(int _x, int _y, int _z)
+	{
+		IChunk chunk = this.GetChunkFromWorldPos(_x, _y, _z);
+		return (chunk != null) ? chunk.GetDensity(ChunkDensityLayer.CalcOffset(World.toBlockXZ(_x), World.toBlockXZ(_z)), _y) : (sbyte)0;
 	}
 
 	public override EntityPlayerLocal GetLocalPlayer()

@@ -1,7 +1,7 @@
 using System.IO;
 using UnityEngine;
 
-// The main.ttw file of a world or save: world time and the extent its chunk provider reports.
+// The main.ttw file of a world or save: world time, the extent its chunk provider reports and the id of the game mode it is played in.
 public class WorldFileHeader
 {
 	private const uint cVersion = 1u;
@@ -14,9 +14,12 @@ public class WorldFileHeader
 
 	public Vector3 extentMax;
 
+	public int activeGameMode;
+
 	public void SetFrom(World _world, IChunkProvider _chunkProvider)
 	{
 		this.worldTime = _world.gameTime;
+		this.activeGameMode = GameStats.GetInt(EnumGameStats.GameModeId);
 		this.bHasExtent = _chunkProvider.GetWorldExtent(out this.extentMin, out this.extentMax);
 	}
 
@@ -38,6 +41,26 @@ public class WorldFileHeader
 			bw.Write(this.bHasExtent);
 			VectorIO.Write(bw, this.extentMin);
 			VectorIO.Write(bw, this.extentMax);
+			bw.Write(this.activeGameMode);
+		}
+	}
+
+	/// <summary>
+	/// Reads a file that Save wrote; one of another kind or version throws.
+	/// </summary>
+	public void Load(string _path)
+	{
+		using (BinaryReader br = new BinaryReader(File.OpenRead(_path)))
+		{
+			if (br.ReadByte() != 116 || br.ReadByte() != 116 || br.ReadByte() != 119 || br.ReadByte() != 0 || br.ReadUInt32() != WorldFileHeader.cVersion)
+			{
+				throw new IOException("Not a world header of version " + WorldFileHeader.cVersion);
+			}
+			this.worldTime = br.ReadUInt64();
+			this.bHasExtent = br.ReadBoolean();
+			this.extentMin = VectorIO.ReadVector3(br);
+			this.extentMax = VectorIO.ReadVector3(br);
+			this.activeGameMode = br.ReadInt32();
 		}
 	}
 }

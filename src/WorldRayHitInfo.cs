@@ -16,6 +16,9 @@ public class WorldRayHitInfo
 
 	public WorldRayHitInfo.HitInfoDetails hit = new WorldRayHitInfo.HitInfoDetails();
 
+	// Whether the ray hit a block.
+	public bool bHitValid;
+
 	public virtual void Clear()
 	{
 		this.hit = new WorldRayHitInfo.HitInfoDetails();

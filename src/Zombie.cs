@@ -3,14 +3,8 @@ using UnityEngine;
 /// <summary>
 /// An enemy the AI director steers: it investigates the markers and places the director gives it.
 /// </summary>
-public class Zombie : EntityAlive
+public class Zombie : EntityZombie
 {
-	public void SetInvestigatePosition(Vector3 _pos, int _ticks)
-	{
-		this.InvestigatePosition = _pos;
-		this.InvestigateTicks = _ticks;
-	}
-
 	/// <summary>
 	/// Goes to look where the marker points; a null marker ends the investigation.
 	/// </summary>
@@ -27,11 +21,5 @@ public class Zombie : EntityAlive
 		}
 	}
 
-	public AIDirector.IMarker CurrentDirectorMarker;
-
 	public bool IsHordeZombie;
-
-	public Vector3 InvestigatePosition;
-
-	public int InvestigateTicks;
 }

@@ -44,7 +44,7 @@ public class ConfigTests
 
 		EntityClass zombie = EntityClass.list[EntityClass.FromString("zombie01")];
 		Assert.True(zombie.bIsEnemyEntity);
-		Assert.Equal(typeof(Zombie), zombie.classname);
+		Assert.Equal(typeof(LivingMovementController), zombie.classname);
 		Assert.Equal(typeof(EntityPlayer), EntityClass.list[EntityClass.FromString("playerMale")].classname);
 
 		Assert.Equal(0.8f, Groups.GetColorForGroup("Tools").a, 3);

@@ -56,7 +56,7 @@ public class CraftingTests
 		{
 			NGuiInvGridCrafting crafting = go.AddComponent<NGuiInvGridCrafting>();
 			crafting.row = crafting.col = 3;
-			NGuiInvGrid crafted = go.AddComponent<NGuiInvGrid>();
+			NGuiInvGridCrafted crafted = go.AddComponent<NGuiInvGridCrafted>();
 			crafted.row = crafted.col = 1;
 			crafting.uiInvGridCraftedItem = crafted;
 			crafting.Initialize();

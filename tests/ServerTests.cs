@@ -217,6 +217,7 @@ public class ServerLifeTests
 		{
 			using (ServerProcess server = new ServerProcess(save))
 			using (TelnetClient t = server.Telnet().LogIn())
+			using (TelnetClient other = server.Telnet().LogIn())
 			{
 				if (run == 0)
 				{
@@ -228,6 +229,7 @@ public class ServerLifeTests
 				t.Send("shutdown");
 				Assert.NotNull(t.ReadUntil("Shutting server down..."));
 				Assert.True(server.Process.WaitForExit(30000));
+				Assert.Equal(0, server.Process.ExitCode);
 			}
 			string admin = File.ReadAllText(adminFile);
 			Assert.Contains("<permission cmd=\"kick\" permission_level=\"1\" />", admin);
@@ -255,6 +257,71 @@ public class ServerLifeTests
 					p.Kill(true);
 				}
 			}
+		}
+	}
+}
+
+[Collection("Game")]
+public class TrackingTests
+{
+	private GameFixture game;
+
+	public TrackingTests(GameFixture _game)
+	{
+		this.game = _game;
+	}
+
+	private static int entityIdOf(Package _p)
+	{
+		MemoryStream ms = new MemoryStream();
+		_p.Write(new BinaryWriter(ms));
+		return BitConverter.ToInt32(ms.ToArray(), _p is NetPackage_EntitySpawn ? 5 : 1);
+	}
+
+	/// <summary>
+	/// A client's player gets the entities within its spawn rule's range (an item: 64 blocks) and
+	/// loses one that goes past it.
+	/// </summary>
+	[Fact]
+	public void AClientsPlayerIsSentTheEntitiesInRangeAndTheRemovalOfOneThatLeaves()
+	{
+		ConnectionManager cm = ConnectionManager.Instance;
+		UnityEngine.NetworkPlayer np = new UnityEngine.NetworkPlayer(7001);
+		cm.networkView.RPC("RPC_PlayerLogin", UnityEngine.RPCMode.Server, cm.networkView.viewID, np, "Tracked", "id-Tracked", "token", "Alpha 9.0", "Alpha 9.0");
+		int clientId = -1;
+		foreach (ClientInfo info in cm.GetConnectedClients())
+		{
+			clientId = info.networkPlayer == np ? info.clientId : clientId;
+		}
+		GamePrefs.Set(EnumGamePrefs.ConnectToServerIP, "127.0.0.1");
+		GamePrefs.Set(EnumGamePrefs.ConnectToServerPort, GamePrefs.GetInt(EnumGamePrefs.ServerPort));
+		NetConnection[] client = new NetConnection[] { new OutgoingClientConnection(cm.networkView, clientId, 1, null), new OutgoingClientConnection(cm.networkView, clientId, 2, null) };
+		Assert.True(client[1].Connect() && client[0].Connect());
+		World world = this.game.World;
+		Entity2 near = EntityFactory.CreateEntity(EntityClass.FromString("item"), new UnityEngine.Vector3(-3000f, 70f, -3020f), UnityEngine.Vector3.zero);
+		Entity2 far = EntityFactory.CreateEntity(EntityClass.FromString("item"), new UnityEngine.Vector3(-3000f, 70f, -3100f), UnityEngine.Vector3.zero);
+		world.SpawnEntityInWorld(near, true);
+		world.SpawnEntityInWorld(far, true);
+		int playerId = -1;
+		try
+		{
+			this.game.GameManager.RequestToSpawnPlayer(clientId, "Tracked", "playerMale", string.Empty, 8);
+			playerId = cm.GetEntityIdForClientId(clientId);
+			world.GetEntity(playerId).position = new UnityEngine.Vector3(-3000f, 70f, -3000f);
+			System.Collections.Generic.List<Package> got = new System.Collections.Generic.List<Package>();
+			this.game.RunFrames(() => got.AddRange(client[0].GetPackages()), () => got.Exists(p => p is NetPackage_EntitySpawn && entityIdOf(p) == near.entityId));
+			near.position = new UnityEngine.Vector3(-3000f, 70f, -2900f);
+			this.game.RunFrames(() => got.AddRange(client[0].GetPackages()), () => got.Exists(p => p is NetPackage_EntityRemove && entityIdOf(p) == near.entityId));
+			Assert.DoesNotContain(got, p => p is NetPackage_EntitySpawn && entityIdOf(p) == far.entityId);
+		}
+		finally
+		{
+			world.RemoveEntity(near.entityId);
+			world.RemoveEntity(far.entityId);
+			world.RemoveEntity(playerId);
+			client[0].Disconnect();
+			client[1].Disconnect();
+			this.game.RunFrames(null, () => !cm.connectedClients.ContainsKey(clientId));
 		}
 	}
 }

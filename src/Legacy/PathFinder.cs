@@ -453,7 +453,7 @@ namespace Legacy
                 if (point == null)
                 {
                     point = PathPoint.Allocate(x, y, z);
-                    this.pointMap.Add(hash, point);
+                    this.pointMap.Put(hash, point);
                 }
                 if (point.isVisited)
                 {

@@ -12,6 +12,8 @@ namespace ManagedSteam
 
 		void LeaveLobby(SteamID _lobby);
 
+		void JoinLobby(SteamID _lobby);
+
 		bool SetLobbyData(SteamID _lobby, string _key, string _value);
 
 		bool DeleteLobbyData(SteamID _lobby, string _key);

@@ -4,4 +4,6 @@ using UnityEngine;
 public class UIButton : MonoBehaviour
 {
 	public bool isEnabled = true;
+	public Color defaultColor = Color.white;
+	public Color hover = Color.white;
 }

@@ -9,4 +9,5 @@ public class UICamera : MonoBehaviour
 	public static int currentTouchID = -1;
 
 	public static GameObject hoveredObject;
+	public static GameObject selectedObject;
 }

@@ -3,6 +3,13 @@ using UnityEngine;
 
 public class UIDraggablePanel : MonoBehaviour
 {
+	public UIScrollBar verticalScrollBar;
+
+	// Nothing is drawn, so there is no content to move.
+	public void Scroll(float _delta)
+	{
+	}
+
 	public void UpdateScrollbars(bool _recalculateBounds)
 	{
 	}

@@ -5,6 +5,8 @@ public class UIGrid : MonoBehaviour
 {
 	public int maxPerLine;
 	public bool repositionNow;
+	public float cellWidth = 200f;
+	public float cellHeight = 200f;
 
 	public void Reposition()
 	{

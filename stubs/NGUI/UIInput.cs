@@ -1,10 +1,37 @@
-// Stand-in for the UI plug-in: UIInput, a text field; text and value are the same text.
+// Stand-in for the UI plug-in: UIInput, a text field; text and value are the same text, and a change tells the listeners.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
-	public string value = string.Empty;
+	/// <summary>
+	/// The field whose listeners are being told of a change.
+	/// </summary>
+	public static UIInput current;
+
 	public bool isSelected;
+	public string defaultText = string.Empty;
+	public UILabel label;
+	public List<EventDelegate> onSubmit = new List<EventDelegate>();
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+
+	private string content = string.Empty;
+
+	public string value
+	{
+		get { return this.content; }
+		set
+		{
+			if (this.content == value)
+			{
+				return;
+			}
+			this.content = value;
+			UIInput.current = this;
+			EventDelegate.Execute(this.onChange);
+			UIInput.current = null;
+		}
+	}
 
 	public string text
 	{

@@ -5,4 +5,7 @@ public class UIPanel : MonoBehaviour
 {
 	public int depth;
 	public int sortingOrder;
+	public float alpha = 1f;
+	public Vector4 clipRange;
+	public Vector4 baseClipRegion;
 }

@@ -1,8 +1,4 @@
-// Stand-in for the UI plug-in: UISlider, a value from 0 to 1 in steps.
-using UnityEngine;
-
-public class UISlider : MonoBehaviour
+// Stand-in for the UI plug-in: UISlider, a progress bar that the player drags.
+public class UISlider : UIProgressBar
 {
-	public float value;
-	public int numberOfSteps;
 }

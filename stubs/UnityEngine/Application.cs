@@ -32,6 +32,18 @@ namespace UnityEngine
 			PlayerLoop.Quit();
 		}
 
+		// Nothing is rendered, so no picture is written: what is asked for is logged.
+		public static void CaptureScreenshot(string _filename)
+		{
+			Debug.Log("Application.CaptureScreenshot " + _filename);
+		}
+
+		// No browser is opened: what is asked for is logged.
+		public static void OpenURL(string _url)
+		{
+			Debug.Log("Application.OpenURL " + _url);
+		}
+
 		public static void LoadLevel(string _name)
 		{
 			PlayerLoop.LoadScene(_name);

@@ -15,5 +15,20 @@ namespace UnityEngine
 			this.b = _b;
 			this.a = _a;
 		}
+
+		public static implicit operator Color32(Color _c)
+		{
+			return new Color32(Color32.toByte(_c.r), Color32.toByte(_c.g), Color32.toByte(_c.b), Color32.toByte(_c.a));
+		}
+
+		public static implicit operator Color(Color32 _c)
+		{
+			return new Color((float)_c.r / 255f, (float)_c.g / 255f, (float)_c.b / 255f, (float)_c.a / 255f);
+		}
+
+		private static byte toByte(float _v)
+		{
+			return (byte)(Mathf.Clamp01(_v) * 255f + 0.5f);
+		}
 	}
 }

@@ -44,6 +44,31 @@ namespace UnityEngine
 			get { return this.owner.collider; }
 		}
 
+		public Camera camera
+		{
+			get { return this.owner.GetComponent<Camera>(); }
+		}
+
+		public Light light
+		{
+			get { return this.owner.light; }
+		}
+
+		public AudioSource audio
+		{
+			get { return this.owner.GetComponent<AudioSource>(); }
+		}
+
+		public Animation animation
+		{
+			get { return this.owner.GetComponent<Animation>(); }
+		}
+
+		public Rigidbody rigidbody
+		{
+			get { return this.owner.GetComponent<Rigidbody>(); }
+		}
+
 		public bool CompareTag(string _tag)
 		{
 			return this.owner.tag == _tag;
@@ -71,6 +96,16 @@ namespace UnityEngine
 			return this.owner.GetComponent<T>();
 		}
 
+		public T[] GetComponentsInChildren<T>()
+		{
+			return this.owner.GetComponentsInChildren<T>();
+		}
+
+		public T GetComponentInChildren<T>()
+		{
+			return this.owner.GetComponentInChildren<T>();
+		}
+
 		public void SendMessage(string _methodName)
 		{
 			this.owner.SendMessage(_methodName);
@@ -79,6 +114,17 @@ namespace UnityEngine
 		public void SendMessage(string _methodName, object _value)
 		{
 			this.owner.SendMessage(_methodName, _value);
+		}
+
+		/// <summary>
+		/// Sends the message to this object and every object above it.
+		/// </summary>
+		public void SendMessageUpwards(string _methodName, object _value, SendMessageOptions _options)
+		{
+			for (Transform t = this.owner.transform; t != null; t = t.parent)
+			{
+				t.gameObject.SendMessage(_methodName, _value);
+			}
 		}
 	}
 }

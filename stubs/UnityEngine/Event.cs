@@ -7,6 +7,8 @@ namespace UnityEngine
 
 		public KeyCode keyCode;
 
+		public EventType type = EventType.Layout;
+
 		public bool isKey
 		{
 			get { return this.keyCode != KeyCode.None; }

@@ -13,6 +13,11 @@ namespace UnityEngine
 			return new GUILayoutOption();
 		}
 
+		public static GUILayoutOption ExpandHeight(bool _expand)
+		{
+			return new GUILayoutOption();
+		}
+
 		public static Vector2 BeginScrollView(Vector2 _scrollPosition, params GUILayoutOption[] _options)
 		{
 			return _scrollPosition;
@@ -24,6 +29,21 @@ namespace UnityEngine
 
 		public static void Label(string _text, params GUILayoutOption[] _options)
 		{
+		}
+
+		public static void Label(GUIContent _content, params GUILayoutOption[] _options)
+		{
+		}
+
+		public static string TextField(string _text, params GUILayoutOption[] _options)
+		{
+			return GUI.TakeTyped(_text);
+		}
+
+		public static string TextField(string _text, int _maxLength, params GUILayoutOption[] _options)
+		{
+			string text = GUI.TakeTyped(_text);
+			return (text.Length > _maxLength) ? text.Substring(0, _maxLength) : text;
 		}
 
 		public static void Space(float _pixels)
@@ -46,10 +66,15 @@ namespace UnityEngine
 		{
 		}
 
-		// Nothing is clicked or dragged: a control gives back the value it shows.
+		// Nothing is dragged: a control gives back the value it shows, a toggle a test clicks its other value.
 		public static bool Toggle(bool _value, string _text, params GUILayoutOption[] _options)
 		{
-			return _value;
+			return GUI.TakeClick(_text) ? !_value : _value;
+		}
+
+		public static bool Button(string _text, params GUILayoutOption[] _options)
+		{
+			return GUI.TakeClick(_text);
 		}
 
 		public static float HorizontalSlider(float _value, float _leftValue, float _rightValue, params GUILayoutOption[] _options)

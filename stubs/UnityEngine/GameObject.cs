@@ -14,6 +14,9 @@ namespace UnityEngine
 		public int layer;
 		public string tag = "Untagged";
 
+		// A blank placeholder of an asset that does not ship: children and parts asked of it are there.
+		internal bool placeholder;
+
 		public GameObject() : this("New Game Object")
 		{
 		}
@@ -51,14 +54,14 @@ namespace UnityEngine
 			}
 		}
 
-		public void SetActive(bool _active)
+		public void SetActive(bool value)
 		{
-			if (this.active == _active)
+			if (this.active == value)
 			{
 				return;
 			}
 			bool was = this.activeInHierarchy;
-			this.active = _active;
+			this.active = value;
 			if (!was && this.activeInHierarchy)
 			{
 				PlayerLoop.Activate(this);
@@ -72,6 +75,14 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component
 		{
 			return (T)this.AddComponent(typeof(T));
+		}
+
+		/// <summary>
+		/// A component of the engine's, by its class name.
+		/// </summary>
+		public Component AddComponent(string _className)
+		{
+			return this.AddComponent(Type.GetType("UnityEngine." + _className));
 		}
 
 		public Component AddComponent(Type _type)
@@ -95,6 +106,12 @@ namespace UnityEngine
 					return c;
 				}
 			}
+			// A blank placeholder (a prefab that does not ship) has the engine's players and renderers
+			// that are asked of it (an Animator, an Animation, a SkinnedMeshRenderer).
+			if (this.placeholder && _type.Namespace == "UnityEngine" && !_type.IsAbstract && (typeof(Behaviour).IsAssignableFrom(_type) || typeof(Renderer).IsAssignableFrom(_type)) && !typeof(MonoBehaviour).IsAssignableFrom(_type))
+			{
+				return this.AddComponent(_type);
+			}
 			return null;
 		}
 
@@ -106,6 +123,16 @@ namespace UnityEngine
 		public Collider collider
 		{
 			get { return this.GetComponent<Collider>(); }
+		}
+
+		public Renderer renderer
+		{
+			get { return this.GetComponent<Renderer>(); }
+		}
+
+		public Light light
+		{
+			get { return this.GetComponent<Light>(); }
 		}
 
 		public T GetComponentInChildren<T>()
@@ -152,6 +179,31 @@ namespace UnityEngine
 			}
 		}
 
+		public void SendMessage(string _methodName, object _value, SendMessageOptions _options)
+		{
+			this.SendMessage(_methodName, _value);
+		}
+
+		/// <summary>
+		/// Sends the message to this object and every object above it.
+		/// </summary>
+		public void SendMessageUpwards(string _methodName, object _value)
+		{
+			this.ownTransform.SendMessageUpwards(_methodName, _value, SendMessageOptions.DontRequireReceiver);
+		}
+
+		/// <summary>
+		/// Sends the message to this object and every object below it.
+		/// </summary>
+		public void BroadcastMessage(string _methodName, object _value, SendMessageOptions _options)
+		{
+			this.SendMessage(_methodName, _value);
+			foreach (Transform child in this.ownTransform.children.ToArray())
+			{
+				child.gameObject.BroadcastMessage(_methodName, _value, _options);
+			}
+		}
+
 		public static GameObject Find(string _name)
 		{
 			foreach (GameObject go in PlayerLoop.Objects())
@@ -183,10 +235,55 @@ namespace UnityEngine
 			return null;
 		}
 
+		/// <summary>
+		/// A copy of the object and those below it. As the engine does, a copied script's lists are
+		/// its own and its references to objects of the copied tree point at their copies.
+		/// </summary>
 		internal GameObject Clone(Transform _parent)
 		{
+			Dictionary<object, object> copies = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+			GameObject go = this.CloneTree(_parent, copies);
+			foreach (object copy in copies.Values)
+			{
+				for (Type t = copy.GetType(); copy is MonoBehaviour && t != typeof(MonoBehaviour); t = t.BaseType)
+				{
+					foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+					{
+						object v = f.GetValue(copy);
+						System.Collections.IList list = v as System.Collections.IList;
+						if (list != null)
+						{
+							list = v is Array ? (System.Collections.IList)((Array)v).Clone() : (System.Collections.IList)Activator.CreateInstance(v.GetType(), v);
+							for (int i = 0; i < list.Count; i++)
+							{
+								if (list[i] != null && copies.ContainsKey(list[i]))
+								{
+									list[i] = copies[list[i]];
+								}
+							}
+							f.SetValue(copy, list);
+						}
+						else if (v != null && copies.ContainsKey(v))
+						{
+							f.SetValue(copy, copies[v]);
+						}
+					}
+				}
+			}
+			if (_parent == null && go.activeInHierarchy)
+			{
+				PlayerLoop.Activate(go);
+			}
+			return go;
+		}
+
+		private GameObject CloneTree(Transform _parent, Dictionary<object, object> _copies)
+		{
 			GameObject go = new GameObject(this.name + (_parent == null ? "(Clone)" : string.Empty));
+			_copies[this] = go;
+			_copies[this.ownTransform] = go.ownTransform;
 			go.active = this.active;
+			go.placeholder = this.placeholder;
 			foreach (Component c in this.components)
 			{
 				if (c is Transform)
@@ -202,15 +299,12 @@ namespace UnityEngine
 					((MonoBehaviour)copy).coroutines = new List<Coroutine>();
 				}
 				go.components.Add(copy);
+				_copies[c] = copy;
 			}
 			go.ownTransform.parent = _parent;
 			foreach (Transform child in this.ownTransform.children.ToArray())
 			{
-				child.gameObject.Clone(go.ownTransform);
-			}
-			if (_parent == null && go.activeInHierarchy)
-			{
-				PlayerLoop.Activate(go);
+				child.gameObject.CloneTree(go.ownTransform, _copies);
 			}
 			return go;
 		}

@@ -17,9 +17,16 @@ namespace UnityEngine
 		public static int Max(int _a, int _b) { return _a > _b ? _a : _b; }
 		public static float Floor(float _f) { return (float)Math.Floor(_f); }
 		public static float Ceil(float _f) { return (float)Math.Ceiling(_f); }
+		public static float Round(float _f) { return (float)Math.Round(_f); }
 		public static int FloorToInt(float _f) { return (int)Math.Floor(_f); }
 
 		// 1 for zero and above, -1 below.
+		public static float DeltaAngle(float _current, float _target)
+		{
+			float d = (_target - _current) % 360f;
+			return d > 180f ? d - 360f : (d <= -180f ? d + 360f : d);
+		}
+
 		public static float Sign(float _f) { return _f >= 0f ? 1f : -1f; }
 
 		public static float Clamp(float _value, float _min, float _max)

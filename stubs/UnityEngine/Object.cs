@@ -85,9 +85,15 @@ namespace UnityEngine
 			return found.Length > 0 ? found[0] : null;
 		}
 
+		/// <summary>
+		/// An array of the type asked for, as the engine gives it.
+		/// </summary>
 		public static Object[] FindObjectsOfType(Type _type)
 		{
-			return PlayerLoop.FindObjects(_type, false);
+			Object[] found = PlayerLoop.FindObjects(_type, false);
+			Object[] typed = (Object[])Array.CreateInstance(_type, found.Length);
+			Array.Copy(found, typed, found.Length);
+			return typed;
 		}
 
 		public static Object Instantiate(Object _original)
@@ -102,6 +108,20 @@ namespace UnityEngine
 				return go.GetComponent(_original.GetType());
 			}
 			return (Object)_original.MemberwiseClone();
+		}
+
+		public static Object Instantiate(Object _original, Vector3 _position, Quaternion _rotation)
+		{
+			Object copy = Object.Instantiate(_original);
+			Transform t = (copy is GameObject) ? ((GameObject)copy).transform : ((Component)copy).transform;
+			t.position = _position;
+			t.rotation = _rotation;
+			return copy;
+		}
+
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			return (T)Object.FindObjectOfType(typeof(T));
 		}
 
 		internal object MemberwiseCloneComponent()

@@ -194,7 +194,13 @@ namespace UnityEngine
 			GameObject go = _o as GameObject;
 			if (go == null)
 			{
-				Component c = (Component)_o;
+				Component c = _o as Component;
+				if (object.ReferenceEquals(c, null))
+				{
+					// An asset, such as a texture made in code, is only let go.
+					_o.destroyed = true;
+					return;
+				}
 				PlayerLoop.Call(c, "OnDestroy");
 				c.destroyed = true;
 				c.owner.components.Remove(c);

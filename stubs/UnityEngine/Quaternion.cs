@@ -44,6 +44,31 @@ namespace UnityEngine
 			return len < 1E-06f ? Quaternion.identity : new Quaternion(q.x / len, q.y / len, q.z / len, q.w / len);
 		}
 
+		/// <summary>
+		/// The angles in degrees (0 to 360) that Euler turns back into this rotation: z, then x, then y.
+		/// </summary>
+		public Vector3 eulerAngles
+		{
+			get
+			{
+				double ex = System.Math.Asin(Mathf.Clamp(2f * (this.w * this.x - this.y * this.z), -1f, 1f));
+				double ey = System.Math.Atan2(2f * (this.w * this.y + this.x * this.z), 1f - 2f * (this.x * this.x + this.y * this.y));
+				double ez = System.Math.Atan2(2f * (this.w * this.z + this.x * this.y), 1f - 2f * (this.x * this.x + this.z * this.z));
+				return new Vector3(Quaternion.degrees(ex), Quaternion.degrees(ey), Quaternion.degrees(ez));
+			}
+		}
+
+		private static float degrees(double _radians)
+		{
+			double d = _radians * 180.0 / System.Math.PI;
+			return (float)(d < 0.0 ? d + 360.0 : d);
+		}
+
+		public static Quaternion Inverse(Quaternion _rotation)
+		{
+			return new Quaternion(-_rotation.x, -_rotation.y, -_rotation.z, _rotation.w);
+		}
+
 		public static Quaternion operator *(Quaternion _a, Quaternion _b)
 		{
 			return new Quaternion(_a.w * _b.x + _a.x * _b.w + _a.y * _b.z - _a.z * _b.y, _a.w * _b.y + _a.y * _b.w + _a.z * _b.x - _a.x * _b.z, _a.w * _b.z + _a.z * _b.w + _a.x * _b.y - _a.y * _b.x, _a.w * _b.w - _a.x * _b.x - _a.y * _b.y - _a.z * _b.z);

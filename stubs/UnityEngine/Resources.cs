@@ -1,4 +1,4 @@
-// Stand-in for the engine: assets from the Resources folders; no prefab or texture ships, so LoadAll finds none and a texture is blank.
+// Stand-in for the engine: assets from the Resources folders, read from the files under Data/: a .png is a texture, any other file a text asset; no prefab ships, so LoadAll finds none and a prefab is a blank placeholder.
 using System;
 using System.IO;
 
@@ -12,7 +12,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// A text asset from the file of that name under Data/, whatever its extension; null if none is there.
+		/// The asset from the file of that name under Data/, whatever its extension: a .png a texture, any other a
+		/// text asset; with no file, one under Prefabs/ is a blank placeholder object with a renderer, anything else null.
 		/// </summary>
 		public static Object Load(string _path)
 		{
@@ -20,24 +21,69 @@ namespace UnityEngine
 			string[] files = Directory.Exists(Path.GetDirectoryName(path)) ? Directory.GetFiles(Path.GetDirectoryName(path), Path.GetFileName(path) + ".*") : new string[0];
 			if (files.Length == 0)
 			{
-				return null;
+				if (!_path.StartsWith("Prefabs/"))
+				{
+					return null;
+				}
+				GameObject prefab = new GameObject(Path.GetFileName(_path));
+				prefab.AddComponent<Renderer>();
+				return prefab;
+			}
+			if (files[0].EndsWith(".png"))
+			{
+				return Texture2D.FromPNG(File.ReadAllBytes(files[0]));
 			}
 			return new TextAsset(File.ReadAllText(files[0]));
 		}
 
 		/// <summary>
-		/// A text asset as above; any other asset (a texture) is a blank placeholder of its type.
+		/// A text asset or texture as above; any other asset, or a texture with no file, is a blank placeholder of its type.
 		/// </summary>
 		public static Object Load(string _path, Type _type)
 		{
-			if (_type == typeof(TextAsset))
+			if (_type == typeof(TextAsset) || _type == typeof(Texture2D))
 			{
-				return Resources.Load(_path);
+				Object asset = Resources.Load(_path);
+				if (_type.IsInstanceOfType(asset))
+				{
+					return asset;
+				}
+				if (_type == typeof(TextAsset))
+				{
+					return null;
+				}
+			}
+			if (_type == typeof(GameObject))
+			{
+				return Resources.loadPrefab(_path);
 			}
 			return (Object)Activator.CreateInstance(_type);
 		}
 
+		/// <summary>
+		/// A prefab asked for by type: one blank placeholder object for each path, kept over scene loads,
+		/// whose children and parts are there when asked for.
+		/// </summary>
+		private static GameObject loadPrefab(string _path)
+		{
+			GameObject prefab;
+			if (!Resources.prefabs.TryGetValue(_path, out prefab))
+			{
+				prefab = new GameObject(Path.GetFileName(_path));
+				prefab.placeholder = true;
+				Object.DontDestroyOnLoad(prefab);
+				Resources.prefabs[_path] = prefab;
+			}
+			return prefab;
+		}
+
+		private static System.Collections.Generic.Dictionary<string, GameObject> prefabs = new System.Collections.Generic.Dictionary<string, GameObject>();
+
 		public static void UnloadAsset(Object _asset)
+		{
+		}
+
+		public static void UnloadUnusedAssets()
 		{
 		}
 	}

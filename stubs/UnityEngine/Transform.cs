@@ -41,6 +41,53 @@ namespace UnityEngine
 		public Quaternion rotation
 		{
 			get { return this.parentTransform == null ? this.localRotation : this.parentTransform.rotation * this.localRotation; }
+			set { this.localRotation = this.parentTransform == null ? value : Quaternion.Inverse(this.parentTransform.rotation) * value; }
+		}
+
+		public Vector3 eulerAngles
+		{
+			get { return this.rotation.eulerAngles; }
+			set { this.rotation = Quaternion.Euler(value.x, value.y, value.z); }
+		}
+
+		public Vector3 localEulerAngles
+		{
+			get { return this.localRotation.eulerAngles; }
+			set { this.localRotation = Quaternion.Euler(value.x, value.y, value.z); }
+		}
+
+		public Matrix4x4 localToWorldMatrix
+		{
+			get
+			{
+				Matrix4x4 local = Matrix4x4.TRS(this.localPosition, this.localRotation, this.localScale);
+				return this.parentTransform == null ? local : this.parentTransform.localToWorldMatrix * local;
+			}
+		}
+
+		public Matrix4x4 worldToLocalMatrix
+		{
+			get
+			{
+				Matrix4x4 inverse = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1f / this.localScale.x, 1f / this.localScale.y, 1f / this.localScale.z)) * Matrix4x4.TRS(Vector3.zero, Quaternion.Inverse(this.localRotation), Vector3.one) * Matrix4x4.TRS(this.localPosition * -1f, Quaternion.identity, Vector3.one);
+				return this.parentTransform == null ? inverse : inverse * this.parentTransform.worldToLocalMatrix;
+			}
+		}
+
+		// Turns by the angles in its own frame.
+		public void Rotate(float _x, float _y, float _z)
+		{
+			this.localRotation = this.localRotation * Quaternion.Euler(_x, _y, _z);
+		}
+
+		public Vector3 forward
+		{
+			get { return this.rotation * Vector3.forward; }
+		}
+
+		public Vector3 right
+		{
+			get { return this.rotation * Vector3.right; }
 		}
 
 		private Vector3 LossyScale()
@@ -98,9 +145,16 @@ namespace UnityEngine
 						break;
 					}
 				}
-				if (found == null)
+				if (found == null && !t.gameObject.placeholder)
 				{
 					return null;
+				}
+				if (found == null)
+				{
+					GameObject child = new GameObject(part);
+					child.placeholder = true;
+					child.transform.parent = t;
+					found = child.transform;
 				}
 				t = found;
 			}

@@ -29,6 +29,26 @@ namespace UnityEngine
 			this.z = 0f;
 		}
 
+		public float this[int _index]
+		{
+			get { return _index == 0 ? this.x : (_index == 1 ? this.y : this.z); }
+			set
+			{
+				if (_index == 0)
+				{
+					this.x = value;
+				}
+				else if (_index == 1)
+				{
+					this.y = value;
+				}
+				else
+				{
+					this.z = value;
+				}
+			}
+		}
+
 		public float magnitude { get { return (float)Math.Sqrt(this.x * this.x + this.y * this.y + this.z * this.z); } }
 		public float sqrMagnitude { get { return this.x * this.x + this.y * this.y + this.z * this.z; } }
 

@@ -7,5 +7,14 @@ namespace UnityEngine
 		public float y;
 		public float z;
 		public float w;
+
+		public static implicit operator Vector4(Vector3 _v)
+		{
+			Vector4 v = new Vector4();
+			v.x = _v.x;
+			v.y = _v.y;
+			v.z = _v.z;
+			return v;
+		}
 	}
 }
