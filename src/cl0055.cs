@@ -3,11 +3,6 @@
 /// </summary>
 public class cl0055
 {
-	public cl0055(Vector3i _pos)
-	{
-		this.fd0006 = _pos;
-	}
-
 	public float GetDistanceSquared(int _x, int _y, int _z)
 	{
 		float dx = (float)(this.fd0006.x - _x);
