@@ -525,4 +525,25 @@ public class ClientMenuTests : IClassFixture<ClientMenuTests.DedicatedGameBack>
 		Assert.Equal(1f, page2.Find("lblText").GetComponent<UILabel>().color.a);
 		Assert.Equal(1f, page1.Find("lblText").GetComponent<UILabel>().color.a);
 	}
+
+	[Fact]
+	public void SkinPreviewIsMadeFromTheShippedSkinsAndKeepsTheSavedIndex()
+	{
+		Assert.Equal(Directory.GetFiles(GameUtils.GetRelativePath("Data/Skins"), "*.png").Length, SkinPreviewWindow.LoadSkins().Length);
+		int saved = PlayerPrefs.GetInt("skin.index");
+		System.Reflection.FieldInfo index = typeof(SkinPreviewWindow).GetField("skinIndex", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		// A saved index is kept; one beyond the shipped skins falls back to the first.
+		foreach (int i in new int[] { 0, 99 })
+		{
+			PlayerPrefs.SetInt("skin.index", i);
+			SkinPreviewWindow skins = new SkinPreviewWindow();
+			this.windowManager.Add(SkinPreviewWindow.SkinWindowName, skins);
+			this.windowManager.Open(skins, true);
+			this.Frames(1);
+			Assert.True(skins.IsOpen);
+			Assert.Equal(0, index.GetValue(skins));
+			Assert.Equal(i, PlayerPrefs.GetInt("skin.index"));
+		}
+		PlayerPrefs.SetInt("skin.index", saved);
+	}
 }

@@ -319,6 +319,31 @@ public class InGameWorldTests
 	}
 
 	[Fact]
+	public void TheMinimapFollowsTheLocalPlayerAndZoomsInWhileCrouching()
+	{
+		EntityPlayerLocal player = this.spawnLocalPlayer(new Vector3(200, 62, -300));
+		NGuiMinimap map = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.PanelCompass).Find("Minimap").GetComponent<NGuiMinimap>();
+		FieldInfo middle = typeof(NGuiMapBase).GetField("mapMiddlePos", BindingFlags.Instance | BindingFlags.NonPublic);
+		FieldInfo zoom = typeof(NGuiMapBase).GetField("zoomScale", BindingFlags.Instance | BindingFlags.NonPublic);
+		try
+		{
+			// The compass panel with the minimap shows once the game runs; the map is centred on the player.
+			this.game.RunFrames(null, () => map.gameObject.activeInHierarchy && (Vector2)middle.GetValue(map) == new Vector2(200, -300));
+			player.SetPosition(new Vector3(250, 62, -320));
+			this.frames(1);
+			Assert.Equal(new Vector2(250, -320), (Vector2)middle.GetValue(map));
+			Assert.Equal(0.1f, (float)zoom.GetValue(map), 3);
+			player.Crouching = true;
+			this.game.RunFrames(null, () => (float)zoom.GetValue(map) < 0.095f);
+		}
+		finally
+		{
+			player.Crouching = false;
+			this.remove(player);
+		}
+	}
+
+	[Fact]
 	public void AChatLineGoesOutAndComesBackIntoTheChatWindow()
 	{
 		EntityPlayerLocal player = this.spawnLocalPlayer(new Vector3(0, 70, 0));

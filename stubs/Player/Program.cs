@@ -71,7 +71,8 @@ public static class Program
 		new GameObject("Authenticator").AddComponent<Authenticator>();
 		// The game's own windows; GameManager finds the manager as it wakes.
 		new GameObject("GUIWindowManager").AddComponent<GUIWindowManager>();
-		new GameObject("GameManager").AddComponent<GameManager>();
+		// The world's map image that the minimap shows: a blank placeholder of the whole world at half resolution.
+		new GameObject("GameManager").AddComponent<GameManager>().MapTexture = new Texture2D(1536, 1536);
 		Program.BuildGameUI();
 		Program.BuildWorldEnvironment();
 		GameObject camera = new GameObject("Main Camera");
@@ -108,7 +109,7 @@ public static class Program
 		root.AddComponent<UIRoot>();
 		Program.Child(root, "DragAndDropRoot", typeof(NGuiDragAndDropItemRoot)).GetComponent<NGuiDragAndDropItemRoot>().UIRootTransform = root.transform;
 		List<Transform> windows = new List<Transform>();
-		windows.Add(Program.BuildMapWindow(root).transform);
+		windows.Add(Program.BuildMapWindow(root, "WdwMap", typeof(NGuiMapChooser)).transform);
 		windows.Add(Program.BuildRadialMenuWindow(root).transform);
 		windows.Add(Program.Child(root, "WdwTerrainTools", typeof(NguiWdwTerrainEditor)).transform);
 		windows.Add(Program.BuildEditEntityWindow(root).transform);
@@ -126,11 +127,11 @@ public static class Program
 	}
 
 	/// <summary>
-	/// The full map: NGuiMapChooser puts the tiling map on it as it first opens.
+	/// A map with the script given: on the full map NGuiMapChooser puts the tiling map as it first opens.
 	/// </summary>
-	private static GameObject BuildMapWindow(GameObject _root)
+	private static GameObject BuildMapWindow(GameObject _root, string _name, Type _map)
 	{
-		GameObject w = Program.Child(_root, "WdwMap", typeof(NGuiMapData));
+		GameObject w = Program.Child(_root, _name, typeof(NGuiMapData));
 		NGuiMapData data = w.GetComponent<NGuiMapData>();
 		Program.Child(w, "Map", typeof(UITexture));
 		GameObject overlay = Program.Child(w, "PanelOverlay");
@@ -155,7 +156,7 @@ public static class Program
 		data.prefabMapSpriteStartingPoint = debugIcon.transform;
 		data.prefabMapSpritePrefab = debugIcon.transform;
 		data.prefabMapSpriteEntitySpawner = debugIcon.transform;
-		w.AddComponent<NGuiMapChooser>();
+		w.AddComponent(_map);
 		return w;
 	}
 
@@ -572,7 +573,7 @@ public static class Program
 	/// <summary>
 	/// The windows of the HUD, inventory, crafting, campfire and forge, loot, creative menu,
 	/// character sheet, in-game menu and score list, each with the children its scripts find by name.
-	/// The belt, life stats, compass, buff alerts and ammo panel show from the start.
+	/// The belt, life stats, buff alerts and ammo panel show from the start; the compass once the game runs.
 	/// </summary>
 	private static void BuildHudWindows(List<Transform> _windows, GameObject _root)
 	{
@@ -783,7 +784,11 @@ public static class Program
 		compass.CompassMarkerPrefab = Program.Child(prefabs, "CompassMarker").transform;
 		Program.Child(compass.CompassMarkerPrefab, "Sprite", typeof(UISprite));
 		compass.CompassSize = 100f;
-		w.gameObject.SetActive(true);
+		// The minimap on the compass panel, which GUIInGame shows once the game runs (the map wakes with the world).
+		NGuiMapData minimap = Program.BuildMapWindow(w.gameObject, "Minimap", typeof(NGuiMinimap)).GetComponent<NGuiMapData>();
+		minimap.FixedSizeTexture = ((GameManager)UnityEngine.Object.FindObjectOfType(typeof(GameManager))).MapTexture;
+		minimap.ZoomDefault = 0.1f;
+		stats.TransformMinimap = minimap.transform;
 		w = Program.Window(_windows, _root, EnumNGUIWindow.BuffAlert, typeof(NGuiBuffAlert));
 		UIGrid alerts = Program.Child(w, "BuffGrid", typeof(UIGrid)).GetComponent<UIGrid>();
 		w.GetComponent<NGuiBuffAlert>().buffGrid = alerts;

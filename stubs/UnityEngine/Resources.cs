@@ -1,4 +1,4 @@
-// Stand-in for the engine: assets from the Resources folders, read from the files under Data/: a .png is a texture, any other file a text asset; no prefab ships, so LoadAll finds none and a prefab is a blank placeholder.
+// Stand-in for the engine: assets from the Resources folders, read from the files under Data/: a .png is a texture, any other file a text asset; LoadAll finds the .png textures of a folder; no prefab ships, so a prefab is a blank placeholder.
 using System;
 using System.IO;
 
@@ -6,9 +6,24 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
+		/// <summary>
+		/// For Texture2D the textures of the .png files under Data/&lt;path&gt;/; nothing of any other type.
+		/// </summary>
 		public static Object[] LoadAll(string _path, Type _type)
 		{
-			return new Object[0];
+			string dir = Path.Combine(Directory.GetCurrentDirectory(), "Data/" + _path);
+			if (_type != typeof(Texture2D) || !Directory.Exists(dir))
+			{
+				return new Object[0];
+			}
+			string[] files = Directory.GetFiles(dir, "*.png");
+			Array.Sort(files);
+			Object[] textures = new Object[files.Length];
+			for (int i = 0; i < files.Length; i++)
+			{
+				textures[i] = Texture2D.FromPNG(File.ReadAllBytes(files[i]));
+			}
+			return textures;
 		}
 
 		/// <summary>
