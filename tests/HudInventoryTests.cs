@@ -484,4 +484,15 @@ public class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGame>
 		Press(KeyCode.F7);
 		Assert.True(NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.QuickAccess));
 	}
+
+	// The tile-entity info window that GameManager registers: its Ok button closes it.
+	[Fact]
+	public void TileEntityInfoWindowClosesOnOk()
+	{
+		GUIWindowManager windows = this.game.GameManager.windowManager;
+		windows.Open(TileEntityInfoWindow.InfoWindowName, false);
+		Assert.True(windows.IsWindowOpen(TileEntityInfoWindow.InfoWindowName));
+		GUI.clicked = "Ok";
+		this.game.RunFrames(() => !windows.IsWindowOpen(TileEntityInfoWindow.InfoWindowName));
+	}
 }
