@@ -139,6 +139,11 @@ public class EntityAlive : Entity2
 	{
 		base.OnAddedToWorld();
 		this.Spawned = true;
+		// The name over its head for the local player to see (not over the local player's own).
+		if (this.emodel != null && !(this is EntityPlayerLocal))
+		{
+			this.gameObject.AddComponent<GUIHUDEntityName>();
+		}
 		this.rand = new System.Random(this.entityId * 7919 + (int)this.world.gameTime);
 		this.threadSafeRandomNumber = (float)this.rand.NextDouble();
 		EntityClass ec;

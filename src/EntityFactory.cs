@@ -23,6 +23,11 @@ public class EntityFactory
 		entity.position = _pos;
 		entity.rotation = _rot;
 		gameObject.transform.position = _pos;
+		// A creature is named after its class; a player gets the player's name.
+		if (entity is EntityAlive)
+		{
+			((EntityAlive)entity).EntityName = entityClass.entityClassName;
+		}
 		return entity;
 	}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -126,6 +127,40 @@ public class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGame>
 		this.game.RunFrames(() => scores.childCount == 1 && scores.GetChild(0).Find("ZombiesKilled").GetComponent<UILabel>().text == "3");
 		Assert.Equal(player.EntityName, scores.GetChild(0).Find("Name").GetComponent<UILabel>().text);
 		this.game.GameManager.windowManager.Close(EnumNGUIWindow.ScoreBoard.ToString());
+	}
+
+	// The HUD texts under the HUD root that show the name.
+	private static List<NGuiHUDText> NameLabels(string _name)
+	{
+		List<NGuiHUDText> found = new List<NGuiHUDText>();
+		foreach (NGuiHUDText text in NGuiHUDRoot.go.GetComponentsInChildren<NGuiHUDText>())
+		{
+			if (text.GetComponentInChildren<UILabel>().text == _name)
+			{
+				found.Add(text);
+			}
+		}
+		return found;
+	}
+
+	[Fact]
+	public void ACreatureGetsItsNameOverItsHeadHiddenWhileNotAimedAtAndGoneWithIt()
+	{
+		World world = this.game.GameManager.World;
+		EntityAlive zombie = (EntityAlive)EntityFactory.CreateEntity(EntityClass.FromString("zombie01"), this.game.Player.position + new Vector3(3f, 0f, 0f), Vector3.zero);
+		world.SpawnEntityInWorld(zombie, true);
+		this.game.RunFrames(() => NameLabels("zombie01").Count == 1);
+		NGuiHUDText label = NameLabels("zombie01")[0];
+		// The engine stand-in draws nothing and its rays hit nothing, so the local player never aims at it.
+		for (int i = 0; i < 10; i++)
+		{
+			PlayerLoop.RunFrame();
+		}
+		Assert.False(label.gameObject.activeSelf);
+		Assert.Empty(NameLabels(this.game.Player.EntityName));
+		world.RemoveEntity(zombie.entityId);
+		UnityEngine.Object.Destroy(zombie.gameObject);
+		this.game.RunFrames(() => label == null && NameLabels("zombie01").Count == 0);
 	}
 
 	private EntityPlayerLocal EmptyBag()
@@ -483,6 +518,29 @@ public class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGame>
 		Assert.False(NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.QuickAccess));
 		Press(KeyCode.F7);
 		Assert.True(NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.QuickAccess));
+	}
+
+	[Fact]
+	public void TheTalkIndicatorShowsWhilePushToTalkIsHeldOnlyWithVoiceChatOn()
+	{
+		KeyCode talk = CustomInputs.Instance.inputKey[Array.IndexOf(CustomInputs.Instance.DescriptionString, EnumControls.PushToTalk.ToString())];
+		Input.keysHeld.Add(talk);
+		try
+		{
+			GamePrefs.Set(EnumGamePrefs.OptionsVoiceChatEnabled, true);
+			PlayerLoop.RunFrame();
+			Assert.True(NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.VoiceTalkEnabled));
+			GamePrefs.Set(EnumGamePrefs.OptionsVoiceChatEnabled, false);
+			PlayerLoop.RunFrame();
+			Assert.False(NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.VoiceTalkEnabled));
+		}
+		finally
+		{
+			Input.keysHeld.Remove(talk);
+			GamePrefs.Set(EnumGamePrefs.OptionsVoiceChatEnabled, true);
+		}
+		PlayerLoop.RunFrame();
+		Assert.False(NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.VoiceTalkEnabled));
 	}
 
 	// The tile-entity info window that GameManager registers: its Ok button closes it.

@@ -816,6 +816,13 @@ public static class Program
 		Program.Window(_windows, _root, EnumNGUIWindow.VoiceTalkEnabled, null);
 
 		Program.Child(_root, "HUDRoot", typeof(NGuiHUDRoot));
+		// The HUD text prefab that names an entity over its head: its label (the prefab is kept over scene loads).
+		GameObject hudText = (GameObject)Resources.Load("Prefabs/prefabPlayerHUDText", typeof(GameObject));
+		if (hudText.GetComponent<NGuiHUDText>() == null)
+		{
+			Program.Child(hudText, "Label", typeof(UILabel));
+			hudText.AddComponent<NGuiHUDText>();
+		}
 		// The in-game GUI: it registers the game's windows as it wakes, after the window manager.
 		Program.Child(_root, "GUIInGame", typeof(GUIFPS), typeof(GUIInGame));
 		Program.Child(_root, "DropInWorld", typeof(BoxCollider), typeof(NGuiDropDraggedItemInWorld));

@@ -309,11 +309,16 @@ namespace UnityEngine
 			PlayerLoop.looseCoroutines.RemoveAll(c => c.done);
 			PlayerLoop.Each(live, "LateUpdate");
 			PlayerLoop.Each(live, "OnGUI");
-			foreach (Object o in PlayerLoop.toDestroy.ToArray())
+			// What an OnDestroy destroys goes too.
+			while (PlayerLoop.toDestroy.Count > 0)
 			{
-				PlayerLoop.DestroyNow(o);
+				Object[] now = PlayerLoop.toDestroy.ToArray();
+				PlayerLoop.toDestroy.Clear();
+				foreach (Object o in now)
+				{
+					PlayerLoop.DestroyNow(o);
+				}
 			}
-			PlayerLoop.toDestroy.Clear();
 			if (PlayerLoop.pendingScene != null)
 			{
 				string name = PlayerLoop.pendingScene;
