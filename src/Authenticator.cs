@@ -1,6 +1,7 @@
+using System.Collections.Generic;
 using ManagedSteam;
 
-// Signs the player in as the game starts and gives a player's id: the Steam id of the player signed in to Steam here; nobody is signed in without Steam.
+// Signs the player in as the game starts and gives a player's id: the Steam id of the player signed in to Steam here (nobody is signed in without Steam), or the id a player logged in with.
 public class Authenticator : SingletonMonoBehaviour<Authenticator>
 {
 	/// <summary>
@@ -21,12 +22,35 @@ public class Authenticator : SingletonMonoBehaviour<Authenticator>
 		_callback(name, true, string.Empty);
 	}
 
+	/// <summary>
+	/// The id the player of that name logged in with: the Steam id of the player signed in here,
+	/// this machine's own player's PlayerId pref, a client's the id it logged in to this server with;
+	/// empty for nobody.
+	/// </summary>
 	public string GetPlayerId(string _playerName)
 	{
-		if (Steam.Instance == null || Steam.Instance.User.GetPersonaName() != _playerName)
+		if (Steam.Instance != null && Steam.Instance.User.GetPersonaName() == _playerName)
+		{
+			return Steam.Instance.User.GetSteamID().AsUInt64.ToString();
+		}
+		GameManager gm = SingletonMonoBehaviour<ConnectionManager>.Instance.gameManager;
+		if (gm == null || gm.World == null)
 		{
 			return string.Empty;
 		}
-		return Steam.Instance.User.GetSteamID().AsUInt64.ToString();
+		EntityPlayer local = gm.World.GetLocalPlayer();
+		if (local != null && local.EntityName == _playerName)
+		{
+			return GamePrefs.GetString(EnumGamePrefs.PlayerId);
+		}
+		foreach (KeyValuePair<int, string> client in gm.clientPlayerIds)
+		{
+			EntityPlayer player = gm.World.GetEntity(SingletonMonoBehaviour<ConnectionManager>.Instance.GetEntityIdForClientId(client.Key)) as EntityPlayer;
+			if (player != null && player.EntityName == _playerName)
+			{
+				return client.Value;
+			}
+		}
+		return string.Empty;
 	}
 }

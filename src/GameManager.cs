@@ -54,7 +54,7 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 
 	private SpawnPointList spawnPoints = new SpawnPointList();
 
-	private Dictionary<int, string> clientPlayerIds = new Dictionary<int, string>();
+	public Dictionary<int, string> clientPlayerIds = new Dictionary<int, string>();
 
 	private Dictionary<Vector3i, Transform> blockParticles = new Dictionary<Vector3i, Transform>();
 
@@ -426,14 +426,16 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	}
 
 	/// <summary>
-	/// A player logs in: one of another version, one not signed in (no player id or sign-in token)
-	/// or one past the player limit is refused; an allowed one is added as a client and told the
-	/// game's info.
+	/// A player logs in: one of another version, one not signed in (no player id or sign-in token),
+	/// one past the player limit, a banned one or, with a whitelist, one not on it is refused; the
+	/// sign-in service is asked about the others (CheckUsername), and only one it lets play is added
+	/// as a client and told the game's info. The service gives no answer when it can't be reached.
 	/// </summary>
 	public void ProcessPlayerLogin(NetworkViewID _viewId, NetworkPlayer _networkPlayer, string _playerName, string _playerID, string _token, string _versionNr)
 	{
 		ConnectionManager cm = SingletonMonoBehaviour<ConnectionManager>.Instance;
 		string reason = null;
+		DateTime bannedUntil;
 		if (_versionNr != GameManager.cVersion)
 		{
 			reason = "Version mismatch: server runs " + GameManager.cVersion + ", client " + _versionNr;
@@ -446,12 +448,34 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		{
 			reason = "Server is full";
 		}
-		if (reason != null)
+		else if (this.adminTools.isBanned(_playerID, out bannedUntil))
 		{
-			Log.Out("Denying player '" + _playerName + "': " + reason);
-			this.GetRPCNetworkView().RPC("RPC_PlayerDenied", _networkPlayer, reason);
+			reason = "Banned until " + bannedUntil;
+		}
+		else if (this.adminTools.IsWhiteListEnabled() && !this.adminTools.IsWhitelisted(_playerID))
+		{
+			reason = "Not on the whitelist";
+		}
+		if (reason == null)
+		{
+			base.StartCoroutine(PlayerLoginRequest.CheckUsername(_playerName, _token, delegate(string _name, bool _bAllowedToPlay)
+			{
+				this.answerLogin(_networkPlayer, _playerName, _playerID, _bAllowedToPlay ? null : "Not allowed to play");
+			}));
 			return;
 		}
+		this.answerLogin(_networkPlayer, _playerName, _playerID, reason);
+	}
+
+	private void answerLogin(NetworkPlayer _networkPlayer, string _playerName, string _playerID, string _reason)
+	{
+		if (_reason != null)
+		{
+			Log.Out("Denying player '" + _playerName + "': " + _reason);
+			this.GetRPCNetworkView().RPC("RPC_PlayerDenied", _networkPlayer, _reason);
+			return;
+		}
+		ConnectionManager cm = SingletonMonoBehaviour<ConnectionManager>.Instance;
 		int clientId = cm.AddClient(cm.networkView, _networkPlayer);
 		this.clientPlayerIds[clientId] = _playerID;
 		GameServerInfo info = new GameServerInfo();
@@ -497,8 +521,9 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		}
 		EntityPlayer player = (EntityPlayer)EntityFactory.CreateEntity(EntityClass.FromString(_skinName), pos, pdf.rot);
 		player.EntityName = _name;
-		this.World.SpawnEntityInWorld(player, true);
+		// Tied to the client first, so that the client is sent the entities already in the world.
 		SingletonMonoBehaviour<ConnectionManager>.Instance.RegisterClientEntity(_playerId, player.entityId);
+		this.World.SpawnEntityInWorld(player, true);
 		this.GameMessage(EnumGameMessages.JoinedGame, player, null);
 	}
 

@@ -77,7 +77,7 @@ public class GameModeSurvivalMP : GameMode
 	}
 
 	/// <summary>
-	/// The time limit counts seconds.
+	/// The time limit counts seconds, the day limit from the day the round starts on.
 	/// </summary>
 	public override void StartRound(int _idx)
 	{
@@ -85,16 +85,20 @@ public class GameModeSurvivalMP : GameMode
 		GameStats.Set(EnumGameStats.TimeLimitActive, minutes > 0);
 		GameStats.Set(EnumGameStats.TimeLimitThisRound, minutes * 60);
 		GameStats.Set(EnumGameStats.DayLimitActive, GamePrefs.GetInt(EnumGamePrefs.DayCount) > 0);
-		GameStats.Set(EnumGameStats.DayLimitThisRound, GamePrefs.GetInt(EnumGamePrefs.DayCount));
+		GameStats.Set(EnumGameStats.DayLimitThisRound, StaticDirectories.GetWorldDay(SingletonMonoBehaviour<ConnectionManager>.Instance.gameManager.World.gameTime) - 1 + GamePrefs.GetInt(EnumGamePrefs.DayCount));
 		GameStats.Set(EnumGameStats.FragLimitActive, GamePrefs.GetInt(EnumGamePrefs.FragLimit) > 0);
 		GameStats.Set(EnumGameStats.FragLimitThisRound, GamePrefs.GetInt(EnumGamePrefs.FragLimit));
 		GameStats.Set(EnumGameStats.GameState, (int)EnumGameState.Running);
 	}
 
 	/// <summary>
-	/// The world and the players carry on into the next round.
+	/// The world and the players carry on into the next round; their kills count from its start.
 	/// </summary>
 	public override void EndRound(int _idx)
 	{
+		foreach (EntityPlayer player in SingletonMonoBehaviour<ConnectionManager>.Instance.gameManager.World.GetPlayers())
+		{
+			player.KilledPlayers = 0;
+		}
 	}
 }

@@ -20,20 +20,26 @@ public class NetworkTests
 
 	/// <summary>
 	/// A client logs in as its OnConnectedToServer does; the server's answer goes to that player alone, so the test
-	/// looks the client up (0: refused).
+	/// reads the reason the server's console shows for refusing it (null: none, it went on to the sign-in service).
 	/// </summary>
-	private int Login(string _name, string _token = "token", string _version = "Alpha 9.0")
+	private string Login(string _name, string _token = "token", string _version = "Alpha 9.0")
 	{
-		NetworkPlayer player = new NetworkPlayer(++NetworkTests.lastPlayer);
-		this.cm.networkView.RPC("RPC_PlayerLogin", RPCMode.Server, this.cm.networkView.viewID, player, _name, "id-" + _name, _token, "Alpha 9.0", _version);
-		foreach (ClientInfo info in this.cm.GetConnectedClients())
-		{
-			if (info.networkPlayer == player)
-			{
-				return info.clientId;
-			}
-		}
-		return 0;
+		this.game.GameManager.m_GUIConsole.ClearLogEntries();
+		this.cm.networkView.RPC("RPC_PlayerLogin", RPCMode.Server, this.cm.networkView.viewID, new NetworkPlayer(++NetworkTests.lastPlayer), _name, "id-" + _name, _token, "Alpha 9.0", _version);
+		string denied = "Denying player '" + _name + "': ";
+		string line = LoginRoundTests.ConsoleLines(this.game.GameManager.m_GUIConsole).Find(_l => _l.Contains(denied));
+		return line == null ? null : line.Substring(line.IndexOf(denied) + denied.Length);
+	}
+
+	/// <summary>
+	/// A client past the sign-in check (which lets nobody in here), added as the server adds one on the sign-in
+	/// service's yes.
+	/// </summary>
+	private int Admit(string _name)
+	{
+		int clientId = this.cm.AddClient(this.cm.networkView, new NetworkPlayer(++NetworkTests.lastPlayer));
+		this.game.GameManager.clientPlayerIds[clientId] = "id-" + _name;
+		return clientId;
 	}
 
 	/// <summary>
@@ -134,7 +140,7 @@ public class NetworkTests
 	[Fact]
 	public void EveryPackageTypeComesThroughAChannelAsItWasWritten()
 	{
-		int clientId = this.Login("Packager");
+		int clientId = this.Admit("Packager");
 		NetConnection[] client = this.Connect(clientId);
 		try
 		{
@@ -166,7 +172,7 @@ public class NetworkTests
 	[Fact]
 	public void AClientJoinsOverTcpAndTheServerAnswersItsRequestToEnterGame()
 	{
-		int clientId = this.Login("Joiner");
+		int clientId = this.Admit("Joiner");
 		NetConnection[] client = this.Connect(clientId);
 		try
 		{
@@ -193,12 +199,12 @@ public class NetworkTests
 	public void ALoginOfAnotherVersionUnsignedOrPastThePlayerLimitIsRefused()
 	{
 		int max = GamePrefs.GetInt(EnumGamePrefs.ServerMaxPlayerCount);
-		Assert.Equal(0, this.Login("Old", "token", "Alpha 8.0"));
-		Assert.Equal(0, this.Login("Unsigned", ""));
+		Assert.StartsWith("Version mismatch", this.Login("Old", "token", "Alpha 8.0"));
+		Assert.Equal("Not signed in", this.Login("Unsigned", ""));
 		GamePrefs.Set(EnumGamePrefs.ServerMaxPlayerCount, this.cm.GetConnectedClientCount());
 		try
 		{
-			Assert.Equal(0, this.Login("Late"));
+			Assert.Equal("Server is full", this.Login("Late"));
 		}
 		finally
 		{
@@ -218,14 +224,14 @@ public class NetworkTests
 			Assert.Equal(0, stranger.GetStream().Read(new byte[1], 0, 1));
 		}
 		// A package type not in Package's table: the server ends that channel, and the client sees it close.
-		int clientId = this.Login("Stranger");
+		int clientId = this.Admit("Stranger");
 		NetConnection[] client = this.Connect(clientId);
 		client[0].SendPackage(new WorldDataPackage(new AtmosphereBlend()));
 		client[0].Flush();
 		this.game.RunFrames(null, () => client[0].disconnecting && this.cm.GetNetConnection(clientId, 1).disconnecting);
 		this.Leave(clientId, client);
 		// A frame that ends before its announced size: the same.
-		clientId = this.Login("Truncated");
+		clientId = this.Admit("Truncated");
 		client = new NetConnection[] { this.Open(clientId, 2) };
 		using (TcpClient raw = new TcpClient("127.0.0.1", port))
 		{

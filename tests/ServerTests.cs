@@ -271,7 +271,7 @@ public class TrackingTests
 		this.game = _game;
 	}
 
-	private static int entityIdOf(Package _p)
+	internal static int entityIdOf(Package _p)
 	{
 		MemoryStream ms = new MemoryStream();
 		_p.Write(new BinaryWriter(ms));
@@ -286,13 +286,9 @@ public class TrackingTests
 	public void AClientsPlayerIsSentTheEntitiesInRangeAndTheRemovalOfOneThatLeaves()
 	{
 		ConnectionManager cm = ConnectionManager.Instance;
-		UnityEngine.NetworkPlayer np = new UnityEngine.NetworkPlayer(7001);
-		cm.networkView.RPC("RPC_PlayerLogin", UnityEngine.RPCMode.Server, cm.networkView.viewID, np, "Tracked", "id-Tracked", "token", "Alpha 9.0", "Alpha 9.0");
-		int clientId = -1;
-		foreach (ClientInfo info in cm.GetConnectedClients())
-		{
-			clientId = info.networkPlayer == np ? info.clientId : clientId;
-		}
+		// A client past the sign-in check, added as the server adds one on the sign-in service's yes.
+		int clientId = cm.AddClient(cm.networkView, new UnityEngine.NetworkPlayer(7001));
+		this.game.GameManager.clientPlayerIds[clientId] = "id-Tracked";
 		GamePrefs.Set(EnumGamePrefs.ConnectToServerIP, "127.0.0.1");
 		GamePrefs.Set(EnumGamePrefs.ConnectToServerPort, GamePrefs.GetInt(EnumGamePrefs.ServerPort));
 		NetConnection[] client = new NetConnection[] { new OutgoingClientConnection(cm.networkView, clientId, 1, null), new OutgoingClientConnection(cm.networkView, clientId, 2, null) };
