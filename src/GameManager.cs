@@ -467,6 +467,9 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		this.answerLogin(_networkPlayer, _playerName, _playerID, reason);
 	}
 
+	/// <summary>
+	/// A refused player is told why; an allowed one is added as a client and told the game's info.
+	/// </summary>
 	private void answerLogin(NetworkPlayer _networkPlayer, string _playerName, string _playerID, string _reason)
 	{
 		if (_reason != null)
