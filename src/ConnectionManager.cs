@@ -515,7 +515,8 @@ public class ConnectionManager : SingletonMonoBehaviour<ConnectionManager>
 			return;
 		}
 		LevelLoadOperation = null;
-		Application.LoadLevelAsync("SceneIntroDedi");
+		// A client goes back to its main menu; a dedicated server to its intro.
+		Application.LoadLevelAsync(GamePrefs.GetBool(EnumGamePrefs.DedicatedServer) ? "SceneIntroDedi" : "SceneMainMenu");
 	}
 
 	private void StartGame()

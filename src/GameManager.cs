@@ -83,6 +83,7 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		this.windowManager.Add(TileEntityInfoWindow.InfoWindowName, new TileEntityInfoWindow(this));
 		this.gameStateManager = new GameStateManager(this);
 		this.m_GUIConsole = new ConsoleSdtd(this);
+		this.windowManager.Add(ConsoleSdtd.WindowName, this.m_GUIConsole);
 		this.adminTools = new AdminTools();
 	}
 
@@ -336,7 +337,8 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	}
 
 	/// <summary>
-	/// Leaves the game for the main menu; a server saves its world and players first.
+	/// Leaves the game; a server saves its world and players first. The network's disconnect message
+	/// takes ConnectionManager back to the menu.
 	/// </summary>
 	public void Disconnect()
 	{
@@ -346,7 +348,6 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 			this.SaveAndCleanupWorld();
 		}
 		Network.Disconnect();
-		Application.LoadLevel("SceneMainMenu");
 	}
 
 	/// <summary>
@@ -513,10 +514,16 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		{
 			pos = World.blockToTransformPos(this.spawnPoints[this.World.GetRand().Next(this.spawnPoints.Count)]);
 		}
-		EntityPlayerLocal player = (EntityPlayerLocal)EntityFactory.CreateEntity(EntityClass.FromString(GamePrefs.GetString(EnumGamePrefs.OptionsPlayerModel)), typeof(EntityPlayerLocal), pos, Vector3.zero);
+		// Where the game's save left the host's player, with what it carried.
+		PlayerDataFile pdf = this.loadPlayerData(GamePrefs.GetString(EnumGamePrefs.PlayerName));
+		EntityPlayerLocal player = (EntityPlayerLocal)EntityFactory.CreateEntity(EntityClass.FromString(GamePrefs.GetString(EnumGamePrefs.OptionsPlayerModel)), typeof(EntityPlayerLocal), pdf.pos != Vector3.zero ? pdf.pos : pos, pdf.rot);
 		player.EntityName = GamePrefs.GetString(EnumGamePrefs.PlayerName);
 		this.World.SpawnEntityInWorld(player, true);
 		Entity2.LocalEntityId = player.entityId;
+		if (pdf.pos != Vector3.zero)
+		{
+			pdf.ToPlayer(player);
+		}
 	}
 
 	private PlayerDataFile loadPlayerData(string _playerId)
@@ -534,10 +541,16 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	}
 
 	/// <summary>
-	/// Writes each connected client's player where it stands.
+	/// Writes each connected client's player where it stands, and the host's under its name.
 	/// </summary>
 	private void savePlayers()
 	{
+		if (this.World.GetLocalPlayer() != null)
+		{
+			PlayerDataFile local = new PlayerDataFile();
+			local.FromPlayer(this.World.GetLocalPlayer());
+			this.writePlayerData(GamePrefs.GetString(EnumGamePrefs.PlayerName), local);
+		}
 		ConnectionManager cm = SingletonMonoBehaviour<ConnectionManager>.Instance;
 		foreach (int clientId in new List<int>(this.clientPlayerIds.Keys))
 		{
@@ -553,8 +566,13 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 
 	public void SavePlayerData(int _clientId, PlayerDataFile _playerDataFile)
 	{
+		this.writePlayerData(this.clientPlayerIds[_clientId], _playerDataFile);
+	}
+
+	private void writePlayerData(string _playerId, PlayerDataFile _playerDataFile)
+	{
 		Directory.CreateDirectory(StaticDirectories.GetPlayerDataDir());
-		using (BinaryWriter bw = new BinaryWriter(File.Create(StaticDirectories.GetPlayerDataDir() + "/" + this.clientPlayerIds[_clientId] + "." + PlayerDataFile.EXT)))
+		using (BinaryWriter bw = new BinaryWriter(File.Create(StaticDirectories.GetPlayerDataDir() + "/" + _playerId + "." + PlayerDataFile.EXT)))
 		{
 			_playerDataFile.Write(bw);
 		}

@@ -171,6 +171,16 @@ public class GamePrefs
 
 	public static void Set(EnumGamePrefs _eProperty, string value)
 	{
+		// Text for a number pref (a field that NGuiEdtGamePref binds) is kept as the number it reads as.
+		int num;
+		if (GamePrefs.GetDefault(_eProperty) is int)
+		{
+			if (int.TryParse(value, out num))
+			{
+				GamePrefs.Instance.SetObject(_eProperty, num);
+			}
+			return;
+		}
 		GamePrefs.Instance.SetObject(_eProperty, value);
 	}
 

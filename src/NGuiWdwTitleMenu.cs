@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The title menu: a button named "btn" + a window's name closes the menu and opens that window;
-/// btnExit quits the game.
+/// A menu of buttons, the title menu or the options menu: a button named "btn" + a window's name
+/// closes the menu and opens that window; btnBack goes back to the title menu; btnExit quits the game.
 /// </summary>
 public class NGuiWdwTitleMenu : MonoBehaviour, INGuiButtonOnClick
 {
@@ -13,8 +13,7 @@ public class NGuiWdwTitleMenu : MonoBehaviour, INGuiButtonOnClick
 	protected void Awake()
 	{
 		this.windowManager = (GUIWindowManager)Object.FindObjectOfType(typeof(GUIWindowManager));
-		Transform window = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.TitleMenu);
-		foreach (Transform child in window)
+		foreach (Transform child in base.transform)
 		{
 			NGuiButtonOnClickHandler handler = child.GetComponent<NGuiButtonOnClickHandler>();
 			if (handler)
@@ -22,7 +21,7 @@ public class NGuiWdwTitleMenu : MonoBehaviour, INGuiButtonOnClick
 				handler.OnClickDelegate = this;
 			}
 		}
-		this.btnExit = window.Find("btnExit");
+		this.btnExit = base.transform.Find("btnExit");
 	}
 
 	public void NGuiButtonOnClick(Transform _t)
@@ -32,7 +31,7 @@ public class NGuiWdwTitleMenu : MonoBehaviour, INGuiButtonOnClick
 			Application.Quit();
 			return;
 		}
-		this.windowManager.Close(EnumNGUIWindow.TitleMenu.ToString());
-		this.windowManager.Open(_t.name.Substring(3), true);
+		this.windowManager.Close(base.name.Substring(3));
+		this.windowManager.Open(_t.name == "btnBack" ? EnumNGUIWindow.TitleMenu.ToString() : _t.name.Substring(3), true);
 	}
 }

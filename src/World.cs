@@ -55,7 +55,7 @@ public class World : GameWorld
 		this.bEditor = _bEditor;
 		this.aiDirector = _aiDirector;
 		this.trackingManager = this.IsRemote() ? null : new TrackingManager(this, TrackingManager.DefaultUpdateTicks);
-		this.audioManager = new AudioManager.AudioManager(!this.IsRemote());
+		this.audioManager = new AudioManager.AudioManager(this, !this.IsRemote());
 		this.m_ChunkManager = new ChunkManager(this);
 		this.fd0086 = this.m_ChunkManager;
 		this.entitySpawner = this.m_ChunkManager;

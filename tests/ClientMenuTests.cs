@@ -9,7 +9,7 @@ using Xunit;
 /// started again after them, with its prefs as they were.
 /// </summary>
 [Collection("Game")]
-public class ClientMenuTests : IClassFixture<ClientMenuTests.DedicatedGameBack>
+public partial class ClientMenuTests : IClassFixture<ClientMenuTests.DedicatedGameBack>
 {
 	/// <summary>
 	/// Stops the dedicated game as the first client test starts and starts it again once they are done.

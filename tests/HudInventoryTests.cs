@@ -11,7 +11,7 @@ using Xunit;
 /// local game and brings the dedicated game back afterwards.
 /// </summary>
 [Collection("Game")]
-public class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGame>
+public partial class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGame>
 {
 	public class LocalGame : IDisposable
 	{
@@ -48,8 +48,8 @@ public class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGame>
 
 		public void Dispose()
 		{
-			Network.Disconnect();
 			GamePrefs.Set(EnumGamePrefs.DedicatedServer, true);
+			Network.Disconnect();
 			PlayerLoop.LoadScene(Program.SceneDedicated);
 			GameManager gm = null;
 			this.RunFrames(() => (gm = UnityEngine.Object.FindObjectOfType<GameManager>()) != null && gm.World != null);

@@ -215,7 +215,7 @@ public class InGameWorldTests
 			Assert.Single(log.FindAll(_t => _t.EndsWith("AudioManagerClientView(9751): 'UseActions/open_door_wood' was suppressed (rate limit exceeded).")));
 			Assert.DoesNotContain(log, _t => _t.Contains("AudioManagerClientView(9750)"));
 			// A client plays what the server sends from the entity's audio source: a loop until it is stopped.
-			AudioManager.AudioManager client = new AudioManager.AudioManager(false);
+			AudioManager.AudioManager client = new AudioManager.AudioManager(world, false);
 			client.PlayLocalSound(source, "itemdropped", EnumSoundPlayMode.Loop);
 			AudioSource audio = source.GetComponent<AudioSource>();
 			Assert.True(audio.isPlaying && audio.loop);

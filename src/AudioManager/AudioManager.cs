@@ -15,8 +15,11 @@ namespace AudioManager
 
 		public AudioManager ClientAudio;
 
-		public AudioManager(bool _bServer)
+		private World world;
+
+		public AudioManager(World _world, bool _bServer)
 		{
+			this.world = _world;
 			if (_bServer)
 			{
 				this.ServerAudio = this;
@@ -55,10 +58,34 @@ namespace AudioManager
 			}
 		}
 
-		// The engine stand-in has no audio device, so a sound played here is only logged.
+		// The click of a menu key, played where the player listens (the main camera).
 		public static void PlayButtonClick()
 		{
-			Log.Out("Sound button click");
+			if (Camera.main != null)
+			{
+				AudioManager.play(Camera.main.gameObject, "Misc/button_click", false);
+			}
+		}
+
+		/// <summary>
+		/// Plays a clip of the sound's node in sounds.xml (one of them at random) on the object's audio source.
+		/// </summary>
+		private static void play(GameObject _go, string _soundName, bool _loop)
+		{
+			AudioSource source = _go.GetComponent<AudioSource>();
+			if (source == null)
+			{
+				source = _go.AddComponent<AudioSource>();
+			}
+			List<string> clips;
+			if (!AudioManagerConfig.Sounds.TryGetValue(_soundName, out clips) || clips.Count == 0)
+			{
+				Log.Warning("Sound " + _soundName + " has no node in sounds.xml");
+				return;
+			}
+			source.clip = (AudioClip)Resources.Load("Sounds/" + clips[UnityEngine.Random.Range(0, clips.Count)], typeof(AudioClip));
+			source.loop = _loop;
+			source.Play();
 		}
 
 		/// <summary>
@@ -66,27 +93,24 @@ namespace AudioManager
 		/// </summary>
 		public void PlayLocalSound(Entity2 _entity, string _clipName, EnumSoundPlayMode _playMode)
 		{
-			AudioSource source = _entity.gameObject.GetComponent<AudioSource>();
-			if (source == null)
-			{
-				source = _entity.gameObject.AddComponent<AudioSource>();
-			}
 			if (_playMode == EnumSoundPlayMode.OneShot || _playMode == EnumSoundPlayMode.Loop)
 			{
-				source.clip = (AudioClip)Resources.Load("Sounds/" + _clipName, typeof(AudioClip));
-				source.loop = _playMode == EnumSoundPlayMode.Loop;
-				source.Play();
+				AudioManager.play(_entity.gameObject, _clipName, _playMode == EnumSoundPlayMode.Loop);
 			}
-			else
+			else if (_entity.gameObject.GetComponent<AudioSource>() != null)
 			{
-				source.Stop();
+				_entity.gameObject.GetComponent<AudioSource>().Stop();
 			}
 		}
 
-		// A sound for the entity's player alone, played here (and so only logged).
+		// A sound for the entity's player alone, played here at the entity.
 		public void PlayLocalOneShot(int _entityId, string _clipName)
 		{
-			Log.Out("Sound " + _clipName + " for entity " + _entityId);
+			Entity2 entity = this.world.GetEntity(_entityId);
+			if (entity != null)
+			{
+				this.PlayLocalSound(entity, _clipName, EnumSoundPlayMode.OneShot);
+			}
 		}
 
 		public void PlayOneShot(int _entityId, string _clipName)

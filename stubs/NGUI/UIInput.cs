@@ -1,4 +1,5 @@
-// Stand-in for the UI plug-in: UIInput, a text field; text and value are the same text, and a change tells the listeners.
+// Stand-in for the UI plug-in: UIInput, a text field; text and value are the same text, a change tells the listeners,
+// and Return in the selected field tells the submit listeners.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -37,5 +38,15 @@ public class UIInput : MonoBehaviour
 	{
 		get { return this.value; }
 		set { this.value = value; }
+	}
+
+	protected void Update()
+	{
+		if (this.isSelected && Input.GetKeyDown(KeyCode.Return))
+		{
+			UIInput.current = this;
+			EventDelegate.Execute(this.onSubmit);
+			UIInput.current = null;
+		}
 	}
 }

@@ -139,7 +139,9 @@ public static class Program
 		{
 			Program.Child(overlay, label, typeof(UILabel));
 		}
-		Program.Child(overlay, "btnAddMapMarker");
+		UIButtonMessage marker = Program.Child(overlay, "btnAddMapMarker", typeof(UIButtonMessage)).GetComponent<UIButtonMessage>();
+		marker.target = w;
+		marker.functionName = "OnBtnAddMapMarker";
 		data.transformSpritesParent = Program.Child(w, "Sprites").transform;
 		data.spriteSelected = Program.Child(w, "SpriteSelected", typeof(UISprite)).transform;
 		data.btnZoomIn = Program.Child(w, "btnZoomIn", typeof(NGuiButtonOnClickHandler)).transform;
@@ -204,6 +206,7 @@ public static class Program
 		c.chatOutput = c.chatOutputLabel.GetComponent<UITextList>();
 		c.chatInput = Program.Child(chat, "Input", typeof(UIInput)).GetComponent<UIInput>();
 		c.chatInput.label = Program.Child(c.chatInput.gameObject, "Label", typeof(UILabel)).GetComponent<UILabel>();
+		EventDelegate.Add(c.chatInput.onSubmit, c.OnChatInput);
 		c.chatChannel = Program.Child(chat, "Channel").transform;
 		c.chatOutputBG = Program.Child(chat, "Background").transform;
 		c.chatOutputScrollbar = Program.Child(chat, "Scrollbar", typeof(UIScrollBar)).transform;
@@ -265,8 +268,12 @@ public static class Program
 		Program.Button(w, "btnStart");
 		Program.Button(w, "btnWebsite").gameObject.AddComponent<NGuiButtonWWW>();
 		Program.Child(w, "lblText", typeof(UILabel));
-		w = Program.Window(windows, manager, EnumNGUIWindow.OptionsSelect, null);
+		w = Program.Window(windows, manager, EnumNGUIWindow.OptionsSelect, typeof(NGuiWdwTitleMenu));
 		Program.Child(w, "popLanguage", typeof(UIPopupList), typeof(NGuiLanguageSelection));
+		foreach (string name in new string[] { "btnOptionsGraphics", "btnOptionsAudio", "btnOptionsControls", "btnOptionsPlayer", "btnBack" })
+		{
+			Program.Button(w, name);
+		}
 		// The credits: pages of which the first shows; each page's Next fades it out and the next one in.
 		w = Program.Window(windows, manager, EnumNGUIWindow.Credits, typeof(NGuiPanelDeactivateChilds));
 		Transform page = null;
@@ -492,10 +499,9 @@ public static class Program
 		refresh.gameObject.AddComponent<BoxCollider>();
 		Program.Child(refresh, "Background", typeof(UISprite));
 		Program.Child(w, "lblListName", typeof(UILabel));
-		foreach (string name in new string[] { "edtServerIP", "edtServerPort", "edtFindGame" })
-		{
-			Program.Child(w, name, typeof(UIInput));
-		}
+		Program.Child(w, "edtServerIP", typeof(UIInput), typeof(NGuiEdtGamePref)).GetComponent<NGuiEdtGamePref>().gamePrefEnumStr = EnumGamePrefs.ConnectToServerIP.ToString();
+		Program.Child(w, "edtServerPort", typeof(UIInput), typeof(NGuiEdtGamePref)).GetComponent<NGuiEdtGamePref>().gamePrefEnumStr = EnumGamePrefs.ConnectToServerPort.ToString();
+		Program.Child(w, "edtFindGame", typeof(UIInput));
 		Transform info = Program.Child(w, "GameInfoHeader").transform;
 		Program.Child(info, "GameHost", typeof(UILabel));
 		Program.Child(info, "GameName", typeof(UILabel));

@@ -52,7 +52,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// A text asset or texture as above; any other asset, or a texture with no file, is a blank placeholder of its type.
+		/// A text asset or texture as above; any other asset, or a texture with no file, is a blank placeholder of its type, named after the file.
 		/// </summary>
 		public static Object Load(string _path, Type _type)
 		{
@@ -72,7 +72,10 @@ namespace UnityEngine
 			{
 				return Resources.loadPrefab(_path);
 			}
-			return (Object)Activator.CreateInstance(_type);
+			// Named after its file, as the engine names what it loads.
+			Object placeholder = (Object)Activator.CreateInstance(_type);
+			placeholder.name = Path.GetFileName(_path);
+			return placeholder;
 		}
 
 		/// <summary>

@@ -1,0 +1,188 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Leaving a local game and coming back to it, the options menu and the server address fields, from
+/// the client's start.
+/// </summary>
+public partial class ClientMenuTests
+{
+	/// <summary>
+	/// Starts a creative game in a new world from the New Game window and waits until the game runs.
+	/// </summary>
+	private GameManager StartNewGame()
+	{
+		// A client's process, as a new one is (the dedicated game of the collection ran in this one).
+		GameManager.IsDedicatedServer = false;
+		string world = ClientMenuTests.MakeWorld();
+		Transform w = this.Open(EnumNGUIWindow.NewGame);
+		MonoGameOptionPanel panel = w.Find("GameOptionsPanel").GetComponent<MonoGameOptionPanel>();
+		panel.GameModeList.value = "gmCreative";
+		panel.LevelList.Find(world).Find("Label").gameObject.SendMessage("OnClick");
+		panel.GameNameOption.textBox.value = "Game" + world;
+		ClientMenuTests.Click(w, "btnStart");
+		GameManager gm = this.WaitForGame();
+		while (GameStats.GetInt(EnumGameStats.GameState) == 0 || gm.World.GetLocalPlayer() == null)
+		{
+			PlayerLoop.RunFrame();
+		}
+		return gm;
+	}
+
+	/// <summary>
+	/// Escape opens the in-game menu, whose Quit leaves the game.
+	/// </summary>
+	private void QuitGame()
+	{
+		Input.keysDown.Add(KeyCode.Escape);
+		PlayerLoop.RunFrame();
+		Input.keysDown.Remove(KeyCode.Escape);
+		ClientMenuTests.Click(NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.InGameMenu), "btnQuitGame");
+		this.Frames(3);
+		this.windowManager = (GUIWindowManager)Object.FindObjectOfType(typeof(GUIWindowManager));
+	}
+
+	[Fact]
+	public void QuittingALocalGameEndsInTheMainMenu()
+	{
+		this.StartNewGame();
+		this.QuitGame();
+		Assert.Equal(Program.SceneClient, Application.loadedLevelName);
+		// The menu asks for the sign-in again, and its title menu is there behind it.
+		Assert.True(this.Showing(EnumNGUIWindow.AccountSteam));
+		this.Open(EnumNGUIWindow.TitleMenu);
+		Assert.True(this.Showing(EnumNGUIWindow.TitleMenu));
+	}
+
+	[Fact]
+	public void TheHostsPlayerIsSavedWithTheGameAndReadBackOnContinue()
+	{
+		EntityPlayerLocal player = this.StartNewGame().World.GetLocalPlayer();
+		player.SetPosition(new Vector3(20f, 70f, 30f));
+		player.inventory.SetItem(2, ItemBase.GetItem("smallStone"), 7);
+		player.bag.GetSlots()[4] = new InventoryField(ItemBase.GetItem("stick"), 3);
+		player.Stats.Health.Value = 42f;
+		this.QuitGame();
+		Assert.True(File.Exists(Path.Combine(StaticDirectories.GetPlayerDataDir(), GamePrefs.GetString(EnumGamePrefs.PlayerName) + ".plr")));
+		ClientMenuTests.Click(this.Open(EnumNGUIWindow.ContinueGame), "btnStart");
+		GameManager gm = this.WaitForGame();
+		this.Frames(2);
+		player = gm.World.GetLocalPlayer();
+		Assert.Equal(new Vector3(20f, 70f, 30f), player.position);
+		Assert.Equal(7, player.inventory.GetItem(2).count);
+		Assert.Equal(ItemBase.GetItem("stick"), player.bag.GetSlots()[4].itemValue);
+		Assert.Equal(42f, player.Stats.Health.Value);
+	}
+
+	[Fact]
+	public void OptionsMenuLeadsToEachOptionsWindowAndBack()
+	{
+		foreach (string wdw in new string[] { "OptionsGraphics", "OptionsAudio", "OptionsControls", "OptionsPlayer" })
+		{
+			ClientMenuTests.Click(this.Open(EnumNGUIWindow.OptionsSelect), "btn" + wdw);
+			this.Frames(1);
+			Assert.True(this.Showing((EnumNGUIWindow)System.Enum.Parse(typeof(EnumNGUIWindow), wdw)), wdw);
+			Assert.False(this.Showing(EnumNGUIWindow.OptionsSelect));
+			ClientMenuTests.Click(NGUIWindowManager.Instance.GetWindow((EnumNGUIWindow)System.Enum.Parse(typeof(EnumNGUIWindow), wdw)), "btnOk");
+			this.Frames(1);
+			Assert.True(this.Showing(EnumNGUIWindow.OptionsSelect));
+		}
+		ClientMenuTests.Click(NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.OptionsSelect), "btnBack");
+		this.Frames(1);
+		Assert.True(this.Showing(EnumNGUIWindow.TitleMenu));
+		Assert.False(this.Showing(EnumNGUIWindow.OptionsSelect));
+	}
+
+	[Fact]
+	public void TypedServerAddressSetsItsPrefsAndShowsStartOnlyWithAnAddress()
+	{
+		Transform w = this.Open(EnumNGUIWindow.ConnectToServer);
+		this.Frames(1);
+		w.Find("edtServerPort").GetComponent<UIInput>().value = "26950";
+		Assert.Equal(26950, GamePrefs.GetInt(EnumGamePrefs.ConnectToServerPort));
+		w.Find("edtServerIP").GetComponent<UIInput>().value = string.Empty;
+		Assert.False(w.Find("btnStart").gameObject.activeSelf);
+		w.Find("edtServerIP").GetComponent<UIInput>().value = "127.0.0.1";
+		Assert.Equal("127.0.0.1", GamePrefs.GetString(EnumGamePrefs.ConnectToServerIP));
+		Assert.True(w.Find("btnStart").gameObject.activeSelf);
+	}
+}
+
+/// <summary>
+/// Chat, the map's marker, the console and sound in the local game.
+/// </summary>
+public partial class HudInventoryTests
+{
+	[Fact]
+	public void EnterInTheChatSendsTheLineAndClosesTheChat()
+	{
+		GUIWindowManager windows = this.game.GameManager.windowManager;
+		NGuiWindowChat chat = Object.FindObjectOfType<NGuiWindowChat>();
+		windows.Open(ChatWindow.WindowName, false);
+		chat.chatInput.value = "hello all";
+		Press(KeyCode.Return);
+		Assert.False(windows.IsWindowOpen(ChatWindow.WindowName));
+		this.game.RunFrames(() => chat.chatOutput.paragraphs.Count > 0 && chat.chatOutput.paragraphs[chat.chatOutput.paragraphs.Count - 1].Contains("hello all"));
+	}
+
+	[Fact]
+	public void TheMapsAddMarkerButtonSetsTheMarkerWhereTheMapWasRightClicked()
+	{
+		EntityPlayerLocal player = this.game.Player;
+		player.markerPosition = Vector3i.zero;
+		this.game.GameManager.windowManager.Open(EnumNGUIWindow.Map.ToString(), false);
+		PlayerLoop.RunFrame();
+		Transform map = Window(EnumNGUIWindow.Map);
+		Transform button = map.Find("PanelOverlay/btnAddMapMarker");
+		try
+		{
+			UICamera.currentTouchID = -2;
+			Input.mousePosition = new Vector3(100f, 100f, 0f);
+			map.SendMessage("OnClick");
+			Assert.True(button.gameObject.activeSelf);
+			UICamera.currentTouchID = -1;
+			button.SendMessage("OnClick");
+		}
+		finally
+		{
+			UICamera.currentTouchID = -1;
+			Input.mousePosition = Vector3.zero;
+			this.game.GameManager.windowManager.Close(EnumNGUIWindow.Map.ToString());
+		}
+		Assert.False(button.gameObject.activeSelf);
+		Assert.NotEqual(Vector3i.zero, player.markerPosition);
+	}
+
+	[Fact]
+	public void TheConsoleKeyOpensTheConsoleAndEscapeClosesIt()
+	{
+		GUIWindowManager windows = this.game.GameManager.windowManager;
+		Input.keysUp.Add(KeyCode.BackQuote);
+		PlayerLoop.RunFrame();
+		Input.keysUp.Remove(KeyCode.BackQuote);
+		Assert.True(windows.IsWindowOpen(ConsoleSdtd.WindowName));
+		Event.current.keyCode = KeyCode.Escape;
+		try
+		{
+			PlayerLoop.RunFrame();
+		}
+		finally
+		{
+			Event.current.keyCode = KeyCode.None;
+		}
+		Assert.False(windows.IsWindowOpen(ConsoleSdtd.WindowName));
+	}
+
+	[Fact]
+	public void MenuKeysAndWindowsPlayTheClipsOfTheirSoundsNodes()
+	{
+		GUIWindowManager windows = this.game.GameManager.windowManager;
+		Press(KeyCode.Escape);
+		Press(KeyCode.Escape);
+		Assert.Equal("button_click", Camera.main.GetComponent<AudioSource>().clip.name);
+		windows.Open(CraftingWindow.WindowName, false);
+		windows.Close(CraftingWindow.WindowName);
+		Assert.Equal("close_inventory", this.game.Player.GetComponent<AudioSource>().clip.name);
+	}
+}
