@@ -94,6 +94,13 @@ public class ChunkProviderDisc : IChunkProvider
 		}
 	}
 
+	// The region files keep what changed: the chunk goes to their writer, which saves it if it needs saving.
+	public void UnloadChunk(Chunk _chunk)
+	{
+		this.world.ChunkCache.chunks.Remove(_chunk.Key);
+		this.regionFileManager.AddChunkSync(_chunk);
+	}
+
 	public StaticEntitySpawnerDecorator GetDynamicEntitySpawnerDecorator()
 	{
 		return this.entitySpawnerDecorator;

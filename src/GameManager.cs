@@ -162,6 +162,10 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		{
 			this.World.aiDirector.Tick((double)Time.deltaTime);
 		}
+		if (this.isGameRunning && this.isServer)
+		{
+			this.m_ChunkManager.Update();
+		}
 		if (this.isGameRunning)
 		{
 			this.World.OnUpdateTick();
@@ -236,13 +240,13 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	/// Only the server's world has an AI director.
 	/// </summary>
 	/// <summary>
-	/// The world GameWorld names: a level made before (Data/Worlds/&lt;name&gt;/main.ttw, such as a flat world) is read
-	/// from disc; any other name is a world generated with the name as its seed.
+	/// The world GameWorld names: a level whose chunks were made before (Data/Worlds/&lt;name&gt;/Region, such as a flat
+	/// world) is read from disc; any other name is a world generated with the name as its seed.
 	/// </summary>
 	private static IChunkProvider createChunkProvider()
 	{
 		string levelName = GamePrefs.GetString(EnumGamePrefs.GameWorld);
-		if (File.Exists(GameUtils.GetRelativePath("Data/Worlds") + "/" + levelName + "/main.ttw"))
+		if (Directory.Exists(StaticDirectories.GetSaveGameRegionDirDefault(levelName)))
 		{
 			return new ChunkProviderDisc(new WorldFileHeader(), levelName, GamePrefs.GetString(EnumGamePrefs.GameName));
 		}
@@ -490,14 +494,11 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	public void RequestToSpawnPlayer(int _playerId, string _name, string _skinName, string _skinTexture, int _chunkViewDim)
 	{
 		PlayerDataFile pdf = this.loadPlayerData(this.clientPlayerIds[_playerId]);
-		Vector3 pos = pdf.pos;
-		if (pos == Vector3.zero && this.spawnPoints.Count > 0)
-		{
-			pos = World.blockToTransformPos(this.spawnPoints[this.World.GetRand().Next(this.spawnPoints.Count)]);
-		}
+		Vector3 pos = (pdf.pos == Vector3.zero) ? this.getSpawnPosition() : pdf.pos;
 		EntityPlayer player = (EntityPlayer)EntityFactory.CreateEntity(EntityClass.FromString(_skinName), pos, pdf.rot);
 		player.EntityName = _name;
 		this.World.SpawnEntityInWorld(player, true);
+		player.ChunkObserver.viewDim = _chunkViewDim;
 		SingletonMonoBehaviour<ConnectionManager>.Instance.RegisterClientEntity(_playerId, player.entityId);
 		this.GameMessage(EnumGameMessages.JoinedGame, player, null);
 	}
@@ -508,15 +509,30 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	/// </summary>
 	private void spawnLocalPlayer()
 	{
-		Vector3 pos = Vector3.zero;
-		if (this.spawnPoints.Count > 0)
-		{
-			pos = World.blockToTransformPos(this.spawnPoints[this.World.GetRand().Next(this.spawnPoints.Count)]);
-		}
+		Vector3 pos = this.getSpawnPosition();
 		EntityPlayerLocal player = (EntityPlayerLocal)EntityFactory.CreateEntity(EntityClass.FromString(GamePrefs.GetString(EnumGamePrefs.OptionsPlayerModel)), typeof(EntityPlayerLocal), pos, Vector3.zero);
 		player.EntityName = GamePrefs.GetString(EnumGamePrefs.PlayerName);
 		this.World.SpawnEntityInWorld(player, true);
 		Entity2.LocalEntityId = player.entityId;
+	}
+
+	/// <summary>
+	/// Where a player starts that has no place of its own: at a spawn point of the world, else on the ground at the
+	/// world's middle, whose chunk is loaded for it.
+	/// </summary>
+	private Vector3 getSpawnPosition()
+	{
+		Vector3 pos;
+		if (this.spawnPoints.Count > 0)
+		{
+			return World.blockToTransformPos(this.spawnPoints[this.World.GetRand().Next(this.spawnPoints.Count)]);
+		}
+		if (this.World.GetChunkSync(0, 0) == null)
+		{
+			this.chunkProvider.GetChunk(0, 0);
+		}
+		this.World.GetRandomSpawnPositionMinMaxToPosition(Vector3.zero, 0, 0, true, out pos);
+		return pos;
 	}
 
 	private PlayerDataFile loadPlayerData(string _playerId)

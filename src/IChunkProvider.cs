@@ -10,6 +10,9 @@ public interface IChunkProvider
 
 	void SaveAll();
 
+	// Takes the chunk out of the world; it is saved if it changed.
+	void UnloadChunk(Chunk _chunk);
+
 	StaticEntitySpawnerDecorator GetDynamicEntitySpawnerDecorator();
 
 	// The prefabs placed by hand; null where there are none.

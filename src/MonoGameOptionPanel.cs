@@ -770,7 +770,11 @@ public class MonoGameOptionPanel : MonoBehaviour
         // The mode is set first because GameModeChanged rebuilds the world list, and that rebuild
         // may select a different world; the world of the save is then set after it.
         this.GameModeChanged(selectedItemInfo[2]);
-        this.LevelChanged(selectedItemInfo[1]);
+        // A save of a world that Data/Worlds does not hold (a generated one) has no entry to show.
+        if (availableLevels.ContainsKey(selectedItemInfo[1]))
+        {
+            this.LevelChanged(selectedItemInfo[1]);
+        }
         GamePrefs.Set(EnumGamePrefs.GameName, selectedItemInfo[0].Trim());
         GamePrefs.Set(EnumGamePrefs.GameWorld, selectedItemInfo[1].Trim());
         this.LevelName.text = selectedItemInfo[0].Trim();

@@ -10,6 +10,12 @@ public class NetPackage_Chunk : Package
 	{
 	}
 
+	public NetPackage_Chunk(Chunk _chunk)
+	{
+		this.clrIdx = _chunk.ClrIdx;
+		this.chunk = _chunk;
+	}
+
 	public override PackageType GetPackageType()
 	{
 		return PackageType.Chunk;

@@ -166,6 +166,7 @@ public class World : GameWorld
 		if (entity is EntityPlayer)
 		{
 			this.playerEntities.Remove(_entityId);
+			this.m_ChunkManager.RemoveChunkObserver(((EntityPlayer)entity).ChunkObserver);
 		}
 	}
 

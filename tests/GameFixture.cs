@@ -20,6 +20,8 @@ public class GameFixture
 		GamePrefs.Set(EnumGamePrefs.DedicatedServer, true);
 		GamePrefs.Set(EnumGamePrefs.SaveGameFolder, this.SaveFolder);
 		GamePrefs.Set(EnumGamePrefs.ServerPort, 27100 + new System.Random().Next(800));
+		// The shortest view distance the options allow: the tests' players see few chunks.
+		GamePrefs.Set(EnumGamePrefs.OptionsViewDistance, 5);
 		Program.RegisterScenes();
 		PlayerLoop.LoadScene(Program.SceneDedicated);
 		this.RunFrames(() => this.GameManager = (GameManager)UnityEngine.Object.FindObjectOfType(typeof(GameManager)), () => this.GameManager != null && this.GameManager.World != null);

@@ -168,6 +168,8 @@ public class WorldGenTests
 			StaticDirectories.CreateFlatWorld("WorldGenFlat", 2);
 			Assert.True(File.Exists(dir + "/main.ttw"));
 			World world = new World();
+			// A save of its own, not the running game's.
+			StaticDirectories.SetOverrideSaveGameDir(dir + "/WorldGenFlatGame");
 			ChunkProviderDisc provider = new ChunkProviderDisc(new WorldFileHeader(), "WorldGenFlat", "WorldGenFlatGame");
 			world.Init(null, provider, null, null, false);
 			Chunk c = WorldGenTests.chunk(world, provider, 1, -1);
@@ -186,6 +188,7 @@ public class WorldGenTests
 		}
 		finally
 		{
+			StaticDirectories.SetOverrideSaveGameDir(null);
 			Directory.Delete(dir, true);
 		}
 	}
