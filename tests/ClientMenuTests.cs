@@ -56,6 +56,8 @@ public class ClientMenuTests : IClassFixture<ClientMenuTests.DedicatedGameBack>
 			}
 		}
 		ClientMenuTests.StopScene();
+		// The process is a client's, as a new one would be.
+		GameManager.IsDedicatedServer = false;
 		GamePrefs.Set(EnumGamePrefs.DedicatedServer, false);
 		GamePrefs.Set(EnumGamePrefs.SaveGameFolder, this.saveFolder);
 		GamePrefs.Set(EnumGamePrefs.ServerPort, 28000 + new System.Random().Next(900));
@@ -315,6 +317,39 @@ public class ClientMenuTests : IClassFixture<ClientMenuTests.DedicatedGameBack>
 		this.WaitForGame();
 		Assert.Equal("Newer", GamePrefs.GetString(EnumGamePrefs.GameName));
 		Assert.Equal(world, GamePrefs.GetString(EnumGamePrefs.GameWorld));
+	}
+
+	[Fact]
+	public void TheShippedWorldStartsASurvivalGameFromNewGameWhoseSaveContinueGameLoads()
+	{
+		Transform w = this.Open(EnumNGUIWindow.NewGame);
+		MonoGameOptionPanel panel = w.Find("GameOptionsPanel").GetComponent<MonoGameOptionPanel>();
+		panel.GameModeList.value = "gmSurvivalMP";
+		panel.LevelList.Find("MyWorld").Find("Label").gameObject.SendMessage("OnClick");
+		panel.GameNameOption.textBox.value = "Survival";
+		ClientMenuTests.Click(w, "btnStart");
+		GameManager gm = this.WaitForGame();
+		Assert.Equal((int)EnumGameMode.SurvivalMP, GameStats.GetInt(EnumGameStats.GameModeId));
+		Assert.IsType<ChunkProviderGenerateWorld>(gm.ChunkProvider);
+		// A block is put by the player's feet, and the game left from its menu, which saves it.
+		Vector3i pos = World.worldToBlockPos(gm.World.GetLocalPlayer().position) + new Vector3i(1, 0, 0);
+		gm.World.SetBlockRPC(pos, Block.GetBlockValueByName("cobblestone"));
+		NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.InGameMenu).Find("btnQuitGame").SendMessage("OnClick");
+		// At the client's next start, a save of a world that Data/Worlds does not hold is listed too, newest and chosen.
+		Directory.CreateDirectory(Path.Combine(this.saveFolder, "NotShipped", "Other"));
+		new WorldFileHeader().Save(Path.Combine(this.saveFolder, "NotShipped", "Other", "main.ttw"));
+		ClientMenuTests.StopScene();
+		PlayerLoop.LoadScene(Program.SceneClient);
+		this.windowManager = (GUIWindowManager)UnityEngine.Object.FindObjectOfType(typeof(GUIWindowManager));
+		w = this.Open(EnumNGUIWindow.ContinueGame);
+		panel = w.Find("GameOptionsPanel").GetComponent<MonoGameOptionPanel>();
+		Assert.Equal("NotShipped", GamePrefs.GetString(EnumGamePrefs.GameWorld));
+		ClientMenuTests.Click(panel.SaveGameList.GetChild(1), "Sprite");
+		Assert.Equal("Survival", GamePrefs.GetString(EnumGamePrefs.GameName));
+		ClientMenuTests.Click(w, "btnStart");
+		gm = this.WaitForGame();
+		Assert.Equal("MyWorld", GamePrefs.GetString(EnumGamePrefs.GameWorld));
+		Assert.Equal("cobblestone", Block.BlocksById[gm.World.GetBlock(pos).type].GetBlockName());
 	}
 
 	[Fact]

@@ -190,6 +190,28 @@ public class NetworkTests
 	}
 
 	[Fact]
+	public void AJoiningPlayerStartsOnTheGroundAndIsSentTheChunksWithinItsViewDistance()
+	{
+		int clientId = this.Login("Lander");
+		NetConnection[] client = this.Connect(clientId);
+		try
+		{
+			// What the client asks once it has its id, with the view distance of its options.
+			client[0].SendPackage(new NetPackage_RequestToSpawnPlayer(clientId, "Lander", "playerMale", string.Empty, 7));
+			client[0].Flush();
+			List<Package> got = new List<Package>();
+			this.game.RunFrames(() => got.AddRange(client[0].GetPackages()), () => got.FindAll(p => p is NetPackage_Chunk).Count == 49);
+			Vector3i feet = World.worldToBlockPos(this.game.World.GetEntity(this.cm.GetEntityIdForClientId(clientId)).position);
+			Assert.Equal(0, this.game.World.GetBlock(feet).type);
+			Assert.NotEqual(0, this.game.World.GetBlock(feet - new Vector3i(0, 1, 0)).type);
+		}
+		finally
+		{
+			this.Leave(clientId, client);
+		}
+	}
+
+	[Fact]
 	public void ALoginOfAnotherVersionUnsignedOrPastThePlayerLimitIsRefused()
 	{
 		int max = GamePrefs.GetInt(EnumGamePrefs.ServerMaxPlayerCount);
