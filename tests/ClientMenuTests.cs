@@ -338,6 +338,7 @@ public class ClientMenuTests : IClassFixture<ClientMenuTests.DedicatedGameBack>
 		// At the client's next start, a save of a world that Data/Worlds does not hold is listed too, newest and chosen.
 		Directory.CreateDirectory(Path.Combine(this.saveFolder, "NotShipped", "Other"));
 		new WorldFileHeader().Save(Path.Combine(this.saveFolder, "NotShipped", "Other", "main.ttw"));
+		File.SetLastWriteTimeUtc(Path.Combine(this.saveFolder, "NotShipped", "Other", "main.ttw"), DateTime.UtcNow.AddHours(1));
 		ClientMenuTests.StopScene();
 		PlayerLoop.LoadScene(Program.SceneClient);
 		this.windowManager = (GUIWindowManager)UnityEngine.Object.FindObjectOfType(typeof(GUIWindowManager));
