@@ -171,6 +171,7 @@ public partial class AIDirector
 		int type = EntityClass.FromString(entityToRead);
 		Entity2 entity = EntityFactory.CreateEntity(type, spawnPos, new Vector3(UnityEngine.Random.value * 360f, 0f, 0f));
 		this.world.SpawnEntityInWorld(entity, true);
+		this.supplyCrates.Add(entity.entityId);
 		return entity as EntitySupplyCrate;
 	}
 

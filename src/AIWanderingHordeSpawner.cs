@@ -2,15 +2,16 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// A wandering horde: kWanderingHordeGroupSize zombies a player spawn far from the players, which
-/// then walk to where the players are.
+/// A wandering horde: a wave of its spawner's class a player spawns far from the players, which then walk to
+/// the middle of the players' cluster; a feral horde's zombies hunt the nearest player down.
 /// </summary>
 public class AIWanderingHordeSpawner
 {
 	public AIWanderingHordeSpawner(EntitySpawner _spawner, Vector3 _clusterPos, Vector3 _playerPos, Vector3 _spawnPos, int _playerCount, bool _feral)
 	{
 		this.spawner = _spawner;
-		this.playerPos = _playerPos;
+		this.clusterPos = _clusterPos;
+		this.feral = _feral;
 		this.spawnPos = _spawnPos;
 		this.groupsLeft = _playerCount;
 	}
@@ -42,7 +43,11 @@ public class AIWanderingHordeSpawner
 			if (zombie != null)
 			{
 				zombie.IsHordeZombie = true;
-				zombie.SetInvestigatePosition(AIWanderingHordeSpawner.RandomPos(this.playerPos, 3f), 2400);
+				zombie.SetInvestigatePosition(AIWanderingHordeSpawner.RandomPos(this.clusterPos, 3f), 2400);
+				if (this.feral)
+				{
+					zombie.md00ad(_world.md0065(zombie, AIDirector.kWanderingHordeSpawnDistance + 20), 0);
+				}
 				this.zombies.Add(zombie);
 			}
 		}
@@ -64,7 +69,9 @@ public class AIWanderingHordeSpawner
 
 	private EntitySpawner spawner;
 
-	private Vector3 playerPos;
+	private Vector3 clusterPos;
+
+	private bool feral;
 
 	private Vector3 spawnPos;
 

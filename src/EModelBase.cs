@@ -29,10 +29,9 @@ public class EModelBase : MonoBehaviour
 		}
 	}
 
+	// The model stands where its entity is; a model whose ragdoll takes the body leaves it there.
 	protected virtual void updateModelOffset()
 	{
-		this.transform.position = this.entity.position;
-		this.transform.localRotation = Quaternion.Euler(0f, this.entity.rotation.y, 0f);
 	}
 
 	public virtual void SwitchModelAndView(bool _bFPV, bool _bMale)
@@ -62,6 +61,8 @@ public class EModelBase : MonoBehaviour
 	{
 		if (this.entity != null)
 		{
+			this.transform.position = this.entity.position;
+			this.transform.localRotation = Quaternion.Euler(0f, this.entity.rotation.y, 0f);
 			this.updateModelOffset();
 		}
 	}

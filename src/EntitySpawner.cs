@@ -22,8 +22,9 @@ public class EntitySpawner
 	}
 
 	/// <summary>
-	/// Spawns one wave of kWanderingHordeGroupSize entities of random enemy (or, without
-	/// _bSpawnEnemyEntities, other) classes, adds them to _spawned and counts the wave.
+	/// Spawns one wave of its class's (for day _day) count per wave, each of a class picked from its class's entity
+	/// group by the classes' chances (only enemies, or without _bSpawnEnemyEntities only others), adds them to
+	/// _spawned and counts the wave.
 	/// </summary>
 	public void SpawnManually(World _world, int _day, bool _bSpawnEnemyEntities, EntitySpawner.ES_CheckSpawnAllowed _checkSpawnAllowed, EntitySpawner.ES_GetSpawnPosition _getSpawnPosition, EntitySpawner.ES_OnEntitySpawned _onEntitySpawned, List<Entity2> _spawned)
 	{
@@ -32,19 +33,23 @@ public class EntitySpawner
 		{
 			return;
 		}
-		List<int> classes = new List<int>();
-		foreach (KeyValuePair<int, EntityClass> entry in EntityClass.list)
+		EntitySpawnerClass esClass = EntitySpawnerClass.list[this.entitySpawnerClassName].Day(_day);
+		List<EntityGroups.Entry> group = new List<EntityGroups.Entry>();
+		float total = 0f;
+		foreach (EntityGroups.Entry entry in EntityGroups.list[esClass.entityGroupName])
 		{
-			if (entry.Value.bIsEnemyEntity == _bSpawnEnemyEntities)
+			if (EntityClass.list[entry.entityClassId].bIsEnemyEntity == _bSpawnEnemyEntities)
 			{
-				classes.Add(entry.Key);
+				group.Add(entry);
+				total += entry.prob;
 			}
 		}
-		if (classes.Count == 0)
+		if (group.Count == 0)
 		{
 			Log.Warning("EntitySpawner " + this.entitySpawnerClassName + ": no entity class to spawn");
 		}
-		for (int i = 0; i < AIDirector.kWanderingHordeGroupSize && classes.Count > 0; i++)
+		int count = Random.Range(esClass.totalPerWaveMin, esClass.totalPerWaveMax + 1);
+		for (int i = 0; i < count && group.Count > 0; i++)
 		{
 			EntityPlayer attackPlayer;
 			Vector3 pos;
@@ -52,7 +57,13 @@ public class EntitySpawner
 			{
 				continue;
 			}
-			Entity2 entity = EntityFactory.CreateEntity(classes[Random.Range(0, classes.Count)], pos, new Vector3(Random.value * 360f, 0f, 0f));
+			float pick = Random.value * total;
+			int c = 0;
+			while (c < group.Count - 1 && (pick -= group[c].prob) > 0f)
+			{
+				c++;
+			}
+			Entity2 entity = EntityFactory.CreateEntity(group[c].entityClassId, pos, new Vector3(Random.value * 360f, 0f, 0f));
 			if (attackPlayer != null && entity is EntityAlive)
 			{
 				((EntityAlive)entity).net_attackTargetId = attackPlayer.entityId;
@@ -66,6 +77,48 @@ public class EntitySpawner
 		}
 		this.CurrentWave++;
 	}
+
+	/// <summary>
+	/// A spawner of a chunk, each tick of the world: while a living player stands within its trigger area at the
+	/// time of day its class spawns and fewer than its class's total are alive, a wave comes once the delay to
+	/// the next wave has passed, inside its box; its class may send them at that player at once.
+	/// </summary>
+	public void Tick(World _world)
+	{
+		int day = StaticDirectories.GetWorldDay(_world.gameTime);
+		EntitySpawnerClass esClass = EntitySpawnerClass.list[this.entitySpawnerClassName].Day(day);
+		this.alive.RemoveAll(e => e == null || e.IsDead() || _world.GetEntity(e.entityId) == null);
+		if (Time.time < this.nextWaveTime || this.alive.Count >= esClass.totalAlive || (esClass.spawnAtTimeOfDay != EDaytime.Any && _world.IsDaytime() != (esClass.spawnAtTimeOfDay == EDaytime.Day)))
+		{
+			return;
+		}
+		int before = this.CurrentWave;
+		this.SpawnManually(_world, day, true,
+			(EntitySpawner _es, out EntityPlayer _outPlayerToAttack) => {
+				_outPlayerToAttack = null;
+				foreach (EntityPlayer player in _world.GetPlayers())
+				{
+					if (!player.IsDead() && Mathf.Abs(player.position.x - this.position.x) <= this.triggerDiameter / 2f && Mathf.Abs(player.position.z - this.position.z) <= this.triggerDiameter / 2f)
+					{
+						_outPlayerToAttack = player;
+					}
+				}
+				return _outPlayerToAttack != null;
+			},
+			(EntitySpawner _es, EntityPlayer _inPlayerToAttack, out EntityPlayer _outPlayerToAttack, out Vector3 _pos) => {
+				_outPlayerToAttack = esClass.bAttackPlayerImmediately ? _inPlayerToAttack : null;
+				return _world.GetRandomSpawnPositionMinMaxToPosition(this.position.ToVector3(), 0, Mathf.Max(this.size.x, this.size.z) / 2, true, out _pos);
+			}, null, this.alive);
+		if (this.CurrentWave != before)
+		{
+			this.nextWaveTime = Time.time + esClass.delayToNextWave;
+		}
+	}
+
+	// What its waves spawned that still lives, and when the next wave may come.
+	private List<Entity2> alive = new List<Entity2>();
+
+	private float nextWaveTime;
 
 	public string entitySpawnerClassName;
 

@@ -178,10 +178,10 @@ public abstract class GameWorld
 		return old;
 	}
 
-	// A block put in takes its stability from what holds it; one taken out lets the blocks that hung on it fall.
+	// A block put in (in air or in place of another) takes its stability from what holds it; one taken out lets the blocks that hung on it fall.
 	private void updateStability(Vector3i _blockPos, BlockValue _old, BlockValue _new)
 	{
-		if (_old.type == 0 && _new.type != 0)
+		if (_new.type != 0)
 		{
 			this.stabilityCalculator.RecalculateStability(_blockPos, _new);
 		}

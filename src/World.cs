@@ -172,7 +172,7 @@ public class World : GameWorld
 	/// <summary>
 	/// The world's part of a frame: the game clock (GameClient) moves on; the blocks get their tick, at
 	/// random round the player this game is played by (on a server without one, round each player in
-	/// turn), and each tick of the clock ticks the entities; then the tile entities work, the chunks whose light is to be worked out are
+	/// turn), and each tick of the clock ticks the entities; then the tile entities work, the chunks' entity spawners spawn (on the server), the chunks whose light is to be worked out are
 	/// lit, the chunks changed since they were last meshed are meshed again, and the player this game is
 	/// played by maps the chunks it has not mapped yet.
 	/// </summary>
@@ -204,6 +204,10 @@ public class World : GameWorld
 		for (int k = 0; k < chunks.Count; k++)
 		{
 			chunks[k].UpdateTileEntities(this);
+			for (int s = 0; s < chunks[k].GetEntitySpawners().Count && !this.IsRemote(); s++)
+			{
+				chunks[k].GetEntitySpawners()[s].Tick(this);
+			}
 			if (chunks[k].NeedsLightCalculation)
 			{
 				this.lightProcessor.GenerateSunlight(chunks[k], false);
