@@ -6,7 +6,8 @@ public partial class AIDirector
 	/// <summary>
 	/// Picks a living player at random. The cluster is the middle of the living players within
 	/// kWanderingHordePlayerClusterSize of that player; the horde spawns kWanderingHordeSpawnDistance
-	/// or a little more from it. False when the world finds no spawn position there.
+	/// or a little more from it, or, where no ground is loaded that far, on the farthest ring of loaded ground down to 20.
+	/// False when the world finds no spawn position there.
 	/// </summary>
 	private bool FindWanderingHordeSpawnPositions(out Vector3 _clusterPos, out Vector3 _playerPos, out Vector3 _spawnPos)
 	{
@@ -30,6 +31,14 @@ public partial class AIDirector
 			}
 		}
 		_clusterPos /= (float)count;
-		return this.world.GetRandomSpawnPositionMinMaxToPosition(_clusterPos, AIDirector.kWanderingHordeSpawnDistance, AIDirector.kWanderingHordeSpawnDistance + 10, true, out _spawnPos);
+		_spawnPos = Vector3.zero;
+		for (int d = AIDirector.kWanderingHordeSpawnDistance; d >= 20; d -= 10)
+		{
+			if (this.world.GetRandomSpawnPositionMinMaxToPosition(_clusterPos, d, d + 10, true, out _spawnPos))
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 }

@@ -80,8 +80,8 @@ public class EntitySpawner
 
 	/// <summary>
 	/// A spawner of a chunk, each tick of the world: while a living player stands within its trigger area at the
-	/// time of day its class spawns and fewer than its class's total are alive, a wave comes once the delay to
-	/// the next wave has passed, inside its box; its class may send them at that player at once.
+	/// time of day its class spawns and fewer than its class's total are alive, a wave (up to that total) comes once
+	/// the delay to the next wave has passed, inside its box; its class may send them at that player at once.
 	/// </summary>
 	public void Tick(World _world)
 	{
@@ -107,7 +107,8 @@ public class EntitySpawner
 			},
 			(EntitySpawner _es, EntityPlayer _inPlayerToAttack, out EntityPlayer _outPlayerToAttack, out Vector3 _pos) => {
 				_outPlayerToAttack = esClass.bAttackPlayerImmediately ? _inPlayerToAttack : null;
-				return _world.GetRandomSpawnPositionMinMaxToPosition(this.position.ToVector3(), 0, Mathf.Max(this.size.x, this.size.z) / 2, true, out _pos);
+				_pos = Vector3.zero;
+				return this.alive.Count < esClass.totalAlive && _world.GetRandomSpawnPositionMinMaxToPosition(this.position.ToVector3(), 0, Mathf.Max(this.size.x, this.size.z) / 2, true, out _pos);
 			}, null, this.alive);
 		if (this.CurrentWave != before)
 		{
