@@ -9,9 +9,11 @@ public class GamePrefsTests
 	public void CommandLineSetsTypedPrefsAndSkipsBadOnes()
 	{
 		GameStartupHelper helper = new GameStartupHelper();
+		// A port of the running games' random range, as the games that the tests start after this one take it.
+		int port = GamePrefs.GetInt(EnumGamePrefs.ServerPort) + 1;
 		helper.Init();
-		helper.ParseCommandLine(new string[] { "Player.dll", "-ServerPort=26911", "-ServerName=Test Host", "-FriendlyFire=true", "-DayNightLength=notanumber", "-NoSuchPref=1", "+connect", "127.0.0.1:26912" });
-		Assert.Equal(26911, GamePrefs.GetInt(EnumGamePrefs.ServerPort));
+		helper.ParseCommandLine(new string[] { "Player.dll", "-ServerPort=" + port, "-ServerName=Test Host", "-FriendlyFire=true", "-DayNightLength=notanumber", "-NoSuchPref=1", "+connect", "127.0.0.1:26912" });
+		Assert.Equal(port, GamePrefs.GetInt(EnumGamePrefs.ServerPort));
 		Assert.Equal("Test Host", GamePrefs.GetString(EnumGamePrefs.ServerName));
 		Assert.True(GamePrefs.GetBool(EnumGamePrefs.FriendlyFire));
 		Assert.Equal(GamePrefs.GetDefault(EnumGamePrefs.DayNightLength), GamePrefs.GetInt(EnumGamePrefs.DayNightLength));

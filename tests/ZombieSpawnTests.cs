@@ -139,12 +139,13 @@ public class ZombieSpawnTests : IClassFixture<HudInventoryTests.LocalGame>
 			// Nothing comes while the player stands out of its trigger area, a wave once he is in it.
 			this.run(() => this.world.GetChunkFromWorldPos(World.worldToBlockPos(spawner)) != null);
 			PlayerLoop.RunFrame();
-			Assert.Empty(this.all<Zombie>(z => true));
+			// The director's own wandering hordes may come meanwhile: they are not the spawner's.
+			Assert.Empty(this.all<Zombie>(z => !z.IsHordeZombie));
 			player.SetPosition(spawner + new Vector3(6f, 0f, 0f));
-			this.run(() => this.all<Zombie>(z => true).Count >= esClass.totalPerWaveMin);
-			List<Zombie> wave = this.all<Zombie>(z => flat(z.position, spawner) <= 4f);
+			this.run(() => this.all<Zombie>(z => !z.IsHordeZombie).Count >= esClass.totalPerWaveMin);
+			List<Zombie> wave = this.all<Zombie>(z => !z.IsHordeZombie && flat(z.position, spawner) <= 4f);
 			Assert.InRange(wave.Count, esClass.totalPerWaveMin, esClass.totalAlive);
-			Assert.Equal(wave.Count, this.all<Zombie>(z => true).Count);
+			Assert.Equal(wave.Count, this.all<Zombie>(z => !z.IsHordeZombie).Count);
 		}
 		finally
 		{
