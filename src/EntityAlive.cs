@@ -10,6 +10,8 @@ public class EntityAlive : Entity2
 	{
 		this.Stats = new EntityStats(this);
 		this.equipment = new Equipment(this);
+		this.inventory.holdingItemData.attackActionData = new ItemActionData(this);
+		this.inventory.holdingItemData.useActionData = new ItemActionData(this);
 	}
 
 	private void Update()
@@ -615,17 +617,37 @@ public class EntityAlive : Entity2
 	}
 
 	/// <summary>
-	/// The entity a swing now would hit: its attack target, when in its weapon's reach and in front.
+	/// The entity a swing now would hit: its attack target (a player's: the living entity its look
+	/// meets), when in its weapon's reach and in front.
 	/// </summary>
 	public EntityAlive GetTargetIfAttackedNow()
 	{
-		EntityAlive target = this.GetAttackTarget();
+		EntityAlive target = (this is EntityPlayer) ? this.getEntityAlongLook() : this.GetAttackTarget();
 		ItemActionAttack action = this.inventory.holdingItem.AttackAction as ItemActionAttack;
 		if (target == null || action == null || this.GetDistance(target) > action.Range + this.width || !this.IsInFrontOfMe(target.position))
 		{
 			return null;
 		}
 		return target;
+	}
+
+	// The first other living entity whose box the look meets within its weapon's reach.
+	private EntityAlive getEntityAlongLook()
+	{
+		ItemAction action = this.inventory.holdingItem.AttackAction;
+		for (float d = 0.25f; action != null && d <= action.Range; d += 0.25f)
+		{
+			Vector3 p = this.getHeadPosition() + this.GetLookVector() * d;
+			for (int i = 0; i < this.world.Entities.Count; i++)
+			{
+				EntityAlive e = this.world.Entities[i] as EntityAlive;
+				if (e != null && e != this && !e.IsDead() && e.boundingBox.Contains(p))
+				{
+					return e;
+				}
+			}
+		}
+		return null;
 	}
 
 	/// <summary>

@@ -45,6 +45,92 @@ public class EntityPlayerLocal : EntityPlayer
 			float intensity;
 			this.biomeStandingOn = BiomeGrid.Instance.GetBiomeAt((int)this.position.x, (int)this.position.z, out intensity);
 		}
+		this.moveByInput();
+	}
+
+	/// <summary>
+	/// One tick of the player's moving by its held controls (none while a modal window is open): Forward,
+	/// Back, Left and Right walk, Run runs, crouched it sneaks, Jump jumps from the ground; where the
+	/// ground is loaded it falls.
+	/// </summary>
+	private void moveByInput()
+	{
+		if (this.IsDead())
+		{
+			return;
+		}
+		bool[] held = this.world.GetGameManager().windowManager.IsModalWindowOpen() ? new bool[CustomInputs.Instance.isInput.Length] : CustomInputs.Instance.isInput;
+		this.MovementRunning = held[4] && !this.Crouching;
+		float speed = this.MovementRunning ? 1f : (this.Crouching ? 0.25f : 0.5f);
+		if (held[5] && this.onGround)
+		{
+			this.md0001();
+		}
+		if (this.world.GetChunkFromWorldPos(this.GetBlockPosition()) != null)
+		{
+			this.motion.y = (this.motion.y - 0.08f) * 0.98f;
+		}
+		this.Move(((held[3] ? 1f : 0f) - (held[2] ? 1f : 0f)) * speed, ((held[0] ? 1f : 0f) - (held[1] ? 1f : 0f)) * speed);
+	}
+
+	/// <summary>
+	/// The player's controls in a frame while no modal window is open (GUIInGame runs them): it aims at
+	/// the block along its look; Primary attacks with the held item while held; Secondary places a held
+	/// block on the face looked at, else uses the held item; Activate opens the looked-at block's
+	/// commands, Drop drops the held stack, Reload loads the held gun, ToggleFlashlight switches the
+	/// held light; Crouch crouches while held, ToggleCrouch until pressed again.
+	/// </summary>
+	public void CheckControls()
+	{
+		CustomInputs input = CustomInputs.Instance;
+		ItemInventoryData data = this.inventory.holdingItemData;
+		data.hitInfo.bHitValid = Voxel.Raycast(this.world, this.GetLookRay(), 4f, 255, 0f);
+		data.hitInfo.CopyFrom(data.hitInfo.bHitValid ? Voxel.voxelRayHitInfo : new WorldRayHitInfo());
+		InventoryField held = this.inventory.GetItem(this.inventory.holdingItemIdx);
+		if (input.isInput[19])
+		{
+			this.Attack(false);
+		}
+		else if (input.isInputUp[19])
+		{
+			this.Attack(true);
+		}
+		if (input.isInputDown[20] && this.inventory.holdingItem.IsBlock() && !held.IsEmpty())
+		{
+			BlockValue bv = held.itemValue.ToBlockValue();
+			if (data.hitInfo.bHitValid && Block.BlocksById[bv.type].CanPlaceAt(this.world, 0, data.hitInfo.blockPosOutside, bv))
+			{
+				this.world.SetBlockRPC(data.hitInfo.blockPosOutside, bv);
+				this.inventory.DecHoldingItem(1);
+			}
+		}
+		else if (input.isInputDown[20] || input.isInputUp[20])
+		{
+			this.Use(input.isInputUp[20]);
+		}
+		if (input.isInputDown[8] && data.hitInfo.bHitValid)
+		{
+			this.world.GetGameManager().windowManager.Open(RadialMenuWindowId.ID, false);
+			NGuiRadialContextMenu.Instance.SetCurrentBlockData(this.world, data.hitInfo.hit.blockPos, 0, data.hitInfo.hit.blockValue, this);
+		}
+		if (input.isInputDown[9] && !held.IsEmpty())
+		{
+			this.world.GetGameManager().DropEntityItemServer((int)held.itemValue.rawData, held.count, this.getHeadPosition() + this.GetLookVector(), this.GetLookVector() * 0.2f, Vector3.zero, this.inventory.holdingItem.GetLifetimeOnDrop(), this.entityId);
+			this.inventory.SetItem(this.inventory.holdingItemIdx, InventoryField.Empty);
+		}
+		if (input.isInputDown[11] && this.inventory.IsHoldingGun())
+		{
+			this.inventory.GetHoldingGun().ReloadGun(data.attackActionData);
+		}
+		if (input.isInputDown[21] && this.inventory.holdingItem is ItemToggle)
+		{
+			((ItemToggle)this.inventory.holdingItem).Toggle(ref held.itemValue);
+			this.inventory.SetItem(this.inventory.holdingItemIdx, held);
+		}
+		if (input.isInputDown[6] || input.isInputUp[6] || input.isInputDown[7])
+		{
+			this.Crouching = !this.Crouching;
+		}
 	}
 
 	public AIDirector.StealthReason StealthReason;

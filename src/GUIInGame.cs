@@ -31,6 +31,7 @@ public class GUIInGame : MonoBehaviour
 		this.gameManager.windowManager.Add(EntitySpawnerWindow.WindowName, new EntitySpawnerWindow(this.gameManager));
 		this.gameManager.windowManager.Add(CraftingWindow2.WindowName, new CraftingWindow2(this.gameManager));
 		this.gameManager.windowManager.Add(EnumNGUIWindow.ScoreBoard.ToString(), new NGuiWindowBase(EnumNGUIWindow.ScoreBoard));
+		this.gameManager.windowManager.Add(EnumNGUIWindow.Map.ToString(), new NGuiWindowBase(EnumNGUIWindow.Map));
 		this.gameManager.windowManager.Add(InventoryWindowController.ControllerName, new InventoryWindowController(this.gameManager));
 		this.gameManager.windowManager.Add(TabbedMenuWindow.InventoryWindowId, new TabbedMenuWindow(this.gameManager));
 		this.wdwMessageView = new ChatMessageQueue(this.gameManager);
@@ -174,9 +175,21 @@ public class GUIInGame : MonoBehaviour
 		{
 			this.gameManager.windowManager.Close(this.windowScoreBoard);
 		}
+		// Inventory, Map and Creative open and close their windows; Chat opens the chat.
+		this.switchWindowOnInput(10, TabbedMenuWindow.InventoryWindowId);
+		this.switchWindowOnInput(12, EnumNGUIWindow.Map.ToString());
+		this.switchWindowOnInput(14, CreativeMenuWindow.WindowName);
+		if (CustomInputs.Instance.isInputDown[13] && !this.gameManager.windowManager.IsModalWindowOpen())
+		{
+			this.gameManager.windowManager.Open(ChatWindow.WindowName, true);
+		}
 		if (!this.gameManager.windowManager.IsModalWindowOpen())
 		{
 			DebugInterface.Instance.CheckAdditionalGameControls(this.gameManager.World);
+			if (this.gameManager.World.GetLocalPlayer() != null)
+			{
+				this.gameManager.World.GetLocalPlayer().CheckControls();
+			}
 		}
 		if (this.lblTooltipInfoText != null)
 		{
@@ -204,6 +217,23 @@ public class GUIInGame : MonoBehaviour
 		else
 		{
 			NGUIWindowManager.Instance.Show(this.NguiVoIPEnabled, false);
+		}
+	}
+
+	// The input's press closes the window when it is open, else opens it as modal when no modal window is open.
+	private void switchWindowOnInput(int _input, string _id)
+	{
+		if (!CustomInputs.Instance.isInputDown[_input])
+		{
+			return;
+		}
+		if (this.gameManager.windowManager.IsWindowOpen(_id))
+		{
+			this.gameManager.windowManager.Close(_id);
+		}
+		else if (!this.gameManager.windowManager.IsModalWindowOpen())
+		{
+			this.gameManager.windowManager.Open(_id, true);
 		}
 	}
 

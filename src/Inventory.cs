@@ -98,6 +98,13 @@ public class Inventory
 		}
 	}
 
+	// Takes _count items from the held stack.
+	public void DecHoldingItem(int _count)
+	{
+		InventoryField held = this.slots[this.holdingItemIdx];
+		this.SetItem(this.holdingItemIdx, (held.count > _count) ? new InventoryField(held.itemValue, held.count - _count) : InventoryField.Empty);
+	}
+
 	public void AddChangeListener(IInventoryChangedListener _listener)
 	{
 		this.listeners.Add(_listener);

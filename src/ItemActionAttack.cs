@@ -22,7 +22,8 @@ public class ItemActionAttack : ItemAction
 	public GunAimingType gunAimingType;
 
 	/// <summary>
-	/// Reads DamageEntity, DamageBlock, GunAimingType and the DamageBonus.&lt;part&gt; keys.
+	/// Reads DamageEntity, DamageBlock, a gun's Magazine_items and Magazine_size, GunAimingType and the
+	/// DamageBonus.&lt;part&gt; keys.
 	/// </summary>
 	public override void ReadFrom(DynamicProperties _properties, string _prefix)
 	{
@@ -36,6 +37,11 @@ public class ItemActionAttack : ItemAction
 		{
 			this.DamageBlock = GameUtils.ParseFloat(values[_prefix + "DamageBlock"]);
 		}
+		if (values.ContainsKey(_prefix + "Magazine_items"))
+		{
+			this.MagazineItemName = values[_prefix + "Magazine_items"];
+			this.BulletsPerMagazine = int.Parse(values[_prefix + "Magazine_size"]);
+		}
 		if (values.ContainsKey(_prefix + "GunAimingType"))
 		{
 			this.gunAimingType = (GunAimingType)Enum.Parse(typeof(GunAimingType), values[_prefix + "GunAimingType"]);
@@ -45,16 +51,23 @@ public class ItemActionAttack : ItemAction
 
 	/// <summary>
 	/// A swing, when pressed: the holder's avatar swings; the entity it would hit now takes DamageEntity,
-	/// else the first block within Range along its look takes DamageBlock.
+	/// else the first block within Range along its look takes DamageBlock. A gun shoots only with a
+	/// round loaded (its meta), which the shot uses.
 	/// </summary>
 	public override void ExecuteAction(ItemActionData _data, bool _bReleased)
 	{
-		if (_bReleased)
+		EntityAlive holder = _data.holder;
+		InventoryField held = holder.inventory.GetItem(holder.inventory.holdingItemIdx);
+		if (_bReleased || (this.MagazineItemName != null && held.itemValue.meta == 0))
 		{
 			return;
 		}
 		base.ExecuteAction(_data, _bReleased);
-		EntityAlive holder = _data.holder;
+		if (this.MagazineItemName != null)
+		{
+			held.itemValue.meta--;
+			holder.inventory.SetItem(holder.inventory.holdingItemIdx, held);
+		}
 		if (holder.emodel != null && holder.emodel.avatarController != null)
 		{
 			holder.emodel.avatarController.StartAnimationAttack();
@@ -77,6 +90,28 @@ public class ItemActionAttack : ItemAction
 				return;
 			}
 		}
+	}
+
+	/// <summary>
+	/// Loads the held gun with rounds of its magazine item from the holder's bag, up to a full magazine.
+	/// </summary>
+	public void ReloadGun(ItemActionData _data)
+	{
+		EntityAlive holder = _data.holder;
+		InventoryField gun = holder.inventory.GetItem(holder.inventory.holdingItemIdx);
+		ItemValue ammo = ItemBase.GetItem(this.MagazineItemName);
+		InventoryField[] slots = holder.bag.GetSlots();
+		for (int i = 0; i < slots.Length && gun.itemValue.meta < this.BulletsPerMagazine; i++)
+		{
+			if (slots[i].itemValue.type == ammo.type && !slots[i].IsEmpty())
+			{
+				int count = Mathf.Min(slots[i].count, this.BulletsPerMagazine - gun.itemValue.meta);
+				gun.itemValue.meta += (byte)count;
+				slots[i] = (slots[i].count > count) ? new InventoryField(slots[i].itemValue, slots[i].count - count) : InventoryField.Empty;
+			}
+		}
+		holder.inventory.SetItem(holder.inventory.holdingItemIdx, gun);
+		holder.world.GetGameManager().ReloadGun(holder.entityId, this.Delay);
 	}
 
 	// A gun's muzzle flash follows its nozzle; no particles are shown here, so none is placed.

@@ -123,6 +123,19 @@ public class ItemBase
 			this.AttackAction = (ItemAction)Activator.CreateInstance(Type.GetType(values["Action0.Class"]));
 			this.AttackAction.ReadFrom(this.Properties, "Action0.");
 		}
+		if (values.ContainsKey("Action1.Class"))
+		{
+			this.UseAction = (ItemAction)Activator.CreateInstance(Type.GetType(values["Action1.Class"]));
+			this.UseAction.ReadFrom(this.Properties, "Action1.");
+		}
+		for (int i = 0; i < (int)EnumArmorTypes.Count; i++)
+		{
+			if (values.ContainsKey("Armor." + (EnumArmorTypes)i))
+			{
+				this.Armor = this.Armor ?? new ArmorClass();
+				this.Armor.Absorbtion[i] = GameUtils.ParseFloat(values["Armor." + (EnumArmorTypes)i]);
+			}
+		}
 		if (values.ContainsKey("EquipSlot"))
 		{
 			this.EquipSlot = (EnumEquipmentSlot)Enum.Parse(typeof(EnumEquipmentSlot), values["EquipSlot"]);

@@ -5,12 +5,12 @@ using UnityEngine;
 /// </summary>
 public class Voxel
 {
-	// What the last ray that hit hit.
-	public static WorldRayHitInfo voxelRayHitInfo = new WorldRayHitInfo();
+	// What the last ray that hit hit: the block, and the one before it along the ray.
+	public static WorldRayHitInfoExt voxelRayHitInfo = new WorldRayHitInfoExt();
 
 	/// <summary>
 	/// Walks the ray block by block up to _distance; the first block that is not air is hit, and voxelRayHitInfo
-	/// holds it and the point where the ray enters it.
+	/// holds it, the point where the ray enters it and the block it enters from.
 	/// </summary>
 	public static bool Raycast(World _world, Ray _ray, float _distance, int _layerMask, float _sphereRadius)
 	{
@@ -27,6 +27,7 @@ public class Voxel
 		float maxY = (d.y != 0f) ? (((d.y > 0f) ? ((float)(pos.y + 1) - o.y) : (o.y - (float)pos.y)) * deltaY) : float.MaxValue;
 		float maxZ = (d.z != 0f) ? (((d.z > 0f) ? ((float)(pos.z + 1) - o.z) : (o.z - (float)pos.z)) * deltaZ) : float.MaxValue;
 		float t = 0f;
+		Vector3i prev = pos;
 		while (t <= _distance)
 		{
 			BlockValue block = _world.GetBlock(pos);
@@ -36,8 +37,11 @@ public class Voxel
 				Voxel.voxelRayHitInfo.hit.blockPos = pos;
 				Voxel.voxelRayHitInfo.hit.blockValue = block;
 				Voxel.voxelRayHitInfo.hit.pos = o + d * t;
+				Voxel.voxelRayHitInfo.blockPosInside = pos;
+				Voxel.voxelRayHitInfo.blockPosOutside = prev;
 				return true;
 			}
+			prev = pos;
 			if (maxX < maxY && maxX < maxZ)
 			{
 				pos.x += stepX;

@@ -36,7 +36,7 @@ public class ConfigTests
 		Assert.Equal(Block.BlockBufferSize + 1, stick.id);
 		Assert.Equal(64, stick.StackNumber);
 		Assert.Same(BlockMaterial.GetMaterial("wood"), stick.MadeOfMaterial);
-		Assert.IsType<ItemActivatable>(ItemBase.list[ItemBase.GetItem("flashlight").type]);
+		Assert.IsType<ItemToggle>(ItemBase.list[ItemBase.GetItem("flashlight").type]);
 
 		MultiBuffClass bleeding = MultiBuffClass.FindClass("bleeding");
 		Assert.Equal(30f, bleeding.FDuration);

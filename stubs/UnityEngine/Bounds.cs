@@ -15,6 +15,13 @@ namespace UnityEngine
 			this.center = _min + this.extents;
 		}
 
+		public bool Contains(Vector3 _point)
+		{
+			Vector3 vmin = this.min;
+			Vector3 vmax = this.max;
+			return vmin.x <= _point.x && _point.x <= vmax.x && vmin.y <= _point.y && _point.y <= vmax.y && vmin.z <= _point.z && _point.z <= vmax.z;
+		}
+
 		// Touching faces count as intersecting.
 		public bool Intersects(Bounds _bounds)
 		{

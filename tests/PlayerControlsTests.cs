@@ -1,0 +1,165 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The local player's controls in a local game (see HudInventoryTests.LocalGame): each by the key
+/// CustomInputs binds to it, pressed on the input stand-in for a frame, with the items of items.xml.
+/// </summary>
+[Collection("Game")]
+public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
+{
+	private HudInventoryTests.LocalGame game;
+
+	public PlayerControlsTests(GameFixture _dedicated, HudInventoryTests.LocalGame _game)
+	{
+		this.game = _game;
+		this.game.Dedicated = _dedicated;
+	}
+
+	private static KeyCode Key(EnumControls _control)
+	{
+		return CustomInputs.Instance.inputKey[Array.IndexOf(CustomInputs.Instance.DescriptionString, _control.ToString())];
+	}
+
+	// The control's key goes down and is held for a frame, then comes up in the next.
+	private static void Press(EnumControls _control)
+	{
+		KeyCode key = Key(_control);
+		Input.keysDown.Add(key);
+		Input.keysHeld.Add(key);
+		PlayerLoop.RunFrame();
+		Input.keysDown.Remove(key);
+		Input.keysHeld.Remove(key);
+		Input.keysUp.Add(key);
+		PlayerLoop.RunFrame();
+		Input.keysUp.Remove(key);
+	}
+
+	// The local player, holding the stack in its first belt slot and looking along +z.
+	private EntityPlayerLocal Hold(string _item, int _count)
+	{
+		EntityPlayerLocal player = this.game.Player;
+		player.inventory.holdingItemIdx = 0;
+		player.inventory.SetItem(0, ItemBase.GetItem(_item), _count);
+		player.SetRotation(Vector3.zero);
+		return player;
+	}
+
+	private static bool IsShowing(EnumNGUIWindow _wdw)
+	{
+		return NGUIWindowManager.Instance.IsShowing(_wdw);
+	}
+
+	[Fact]
+	public void InventoryMapAndCreativeKeysOpenAndCloseTheirWindowsAndChatTakesTheKeys()
+	{
+		GUIWindowManager windows = this.game.GameManager.windowManager;
+		EnumControls[] keys = { EnumControls.Inventory, EnumControls.Map, EnumControls.Creative };
+		EnumNGUIWindow[] opened = { EnumNGUIWindow.InventoryMenu, EnumNGUIWindow.Map, EnumNGUIWindow.CreativeMenu };
+		for (int i = 0; i < keys.Length; i++)
+		{
+			Press(keys[i]);
+			Assert.True(IsShowing(opened[i]));
+			// Another window's key does nothing while this one is open.
+			Press(keys[(i + 1) % keys.Length]);
+			Assert.False(IsShowing(opened[(i + 1) % keys.Length]));
+			Press(keys[i]);
+			Assert.False(IsShowing(opened[i]));
+		}
+
+		// While the chat is open, keys are typed into it.
+		Press(EnumControls.Chat);
+		Assert.True(windows.IsWindowOpen(ChatWindow.WindowName));
+		Press(EnumControls.Inventory);
+		Assert.False(IsShowing(EnumNGUIWindow.InventoryMenu));
+		windows.Close(ChatWindow.WindowName);
+	}
+
+	[Fact]
+	public void MovementKeysWalkTheWayThePlayerFacesAndRunFaster()
+	{
+		EntityPlayerLocal player = this.Hold("club", 1);
+		Vector3 start = player.position;
+		Func<EnumControls, float> walk = delegate(EnumControls _control)
+		{
+			Input.keysHeld.Add(Key(_control));
+			Vector3 from = player.position;
+			ulong end = GameClient.Instance.TotalTicks + 20;
+			this.game.RunFrames(() => GameClient.Instance.TotalTicks >= end);
+			Input.keysHeld.Remove(Key(_control));
+			return (player.position - from).magnitude;
+		};
+		float walked = walk(EnumControls.Forward);
+		Assert.True(player.position.z > start.z + 0.5f && Math.Abs(player.position.x - start.x) < 0.01f);
+		Input.keysHeld.Add(Key(EnumControls.Run));
+		float ran = walk(EnumControls.Right);
+		Input.keysHeld.Remove(Key(EnumControls.Run));
+		Assert.True(player.position.x > start.x + 0.5f && ran > walked * 1.5f);
+	}
+
+	[Fact]
+	public void PrimaryHitsTheLivingEntityInFrontWithTheHeldWeapon()
+	{
+		EntityPlayerLocal player = this.Hold("club", 1);
+		this.game.RunFrames(() => player.inventory.holdingItem.AttackAction.IsReady(player.inventory.holdingItemData.attackActionData));
+		EntityAlive zombie = (EntityAlive)EntityFactory.CreateEntity(EntityClass.FromString("zombie01"), player.position + new Vector3(0f, 0.5f, 1.2f), Vector3.zero);
+		this.game.GameManager.World.SpawnEntityInWorld(zombie, true);
+		int health = zombie.Health;
+		Press(EnumControls.Primary);
+		Assert.Equal(health - 20, zombie.Health);
+		this.game.GameManager.RemoveEntityServer(zombie.entityId);
+	}
+
+	[Fact]
+	public void SecondaryEatsAndDrinksTheHeldFoodIntoThePlayersStats()
+	{
+		EntityPlayerLocal player = this.Hold("meatCooked", 2);
+		player.foodLevel.Value = 50f;
+		Press(EnumControls.Secondary);
+		Assert.Equal(75f, player.foodLevel.Value);
+		Assert.Equal(1, player.inventory.GetItem(0).count);
+		this.Hold("bottledWater", 1);
+		player.waterLevel.Value = 80f;
+		Press(EnumControls.Secondary);
+		Assert.Equal(100f, player.waterLevel.Value);
+		Assert.True(player.inventory.GetItem(0).IsEmpty());
+	}
+
+	[Fact]
+	public void DropThrowsTheHeldStackIntoTheWorld()
+	{
+		EntityPlayerLocal player = this.Hold("smallStone", 7);
+		Press(EnumControls.Drop);
+		Assert.True(player.inventory.GetItem(0).IsEmpty());
+		EntityItem dropped = UnityEngine.Object.FindObjectOfType<EntityItem>();
+		Assert.Equal(new InventoryField(ItemBase.GetItem("smallStone"), 7), dropped.itemStack);
+		this.game.GameManager.RemoveEntityServer(dropped.entityId);
+	}
+
+	[Fact]
+	public void ReloadLoadsTheHeldGunFromTheBagAndEachShotUsesARound()
+	{
+		EntityPlayerLocal player = this.Hold("pistol", 1);
+		player.bag.GetSlots()[4] = new InventoryField(ItemBase.GetItem("bullet"), 15);
+		Press(EnumControls.Primary);
+		Assert.Equal(0, player.inventory.GetItem(0).itemValue.meta);
+		Press(EnumControls.Reload);
+		Assert.Equal(10, player.inventory.GetItem(0).itemValue.meta);
+		Assert.Equal(5, player.bag.GetSlots()[4].count);
+		Press(EnumControls.Primary);
+		Assert.Equal(9, player.inventory.GetItem(0).itemValue.meta);
+		player.bag.GetSlots()[4].Clear();
+	}
+
+	[Fact]
+	public void ToggleFlashlightSwitchesTheHeldFlashlight()
+	{
+		EntityPlayerLocal player = this.Hold("flashlight", 1);
+		ItemBase flashlight = player.inventory.holdingItem;
+		Press(EnumControls.ToggleFlashlight);
+		Assert.True(flashlight.IsActivated(player.inventory.GetItem(0).itemValue));
+		Press(EnumControls.ToggleFlashlight);
+		Assert.False(flashlight.IsActivated(player.inventory.GetItem(0).itemValue));
+	}
+}
