@@ -36,13 +36,16 @@ public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
 		Input.keysUp.Remove(key);
 	}
 
-	// The local player, holding the stack in its first belt slot and looking along +z.
+	// The local player, holding the stack in its first belt slot, ready to attack with it and looking along +z.
 	private EntityPlayerLocal Hold(string _item, int _count)
 	{
 		EntityPlayerLocal player = this.game.Player;
 		player.inventory.holdingItemIdx = 0;
 		player.inventory.SetItem(0, ItemBase.GetItem(_item), _count);
 		player.SetRotation(Vector3.zero);
+		player.Motion = Vector3.zero;
+		ItemAction attack = player.inventory.holdingItem.AttackAction;
+		this.game.RunFrames(() => attack == null || attack.IsReady(player.inventory.holdingItemData.attackActionData));
 		return player;
 	}
 
@@ -77,9 +80,10 @@ public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
 	}
 
 	[Fact]
-	public void MovementKeysWalkTheWayThePlayerFacesAndRunFaster()
+	public void MovementKeysWalkTheWayThePlayerFacesRunFasterAndJump()
 	{
 		EntityPlayerLocal player = this.Hold("club", 1);
+		this.game.RunFrames(() => player.onGround);
 		Vector3 start = player.position;
 		Func<EnumControls, float> walk = delegate(EnumControls _control)
 		{
@@ -88,7 +92,7 @@ public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
 			ulong end = GameClient.Instance.TotalTicks + 20;
 			this.game.RunFrames(() => GameClient.Instance.TotalTicks >= end);
 			Input.keysHeld.Remove(Key(_control));
-			return (player.position - from).magnitude;
+			return new Vector2(player.position.x - from.x, player.position.z - from.z).magnitude;
 		};
 		float walked = walk(EnumControls.Forward);
 		Assert.True(player.position.z > start.z + 0.5f && Math.Abs(player.position.x - start.x) < 0.01f);
@@ -96,13 +100,19 @@ public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
 		float ran = walk(EnumControls.Right);
 		Input.keysHeld.Remove(Key(EnumControls.Run));
 		Assert.True(player.position.x > start.x + 0.5f && ran > walked * 1.5f);
+
+		// A jump lifts it off the ground, and it falls back.
+		float ground = player.position.y;
+		Input.keysHeld.Add(Key(EnumControls.Jump));
+		this.game.RunFrames(() => player.position.y > ground + 0.5f);
+		Input.keysHeld.Remove(Key(EnumControls.Jump));
+		this.game.RunFrames(() => player.onGround && player.position.y == ground);
 	}
 
 	[Fact]
 	public void PrimaryHitsTheLivingEntityInFrontWithTheHeldWeapon()
 	{
 		EntityPlayerLocal player = this.Hold("club", 1);
-		this.game.RunFrames(() => player.inventory.holdingItem.AttackAction.IsReady(player.inventory.holdingItemData.attackActionData));
 		EntityAlive zombie = (EntityAlive)EntityFactory.CreateEntity(EntityClass.FromString("zombie01"), player.position + new Vector3(0f, 0.5f, 1.2f), Vector3.zero);
 		this.game.GameManager.World.SpawnEntityInWorld(zombie, true);
 		int health = zombie.Health;
@@ -161,5 +171,55 @@ public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
 		Assert.True(flashlight.IsActivated(player.inventory.GetItem(0).itemValue));
 		Press(EnumControls.ToggleFlashlight);
 		Assert.False(flashlight.IsActivated(player.inventory.GetItem(0).itemValue));
+	}
+
+
+	// The local player standing on the ground where it started, holding the item and looking down at
+	// the ground in front of it: the place that Secondary puts a block at.
+	private Vector3i LookAtGround(string _item)
+	{
+		EntityPlayerLocal player = this.Hold(_item, 2);
+		player.SetRotation(new Vector3(60f, 0f, 0f));
+		this.game.RunFrames(() => player.onGround);
+		PlayerLoop.RunFrame();
+		Assert.True(player.inventory.holdingItemData.hitInfo.bHitValid);
+		return player.inventory.holdingItemData.hitInfo.blockPosOutside;
+	}
+
+	[Fact]
+	public void SecondaryPlacesTheHeldBlockOnTheFaceLookedAt()
+	{
+		Vector3i pos = this.LookAtGround("cobblestone");
+		Press(EnumControls.Secondary);
+		Assert.Equal(Block.GetBlockValueByName("cobblestone").type, this.game.GameManager.World.GetBlock(pos).type);
+		Assert.Equal(1, this.game.Player.inventory.GetItem(0).count);
+		this.game.GameManager.World.SetBlockRPC(pos, BlockValue.Air);
+	}
+
+	[Fact]
+	public void SecondaryWithTheHammerRepairsTheBlockLookedAt()
+	{
+		World world = this.game.GameManager.World;
+		Vector3i pos = this.LookAtGround("cobblestone");
+		Press(EnumControls.Secondary);
+		this.Hold("club", 1).SetRotation(new Vector3(60f, 0f, 0f));
+		Press(EnumControls.Primary);
+		Assert.Equal(10, world.GetBlock(pos).damage);
+		this.Hold("hammer", 1).SetRotation(new Vector3(60f, 0f, 0f));
+		Press(EnumControls.Secondary);
+		Assert.Equal(0, world.GetBlock(pos).damage);
+		world.SetBlockRPC(pos, BlockValue.Air);
+	}
+
+	[Fact]
+	public void ActivateOpensTheCampfireLookedAtThroughItsRadialMenu()
+	{
+		Vector3i pos = this.LookAtGround("campfire");
+		Press(EnumControls.Secondary);
+		Press(EnumControls.Activate);
+		this.game.RunFrames(() => IsShowing(EnumNGUIWindow.Campfire));
+		Assert.False(IsShowing(EnumNGUIWindow.RadialMenu));
+		this.game.GameManager.windowManager.Close(CampfireWindowController.ControllerName);
+		this.game.GameManager.World.SetBlockRPC(pos, BlockValue.Air);
 	}
 }
