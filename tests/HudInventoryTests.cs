@@ -73,12 +73,6 @@ public class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGame>
 		return NGUIWindowManager.Instance.GetWindow(_wdw);
 	}
 
-	private static ItemValue Item(int _id, string _name, int _stack)
-	{
-		ItemBase.list[_id] = new ItemBase { id = _id, name = _name, StackNumber = _stack };
-		return new ItemValue((uint)_id);
-	}
-
 	[Fact]
 	public void HudShowsTheLocalPlayersStatsBuffsAmmoMarkersAndScores()
 	{
@@ -99,9 +93,8 @@ public class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGame>
 		this.game.RunFrames(() => alerts.childCount == 1);
 
 		// The active item's info: rounds in the held gun and of its ammo in the bag.
-		ItemValue ammo = Item(8150, "testAmmo", 100);
-		ItemValue gun = Item(8151, "testGun", 1);
-		ItemBase.list[gun.type].AttackAction = new ItemActionAttack { MagazineItemName = "testAmmo", BulletsPerMagazine = 10 };
+		ItemValue ammo = ItemBase.GetItem("bullet");
+		ItemValue gun = ItemBase.GetItem("pistol");
 		gun.meta = 7;
 		player.bag.GetSlots()[5] = new InventoryField(ammo, 30);
 		player.inventory.SetItem(0, gun, 1);
@@ -367,15 +360,9 @@ public class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGame>
 		Assert.False(NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.Campfire));
 
 		// The forge melts its input into the mold until the mold's item is cast.
-		BlockMaterial stone = BlockMaterial.GetMaterial("stone");
-		ItemValue ore = Item(8152, "testOre", 10);
-		ItemBase.list[ore.type].Weight = 1;
-		ItemBase.list[ore.type].MadeOfMaterial = stone;
-		ItemValue head = Item(8153, "testHead", 10);
-		ItemBase.list[head.type].Weight = 2;
-		ItemBase.list[head.type].MadeOfMaterial = stone;
-		ItemValue mold = Item(8154, "testMold", 1);
-		ItemBase.list[mold.type].MoldTarget = head;
+		ItemValue ore = ItemBase.GetItem("stoneOre");
+		ItemValue head = ItemBase.GetItem("stoneHead");
+		ItemValue mold = ItemBase.GetItem("moldHead");
 		pos += new Vector3i(2, 0, 0);
 		Chunk chunk = world.ChunkCache.GetChunkSync(0, 0);
 		TileEntityForge forge = new TileEntityForge(chunk);
@@ -425,10 +412,7 @@ public class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGame>
 		this.game.RunFrames(() => buffs.childCount == 1);
 
 		// Worn in its slot, a helmet is the player's equipment and its protection shows.
-		ItemValue helmet = Item(8155, "testHelmet", 1);
-		ItemBase.list[helmet.type].EquipSlot = EnumEquipmentSlot.Head;
-		ItemBase.list[helmet.type].Armor = new ArmorClass();
-		ItemBase.list[helmet.type].Armor.Absorbtion[(int)EnumArmorTypes.Melee] = 0.25f;
+		ItemValue helmet = ItemBase.GetItem("helmet");
 		this.Give(w.Find("Equipment/InvGridHead").GetComponent<NGuiInvGrid>(), 0, helmet, 1);
 		Assert.Equal(helmet, player.equipment.GetSlotItem(EnumEquipmentSlot.Head));
 		Assert.Equal("25", w.Find("lblProtection0_" + (int)EnumArmorTypes.Melee).GetComponent<UILabel>().text);
