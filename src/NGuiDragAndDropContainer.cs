@@ -45,6 +45,13 @@ public class NGuiDragAndDropContainer : MonoBehaviour
 		}
 		if (!this.grid.IsDropEnabled())
 		{
+			// A slot that refuses the stack sends all of it back to the slot it came from.
+			NGuiDragAndDropContainer source = NGuiDragAndDropItemRoot.item.myLastParent.GetComponent<NGuiDragAndDropContainer>();
+			if (source != null && source != this)
+			{
+				UICamera.currentTouchID = -1;
+				source.OnClick();
+			}
 			return;
 		}
 		int num = 0;
