@@ -8,8 +8,9 @@ public enum EnumMapObjectType
 	EntitySpawner,
 	MapMarker,
 	Player,
+	DroppedBackpack,
 	/// <summary>
-	/// Last is 8, one past the final real type.
+	/// Last is 9, one past the final real type.
 	/// </summary>
 	Last
 }

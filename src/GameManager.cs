@@ -1111,7 +1111,10 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		List<EntityPlayer> players = this.World.GetPlayers();
 		for (int i = 0; i < players.Count; i++)
 		{
-			players[i].SpawnPoints.Remove(pos);
+			if (players[i].SpawnPoints.Remove(pos))
+			{
+				this.World.objectsOnMap.Remove(EnumMapObjectType.SleepingBag, players[i].entityId);
+			}
 		}
 	}
 }

@@ -39,17 +39,17 @@ public class MapObject
 
 	public virtual string GetMapIcon()
 	{
-		return string.Empty;
+		return "map_" + this.type.ToString().ToLower();
 	}
 
 	public virtual string GetCompassIcon()
 	{
-		return string.Empty;
+		return this.GetMapIcon();
 	}
 
 	public virtual bool IsOnCompass()
 	{
-		return false;
+		return true;
 	}
 
 	public virtual int GetLayerForMapIcon()
@@ -59,7 +59,7 @@ public class MapObject
 
 	public virtual bool IsMapIconEnabled()
 	{
-		return false;
+		return true;
 	}
 
 	public virtual bool IsMapIconBlinking()

@@ -482,7 +482,7 @@ public abstract class NGuiMapBase : MonoBehaviour, INGuiButtonOnClick
             }
         }
 
-        updateMapObjectList(world.objectsOnMap.GetList(EnumMapObjectType.Backpack));
+        updateMapObjectList(world.objectsOnMap.GetList(EnumMapObjectType.DroppedBackpack));
         updateMapObjectList(world.objectsOnMap.GetList(EnumMapObjectType.SleepingBag));
         updateMapObjectList(world.objectsOnMap.GetList(EnumMapObjectType.MapMarker));
         updateMapObjectList(world.objectsOnMap.GetList(EnumMapObjectType.Backpack));
@@ -639,6 +639,7 @@ public abstract class NGuiMapBase : MonoBehaviour, INGuiButtonOnClick
     public void OnBtnDeleteMapMarker()
     {
         localPlayer.markerPosition = Vector3i.zero;
+        world.objectsOnMap.Remove(EnumMapObjectType.MapMarker, localPlayer.entityId);
     }
     public void OnBtnAddMapMarker()
     {
@@ -649,6 +650,7 @@ public abstract class NGuiMapBase : MonoBehaviour, INGuiButtonOnClick
     	
 		// Converts the stored click position, not the current mouse, into a block position.
 		localPlayer.markerPosition = World.worldToBlockPos(screenPosToWorldPos(mluMapMarkerPos));
+        world.objectsOnMap.Add(new MapObjectMarker(localPlayer.markerPosition.ToVector3(), localPlayer.entityId));
         if (btnAddMapMarker)
             btnAddMapMarker.gameObject.SetActive(false);
     }

@@ -47,6 +47,7 @@ public class SpawnBedBlock : DirectionalSiblingBlock
         {
             ((EntityPlayer)_ea).SpawnPoints.Set(new List<Vector3i>() { _blockPos });
             ((EntityPlayer)_ea).selectedSpawnPointKey = _ea.EntityId;
+            _world.GetGameManager().World.objectsOnMap.Add(new MapObject(EnumMapObjectType.SleepingBag, _blockPos.ToVector3(), _ea.EntityId, null, false));
             BlockValue sibling = SiblingBlockValue;
             sibling.Rotation = _blockValue.Rotation;
             _world.SetBlockRPC(_clrIdx, _blockPos + GetSiblingOffset(_blockValue.Rotation), sibling);

@@ -102,6 +102,10 @@ public class World : GameWorld
 		{
 			this.playerEntities.Add(_entity.entityId, (EntityPlayer)_entity);
 			((EntityPlayer)_entity).ChunkObserver = this.m_ChunkManager.AddChunkObserver(_entity.entityId);
+			if (!(_entity is EntityPlayerLocal))
+			{
+				this.objectsOnMap.Add(new MapObject(EnumMapObjectType.Player, _entity.position, _entity.entityId, _entity, false));
+			}
 		}
 		if (this.trackingManager != null)
 		{
@@ -166,6 +170,7 @@ public class World : GameWorld
 		if (entity is EntityPlayer)
 		{
 			this.playerEntities.Remove(_entityId);
+			this.objectsOnMap.Remove(EnumMapObjectType.Player, _entityId);
 		}
 	}
 

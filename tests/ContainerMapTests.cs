@@ -48,4 +48,51 @@ public class ContainerMapTests : IClassFixture<HudInventoryTests.LocalGame>
 		Assert.Equal(ItemValue.None, player.equipment.GetSlotItem(EnumEquipmentSlot.Head));
 		Assert.Null(UnityEngine.Object.FindObjectOfType<EntityItem>());
 	}
+
+	// The sprite names that the compass shows.
+	private static string[] CompassIcons()
+	{
+		UISprite[] sprites = Window(EnumNGUIWindow.PanelCompass).Find("Markers").GetComponentsInChildren<UISprite>();
+		return Array.ConvertAll(sprites, _s => _s.spriteName);
+	}
+
+	// The compass shows another player while it plays, a backpack while it lies and the marker set on the map.
+	[Fact]
+	public void TheCompassShowsOtherPlayersBackpacksAndTheMapMarker()
+	{
+		ConnectionManager cm = ConnectionManager.Instance;
+		NetworkPlayer np = new NetworkPlayer(7015);
+		cm.networkView.RPC("RPC_PlayerLogin", RPCMode.Server, cm.networkView.viewID, np, "Visitor", "id-Visitor", "token", "Alpha 9.0", "Alpha 9.0");
+		int clientId = -1;
+		foreach (ClientInfo info in cm.GetConnectedClients())
+		{
+			clientId = info.networkPlayer == np ? info.clientId : clientId;
+		}
+		this.game.GameManager.RequestToSpawnPlayer(clientId, "Visitor", "playerMale", string.Empty, 8);
+		this.game.RunFrames(() => Array.IndexOf(CompassIcons(), "map_player") >= 0);
+		cm.SendMessage("OnPlayerDisconnected", np);
+		this.game.RunFrames(() => Array.IndexOf(CompassIcons(), "map_player") < 0);
+
+		World world = this.game.GameManager.World;
+		this.game.GameManager.ChunkProvider.GetChunk(0, 0);
+		Vector3i pos = world.ChunkCache.GetChunkSync(0, 0).GetWorldPos() + new Vector3i(5, 120, 5);
+		world.SetBlockRPC(pos, Block.GetBlockValueByName("backpack"));
+		this.game.RunFrames(() => Array.IndexOf(CompassIcons(), "map_backpack") >= 0);
+		world.SetBlockRPC(pos, BlockValue.Air);
+		this.game.RunFrames(() => Array.IndexOf(CompassIcons(), "map_backpack") < 0);
+
+		// A right click on the map shows the button that sets the marker there.
+		NGUIWindowManager.Instance.Open(EnumNGUIWindow.Map);
+		Transform map = Window(EnumNGUIWindow.Map);
+		UICamera.currentTouchID = -2;
+		map.SendMessage("OnClick");
+		Transform button = map.Find("PanelOverlay/btnAddMapMarker");
+		Assert.True(button.gameObject.activeSelf);
+		UICamera.currentTouchID = -1;
+		button.SendMessage("OnClick");
+		NGUIWindowManager.Instance.Close(EnumNGUIWindow.Map);
+		this.game.RunFrames(() => Array.IndexOf(CompassIcons(), "map_waypoint") >= 0);
+		map.GetComponent<NGuiMapBase>().OnBtnDeleteMapMarker();
+		this.game.RunFrames(() => Array.IndexOf(CompassIcons(), "map_waypoint") < 0);
+	}
 }

@@ -139,7 +139,9 @@ public static class Program
 		{
 			Program.Child(overlay, label, typeof(UILabel));
 		}
-		Program.Child(overlay, "btnAddMapMarker");
+		UIButtonMessage addMarker = Program.Child(overlay, "btnAddMapMarker", typeof(UIButtonMessage)).GetComponent<UIButtonMessage>();
+		addMarker.target = w;
+		addMarker.functionName = "OnBtnAddMapMarker";
 		data.transformSpritesParent = Program.Child(w, "Sprites").transform;
 		data.spriteSelected = Program.Child(w, "SpriteSelected", typeof(UISprite)).transform;
 		data.btnZoomIn = Program.Child(w, "btnZoomIn", typeof(NGuiButtonOnClickHandler)).transform;
