@@ -12,6 +12,8 @@ public class BlockBase2 : Block
 			SecureTileEntity2 tileEntity = new SecureTileEntity2(_chunk);
 			tileEntity.localChunkPos = World.toBlock(_blockPos);
 			tileEntity.SetContainerSize(new Vector2i(BlockConstants.InventorySlotsBackpack / BlockConstants.InventoryRowsBackpack, BlockConstants.InventoryRowsBackpack));
+			tileEntity.bPlayerStorage = true;
+			tileEntity.bTouched = true;
 			_chunk.AddTileEntity(tileEntity);
 		}
 	}

@@ -1044,6 +1044,14 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 			return;
 		}
 		this.lockedTileEntities[pos] = _entityIdThatOpenedIt;
+		// The first opening fills a loot container from its loot list.
+		TileEntityLootContainer loot = ((_lootEntityId == Entity2.InvalidId) ? this.World.GetTileEntity(pos) : this.World.GetTileEntity(_lootEntityId)) as TileEntityLootContainer;
+		if (loot != null && !loot.bTouched)
+		{
+			LootContainer.lootList[loot.lootListIndex].SpawnItems(loot.items, this.World.GetRand());
+			loot.bTouched = true;
+			loot.SetModified();
+		}
 		this.GetRPCNetworkView().RPC("RPC_TEAccessClient", RPCMode.All, _x, _y, _z, _lootEntityId, _entityIdThatOpenedIt);
 	}
 

@@ -33,6 +33,24 @@ public class LootContainer
 	}
 
 	/// <summary>
+	/// Fills the slots with minCount to maxCount stacks, each of an entry drawn at random and kept with its
+	/// probability (a bounded number of draws).
+	/// </summary>
+	public void SpawnItems(InventoryField[] _items, System.Random _rand)
+	{
+		int count = System.Math.Min(_rand.Next(this.minCount, this.maxCount + 1), _items.Length);
+		int slot = 0;
+		for (int i = 0; i < count * 20 && slot < count && this.items.Count > 0; i++)
+		{
+			LootContainer.LootEntry entry = this.items[_rand.Next(this.items.Count)];
+			if (_rand.NextDouble() < entry.prob)
+			{
+				_items[slot++] = new InventoryField(entry.item, _rand.Next(entry.minCount, entry.maxCount + 1));
+			}
+		}
+	}
+
+	/// <summary>
 	/// An item the container may hold: between minCount and maxCount of it, with probability prob.
 	/// </summary>
 	public class LootEntry

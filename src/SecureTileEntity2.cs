@@ -1,25 +1,16 @@
 using System.Collections.Generic;
 using System.IO;
 
-// A container of items (its size and loot list from the block) with a lock: its owner, a password, and the users
+// A loot container (its size and loot list from the block) with a lock: its owner, a password, and the users
 // the password has let in. Every change goes through setModified, so the chunk saves it.
-public class SecureTileEntity2 : TileEntitySecure, ISecureTileEntity
+public class SecureTileEntity2 : TileEntityLootContainer, ISecureTileEntity
 {
 	private const int VER = 1;
-
-	public ushort lootListIndex;
-
-	// Whether a player has opened it, and whether one had before the last opening.
-	public bool bTouched;
-
-	public bool bWasTouched;
 
 	// A player's own storage rather than loot.
 	public bool bPlayerStorage;
 
 	private Vector2i containerSize;
-
-	private InventoryField[] items = new InventoryField[0];
 
 	private bool isLocked;
 
@@ -45,14 +36,9 @@ public class SecureTileEntity2 : TileEntitySecure, ISecureTileEntity
 		this.setModified();
 	}
 
-	public Vector2i GetContainerSize()
+	public override Vector2i GetContainerSize()
 	{
 		return this.containerSize;
-	}
-
-	public InventoryField[] GetItems()
-	{
-		return this.items;
 	}
 
 	public void SetEmpty()
@@ -92,7 +78,7 @@ public class SecureTileEntity2 : TileEntitySecure, ISecureTileEntity
 		return this.ownerId;
 	}
 
-	public new bool IsUserAllowed(string _steamID)
+	public bool IsUserAllowed(string _steamID)
 	{
 		return this.allowedUsers.Contains(_steamID) || _steamID == this.ownerId;
 	}
@@ -139,14 +125,7 @@ public class SecureTileEntity2 : TileEntitySecure, ISecureTileEntity
 	{
 		base.read(_br);
 		_br.ReadInt32();
-		this.lootListIndex = _br.ReadUInt16();
 		this.containerSize = new Vector2i(_br.ReadInt32(), _br.ReadInt32());
-		this.items = new InventoryField[this.containerSize.x * this.containerSize.y];
-		for (int i = 0; i < this.items.Length; i++)
-		{
-			this.items[i].Read(_br);
-		}
-		this.bTouched = _br.ReadBoolean();
 		this.bPlayerStorage = _br.ReadBoolean();
 		this.isLocked = _br.ReadBoolean();
 		this.ownerId = _br.ReadString();
@@ -163,14 +142,8 @@ public class SecureTileEntity2 : TileEntitySecure, ISecureTileEntity
 	{
 		base.write(_bw);
 		_bw.Write(SecureTileEntity2.VER);
-		_bw.Write(this.lootListIndex);
 		_bw.Write(this.containerSize.x);
 		_bw.Write(this.containerSize.y);
-		for (int i = 0; i < this.items.Length; i++)
-		{
-			this.items[i].Write(_bw);
-		}
-		_bw.Write(this.bTouched);
 		_bw.Write(this.bPlayerStorage);
 		_bw.Write(this.isLocked);
 		_bw.Write(this.ownerId);

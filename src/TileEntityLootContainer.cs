@@ -29,7 +29,7 @@ public class TileEntityLootContainer : TileEntity
 		return TileEntityType.Loot;
 	}
 
-	public Vector2i GetContainerSize()
+	public virtual Vector2i GetContainerSize()
 	{
 		return LootContainer.lootList[this.lootListIndex].size;
 	}

@@ -95,4 +95,73 @@ public class ContainerMapTests : IClassFixture<HudInventoryTests.LocalGame>
 		map.GetComponent<NGuiMapBase>().OnBtnDeleteMapMarker();
 		this.game.RunFrames(() => Array.IndexOf(CompassIcons(), "map_waypoint") < 0);
 	}
+
+	// Runs the block's activation command as the player does: the activate key held opens the radial menu on the
+	// block, the command's button is hovered and the key let go.
+	private void Activate(Vector3i _pos, int _command)
+	{
+		World world = this.game.GameManager.World;
+		KeyCode key = CustomInputs.Instance.inputKey[8];
+		Input.keysHeld.Add(key);
+		CustomInputs.Instance.isInput[8] = true;
+		NGUIWindowManager.Instance.Open(EnumNGUIWindow.RadialMenu);
+		NGuiRadialContextMenu menu = NGuiRadialContextMenu.Instance;
+		menu.SetCurrentBlockData(world, _pos, 0, world.GetBlock(_pos), this.game.Player);
+		Transform button = Array.Find(menu.menuItem, _b => _b.GetComponent<NGuiRadialButton>().CommandIndex == _command);
+		this.game.RunFrames(() => button.gameObject.activeSelf);
+		button.SendMessage("OnHover", true);
+		Input.keysHeld.Remove(key);
+		CustomInputs.Instance.isInput[8] = false;
+		PlayerLoop.RunFrame();
+	}
+
+	// A chest in the world: locked by another with a password, the keypad lets in who types it; searched, it
+	// shows the loot of its loot list, and what is taken stays out of it.
+	[Fact]
+	public void ALockedChestLetsInByItsKeypadAndShowsItsLoot()
+	{
+		World world = this.game.GameManager.World;
+		this.game.GameManager.ChunkProvider.GetChunk(0, 0);
+		Vector3i pos = world.ChunkCache.GetChunkSync(0, 0).GetWorldPos() + new Vector3i(7, 120, 7);
+		world.SetBlockRPC(pos, Block.GetBlockValueByName("lockedChest"));
+		SecureTileEntity2 chest = (SecureTileEntity2)world.GetTileEntity(pos);
+		bool changed;
+		chest.SetOwner("id-Other");
+		chest.CheckPassword("1234", "id-Other", out changed);
+		chest.SetLocked(true);
+		try
+		{
+			Transform keypad = Window(EnumNGUIWindow.Keypad);
+			foreach (string typed in new string[] { "4321", "1234" })
+			{
+				this.Activate(pos, 3);
+				Assert.True(NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.Keypad));
+				keypad.Find("edtPassword").GetComponent<UIInput>().text = typed;
+				keypad.Find("btnOk").SendMessage("OnClick");
+				Assert.False(NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.Keypad));
+				Assert.Equal(typed == "1234", chest.IsUserAllowed(SingletonMonoBehaviour<Authenticator>.Instance.GetPlayerId(this.game.Player.EntityName)));
+			}
+
+			this.Activate(pos, 0);
+			this.game.RunFrames(() => NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.LootContainer));
+			Transform loot = Window(EnumNGUIWindow.LootContainer).Find("InvGridLootContainer");
+			InventoryField first = chest.items[0];
+			Assert.Contains(LootContainer.lootList[0].items, _e => _e.item.Equals(first.itemValue));
+			Assert.Equal(first, loot.GetComponent<NGuiInvGrid>().GetItemStack()[0]);
+			Input.keysHeld.Add(KeyCode.LeftShift);
+			UICamera.currentTouchID = -1;
+			NGuiDragAndDropContainer.GetDragAndDropItem(Slot(loot, 0)).SendMessage("OnPress", true);
+			Input.keysHeld.Remove(KeyCode.LeftShift);
+			Assert.True(chest.items[0].IsEmpty());
+			this.game.GameManager.windowManager.Close(LootContainerWindow.WindowName);
+			this.Activate(pos, 0);
+			this.game.RunFrames(() => NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.LootContainer));
+			Assert.True(loot.GetComponent<NGuiInvGrid>().GetItemStack()[0].IsEmpty());
+			this.game.GameManager.windowManager.Close(LootContainerWindow.WindowName);
+		}
+		finally
+		{
+			world.SetBlockRPC(pos, BlockValue.Air);
+		}
+	}
 }

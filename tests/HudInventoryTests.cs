@@ -226,6 +226,8 @@ public class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGame>
 		te.items = new InventoryField[12];
 		te.items[0] = new InventoryField(ItemBase.GetItem("smallStone"), 5);
 		te.items[1] = new InventoryField(ItemBase.GetItem("stick"), 3);
+		// Searched before, so its loot list does not fill it again.
+		te.bTouched = true;
 		chunk.AddTileEntity(te);
 
 		// Opening it asks the server for its lock; the window searches it for its open time first.

@@ -700,6 +700,10 @@ public static class Program
 		Program.Child(w, "Sprite", typeof(UISprite));
 		Program.Child(Program.Child(w, "Title").transform, "UILabel", typeof(UILabel));
 		Program.Child(w, "UILabelTimeLeft", typeof(UILabel));
+		w = Program.Window(_windows, _root, EnumNGUIWindow.Keypad, null);
+		Program.Child(w, "edtPassword", typeof(UIInput));
+		Program.Button(w, "btnOk");
+		w.gameObject.AddComponent<NGuiKeypad>();
 
 		w = Program.Window(_windows, _root, EnumNGUIWindow.CreativeMenu, null);
 		NGuiInvGridCreativeMenu creative = Program.Grid<NGuiInvGridCreativeMenu>(w, "InvGridItems", 5, 4, slot, item);
