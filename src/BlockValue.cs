@@ -158,7 +158,7 @@ public struct BlockValue
 	public uint rawData;
 
 	// A decal drawn on one face of the block, with its texture; the 32 bits above are all taken, so a decal is
-	// carried beside them and not kept where only the raw data is stored (chunks, packages).
+	// carried beside them: the chunk keeps it apart, packages carry only the raw data.
 	public bool decal;
 
 	public byte decalTextureIdx;

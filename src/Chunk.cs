@@ -78,6 +78,9 @@ public class Chunk : IChunk, IMemoryPoolableObject
 
 	private Dictionary<Vector3i, TileEntity> tileEntities = new Dictionary<Vector3i, TileEntity>();
 
+	// The blocks with a decal, which their 32 bits don't hold, index x + z * 16 + y * 256.
+	private Dictionary<int, BlockValue> decals = new Dictionary<int, BlockValue>();
+
 	private List<EntityBlockCreationData> blockEntities = new List<EntityBlockCreationData>();
 
 	private List<EntitySpawner> entitySpawners = new List<EntitySpawner>();
@@ -120,6 +123,7 @@ public class Chunk : IChunk, IMemoryPoolableObject
 		System.Array.Clear(this.terrainHeights, 0, this.terrainHeights.Length);
 		this.ResetBiomeIntensity(AtmosphereBlend.Default);
 		this.tileEntities.Clear();
+		this.decals.Clear();
 		this.blockEntities.Clear();
 		this.entitySpawners.Clear();
 		this.NeedsRegeneration = false;
@@ -145,7 +149,7 @@ public class Chunk : IChunk, IMemoryPoolableObject
 		{
 			return BlockValue.Air;
 		}
-		return this.layers[_y].GetAt(_x & 15, _z & 15);
+		return this.GetBlock((_x & 15) + (_z & 15) * 16, _y);
 	}
 
 	public BlockValue GetBlock(int _offs, int _y)
@@ -154,7 +158,13 @@ public class Chunk : IChunk, IMemoryPoolableObject
 		{
 			return BlockValue.Air;
 		}
-		return this.layers[_y].GetAt(_offs);
+		BlockValue bv = this.layers[_y].GetAt(_offs);
+		BlockValue decal;
+		if (this.decals.Count > 0 && this.decals.TryGetValue(_offs + _y * 256, out decal) && decal.rawData == bv.rawData)
+		{
+			return decal;
+		}
+		return bv;
 	}
 
 	public void SetBlockRaw(int _x, int _y, int _z, BlockValue _blockValue)
@@ -169,6 +179,14 @@ public class Chunk : IChunk, IMemoryPoolableObject
 		}
 		this.layers[_y].SetAt(_x, _z, _blockValue.rawData);
 		int offs = ChunkCoordinates.ToLocalIndex(_x, _z);
+		if (_blockValue.decal)
+		{
+			this.decals[offs + _y * 256] = _blockValue;
+		}
+		else
+		{
+			this.decals.Remove(offs + _y * 256);
+		}
 		if (_blockValue.type != 0 && _y > this.heights[offs])
 		{
 			this.heights[offs] = (byte)_y;
@@ -503,6 +521,14 @@ public class Chunk : IChunk, IMemoryPoolableObject
 			_bw.Write((int)te.GetTileEntityType());
 			te.write(_bw);
 		}
+		_bw.Write(this.decals.Count);
+		foreach (KeyValuePair<int, BlockValue> decal in this.decals)
+		{
+			_bw.Write(decal.Key);
+			_bw.Write(decal.Value.rawData);
+			_bw.Write(decal.Value.decalTextureIdx);
+			_bw.Write((byte)decal.Value.decalBlockFace);
+		}
 	}
 
 	public void load(BinaryReader _br, uint _version)
@@ -540,6 +566,17 @@ public class Chunk : IChunk, IMemoryPoolableObject
 			TileEntity te = TileEntity.Instantiate((TileEntityType)_br.ReadInt32(), this);
 			te.read(_br);
 			this.tileEntities[te.localChunkPos] = te;
+		}
+		this.decals.Clear();
+		count = _br.ReadInt32();
+		for (int i = 0; i < count; i++)
+		{
+			int idx = _br.ReadInt32();
+			BlockValue decal = new BlockValue(_br.ReadUInt32());
+			decal.decal = true;
+			decal.decalTextureIdx = _br.ReadByte();
+			decal.decalBlockFace = (BlockFace)_br.ReadByte();
+			this.decals[idx] = decal;
 		}
 		this.isModified = false;
 	}

@@ -164,4 +164,33 @@ public class ContainerMapTests : IClassFixture<HudInventoryTests.LocalGame>
 			world.SetBlockRPC(pos, BlockValue.Air);
 		}
 	}
+
+	// A decal set in the decal window stays on its block, and the saved chunk reads it back.
+	[Fact]
+	public void ADecalStaysInItsChunkAndIsSavedWithIt()
+	{
+		World world = this.game.GameManager.World;
+		this.game.GameManager.ChunkProvider.GetChunk(0, 0);
+		Vector3i pos = world.ChunkCache.GetChunkSync(0, 0).GetWorldPos() + new Vector3i(9, 121, 9);
+		world.SetBlockRPC(pos, Block.GetBlockValueByName("cobblestone"));
+		GUIWindowManager wm = this.game.GameManager.windowManager;
+		DecalEditWindow window = (DecalEditWindow)wm.GetWindow(DecalEditWindow.DecalWindowName);
+		window.SetBlock(pos, BlockFace.North);
+		wm.Open(window, false);
+		GUI.clicked = " Decal on";
+		PlayerLoop.RunFrame();
+		GUI.clicked = "Ok";
+		PlayerLoop.RunFrame();
+		Assert.True(world.GetBlock(pos).decal);
+		Assert.Equal(BlockFace.North, world.GetBlock(pos).decalBlockFace);
+		this.game.GameManager.SaveWorld();
+		World saved = new World();
+		ChunkProviderDisc provider = new ChunkProviderDisc(new WorldFileHeader(), GamePrefs.GetString(EnumGamePrefs.GameWorld), GamePrefs.GetString(EnumGamePrefs.GameName));
+		saved.Init(null, provider, null, null, false);
+		provider.GetChunk(0, 0);
+		Assert.True(saved.GetBlock(pos).decal);
+		Assert.Equal(BlockFace.North, saved.GetBlock(pos).decalBlockFace);
+		world.SetBlockRPC(pos, BlockValue.Air);
+		Assert.False(world.GetBlock(pos).decal);
+	}
 }
