@@ -27,6 +27,16 @@ public class ContainerMapTests : IClassFixture<HudInventoryTests.LocalGame>
 		return _grid.Find("GridPanel/UIGrid").GetChild(_idx);
 	}
 
+	// Sets the block in chunk 0, 0 (loaded for it) at the place given.
+	private Vector3i Place(string _name, Vector3i _local)
+	{
+		World world = this.game.GameManager.World;
+		this.game.GameManager.ChunkProvider.GetChunk(0, 0);
+		Vector3i pos = world.ChunkCache.GetChunkSync(0, 0).GetWorldPos() + _local;
+		world.SetBlockRPC(pos, Block.GetBlockValueByName(_name));
+		return pos;
+	}
+
 	// A stone dropped on the head slot, which takes no stone, goes back to the bag's slot when the window closes.
 	[Fact]
 	public void ARefusedStackGoesBackWhereItCameFrom()
@@ -74,9 +84,7 @@ public class ContainerMapTests : IClassFixture<HudInventoryTests.LocalGame>
 		this.game.RunFrames(() => Array.IndexOf(CompassIcons(), "map_player") < 0);
 
 		World world = this.game.GameManager.World;
-		this.game.GameManager.ChunkProvider.GetChunk(0, 0);
-		Vector3i pos = world.ChunkCache.GetChunkSync(0, 0).GetWorldPos() + new Vector3i(5, 120, 5);
-		world.SetBlockRPC(pos, Block.GetBlockValueByName("backpack"));
+		Vector3i pos = this.Place("backpack", new Vector3i(5, 120, 5));
 		this.game.RunFrames(() => Array.IndexOf(CompassIcons(), "map_backpack") >= 0);
 		world.SetBlockRPC(pos, BlockValue.Air);
 		this.game.RunFrames(() => Array.IndexOf(CompassIcons(), "map_backpack") < 0);
@@ -121,9 +129,7 @@ public class ContainerMapTests : IClassFixture<HudInventoryTests.LocalGame>
 	public void ALockedChestLetsInByItsKeypadAndShowsItsLoot()
 	{
 		World world = this.game.GameManager.World;
-		this.game.GameManager.ChunkProvider.GetChunk(0, 0);
-		Vector3i pos = world.ChunkCache.GetChunkSync(0, 0).GetWorldPos() + new Vector3i(7, 120, 7);
-		world.SetBlockRPC(pos, Block.GetBlockValueByName("lockedChest"));
+		Vector3i pos = this.Place("lockedChest", new Vector3i(7, 120, 7));
 		SecureTileEntity2 chest = (SecureTileEntity2)world.GetTileEntity(pos);
 		bool changed;
 		chest.SetOwner("id-Other");
@@ -170,9 +176,7 @@ public class ContainerMapTests : IClassFixture<HudInventoryTests.LocalGame>
 	public void ADecalStaysInItsChunkAndIsSavedWithIt()
 	{
 		World world = this.game.GameManager.World;
-		this.game.GameManager.ChunkProvider.GetChunk(0, 0);
-		Vector3i pos = world.ChunkCache.GetChunkSync(0, 0).GetWorldPos() + new Vector3i(9, 121, 9);
-		world.SetBlockRPC(pos, Block.GetBlockValueByName("cobblestone"));
+		Vector3i pos = this.Place("cobblestone", new Vector3i(9, 121, 9));
 		GUIWindowManager wm = this.game.GameManager.windowManager;
 		DecalEditWindow window = (DecalEditWindow)wm.GetWindow(DecalEditWindow.DecalWindowName);
 		window.SetBlock(pos, BlockFace.North);
