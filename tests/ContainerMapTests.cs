@@ -197,4 +197,19 @@ public class ContainerMapTests : IClassFixture<HudInventoryTests.LocalGame>
 		world.SetBlockRPC(pos, BlockValue.Air);
 		Assert.False(world.GetBlock(pos).decal);
 	}
+
+	// A source of water that has nowhere to flow settles into still water, which flows again when a neighbour
+	// changes.
+	[Fact]
+	public void WaterSettlesIntoItsStillBlock()
+	{
+		World world = this.game.GameManager.World;
+		Vector3i pos = this.Place("water", new Vector3i(11, 1, 11));
+		int still = Block.GetBlockValueByName("waterStatic").type;
+		this.game.RunFrames(() => world.GetBlock(pos).type == still);
+		world.SetBlockRPC(pos + new Vector3i(0, 1, 0), Block.GetBlockValueByName("cobblestone"));
+		Assert.Equal(Block.GetBlockValueByName("water").type, world.GetBlock(pos).type);
+		world.SetBlockRPC(pos + new Vector3i(0, 1, 0), BlockValue.Air);
+		world.SetBlockRPC(pos, BlockValue.Air);
+	}
 }
