@@ -171,6 +171,7 @@ public class World : GameWorld
 		{
 			this.playerEntities.Remove(_entityId);
 			this.objectsOnMap.Remove(EnumMapObjectType.Player, _entityId);
+			this.m_ChunkManager.RemoveChunkObserver(((EntityPlayer)entity).ChunkObserver);
 		}
 	}
 
