@@ -100,7 +100,10 @@ public class EntityPlayerLocal : EntityPlayer
 			BlockValue bv = held.itemValue.ToBlockValue();
 			if (data.hitInfo.bHitValid && Block.BlocksById[bv.type].CanPlaceAt(this.world, 0, data.hitInfo.blockPosOutside, bv))
 			{
+				// The block says what it places (GetPickupResult) and takes the player who placed it (OnPlayerStep).
+				bv = Block.BlocksById[bv.type].GetPickupResult(this.world, 0, data.hitInfo.blockPosOutside, bv, this);
 				this.world.SetBlockRPC(data.hitInfo.blockPosOutside, bv);
+				Block.BlocksById[bv.type].OnPlayerStep(this.world, 0, data.hitInfo.blockPosOutside, bv, this);
 				this.inventory.DecHoldingItem(1);
 			}
 		}

@@ -27,13 +27,18 @@ public class ContainerMapTests : IClassFixture<HudInventoryTests.LocalGame>
 		return _grid.Find("GridPanel/UIGrid").GetChild(_idx);
 	}
 
-	// Sets the block in chunk 0, 0 (loaded for it) at the place given.
+	// Chunk 0, 0, loaded for the test.
+	private Chunk Chunk00()
+	{
+		this.game.GameManager.ChunkProvider.GetChunk(0, 0);
+		return this.game.GameManager.World.ChunkCache.GetChunkSync(0, 0);
+	}
+
+	// Sets the block in chunk 0, 0 at the place given.
 	private Vector3i Place(string _name, Vector3i _local)
 	{
-		World world = this.game.GameManager.World;
-		this.game.GameManager.ChunkProvider.GetChunk(0, 0);
-		Vector3i pos = world.ChunkCache.GetChunkSync(0, 0).GetWorldPos() + _local;
-		world.SetBlockRPC(pos, Block.GetBlockValueByName(_name));
+		Vector3i pos = this.Chunk00().GetWorldPos() + _local;
+		this.game.GameManager.World.SetBlockRPC(pos, Block.GetBlockValueByName(_name));
 		return pos;
 	}
 
@@ -66,9 +71,10 @@ public class ContainerMapTests : IClassFixture<HudInventoryTests.LocalGame>
 		return Array.ConvertAll(sprites, _s => _s.spriteName);
 	}
 
-	// The compass shows another player while it plays, a backpack while it lies and the marker set on the map.
+	// The compass shows another player while it plays, a backpack while it lies, the player's bed and the marker
+	// set on the map.
 	[Fact]
-	public void TheCompassShowsOtherPlayersBackpacksAndTheMapMarker()
+	public void TheCompassShowsOtherPlayersBackpacksBedsAndTheMapMarker()
 	{
 		ConnectionManager cm = ConnectionManager.Instance;
 		NetworkPlayer np = new NetworkPlayer(7015);
@@ -89,6 +95,16 @@ public class ContainerMapTests : IClassFixture<HudInventoryTests.LocalGame>
 		world.SetBlockRPC(pos, BlockValue.Air);
 		this.game.RunFrames(() => Array.IndexOf(CompassIcons(), "map_backpack") < 0);
 
+		// A bed the player places is its sleeping bag on the map until it is broken.
+		EntityPlayerLocal player = this.game.Player;
+		Vector3i bed = this.LookDown();
+		player.inventory.SetItem(0, ItemBase.GetItem("bed"), 1);
+		player.inventory.holdingItemIdx = 0;
+		PlayerControlsTests.Press(EnumControls.Secondary);
+		this.game.RunFrames(() => Array.IndexOf(CompassIcons(), "map_sleepingbag") >= 0);
+		world.SetBlockRPC(bed, BlockValue.Air);
+		this.game.RunFrames(() => Array.IndexOf(CompassIcons(), "map_sleepingbag") < 0);
+
 		// A right click on the map shows the button that sets the marker there.
 		NGUIWindowManager.Instance.Open(EnumNGUIWindow.Map);
 		Transform map = Window(EnumNGUIWindow.Map);
@@ -104,51 +120,81 @@ public class ContainerMapTests : IClassFixture<HudInventoryTests.LocalGame>
 		this.game.RunFrames(() => Array.IndexOf(CompassIcons(), "map_waypoint") < 0);
 	}
 
-	// Runs the block's activation command as the player does: the activate key held opens the radial menu on the
-	// block, the command's button is hovered and the key let go.
-	private void Activate(Vector3i _pos, int _command)
+	// The local player, on the ground in the middle of chunk 0, 0, looks down at the ground before it; the place
+	// next to the face it looks at.
+	private Vector3i LookDown()
 	{
-		World world = this.game.GameManager.World;
-		KeyCode key = CustomInputs.Instance.inputKey[8];
+		EntityPlayerLocal player = this.game.Player;
+		Chunk chunk = this.Chunk00();
+		player.SetPosition(chunk.GetWorldPos().ToVector3() + new Vector3(8.5f, chunk.GetHeight(8, 8) + 1, 8.5f));
+		player.SetRotation(new Vector3(50f, 0f, 0f));
+		PlayerLoop.RunFrame();
+		Assert.True(player.inventory.holdingItemData.hitInfo.bHitValid);
+		return player.inventory.holdingItemData.hitInfo.blockPosOutside;
+	}
+
+	// Runs the looked-at block's activation command as the player does: the Activate key held opens the radial
+	// menu, the command's button is hovered and the key let go.
+	private void Activate(int _command)
+	{
+		KeyCode key = PlayerControlsTests.Key(EnumControls.Activate);
+		Input.keysDown.Add(key);
 		Input.keysHeld.Add(key);
-		CustomInputs.Instance.isInput[8] = true;
-		NGUIWindowManager.Instance.Open(EnumNGUIWindow.RadialMenu);
+		PlayerLoop.RunFrame();
+		Input.keysDown.Remove(key);
 		NGuiRadialContextMenu menu = NGuiRadialContextMenu.Instance;
-		menu.SetCurrentBlockData(world, _pos, 0, world.GetBlock(_pos), this.game.Player);
 		Transform button = Array.Find(menu.menuItem, _b => _b.GetComponent<NGuiRadialButton>().CommandIndex == _command);
 		this.game.RunFrames(() => button.gameObject.activeSelf);
 		button.SendMessage("OnHover", true);
 		Input.keysHeld.Remove(key);
-		CustomInputs.Instance.isInput[8] = false;
-		PlayerLoop.RunFrame();
+		this.game.RunFrames(() => !NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.RadialMenu));
 	}
 
-	// A chest in the world: locked by another with a password, the keypad lets in who types it; searched, it
-	// shows the loot of its loot list, and what is taken stays out of it.
+	// Types the password into the keypad, which the keypad command opens, and clicks its Ok.
+	private void TypeOnKeypad(string _password)
+	{
+		this.Activate(3);
+		Transform keypad = Window(EnumNGUIWindow.Keypad);
+		Assert.True(keypad.gameObject.activeSelf);
+		keypad.Find("edtPassword").GetComponent<UIInput>().text = _password;
+		keypad.Find("btnOk").SendMessage("OnClick");
+		Assert.False(keypad.gameObject.activeSelf);
+	}
+
+	// A chest the player places is its own storage, whose password its keypad sets. A chest of the world,
+	// locked by another, lets in by its keypad who types the password; searched, it shows the loot of its loot
+	// list, and what is taken stays out of it.
 	[Fact]
-	public void ALockedChestLetsInByItsKeypadAndShowsItsLoot()
+	public void LockedChestsLetInByTheirKeypadAndShowTheirLoot()
 	{
 		World world = this.game.GameManager.World;
-		Vector3i pos = this.Place("lockedChest", new Vector3i(7, 120, 7));
+		EntityPlayerLocal player = this.game.Player;
+		string playerId = SingletonMonoBehaviour<Authenticator>.Instance.GetPlayerId(player.EntityName);
+		Vector3i pos = this.LookDown();
+		player.inventory.SetItem(0, ItemBase.GetItem("lockedChest"), 1);
+		player.inventory.holdingItemIdx = 0;
+		PlayerControlsTests.Press(EnumControls.Secondary);
 		SecureTileEntity2 chest = (SecureTileEntity2)world.GetTileEntity(pos);
-		bool changed;
-		chest.SetOwner("id-Other");
-		chest.CheckPassword("1234", "id-Other", out changed);
-		chest.SetLocked(true);
 		try
 		{
-			Transform keypad = Window(EnumNGUIWindow.Keypad);
+			Assert.True(chest.IsOwner(playerId) && chest.bPlayerStorage);
+			this.TypeOnKeypad("1234");
+			Assert.True(chest.HasPassword());
+			world.SetBlockRPC(pos, BlockValue.Air);
+
+			// A chest of the world there, another's, locked with a password.
+			world.SetBlockRPC(pos, Block.GetBlockValueByName("lockedChest"));
+			chest = (SecureTileEntity2)world.GetTileEntity(pos);
+			bool changed;
+			chest.SetOwner("id-Other");
+			chest.CheckPassword("1234", "id-Other", out changed);
+			chest.SetLocked(true);
 			foreach (string typed in new string[] { "4321", "1234" })
 			{
-				this.Activate(pos, 3);
-				Assert.True(NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.Keypad));
-				keypad.Find("edtPassword").GetComponent<UIInput>().text = typed;
-				keypad.Find("btnOk").SendMessage("OnClick");
-				Assert.False(NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.Keypad));
-				Assert.Equal(typed == "1234", chest.IsUserAllowed(SingletonMonoBehaviour<Authenticator>.Instance.GetPlayerId(this.game.Player.EntityName)));
+				this.TypeOnKeypad(typed);
+				Assert.Equal(typed == "1234", chest.IsUserAllowed(playerId));
 			}
-
-			this.Activate(pos, 0);
+			this.Activate(0);
 			this.game.RunFrames(() => NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.LootContainer));
 			Transform loot = Window(EnumNGUIWindow.LootContainer).Find("InvGridLootContainer");
 			InventoryField first = chest.items[0];
@@ -160,7 +206,7 @@ public class ContainerMapTests : IClassFixture<HudInventoryTests.LocalGame>
 			Input.keysHeld.Remove(KeyCode.LeftShift);
 			Assert.True(chest.items[0].IsEmpty());
 			this.game.GameManager.windowManager.Close(LootContainerWindow.WindowName);
-			this.Activate(pos, 0);
+			this.Activate(0);
 			this.game.RunFrames(() => NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.LootContainer));
 			Assert.True(loot.GetComponent<NGuiInvGrid>().GetItemStack()[0].IsEmpty());
 			this.game.GameManager.windowManager.Close(LootContainerWindow.WindowName);

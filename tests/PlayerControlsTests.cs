@@ -17,13 +17,13 @@ public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
 		this.game.Dedicated = _dedicated;
 	}
 
-	private static KeyCode Key(EnumControls _control)
+	internal static KeyCode Key(EnumControls _control)
 	{
 		return CustomInputs.Instance.inputKey[Array.IndexOf(CustomInputs.Instance.DescriptionString, _control.ToString())];
 	}
 
 	// The control's key goes down and is held for a frame, then comes up in the next.
-	private static void Press(EnumControls _control)
+	internal static void Press(EnumControls _control)
 	{
 		KeyCode key = Key(_control);
 		Input.keysDown.Add(key);
