@@ -49,19 +49,18 @@ public class ContainerMapTests : IClassFixture<HudInventoryTests.LocalGame>
 		EntityPlayerLocal player = this.game.Player;
 		ItemValue stone = ItemBase.GetItem("smallStone");
 		player.bag.GetSlots()[4] = new InventoryField(stone, 7);
-		GUIWindowManager windows = this.game.GameManager.windowManager;
-		windows.Open(TabbedMenuWindow.InventoryWindowId, false);
+		PlayerControlsTests.Press(EnumControls.Inventory);
 		Window(EnumNGUIWindow.InventoryMenu).Find("btnCharacter").SendMessage("OnClick");
 		Transform bag = Window(EnumNGUIWindow.Bag).Find("InvGridBag");
 		bag.GetComponent<NGuiInvGrid>().UpdateContent();
 		UICamera.currentTouchID = -1;
 		NGuiDragAndDropContainer.GetDragAndDropItem(Slot(bag, 4)).SendMessage("OnPress", true);
 		Slot(Window(EnumNGUIWindow.Character).Find("Equipment/InvGridHead"), 0).SendMessage("OnClick");
-		windows.Close(TabbedMenuWindow.InventoryWindowId);
-		PlayerLoop.RunFrame();
+		PlayerControlsTests.Press(EnumControls.Inventory);
 		Assert.Equal(new InventoryField(stone, 7), player.bag.GetSlots()[4]);
 		Assert.Equal(ItemValue.None, player.equipment.GetSlotItem(EnumEquipmentSlot.Head));
 		Assert.Null(UnityEngine.Object.FindObjectOfType<EntityItem>());
+		player.bag.GetSlots()[4].Clear();
 	}
 
 	// The sprite names that the compass shows.
