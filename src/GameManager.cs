@@ -1105,6 +1105,14 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 			return;
 		}
 		this.lockedTileEntities[pos] = _entityIdThatOpenedIt;
+		// The first opening fills a loot container from its loot list.
+		TileEntityLootContainer loot = ((_lootEntityId == Entity2.InvalidId) ? this.World.GetTileEntity(pos) : this.World.GetTileEntity(_lootEntityId)) as TileEntityLootContainer;
+		if (loot != null && !loot.bTouched)
+		{
+			LootContainer.lootList[loot.lootListIndex].SpawnItems(loot.items, this.World.GetRand());
+			loot.bTouched = true;
+			loot.SetModified();
+		}
 		this.GetRPCNetworkView().RPC("RPC_TEAccessClient", RPCMode.All, _x, _y, _z, _lootEntityId, _entityIdThatOpenedIt);
 	}
 
@@ -1172,7 +1180,10 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		List<EntityPlayer> players = this.World.GetPlayers();
 		for (int i = 0; i < players.Count; i++)
 		{
-			players[i].SpawnPoints.Remove(pos);
+			if (players[i].SpawnPoints.Remove(pos))
+			{
+				this.World.objectsOnMap.Remove(EnumMapObjectType.SleepingBag, players[i].entityId);
+			}
 		}
 	}
 }

@@ -108,10 +108,11 @@ public partial class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGa
 
 		// The compass: a marker for the waypoint.
 		Transform markers = Window(EnumNGUIWindow.PanelCompass).Find("Markers");
+		int others = markers.childCount;
 		this.game.GameManager.World.objectsOnMap.Add(new MapObjectMarker(player.position + new Vector3(10f, 0f, 0f), 1L));
-		this.game.RunFrames(() => markers.childCount == 1);
+		this.game.RunFrames(() => markers.childCount == others + 1);
 		this.game.GameManager.World.objectsOnMap.Remove(EnumMapObjectType.MapMarker, 1);
-		this.game.RunFrames(() => markers.childCount == 0);
+		this.game.RunFrames(() => markers.childCount == others);
 
 		// The score list: a row for the player while it is open.
 		player.AddScore(0, 3, 0, 0);
@@ -219,6 +220,8 @@ public partial class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGa
 		te.items = new InventoryField[12];
 		te.items[0] = new InventoryField(ItemBase.GetItem("smallStone"), 5);
 		te.items[1] = new InventoryField(ItemBase.GetItem("stick"), 3);
+		// Searched before, so its loot list does not fill it again.
+		te.bTouched = true;
 		chunk.AddTileEntity(te);
 
 		// Opening it asks the server for its lock; the window searches it for its open time first.

@@ -69,7 +69,8 @@ public partial class ClientMenuTests
 		GameManager gm = this.WaitForGame();
 		this.Frames(2);
 		player = gm.World.GetLocalPlayer();
-		Assert.Equal(new Vector3(20f, 70f, 30f), player.position);
+		// Where it was saved, less what it fell since (it stood in the air).
+		Assert.True((player.position - new Vector3(20f, 70f, 30f)).magnitude < 0.5f);
 		Assert.Equal(7, player.inventory.GetItem(2).count);
 		Assert.Equal(ItemBase.GetItem("stick"), player.bag.GetSlots()[4].itemValue);
 		Assert.Equal(42f, player.Stats.Health.Value);
