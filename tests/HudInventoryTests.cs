@@ -107,11 +107,15 @@ public partial class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGa
 		this.game.RunFrames(() => !info.GetComponent<UIPanel>().enabled);
 
 		// The compass: a marker for the waypoint.
+		// It shows once no tooltip is due, with the markers of what is on the map already.
 		Transform markers = Window(EnumNGUIWindow.PanelCompass).Find("Markers");
+		this.game.RunFrames(() => markers.gameObject.activeInHierarchy);
+		PlayerLoop.RunFrame();
 		int others = markers.childCount;
-		this.game.GameManager.World.objectsOnMap.Add(new MapObjectMarker(player.position + new Vector3(10f, 0f, 0f), 1L));
+		// Keyed apart from the marker that the player's map sets (its key is the player's id).
+		this.game.GameManager.World.objectsOnMap.Add(new MapObjectMarker(player.position + new Vector3(10f, 0f, 0f), -1L));
 		this.game.RunFrames(() => markers.childCount == others + 1);
-		this.game.GameManager.World.objectsOnMap.Remove(EnumMapObjectType.MapMarker, 1);
+		this.game.GameManager.World.objectsOnMap.Remove(EnumMapObjectType.MapMarker, -1);
 		this.game.RunFrames(() => markers.childCount == others);
 
 		// The score list: a row for the player while it is open.
