@@ -24,12 +24,14 @@ public class ZombieSpawnTests : IClassFixture<HudInventoryTests.LocalGame>
 		get { return this.game.GameManager.World; }
 	}
 
-	// Runs the game 20 times as fast until the condition holds; the ground of the player's chunks loaded first.
+	// Runs the game 20 times as fast until the condition holds; the ground of the player's chunks loaded first, and
+	// at least one frame, so that the chunks a player left in the test before are dropped.
 	private void run(Func<bool> _until)
 	{
 		Time.timeScale = 20f;
 		try
 		{
+			PlayerLoop.RunFrame();
 			this.game.RunFrames(() => this.world.GetChunkFromWorldPos(this.game.Player.GetBlockPosition()) != null && _until());
 		}
 		finally
@@ -143,7 +145,8 @@ public class ZombieSpawnTests : IClassFixture<HudInventoryTests.LocalGame>
 			Assert.Empty(this.all<Zombie>(z => !z.IsHordeZombie));
 			player.SetPosition(spawner + new Vector3(6f, 0f, 0f));
 			this.run(() => this.all<Zombie>(z => !z.IsHordeZombie).Count >= esClass.totalPerWaveMin);
-			List<Zombie> wave = this.all<Zombie>(z => !z.IsHordeZombie && flat(z.position, spawner) <= 4f);
+			// Spawned within its box of 8 blocks (a spawn point's block less than 6 from its middle).
+			List<Zombie> wave = this.all<Zombie>(z => !z.IsHordeZombie && flat(z.position, spawner) <= 6f);
 			Assert.InRange(wave.Count, esClass.totalPerWaveMin, esClass.totalAlive);
 			Assert.Equal(wave.Count, this.all<Zombie>(z => !z.IsHordeZombie).Count);
 		}
