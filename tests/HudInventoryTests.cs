@@ -19,10 +19,14 @@ public partial class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGa
 
 		public GameManager GameManager;
 
+		// The dedicated game's saves; the local game is a new one in saves of its own.
+		private string dedicatedSaves = GamePrefs.GetString(EnumGamePrefs.SaveGameFolder);
+
 		public LocalGame()
 		{
 			// The dedicated server stops and the process is a client's, as a new one would be.
 			Network.Disconnect();
+			GamePrefs.Set(EnumGamePrefs.SaveGameFolder, Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
 			GameManager.IsDedicatedServer = false;
 			GamePrefs.Set(EnumGamePrefs.DedicatedServer, false);
 			PlayerLoop.LoadScene(Program.SceneClient);
@@ -50,6 +54,7 @@ public partial class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGa
 		{
 			GamePrefs.Set(EnumGamePrefs.DedicatedServer, true);
 			Network.Disconnect();
+			GamePrefs.Set(EnumGamePrefs.SaveGameFolder, this.dedicatedSaves);
 			PlayerLoop.LoadScene(Program.SceneDedicated);
 			GameManager gm = null;
 			this.RunFrames(() => (gm = UnityEngine.Object.FindObjectOfType<GameManager>()) != null && gm.World != null);
