@@ -58,18 +58,22 @@ public class GameClient
         timeScale = Time.timeScale;
         long nowMillis = this.GetMillis();
         long deltaMillis = nowMillis - lastMillis;
-        // Time in hundredths of a second: 2 s gives 200, and nowSeconds 0.2.
-        long syncTime = this.GetMicros() * 100L / 1000000L;
+        // Time in milliseconds, as GetMillis gives it: 2 s gives 2000, and nowSeconds 2.
+        long syncTime = this.GetMicros() * 1000L / 1000000L;
         double nowSeconds = (double)syncTime / 1000.0;
-        // A jump of over one second, or time going backward, resyncs so this update adds no
-        // elapsed time.
+        // A jump of over one second, or time going backward (a level load), resyncs so this update
+        // adds no elapsed time and the next adjustment measures from here.
         if (deltaMillis > 1000L)
         {
             lastTimeSeconds = nowSeconds;
+            lastSyncTime = syncTime;
+            millisSinceSync = 0L;
         }
         else if (deltaMillis < 0L)
         {
             lastTimeSeconds = nowSeconds;
+            lastSyncTime = syncTime;
+            millisSinceSync = 0L;
         }
         else
         {

@@ -8,6 +8,9 @@ public class RegionFileAccessMultipleChunks : RegionFileAccessAbstract
 
 	private const int cTableSize = cChunksPerSide * cChunksPerSide * 8;
 
+	// Every region manager of the process shares the lock, as two may read and write one folder (a save and smoothworld's).
+	private static readonly object fileLock = new object();
+
 	private static string regionFile(string _dir, int _chunkX, int _chunkZ)
 	{
 		return _dir + "/r." + (_chunkX >> 5) + "." + (_chunkZ >> 5) + RegionFileManager.cChunkFileExt;
@@ -24,7 +27,7 @@ public class RegionFileAccessMultipleChunks : RegionFileAccessAbstract
 		{
 			return;
 		}
-		lock (this)
+		lock (RegionFileAccessMultipleChunks.fileLock)
 		{
 			foreach (string path in Directory.GetFiles(_dir, "r.*" + RegionFileManager.cChunkFileExt))
 			{
@@ -54,7 +57,7 @@ public class RegionFileAccessMultipleChunks : RegionFileAccessAbstract
 	// A chunk that outgrew its old place is appended to the file; one that fits is written over it.
 	public void Write(string _dir, int _chunkX, int _chunkZ, byte[] _data, int _length)
 	{
-		lock (this)
+		lock (RegionFileAccessMultipleChunks.fileLock)
 		{
 			using (FileStream fs = new FileStream(RegionFileAccessMultipleChunks.regionFile(_dir, _chunkX, _chunkZ), FileMode.OpenOrCreate, FileAccess.ReadWrite))
 			{
@@ -83,7 +86,7 @@ public class RegionFileAccessMultipleChunks : RegionFileAccessAbstract
 	public override Stream GetInputStream(string _dir, int _chunkX, int _chunkZ)
 	{
 		string path = RegionFileAccessMultipleChunks.regionFile(_dir, _chunkX, _chunkZ);
-		lock (this)
+		lock (RegionFileAccessMultipleChunks.fileLock)
 		{
 			if (!File.Exists(path))
 			{
@@ -107,7 +110,7 @@ public class RegionFileAccessMultipleChunks : RegionFileAccessAbstract
 	public override void Remove(string _dir, int _chunkX, int _chunkZ)
 	{
 		string path = RegionFileAccessMultipleChunks.regionFile(_dir, _chunkX, _chunkZ);
-		lock (this)
+		lock (RegionFileAccessMultipleChunks.fileLock)
 		{
 			if (!File.Exists(path))
 			{

@@ -132,8 +132,8 @@ public partial class ClientMenuTests : IClassFixture<ClientMenuTests.DedicatedGa
 
 	private void Wait(float _seconds)
 	{
-		DateTime end = DateTime.Now.AddSeconds(_seconds);
-		while (DateTime.Now < end)
+		float end = Time.time + _seconds;
+		while (Time.time < end)
 		{
 			PlayerLoop.RunFrame();
 		}
@@ -160,8 +160,8 @@ public partial class ClientMenuTests : IClassFixture<ClientMenuTests.DedicatedGa
 	private GameManager WaitForGame()
 	{
 		GameManager gm = null;
-		DateTime end = DateTime.Now.AddSeconds(20);
-		while ((gm == null || gm.World == null) && DateTime.Now < end)
+		DateTime start = DateTime.Now;
+		for (int i = 0; (gm == null || gm.World == null) && GameFixture.KeepWaiting(i, start); i++)
 		{
 			PlayerLoop.RunFrame();
 			gm = (GameManager)UnityEngine.Object.FindObjectOfType(typeof(GameManager));

@@ -14,8 +14,21 @@ public class GameFixture
 	public GameManager GameManager;
 	public string SaveFolder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
+	/// <summary>
+	/// A wait gives up only once it has run this many frames (100 s of the game's time, as each frame is
+	/// 20 ms of it) and half a minute has passed, which the game's few real-time clocks (a tooltip's) need.
+	/// </summary>
+	public const int MaxFrames = 5000;
+
+	public static bool KeepWaiting(int _frames, DateTime _start)
+	{
+		return _frames < GameFixture.MaxFrames || DateTime.Now < _start.AddSeconds(30);
+	}
+
 	public GameFixture()
 	{
+		// The game's time moves on by a fixed step a frame, so that the game does as much in a test's frames however busy the machine is.
+		Time.captureFramerate = 50;
 		Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(this.SaveFolder, "PlayerPrefs.txt"));
 		GamePrefs.Set(EnumGamePrefs.DedicatedServer, true);
 		GamePrefs.Set(EnumGamePrefs.SaveGameFolder, this.SaveFolder);
@@ -33,12 +46,12 @@ public class GameFixture
 	}
 
 	/// <summary>
-	/// Runs frames of the engine's loop until the condition holds, at most ten seconds.
+	/// Runs frames of the engine's loop until the condition holds, or until KeepWaiting says no more.
 	/// </summary>
 	public void RunFrames(Action _eachFrame, Func<bool> _until)
 	{
-		DateTime end = DateTime.Now.AddSeconds(10);
-		while (!_until() && DateTime.Now < end)
+		DateTime start = DateTime.Now;
+		for (int i = 0; !_until() && GameFixture.KeepWaiting(i, start); i++)
 		{
 			PlayerLoop.RunFrame();
 			if (_eachFrame != null)

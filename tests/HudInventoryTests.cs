@@ -42,8 +42,8 @@ public partial class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGa
 
 		public void RunFrames(Func<bool> _until)
 		{
-			DateTime end = DateTime.Now.AddSeconds(10);
-			while (!_until() && DateTime.Now < end)
+			DateTime start = DateTime.Now;
+			for (int i = 0; !_until() && GameFixture.KeepWaiting(i, start); i++)
 			{
 				PlayerLoop.RunFrame();
 			}

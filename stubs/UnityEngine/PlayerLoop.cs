@@ -264,7 +264,8 @@ namespace UnityEngine
 		public static void RunFrame()
 		{
 			float real = Time.realtimeSinceStartup;
-			Time.deltaTime = (PlayerLoop.lastReal == 0f ? 0.016f : real - PlayerLoop.lastReal) * Time.timeScale;
+			float elapsed = Time.captureFramerate > 0 ? 1f / Time.captureFramerate : (PlayerLoop.lastReal == 0f ? 0.016f : real - PlayerLoop.lastReal);
+			Time.deltaTime = elapsed * Time.timeScale;
 			PlayerLoop.lastReal = real;
 			Time.frameStart += Time.deltaTime;
 			Time.frameCount++;

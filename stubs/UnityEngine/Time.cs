@@ -1,4 +1,4 @@
-// Stand-in for the engine: frame time on a real clock.
+// Stand-in for the engine: frame time on a real clock, or a fixed step a frame in capture mode.
 using System.Diagnostics;
 
 namespace UnityEngine
@@ -13,6 +13,12 @@ namespace UnityEngine
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount;
+
+		/// <summary>
+		/// The engine's capture mode: when set, each frame moves the game's time on by 1/captureFramerate
+		/// of a second, however long the frame really took.
+		/// </summary>
+		public static int captureFramerate;
 
 		public static float time
 		{
