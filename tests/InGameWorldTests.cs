@@ -327,11 +327,13 @@ public class InGameWorldTests
 		FieldInfo zoom = typeof(NGuiMapBase).GetField("zoomScale", BindingFlags.Instance | BindingFlags.NonPublic);
 		try
 		{
-			// The compass panel with the minimap shows once the game runs; the map is centred on the player.
-			this.game.RunFrames(null, () => map.gameObject.activeInHierarchy && (Vector2)middle.GetValue(map) == new Vector2(200, -300));
+			// The compass panel with the minimap shows once the game runs; the map is centred on the player, where
+			// the ground it stands on has put it.
+			this.game.RunFrames(null, () => map.gameObject.activeInHierarchy && (Vector2)middle.GetValue(map) == new Vector2(player.position.x, player.position.z));
 			player.SetPosition(new Vector3(250, 62, -320));
 			this.frames(1);
-			Assert.Equal(new Vector2(250, -320), (Vector2)middle.GetValue(map));
+			Assert.Equal(new Vector2(player.position.x, player.position.z), (Vector2)middle.GetValue(map));
+			Assert.True((player.position - new Vector3(250, 62, -320)).magnitude < 0.5f);
 			Assert.Equal(0.1f, (float)zoom.GetValue(map), 3);
 			player.Crouching = true;
 			this.game.RunFrames(null, () => (float)zoom.GetValue(map) < 0.095f);
