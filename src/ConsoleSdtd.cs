@@ -96,10 +96,14 @@ public class ConsoleSdtd : GuiWindow
 
     private void addMessage(LogEntry message)
     {
-        logMessages.Add(message);
-        if (logMessages.Count > 300)
+        // Lines come from every thread (the log callback is the threaded one), and the window reads them on the main one.
+        lock (this.logMessages)
         {
-            logMessages.RemoveAt(0);
+            logMessages.Add(message);
+            if (logMessages.Count > 300)
+            {
+                logMessages.RemoveAt(0);
+            }
         }
 
         if (telnetServer != null)
@@ -125,7 +129,12 @@ public class ConsoleSdtd : GuiWindow
             GUILayout.Width((float)screenWidth),
             GUILayout.Height((float)screenHeight)
         });
-        foreach (LogEntry current in this.logMessages)
+        LogEntry[] entries;
+        lock (this.logMessages)
+        {
+            entries = this.logMessages.ToArray();
+        }
+        foreach (LogEntry current in entries)
         {
             switch (current.Type)
             {
@@ -230,7 +239,10 @@ public class ConsoleSdtd : GuiWindow
 
     public void ClearLogEntries()
     {
-        this.logMessages.Clear();
+        lock (this.logMessages)
+        {
+            this.logMessages.Clear();
+        }
     }
 
     public void ShowHelp()

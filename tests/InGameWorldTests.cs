@@ -38,12 +38,7 @@ public class InGameWorldTests
 	// The lines the console window shows.
 	private List<string> consoleLog()
 	{
-		List<string> texts = new List<string>();
-		foreach (object entry in (System.Collections.IEnumerable)typeof(ConsoleSdtd).GetField("logMessages", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(this.game.GameManager.m_GUIConsole))
-		{
-			texts.Add((string)entry.GetType().GetField("Text").GetValue(entry));
-		}
-		return texts;
+		return LoginRoundTests.ConsoleLines(this.game.GameManager.m_GUIConsole);
 	}
 
 	private void frames(int _count)

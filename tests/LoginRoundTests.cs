@@ -50,9 +50,14 @@ public class LoginRoundTests : IClassFixture<LoginRoundTests.HostedGame>
 	internal static List<string> ConsoleLines(ConsoleSdtd _console)
 	{
 		List<string> lines = new List<string>();
-		foreach (object entry in (IEnumerable)typeof(ConsoleSdtd).GetField("logMessages", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_console))
+		// Other threads add lines as they log; the console takes them under this lock.
+		IEnumerable entries = (IEnumerable)typeof(ConsoleSdtd).GetField("logMessages", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(_console);
+		lock (entries)
 		{
-			lines.Add((string)entry.GetType().GetField("Text").GetValue(entry));
+			foreach (object entry in entries)
+			{
+				lines.Add((string)entry.GetType().GetField("Text").GetValue(entry));
+			}
 		}
 		return lines;
 	}
