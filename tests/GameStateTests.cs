@@ -78,4 +78,26 @@ public class GameStateTests
 			this.Restart("GameModeSurvivalMP", 0, 0);
 		}
 	}
+
+	/// <summary>
+	/// The game's clock ticks 20 times a second of the game's time, and so it does again once the level is
+	/// loaded anew and the level's time starts from 0.
+	/// </summary>
+	[Fact]
+	public void TheClockTicksTwentyTimesASecondAlsoAfterTheLevelIsLoadedAgain()
+	{
+		for (int load = 0; load < 2; load++)
+		{
+			ulong start = GameClient.Instance.TotalTicks;
+			for (int i = 0; i < 100; i++)
+			{
+				PlayerLoop.RunFrame();
+			}
+			Assert.InRange(GameClient.Instance.TotalTicks - start, 39UL, 41UL);
+			Network.Disconnect();
+			PlayerLoop.LoadScene(Program.SceneDedicated);
+			this.game.GameManager = null;
+			this.game.RunFrames(() => this.game.GameManager = Object.FindObjectOfType<GameManager>(), () => this.game.GameManager != null && this.game.GameManager.World != null);
+		}
+	}
 }

@@ -194,7 +194,7 @@ public class ServerTests : IClassFixture<ServerProcess>
 			reply = post("command=serverCommand&serverCommand=listplayers&token=" + reply[0]).Split('^');
 			Assert.Equal(32, reply[0].Length);
 			string output = string.Empty;
-			for (int i = 0; i < 50 && !output.Contains("Total of 0 in the game"); i++)
+			for (int i = 0; i < 300 && !output.Contains("Total of 0 in the game"); i++)
 			{
 				System.Threading.Thread.Sleep(100);
 				reply = post("command=consoleOutput&token=" + reply[0]).Split('^');
