@@ -79,7 +79,9 @@ public class EntityAlive : Entity2
 	}
 
 	/// <summary>
-	/// Its health goes to 0 and its model dies: the avatar plays the death, a ragdoll falls.
+	/// Its health goes to 0 and its model dies: the avatar plays the death, a ragdoll falls. A kill by a
+	/// player counts on the server for that player (a zombie or a player killed), a player's death for
+	/// the player, and the local player leaves what the game's DropOnDeath names.
 	/// </summary>
 	public void Kill(DamageResponse _dmResponse)
 	{
@@ -87,6 +89,19 @@ public class EntityAlive : Entity2
 		if (this.emodel != null)
 		{
 			this.emodel.OnDeath(_dmResponse, this.world.ChunkClusters[0]);
+		}
+		EntityPlayer killer = (_dmResponse.Source != null) ? this.world.GetEntity(_dmResponse.Source.GetEntityId()) as EntityPlayer : null;
+		if (killer != null && killer != this)
+		{
+			this.world.GetGameManager().GetRPCNetworkView().RPC("RPC_AddScoreServer", RPCMode.Server, killer.entityId, EntityClass.list[this.entityClass].bIsEnemyEntity ? 1 : 0, (this is EntityPlayer) ? 1 : 0, 0);
+		}
+		if (this is EntityPlayer)
+		{
+			this.AddScore(1, 0, 0, 0);
+		}
+		if (this is EntityPlayerLocal)
+		{
+			((EntityPlayerLocal)this).DropOnDeath();
 		}
 	}
 

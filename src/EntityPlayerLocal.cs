@@ -146,8 +146,45 @@ public class EntityPlayerLocal : EntityPlayer
 		return this.droppedBackpackPosition;
 	}
 
+	// The map shows the dropped backpack while it lies.
 	public void SetDroppedBackpackPosition(Vector3i _pos)
 	{
 		this.droppedBackpackPosition = _pos;
+		this.world.objectsOnMap.Remove(EnumMapObjectType.DroppedBackpack, this.entityId);
+		if (!_pos.Equals(Vector3i.zero))
+		{
+			this.world.objectsOnMap.Add(new MapObject(EnumMapObjectType.DroppedBackpack, _pos.ToVector3(), this.entityId, null, false));
+		}
+	}
+
+	/// <summary>
+	/// At the player's death the items that the game's DropOnDeath names (0 all, 1 the belt, 2 the bag, 3 all to be
+	/// deleted) leave it: they go into a backpack block where it died, its dropped backpack; deleted ones are gone.
+	/// </summary>
+	public void DropOnDeath()
+	{
+		int mode = GamePrefs.GetInt(EnumGamePrefs.DropOnDeath);
+		System.Collections.Generic.List<InventoryField> items = new System.Collections.Generic.List<InventoryField>();
+		for (int i = 0; mode != 2 && i < this.inventory.GetItemCount(); i++)
+		{
+			items.Add(this.inventory.GetItem(i));
+			this.inventory.SetItem(i, InventoryField.Empty);
+		}
+		InventoryField[] slots = this.bag.GetSlots();
+		for (int i = 0; mode != 1 && i < slots.Length; i++)
+		{
+			items.Add(slots[i]);
+			slots[i] = InventoryField.Empty;
+		}
+		if (mode == 3)
+		{
+			return;
+		}
+		Vector3i pos = this.GetBlockPosition();
+		this.world.SetBlockRPC(pos, Block.GetBlockValueByName("backpack"));
+		SecureTileEntity2 backpack = (SecureTileEntity2)this.world.GetTileEntity(pos);
+		items.CopyTo(backpack.GetItems());
+		backpack.SetModified();
+		this.SetDroppedBackpackPosition(pos);
 	}
 }

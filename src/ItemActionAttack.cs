@@ -50,9 +50,9 @@ public class ItemActionAttack : ItemAction
 	}
 
 	/// <summary>
-	/// A swing, when pressed: the holder's avatar swings; the entity it would hit now takes DamageEntity,
-	/// else the first block within Range along its look takes DamageBlock. A gun shoots only with a
-	/// round loaded (its meta), which the shot uses.
+	/// A swing, when pressed: the holder's avatar swings; the entity it would hit now takes DamageEntity
+	/// and the action's buffs, else the first block within Range along its look takes DamageBlock. A gun
+	/// shoots only with a round loaded (its meta), which the shot uses.
 	/// </summary>
 	public override void ExecuteAction(ItemActionData _data, bool _bReleased)
 	{
@@ -76,6 +76,7 @@ public class ItemActionAttack : ItemAction
 		if (target != null)
 		{
 			target.DamageEntity(new HitDamageSource(EnumDamageSourceType.Melee, holder.entityId, (target.position - holder.position).normalized), (int)this.DamageEntity);
+			this.ExecuteBuffActions(holder.entityId, target);
 			return;
 		}
 		Vector3 eyes = holder.getHeadPosition();

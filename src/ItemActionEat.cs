@@ -35,8 +35,8 @@ public class ItemActionEat : ItemAction
 	}
 
 	/// <summary>
-	/// Eaten, when pressed: the gains are added to the holder's stats, up to each one's maximum, and one
-	/// item of the held stack is used up.
+	/// Eaten, when pressed: the gains are added to the holder's stats, up to each one's maximum, the holder
+	/// gets the action's buffs, and one item of the held stack is used up.
 	/// </summary>
 	public override void ExecuteAction(ItemActionData _data, bool _bReleased)
 	{
@@ -55,6 +55,7 @@ public class ItemActionEat : ItemAction
 			ItemActionEat.add(((EntityPlayer)holder).foodLevel, this.GainFood);
 			ItemActionEat.add(((EntityPlayer)holder).waterLevel, this.GainWater);
 		}
+		this.ExecuteBuffActions(holder.entityId, holder);
 		holder.inventory.DecHoldingItem(1);
 	}
 

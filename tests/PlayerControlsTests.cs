@@ -121,6 +121,100 @@ public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
 		this.game.GameManager.RemoveEntityServer(zombie.entityId);
 	}
 
+	// The debug menu's "Kill me", in the in-game menu that Escape opens once the console's debugmenu turned it on.
+	private void KillMe()
+	{
+		this.game.GameManager.m_GUIConsole.QueueCommand("debugmenu");
+		this.game.RunFrames(() => GamePrefs.GetBool(EnumGamePrefs.DebugMenuEnabled));
+		Input.keysDown.Add(KeyCode.Escape);
+		PlayerLoop.RunFrame();
+		Input.keysDown.Remove(KeyCode.Escape);
+		GUI.clicked = "Kill me";
+		this.game.RunFrames(() => this.game.Player.IsDead());
+		this.game.GameManager.m_GUIConsole.QueueCommand("debugmenu");
+		this.game.RunFrames(() => !GamePrefs.GetBool(EnumGamePrefs.DebugMenuEnabled));
+	}
+
+	// The player after a death as the other tests find it: alive, with empty hands, its backpack taken.
+	private void Revive()
+	{
+		EntityPlayerLocal player = this.game.Player;
+		player.Stats.Health.Value = player.Stats.Health.Max;
+		if (!player.GetDroppedBackpackPosition().Equals(Vector3i.zero))
+		{
+			this.game.GameManager.World.SetBlockRPC(player.GetDroppedBackpackPosition(), BlockValue.Air);
+		}
+		player.inventory.SetItem(0, InventoryField.Empty);
+		player.bag.GetSlots()[3] = InventoryField.Empty;
+	}
+
+	[Fact]
+	public void AZombieTheClubKillsCountsForThePlayerAndThePlayersDeathForHim()
+	{
+		EntityPlayerLocal player = this.Hold("club", 1);
+		EntityAlive zombie = (EntityAlive)EntityFactory.CreateEntity(EntityClass.FromString("zombie01"), player.position + new Vector3(0f, 0.5f, 1.2f), Vector3.zero);
+		this.game.GameManager.World.SpawnEntityInWorld(zombie, true);
+		zombie.Health = 20;
+		int kills = player.KilledZombies;
+		int died = player.Died;
+		try
+		{
+			Press(EnumControls.Primary);
+			Assert.True(zombie.IsDead());
+			Assert.Equal(kills + 1, player.KilledZombies);
+			this.KillMe();
+			Assert.Equal(died + 1, player.Died);
+		}
+		finally
+		{
+			this.Revive();
+			this.game.GameManager.RemoveEntityServer(zombie.entityId);
+		}
+	}
+
+	// With DropOnDeath "all" the belt and the bag go into a backpack where the player died, which the map shows until
+	// it is taken; with "delete all" they are gone.
+	[Fact]
+	public void AtThePlayersDeathWhatDropOnDeathNamesGoesIntoABackpackOrIsDeleted()
+	{
+		EntityPlayerLocal player = this.Hold("club", 1);
+		player.bag.GetSlots()[3] = new InventoryField(ItemBase.GetItem("stick"), 5);
+		this.game.RunFrames(() => player.onGround);
+		Vector3i pos = player.GetBlockPosition();
+		World world = this.game.GameManager.World;
+		int drop = GamePrefs.GetInt(EnumGamePrefs.DropOnDeath);
+		try
+		{
+			GamePrefs.Set(EnumGamePrefs.DropOnDeath, 0);
+			this.KillMe();
+			Assert.Equal("backpack", Block.BlocksById[world.GetBlock(pos).type].GetBlockName());
+			InventoryField[] items = ((SecureTileEntity2)world.GetTileEntity(pos)).GetItems();
+			Assert.Equal(new InventoryField(ItemBase.GetItem("club"), 1), items[0]);
+			Assert.Equal(new InventoryField(ItemBase.GetItem("stick"), 5), items[8 + 3]);
+			Assert.True(player.inventory.GetItem(0).IsEmpty() && player.bag.GetSlots()[3].IsEmpty());
+			Assert.Equal(pos, player.GetDroppedBackpackPosition());
+			NGUIWindowManager.Instance.Open(EnumNGUIWindow.Map);
+			this.game.RunFrames(() => Array.Exists(NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.Map).GetComponentsInChildren<UISprite>(), _s => _s.spriteName == "map_droppedbackpack"));
+			NGUIWindowManager.Instance.Close(EnumNGUIWindow.Map);
+			world.SetBlockRPC(pos, BlockValue.Air);
+			Assert.Equal(Vector3i.zero, player.GetDroppedBackpackPosition());
+			Assert.Empty(world.objectsOnMap.GetList(EnumMapObjectType.DroppedBackpack));
+
+			this.Revive();
+			this.Hold("club", 1);
+			GamePrefs.Set(EnumGamePrefs.DropOnDeath, 3);
+			this.KillMe();
+			Assert.True(player.inventory.GetItem(0).IsEmpty());
+			Assert.Equal(Vector3i.zero, player.GetDroppedBackpackPosition());
+			Assert.NotEqual("backpack", Block.BlocksById[world.GetBlock(pos).type].GetBlockName());
+		}
+		finally
+		{
+			GamePrefs.Set(EnumGamePrefs.DropOnDeath, drop);
+			this.Revive();
+		}
+	}
+
 	[Fact]
 	public void SecondaryEatsAndDrinksTheHeldFoodIntoThePlayersStats()
 	{
@@ -134,6 +228,30 @@ public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
 		Press(EnumControls.Secondary);
 		Assert.Equal(100f, player.waterLevel.Value);
 		Assert.True(player.inventory.GetItem(0).IsEmpty());
+	}
+
+	// Cooked meat's buff (items.xml) goes to the player who eats it, a zombie hand's to the player it hits.
+	[Fact]
+	public void EatingAndAZombiesBlowGiveTheBuffsOfTheirItemActions()
+	{
+		EntityPlayerLocal player = this.Hold("meatCooked", 1);
+		EntityAlive zombie = (EntityAlive)EntityFactory.CreateEntity(EntityClass.FromString("zombie01"), player.position + new Vector3(0f, 0f, 1.5f), new Vector3(0f, 180f, 0f));
+		try
+		{
+			Press(EnumControls.Secondary);
+			Assert.NotNull(MultiBuff.FindExisingBuff(player.Stats, "wellFed"));
+			this.game.GameManager.World.SpawnEntityInWorld(zombie, true);
+			Time.timeScale = 20f;
+			this.game.RunFrames(() => MultiBuff.FindExisingBuff(player.Stats, "bleeding") != null);
+		}
+		finally
+		{
+			Time.timeScale = 1f;
+			this.game.GameManager.RemoveEntityServer(zombie.entityId);
+			player.Stats.Debuff("wellFed");
+			player.Stats.Debuff("bleeding");
+			player.Stats.Health.Value = player.Stats.Health.Max;
+		}
 	}
 
 	[Fact]
