@@ -48,6 +48,12 @@ public class ChunkProviderDisc : IChunkProvider
 		else
 		{
 			this.saveDir = StaticDirectories.GetSaveGameRegionDir();
+			// A game saved before (its main.ttw, which GameManager.SaveWorld writes) goes on at its world's time.
+			if (File.Exists(StaticDirectories.GetSaveGameDir() + "/main.ttw"))
+			{
+				this.header.Load(StaticDirectories.GetSaveGameDir() + "/main.ttw");
+				_world.gameTime = this.header.worldTime;
+			}
 		}
 		Directory.CreateDirectory(this.saveDir);
 		this.regionFileManager = new RegionFileManager(this.loadDir, this.saveDir, 0, true);

@@ -1,7 +1,8 @@
 using System.IO;
 using UnityEngine;
 
-// A player's saved state: where it stands and where it looks, what its bag and belt hold, its health and stamina.
+// A player's saved state: where it stands and where it looks, what its bag and belt hold, its health and stamina, its
+// spawn points (its beds) and the one selected, its map marker and the equipment it wears.
 public class PlayerDataFile
 {
 	public const string EXT = "plr";
@@ -11,6 +12,10 @@ public class PlayerDataFile
 	public InventoryField[] belt = new InventoryField[0];
 	public float health;
 	public float stamina;
+	public SpawnPointList spawnPoints = new SpawnPointList();
+	public int selectedSpawnPointKey;
+	public Vector3i markerPosition;
+	public Equipment equipment = new Equipment(null);
 
 	public void FromPlayer(EntityPlayer _player)
 	{
@@ -20,9 +25,14 @@ public class PlayerDataFile
 		this.belt = _player.inventory.CloneItemStack();
 		this.health = _player.Stats.Health.Value;
 		this.stamina = _player.Stats.Stamina.Value;
+		this.spawnPoints.Set(_player.SpawnPoints);
+		this.selectedSpawnPointKey = _player.selectedSpawnPointKey;
+		this.markerPosition = _player.markerPosition;
+		this.equipment = _player.equipment.CloneForSerialize();
 	}
 
-	// Gives the player what it carried, its health and stamina back.
+	// Gives the player what it carried and wore, its health and stamina, its beds and marker back; the beds and the
+	// marker are on the map again.
 	public void ToPlayer(EntityPlayer _player)
 	{
 		InventoryField[] slots = _player.bag.GetSlots();
@@ -36,6 +46,18 @@ public class PlayerDataFile
 		}
 		_player.Stats.Health.Value = this.health;
 		_player.Stats.Stamina.Value = this.stamina;
+		_player.SpawnPoints.Set(this.spawnPoints);
+		_player.selectedSpawnPointKey = this.selectedSpawnPointKey;
+		_player.markerPosition = this.markerPosition;
+		_player.equipment.Apply(this.equipment);
+		for (int i = 0; i < this.spawnPoints.Count; i++)
+		{
+			_player.world.objectsOnMap.Add(new MapObject(EnumMapObjectType.SleepingBag, this.spawnPoints[i].ToVector3(), _player.entityId, null, false));
+		}
+		if (!this.markerPosition.Equals(Vector3i.zero))
+		{
+			_player.world.objectsOnMap.Add(new MapObjectMarker(this.markerPosition.ToVector3(), _player.entityId));
+		}
 	}
 
 	// _version is the version the data was written by (uint.MaxValue: this one); all versions share this layout.
@@ -47,6 +69,10 @@ public class PlayerDataFile
 		this.belt = PlayerDataFile.readSlots(_br);
 		this.health = _br.ReadSingle();
 		this.stamina = _br.ReadSingle();
+		this.spawnPoints.Read(_br);
+		this.selectedSpawnPointKey = _br.ReadInt32();
+		this.markerPosition = new Vector3i(_br.ReadInt32(), _br.ReadInt32(), _br.ReadInt32());
+		this.equipment = Equipment.Read(_br);
 	}
 
 	public void Write(BinaryWriter _bw)
@@ -57,6 +83,12 @@ public class PlayerDataFile
 		PlayerDataFile.writeSlots(_bw, this.belt);
 		_bw.Write(this.health);
 		_bw.Write(this.stamina);
+		this.spawnPoints.Write(_bw);
+		_bw.Write(this.selectedSpawnPointKey);
+		_bw.Write(this.markerPosition.x);
+		_bw.Write(this.markerPosition.y);
+		_bw.Write(this.markerPosition.z);
+		this.equipment.Write(_bw);
 	}
 
 	// Each slot's item and count.

@@ -63,6 +63,11 @@ public partial class ClientMenuTests
 		player.inventory.SetItem(2, ItemBase.GetItem("smallStone"), 7);
 		player.bag.GetSlots()[4] = new InventoryField(ItemBase.GetItem("stick"), 3);
 		player.Stats.Health.Value = 42f;
+		// Its bed, its map marker and the helmet it wears.
+		player.SpawnPoints.Set(new System.Collections.Generic.List<Vector3i> { new Vector3i(21, 60, 30) });
+		int selected = player.selectedSpawnPointKey = player.entityId;
+		player.markerPosition = new Vector3i(100, 0, -50);
+		player.equipment.SetSlotItem(EnumEquipmentSlot.Head, ItemBase.GetItem("helmet"));
 		this.QuitGame();
 		Assert.True(File.Exists(Path.Combine(StaticDirectories.GetPlayerDataDir(), GamePrefs.GetString(EnumGamePrefs.PlayerName) + ".plr")));
 		ClientMenuTests.Click(this.Open(EnumNGUIWindow.ContinueGame), "btnStart");
@@ -74,6 +79,20 @@ public partial class ClientMenuTests
 		Assert.Equal(7, player.inventory.GetItem(2).count);
 		Assert.Equal(ItemBase.GetItem("stick"), player.bag.GetSlots()[4].itemValue);
 		Assert.Equal(42f, player.Stats.Health.Value);
+		Assert.Equal(new Vector3i(21, 60, 30), Assert.Single(player.SpawnPoints));
+		Assert.Equal(selected, player.selectedSpawnPointKey);
+		Assert.Equal(new Vector3(21, 60, 30), Assert.Single(gm.World.objectsOnMap.GetList(EnumMapObjectType.SleepingBag)).GetPosition());
+		Assert.Equal(new Vector3(100, 0, -50), Assert.Single(gm.World.objectsOnMap.GetList(EnumMapObjectType.MapMarker)).GetPosition());
+		Assert.Equal(ItemBase.GetItem("helmet"), player.equipment.GetSlotItem(EnumEquipmentSlot.Head));
+	}
+
+	[Fact]
+	public void ContinueGoesOnAtTheWorldsTimeTheGameWasLeftAt()
+	{
+		this.StartNewGame().World.gameTime = 37000UL;
+		this.QuitGame();
+		ClientMenuTests.Click(this.Open(EnumNGUIWindow.ContinueGame), "btnStart");
+		Assert.InRange(this.WaitForGame().World.gameTime, 37000UL, 37999UL);
 	}
 
 	[Fact]
