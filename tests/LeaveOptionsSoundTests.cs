@@ -74,8 +74,8 @@ public partial class ClientMenuTests
 		GameManager gm = this.WaitForGame();
 		this.Frames(2);
 		player = gm.World.GetLocalPlayer();
-		// Where it was saved, less what it fell since (it stood in the air).
-		Assert.True((player.position - new Vector3(20f, 70f, 30f)).magnitude < 0.5f);
+		// Where it was saved, less what it fell since (it stood in the air, and falls by the ticks of the time since).
+		Assert.True(new Vector2(player.position.x - 20f, player.position.z - 30f).magnitude < 0.01f && player.position.y <= 70f);
 		Assert.Equal(7, player.inventory.GetItem(2).count);
 		Assert.Equal(ItemBase.GetItem("stick"), player.bag.GetSlots()[4].itemValue);
 		Assert.Equal(42f, player.Stats.Health.Value);
