@@ -63,17 +63,36 @@ public partial class ClientMenuTests
 		player.inventory.SetItem(2, ItemBase.GetItem("smallStone"), 7);
 		player.bag.GetSlots()[4] = new InventoryField(ItemBase.GetItem("stick"), 3);
 		player.Stats.Health.Value = 42f;
+		// Its bed, its map marker and the helmet it wears.
+		player.SpawnPoints.Set(new System.Collections.Generic.List<Vector3i> { new Vector3i(21, 60, 30) });
+		int selected = player.selectedSpawnPointKey = player.entityId;
+		player.markerPosition = new Vector3i(100, 0, -50);
+		player.equipment.SetSlotItem(EnumEquipmentSlot.Head, ItemBase.GetItem("helmet"));
 		this.QuitGame();
 		Assert.True(File.Exists(Path.Combine(StaticDirectories.GetPlayerDataDir(), GamePrefs.GetString(EnumGamePrefs.PlayerName) + ".plr")));
 		ClientMenuTests.Click(this.Open(EnumNGUIWindow.ContinueGame), "btnStart");
 		GameManager gm = this.WaitForGame();
 		this.Frames(2);
 		player = gm.World.GetLocalPlayer();
-		// Where it was saved, less what it fell since (it stood in the air).
-		Assert.True((player.position - new Vector3(20f, 70f, 30f)).magnitude < 0.5f);
+		// Where it was saved, less what it fell since (it stood in the air, and falls by the ticks of the time since).
+		Assert.True(new Vector2(player.position.x - 20f, player.position.z - 30f).magnitude < 0.01f && player.position.y <= 70f);
 		Assert.Equal(7, player.inventory.GetItem(2).count);
 		Assert.Equal(ItemBase.GetItem("stick"), player.bag.GetSlots()[4].itemValue);
 		Assert.Equal(42f, player.Stats.Health.Value);
+		Assert.Equal(new Vector3i(21, 60, 30), Assert.Single(player.SpawnPoints));
+		Assert.Equal(selected, player.selectedSpawnPointKey);
+		Assert.Equal(new Vector3(21, 60, 30), Assert.Single(gm.World.objectsOnMap.GetList(EnumMapObjectType.SleepingBag)).GetPosition());
+		Assert.Equal(new Vector3(100, 0, -50), Assert.Single(gm.World.objectsOnMap.GetList(EnumMapObjectType.MapMarker)).GetPosition());
+		Assert.Equal(ItemBase.GetItem("helmet"), player.equipment.GetSlotItem(EnumEquipmentSlot.Head));
+	}
+
+	[Fact]
+	public void ContinueGoesOnAtTheWorldsTimeTheGameWasLeftAt()
+	{
+		this.StartNewGame().World.gameTime = 37000UL;
+		this.QuitGame();
+		ClientMenuTests.Click(this.Open(EnumNGUIWindow.ContinueGame), "btnStart");
+		Assert.InRange(this.WaitForGame().World.gameTime, 37000UL, 37999UL);
 	}
 
 	[Fact]
