@@ -250,6 +250,8 @@ public partial class ClientMenuTests : IClassFixture<ClientMenuTests.DedicatedGa
 		Assert.Equal(new string[] { "gmSurvivalMP", "gmCreative" }, panel.GameModeList.items.ToArray());
 		// A world with no map_info.xml is one for the creative mode only.
 		panel.GameModeList.value = "gmCreative";
+		// The first mode's rows go at the frame's end, as the scene's would.
+		this.Frames(1);
 		Assert.NotNull(panel.LevelList.Find(world));
 		panel.LevelList.Find(world).Find("Label").gameObject.SendMessage("OnClick");
 		Assert.Equal(world, GamePrefs.GetString(EnumGamePrefs.GameWorld));

@@ -1,4 +1,4 @@
-// Stand-in for the UI plug-in: UIPopupList, a drop-down list; choosing an item tells the listeners and the event receiver.
+// Stand-in for the UI plug-in: UIPopupList, a drop-down list; choosing an item other than the selected one tells the listeners and the event receiver.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -21,6 +21,10 @@ public class UIPopupList : MonoBehaviour
 		get { return this.selectedItem; }
 		set
 		{
+			if (value == this.selectedItem)
+			{
+				return;
+			}
 			this.selectedItem = value;
 			if (value == null)
 			{
