@@ -65,7 +65,15 @@ public class CustomInputs
 		EnumControls.Primary.ToString(),
 		EnumControls.Secondary.ToString(),
 		EnumControls.ToggleFlashlight.ToString(),
-		EnumControls.PushToTalk.ToString()
+		EnumControls.PushToTalk.ToString(),
+		EnumControls.Belt1.ToString(),
+		EnumControls.Belt2.ToString(),
+		EnumControls.Belt3.ToString(),
+		EnumControls.Belt4.ToString(),
+		EnumControls.Belt5.ToString(),
+		EnumControls.Belt6.ToString(),
+		EnumControls.Belt7.ToString(),
+		EnumControls.Belt8.ToString()
 	};
 
 	public KeyCode[] inputKey;
@@ -98,7 +106,15 @@ public class CustomInputs
 		KeyCode.Mouse0,
 		KeyCode.Mouse1,
 		KeyCode.F,
-		KeyCode.V
+		KeyCode.V,
+		KeyCode.Alpha1,
+		KeyCode.Alpha2,
+		KeyCode.Alpha3,
+		KeyCode.Alpha4,
+		KeyCode.Alpha5,
+		KeyCode.Alpha6,
+		KeyCode.Alpha7,
+		KeyCode.Alpha8
 	};
 	/// <summary>
 	/// Never assigned in this file, so the reset paths allocate it as an all-None array whenever it

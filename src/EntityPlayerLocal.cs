@@ -78,11 +78,18 @@ public class EntityPlayerLocal : EntityPlayer
 	/// the block along its look; Primary attacks with the held item while held; Secondary places a held
 	/// block on the face looked at, else uses the held item; Activate opens the looked-at block's
 	/// commands, Drop drops the held stack, Reload loads the held gun, ToggleFlashlight switches the
-	/// held light; Crouch crouches while held, ToggleCrouch until pressed again.
+	/// held light; Crouch crouches while held, ToggleCrouch until pressed again; Belt1 to Belt8 hold their belt slot.
 	/// </summary>
 	public void CheckControls()
 	{
 		CustomInputs input = CustomInputs.Instance;
+		for (int i = 0; i < 8; i++)
+		{
+			if (input.isInputDown[(int)EnumControls.Belt1 + i])
+			{
+				this.inventory.holdingItemIdx = i;
+			}
+		}
 		ItemInventoryData data = this.inventory.holdingItemData;
 		data.hitInfo.bHitValid = Voxel.Raycast(this.world, this.GetLookRay(), 4f, 255, 0f);
 		data.hitInfo.CopyFrom(data.hitInfo.bHitValid ? Voxel.voxelRayHitInfo : new WorldRayHitInfo());

@@ -25,5 +25,13 @@ public enum EnumControls
 	Primary,
 	Secondary,
 	ToggleFlashlight,
-	PushToTalk
+	PushToTalk,
+	Belt1,
+	Belt2,
+	Belt3,
+	Belt4,
+	Belt5,
+	Belt6,
+	Belt7,
+	Belt8
 }

@@ -173,6 +173,20 @@ public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
 		Assert.False(flashlight.IsActivated(player.inventory.GetItem(0).itemValue));
 	}
 
+	[Fact]
+	public void BeltKeysHoldTheirSlotWhichTheBeltMarks()
+	{
+		EntityPlayerLocal player = this.Hold("club", 1);
+		player.inventory.SetItem(2, ItemBase.GetItem("flashlight"), 1);
+		Transform marker = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.QuickAccess).Find("HighlightSlot");
+		float first = marker.localPosition.x;
+		Press(EnumControls.Belt3);
+		Assert.Equal(ItemBase.GetItem("flashlight").type, player.inventory.holdingItemItemValue.type);
+		Assert.Equal(first + 280f, marker.localPosition.x);
+		Press(EnumControls.Belt1);
+		Assert.Equal(0, player.inventory.holdingItemIdx);
+		player.inventory.SetItem(2, InventoryField.Empty);
+	}
 
 	// The local player standing on the ground where it started, holding the item and looking down at
 	// the ground in front of it: the place that Secondary puts a block at.
