@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using ManagedSteam;
 
 // Signs the player in as the game starts and gives a player's id: the Steam id of the player signed in to Steam here (nobody is signed in without Steam), or the id a player logged in with.
@@ -43,14 +42,7 @@ public class Authenticator : SingletonMonoBehaviour<Authenticator>
 		{
 			return GamePrefs.GetString(EnumGamePrefs.PlayerId);
 		}
-		foreach (KeyValuePair<int, string> client in gm.clientPlayerIds)
-		{
-			EntityPlayer player = gm.World.GetEntity(SingletonMonoBehaviour<ConnectionManager>.Instance.GetEntityIdForClientId(client.Key)) as EntityPlayer;
-			if (player != null && player.EntityName == _playerName)
-			{
-				return client.Value;
-			}
-		}
-		return string.Empty;
+		string id;
+		return gm.playerIdsByName.TryGetValue(_playerName, out id) ? id : string.Empty;
 	}
 }

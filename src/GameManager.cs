@@ -56,6 +56,9 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 
 	public Dictionary<int, string> clientPlayerIds = new Dictionary<int, string>();
 
+	// The id each client's player logged in with, by the player's name, kept after the client leaves.
+	public Dictionary<string, string> playerIdsByName = new Dictionary<string, string>();
+
 	private Dictionary<Vector3i, Transform> blockParticles = new Dictionary<Vector3i, Transform>();
 
 	/// <summary>
@@ -525,6 +528,7 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		Vector3 pos = (pdf.pos == Vector3.zero) ? this.getSpawnPosition() : pdf.pos;
 		EntityPlayer player = (EntityPlayer)EntityFactory.CreateEntity(EntityClass.FromString(_skinName), pos, pdf.rot);
 		player.EntityName = _name;
+		this.playerIdsByName[_name] = this.clientPlayerIds[_playerId];
 		// Tied to the client first, so that the client is sent the entities already in the world.
 		SingletonMonoBehaviour<ConnectionManager>.Instance.RegisterClientEntity(_playerId, player.entityId);
 		this.World.SpawnEntityInWorld(player, true);
