@@ -138,35 +138,89 @@ public class LoginRoundTests : IClassFixture<LoginRoundTests.HostedGame>
 
 	/// <summary>
 	/// A client past the sign-in check (added as the server adds one on the service's yes, which
-	/// never comes here) asks to enter and to spawn: it is sent the host's player.
+	/// never comes here) asks to enter and to spawn as a player of that name; gives its two channels
+	/// once it has been sent the host's player.
 	/// </summary>
-	[Fact]
-	public void AClientEnteringTheGameIsSentTheEntitiesAlreadyInIt()
+	private NetConnection[] join(int _player, string _name, string _id, out int _clientId)
 	{
-		int clientId = this.cm.AddClient(this.cm.networkView, new NetworkPlayer(9105));
-		this.game.GameManager.clientPlayerIds[clientId] = "76561190000000005";
+		int clientId = _clientId = this.cm.AddClient(this.cm.networkView, new NetworkPlayer(_player));
+		this.game.GameManager.clientPlayerIds[clientId] = _id;
 		GamePrefs.Set(EnumGamePrefs.ConnectToServerIP, "127.0.0.1");
 		GamePrefs.Set(EnumGamePrefs.ConnectToServerPort, GamePrefs.GetInt(EnumGamePrefs.ServerPort));
 		NetConnection[] client = new NetConnection[] { new OutgoingClientConnection(this.cm.networkView, clientId, 1, null), new OutgoingClientConnection(this.cm.networkView, clientId, 2, null) };
 		Assert.True(client[1].Connect() && client[0].Connect());
+		client[0].SendPackage(new NetPackage_RequestToEnterGame(clientId, _name));
+		client[0].SendPackage(new NetPackage_RequestToSpawnPlayer(clientId, _name, "playerMale", string.Empty, 8));
+		client[0].Flush();
+		List<Package> got = new List<Package>();
+		this.game.RunFrames(delegate
+		{
+			got.AddRange(client[0].GetPackages());
+			return got.Exists(_p => _p is NetPackage_EntitySpawn && TrackingTests.entityIdOf(_p) == this.game.Player.entityId);
+		});
+		return client;
+	}
+
+	/// <summary>
+	/// The client's player leaves the world and the client its channels, once the server has let it go or not.
+	/// </summary>
+	private void leave(NetConnection[] _client, int _clientId)
+	{
+		this.game.GameManager.World.RemoveEntity(this.cm.GetEntityIdForClientId(_clientId));
+		_client[0].Disconnect();
+		_client[1].Disconnect();
+		this.game.RunFrames(() => !this.cm.connectedClients.ContainsKey(_clientId));
+	}
+
+	[Fact]
+	public void AClientEnteringTheGameIsSentTheEntitiesAlreadyInIt()
+	{
+		int clientId;
+		this.leave(this.join(9105, "Newcomer", "76561190000000005", out clientId), clientId);
+	}
+
+	/// <summary>
+	/// Kicking a connected player closes its client's connection, so that the client no longer
+	/// counts toward a full server.
+	/// </summary>
+	[Fact]
+	public void KickingAPlayerDisconnectsItsClient()
+	{
+		int clientId;
+		NetConnection[] client = this.join(9106, "Visitor", "76561190000000006", out clientId);
 		try
 		{
-			client[0].SendPackage(new NetPackage_RequestToEnterGame(clientId, "Newcomer"));
-			client[0].SendPackage(new NetPackage_RequestToSpawnPlayer(clientId, "Newcomer", "playerMale", string.Empty, 8));
-			client[0].Flush();
-			List<Package> got = new List<Package>();
-			this.game.RunFrames(delegate
-			{
-				got.AddRange(client[0].GetPackages());
-				return got.Exists(_p => _p is NetPackage_EntitySpawn && TrackingTests.entityIdOf(_p) == this.game.Player.entityId);
-			});
+			Assert.Equal(1, this.cm.GetConnectedClientCount());
+			this.console("kick Visitor");
+			this.game.RunFrames(() => this.cm.GetConnectedClientCount() == 0);
 		}
 		finally
 		{
-			this.game.GameManager.World.RemoveEntity(this.cm.GetEntityIdForClientId(clientId));
-			client[0].Disconnect();
-			client[1].Disconnect();
-			this.game.RunFrames(() => !this.cm.connectedClients.ContainsKey(clientId));
+			this.leave(client, clientId);
+		}
+	}
+
+	/// <summary>
+	/// A connected player banned by its name is banned under the id it logged in with, so its next
+	/// login is refused.
+	/// </summary>
+	[Fact]
+	public void BanByAConnectedPlayersNameRefusesTheIdItLoggedInWith()
+	{
+		AdminTools admin = this.game.GameManager.adminTools;
+		string id = "76561190000000007";
+		int clientId;
+		NetConnection[] client = this.join(9107, "Visitor", id, out clientId);
+		try
+		{
+			this.console("ban Visitor 2 hours");
+			this.leave(client, clientId);
+			Assert.True(admin.isBanned(id));
+			Assert.Contains(this.login(new NetworkPlayer(9108), "Visitor", id), _l => _l.Contains("Denying player 'Visitor': Banned until"));
+		}
+		finally
+		{
+			admin.RemoveBan(id);
 		}
 	}
 

@@ -1,4 +1,7 @@
-// Stand-in for the engine's legacy networking: in-process only; this process can be the server, connecting elsewhere fails.
+// Stand-in for the engine's legacy networking: in-process only; this process can be the server, connecting elsewhere fails;
+// a connection the server closes is reported to its scripts as a player disconnected at the next frame, once.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public static class Network
@@ -7,6 +10,8 @@ namespace UnityEngine
 		public static string natFacilitatorIP = string.Empty;
 		public static int natFacilitatorPort;
 		private static bool server;
+		private static List<NetworkPlayer> closed = new List<NetworkPlayer>();
+		private static int reported;
 
 		public static bool isServer
 		{
@@ -54,6 +59,8 @@ namespace UnityEngine
 				return;
 			}
 			Network.server = false;
+			Network.closed.Clear();
+			Network.reported = 0;
 			Network.Broadcast("OnDisconnectedFromServer", NetworkDisconnection.Disconnected);
 		}
 
@@ -67,11 +74,26 @@ namespace UnityEngine
 			return 0;
 		}
 
-		// No other player is ever connected, so there is nothing to close, remove or destroy.
 		public static void CloseConnection(NetworkPlayer _target, bool _sendDisconnectionNotification)
 		{
+			if (Network.server && !Network.closed.Contains(_target))
+			{
+				Network.closed.Add(_target);
+			}
 		}
 
+		/// <summary>
+		/// The frame's network update: the server's scripts hear of each connection it closed since the last.
+		/// </summary>
+		internal static void Update()
+		{
+			while (Network.reported < Network.closed.Count)
+			{
+				Network.Broadcast("OnPlayerDisconnected", Network.closed[Network.reported++]);
+			}
+		}
+
+		// No RPC is buffered and no object made for another peer, so there is nothing to remove or destroy.
 		public static void RemoveRPCs(NetworkPlayer _player)
 		{
 		}

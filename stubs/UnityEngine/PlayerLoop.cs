@@ -292,6 +292,7 @@ namespace UnityEngine
 					PlayerLoop.Call(mb, "Start");
 				}
 			}
+			Network.Update();
 			PlayerLoop.Each(live, "FixedUpdate");
 			PlayerLoop.Each(live, "Update");
 			foreach (MonoBehaviour mb in live)
