@@ -344,8 +344,8 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	}
 
 	/// <summary>
-	/// Leaves the game; a server saves its world and players first. The network's disconnect message
-	/// takes ConnectionManager back to the menu.
+	/// Leaves the game; a server saves its world, players and admin file first. The network's disconnect
+	/// message takes ConnectionManager back to the menu.
 	/// </summary>
 	public void Disconnect()
 	{
@@ -353,6 +353,7 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		{
 			this.savePlayers();
 			this.SaveAndCleanupWorld();
+			this.adminTools.Save();
 		}
 		Network.Disconnect();
 	}

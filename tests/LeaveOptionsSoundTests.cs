@@ -56,6 +56,18 @@ public partial class ClientMenuTests
 	}
 
 	[Fact]
+	public void QuittingALocalGameSavesTheHostsAdminFile()
+	{
+		GameManager gm = this.StartNewGame();
+		LoginRoundTests.console(gm, "ban 76561190000000008 1 day");
+		LoginRoundTests.console(gm, "cp add kick 1");
+		this.QuitGame();
+		string admin = File.ReadAllText(Path.Combine(this.saveFolder, GamePrefs.GetString(EnumGamePrefs.AdminFileName)));
+		Assert.Contains("<blacklisted steamID=\"76561190000000008\"", admin);
+		Assert.Contains("<permission cmd=\"kick\" permission_level=\"1\" />", admin);
+	}
+
+	[Fact]
 	public void TheHostsPlayerIsSavedWithTheGameAndReadBackOnContinue()
 	{
 		EntityPlayerLocal player = this.StartNewGame().World.GetLocalPlayer();

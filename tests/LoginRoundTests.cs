@@ -60,17 +60,22 @@ public class LoginRoundTests : IClassFixture<LoginRoundTests.HostedGame>
 	/// <summary>
 	/// The host types the command into its console window; gives the lines it shows then.
 	/// </summary>
-	private List<string> console(string _cmd)
+	internal static List<string> console(GameManager _gm, string _cmd)
 	{
-		ConsoleSdtd console = this.game.GameManager.m_GUIConsole;
+		ConsoleSdtd console = _gm.m_GUIConsole;
 		console.ClearLogEntries();
-		this.game.GameManager.windowManager.Open(console, true);
+		_gm.windowManager.Open(console, true);
 		GUI.typed = _cmd;
 		Event.current.keyCode = KeyCode.Return;
 		PlayerLoop.RunFrame();
 		Event.current.keyCode = KeyCode.None;
-		this.game.GameManager.windowManager.Close(console);
+		_gm.windowManager.Close(console);
 		return LoginRoundTests.ConsoleLines(console);
+	}
+
+	private List<string> console(string _cmd)
+	{
+		return LoginRoundTests.console(this.game.GameManager, _cmd);
 	}
 
 	/// <summary>
