@@ -18,6 +18,7 @@ public class Command_gameover : ConsoleCommand
 
 	public override void Run(string[] _params)
 	{
+		this.gameManager.GetGameStateManager().EndGame();
 	}
 
 	public override string Description()

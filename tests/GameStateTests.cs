@@ -54,6 +54,22 @@ public class GameStateTests
 	}
 
 	[Fact]
+	public void GameoverFromTheConsoleEndsTheGame()
+	{
+		try
+		{
+			// As the telnet console and the control panel give it.
+			this.game.GameManager.m_GUIConsole.QueueCommand("gameover");
+			this.game.RunFrames(null, () => GameStats.GetInt(EnumGameStats.GameState) == (int)EnumGameState.Over);
+			Assert.False(this.game.GameManager.GetGameStateManager().IsGameStarted());
+		}
+		finally
+		{
+			this.Restart("GameModeSurvivalMP", 0, 0);
+		}
+	}
+
+	[Fact]
 	public void UnknownModeFallsBackToTheDefaultAndADayLimitEndsTheRound()
 	{
 		ulong gameTime = this.game.World.gameTime;
