@@ -347,6 +347,7 @@ public partial class AIDirector
 
 	public void DisplayWanderingHordeTime()
 	{
+		Log.Out(string.Format("Next wandering horde: day {0}, {1}:{2}", StaticDirectories.GetWorldDay(this.nextWanderingHordeTime), StaticDirectories.GetWorldHour(this.nextWanderingHordeTime).ToString("D2"), StaticDirectories.GetWorldMinute(this.nextWanderingHordeTime).ToString("D2")));
 	}
 
 	public ulong NextWanderingHordeTime

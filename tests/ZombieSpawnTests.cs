@@ -108,6 +108,14 @@ public class ZombieSpawnTests : IClassFixture<HudInventoryTests.LocalGame>
 	}
 
 	[Fact]
+	public void ShowNextHordeTimeShowsTheNextWanderingHordesDayAndTime()
+	{
+		ulong time = this.world.aiDirector.NextWanderingHordeTime;
+		string shown = string.Format("Next wandering horde: day {0}, {1:D2}:{2:D2}", StaticDirectories.GetWorldDay(time), StaticDirectories.GetWorldHour(time), StaticDirectories.GetWorldMinute(time));
+		Assert.Contains(LoginRoundTests.console(this.game.GameManager, "shownexthordetime"), _l => _l.EndsWith(shown));
+	}
+
+	[Fact]
 	public void AZombiesModelAndHeadFollowItAsItWalks()
 	{
 		try
