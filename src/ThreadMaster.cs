@@ -2,11 +2,11 @@ using System.Collections.Generic;
 using System.Threading;
 
 /// <summary>
-/// Makes the game's named background threads and keeps their names while they run.
+/// Makes the game's named background threads and keeps their names while they run, one for each thread.
 /// </summary>
 public static class ThreadMaster
 {
-	private static Dictionary<string, Thread> threads = new Dictionary<string, Thread>();
+	private static List<string> threads = new List<string>();
 
 	/// <summary>
 	/// The thread is named and background but not started.
@@ -18,7 +18,7 @@ public static class ThreadMaster
 		thread.IsBackground = true;
 		lock (ThreadMaster.threads)
 		{
-			ThreadMaster.threads[_name] = thread;
+			ThreadMaster.threads.Add(_name);
 		}
 		return thread;
 	}
@@ -32,7 +32,7 @@ public static class ThreadMaster
 		{
 			lock (ThreadMaster.threads)
 			{
-				return new List<string>(ThreadMaster.threads.Keys);
+				return new List<string>(ThreadMaster.threads);
 			}
 		}
 	}

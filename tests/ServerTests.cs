@@ -177,6 +177,23 @@ public class ServerTests : IClassFixture<ServerProcess>
 		}
 	}
 
+	/// <summary>
+	/// smoothworld walks the area of the world's height map (MyWorld's 64 blocks wide: a save at x = 0 and one
+	/// after), each part with a region manager of its own; lt still lists the game's own save thread after they end.
+	/// </summary>
+	[Fact]
+	public void SmoothworldWalksTheHeightMapsAreaAndListthreadsKeepsTheGamesSaveThread()
+	{
+		using (TelnetClient t = this.server.Telnet().LogIn())
+		{
+			t.Send("smoothworld");
+			Assert.NotNull(t.ReadUntil("Exited thread_SaveChunks"));
+			Assert.NotNull(t.ReadUntil("Exited thread_SaveChunks"));
+			t.Send("lt");
+			Assert.NotNull(t.ReadUntil(". thread_SaveChunks"));
+		}
+	}
+
 	[Fact]
 	public void ControlPanelLogsInWithItsPasswordRunsACommandAndShowsTheOutput()
 	{
