@@ -43,6 +43,6 @@ public class Authenticator : SingletonMonoBehaviour<Authenticator>
 			return GamePrefs.GetString(EnumGamePrefs.PlayerId);
 		}
 		string id;
-		return gm.playerIdsByName.TryGetValue(_playerName, out id) ? id : string.Empty;
+		return (_playerName != null && gm.playerIdsByName.TryGetValue(_playerName, out id)) ? id : string.Empty;
 	}
 }
