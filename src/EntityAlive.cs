@@ -618,7 +618,7 @@ public class EntityAlive : Entity2
 
 	/// <summary>
 	/// The entity a swing now would hit: its attack target (a player's: the living entity its look
-	/// meets), when in its weapon's reach and in front.
+	/// meets before any block), when in its weapon's reach and in front.
 	/// </summary>
 	public EntityAlive GetTargetIfAttackedNow()
 	{
@@ -631,13 +631,18 @@ public class EntityAlive : Entity2
 		return target;
 	}
 
-	// The first other living entity whose box the look meets within its weapon's reach.
+	// The first other living entity whose box the look meets within its weapon's reach, unless a block (not a liquid) comes first.
 	private EntityAlive getEntityAlongLook()
 	{
 		ItemAction action = this.inventory.holdingItem.AttackAction;
 		for (float d = 0.25f; action != null && d <= action.Range; d += 0.25f)
 		{
 			Vector3 p = this.getHeadPosition() + this.GetLookVector() * d;
+			BlockValue bv = this.world.GetBlock(World.worldToBlockPos(p));
+			if (bv.type > 0 && !Block.BlocksById[bv.type].Material.IsLiquid)
+			{
+				return null;
+			}
 			for (int i = 0; i < this.world.Entities.Count; i++)
 			{
 				EntityAlive e = this.world.Entities[i] as EntityAlive;

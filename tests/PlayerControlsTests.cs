@@ -110,14 +110,23 @@ public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
 	}
 
 	[Fact]
-	public void PrimaryHitsTheLivingEntityInFrontWithTheHeldWeapon()
+	public void PrimaryHitsTheLivingEntityInFrontWithTheHeldWeaponButNotOneBehindABlock()
 	{
+		World world = this.game.GameManager.World;
 		EntityPlayerLocal player = this.Hold("club", 1);
 		EntityAlive zombie = (EntityAlive)EntityFactory.CreateEntity(EntityClass.FromString("zombie01"), player.position + new Vector3(0f, 0.5f, 1.2f), Vector3.zero);
-		this.game.GameManager.World.SpawnEntityInWorld(zombie, true);
+		world.SpawnEntityInWorld(zombie, true);
 		int health = zombie.Health;
 		Press(EnumControls.Primary);
 		Assert.Equal(health - 20, zombie.Health);
+		// A block between the player's eyes and the zombie takes the blow.
+		Vector3i wall = World.worldToBlockPos(this.Hold("club", 1).getHeadPosition() + new Vector3(0f, 0f, 1f));
+		world.SetBlockRPC(wall, Block.GetBlockValueByName("cobblestone"));
+		zombie.SetPosition(player.position + new Vector3(0f, 0.5f, 1.9f));
+		Press(EnumControls.Primary);
+		Assert.Equal(health - 20, zombie.Health);
+		Assert.Equal(10, world.GetBlock(wall).damage);
+		world.SetBlockRPC(wall, BlockValue.Air);
 		this.game.GameManager.RemoveEntityServer(zombie.entityId);
 	}
 
