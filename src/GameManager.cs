@@ -341,11 +341,12 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	}
 
 	/// <summary>
-	/// Leaves the game; a server saves its world and players first. The network's disconnect message
-	/// takes ConnectionManager back to the menu.
+	/// Leaves the game: its windows close, and a server saves its world and players. The network's
+	/// disconnect message takes ConnectionManager back to the menu.
 	/// </summary>
 	public void Disconnect()
 	{
+		this.windowManager.CloseAllOpenWindows();
 		if (this.isServer && this.World != null)
 		{
 			this.savePlayers();
@@ -412,10 +413,11 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	}
 
 	/// <summary>
-	/// Drops the world and its entities; the network stays as it is.
+	/// Ends the game's state, then drops the world and its entities; the network stays as it is.
 	/// </summary>
 	public void Cleanup()
 	{
+		this.gameStateManager.EndGame();
 		if (this.World != null)
 		{
 			foreach (Entity2 entity in this.World.Entities.ToArray())

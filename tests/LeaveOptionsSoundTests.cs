@@ -47,7 +47,19 @@ public partial class ClientMenuTests
 	public void QuittingALocalGameEndsInTheMainMenu()
 	{
 		this.StartNewGame();
-		this.QuitGame();
+		// What the engine logs (on the console) while the game is left; it logs a script's exception there.
+		TextWriter console = System.Console.Out;
+		StringWriter log = new StringWriter();
+		System.Console.SetOut(log);
+		try
+		{
+			this.QuitGame();
+		}
+		finally
+		{
+			System.Console.SetOut(console);
+		}
+		Assert.DoesNotContain("Exception", log.ToString());
 		Assert.Equal(Program.SceneClient, Application.loadedLevelName);
 		// The menu asks for the sign-in again, and its title menu is there behind it.
 		Assert.True(this.Showing(EnumNGUIWindow.AccountSteam));
