@@ -178,7 +178,7 @@ public class World : GameWorld
 	/// <summary>
 	/// The world's part of a frame: the game clock (GameClient) moves on; the blocks get their tick, at
 	/// random round the player this game is played by (on a server without one, round each player in
-	/// turn), and each tick of the clock ticks the entities; then the tile entities work, the chunks' entity spawners spawn (on the server), the chunks whose light is to be worked out are
+	/// turn), and each tick of the clock ticks the entities (one marked to unload leaves the world instead); then the tile entities work, the chunks' entity spawners spawn (on the server), the chunks whose light is to be worked out are
 	/// lit, the chunks changed since they were last meshed are meshed again, and the player this game is
 	/// played by maps the chunks it has not mapped yet.
 	/// </summary>
@@ -203,6 +203,11 @@ public class World : GameWorld
 			Entity2[] entities = this.Entities.ToArray();
 			for (int e = 0; e < entities.Length; e++)
 			{
+				if (entities[e].isMarkedForUnload)
+				{
+					this.gameManager.RemoveEntityServer(entities[e].entityId);
+					continue;
+				}
 				entities[e].OnUpdateLive();
 			}
 		}

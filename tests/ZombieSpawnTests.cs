@@ -178,6 +178,28 @@ public class ZombieSpawnTests : IClassFixture<HudInventoryTests.LocalGame>
 	}
 
 	[Fact]
+	public void TheDirectorsOldestCrateLeavesTheWorldWhenOneMoreThanItKeepsHasDropped()
+	{
+		try
+		{
+			List<EntitySupplyCrate> crates = new List<EntitySupplyCrate>();
+			for (int i = 0; i <= AIDirector.kMaxSupplyCrates; i++)
+			{
+				this.command("spawnairdrop");
+				this.run(() => this.all<EntitySupplyCrate>(c => !crates.Contains(c)).Count > 0);
+				crates.AddRange(this.all<EntitySupplyCrate>(c => !crates.Contains(c)));
+			}
+			this.run(() => this.world.GetEntity(crates[0].entityId) == null);
+			Assert.True(crates[0] == null);
+			Assert.Equal(AIDirector.kMaxSupplyCrates, this.all<EntitySupplyCrate>(c => true).Count);
+		}
+		finally
+		{
+			this.remove<EntitySupplyCrate>(c => true);
+		}
+	}
+
+	[Fact]
 	public void ABlockPutInPlaceOfAPlantStandsOnTheGround()
 	{
 		// The player walks east till a plant that the world's generation put on the ground is loaded.
