@@ -22,11 +22,11 @@ public class EntitySpawner
 	}
 
 	/// <summary>
-	/// Spawns one wave of its class's (for day _day) count per wave, each of a class picked from its class's entity
-	/// group by the classes' chances (only enemies, or without _bSpawnEnemyEntities only others), adds them to
-	/// _spawned and counts the wave.
+	/// Spawns a wave of its class's (for day _day) count per wave, at most _max of it a call (the rest in the next
+	/// calls), each of a class picked from its class's entity group by the classes' chances (only enemies, or without
+	/// _bSpawnEnemyEntities only others), adds them to _spawned and counts the wave once it is complete.
 	/// </summary>
-	public void SpawnManually(World _world, int _day, bool _bSpawnEnemyEntities, EntitySpawner.ES_CheckSpawnAllowed _checkSpawnAllowed, EntitySpawner.ES_GetSpawnPosition _getSpawnPosition, EntitySpawner.ES_OnEntitySpawned _onEntitySpawned, List<Entity2> _spawned)
+	public void SpawnManually(World _world, int _day, bool _bSpawnEnemyEntities, EntitySpawner.ES_CheckSpawnAllowed _checkSpawnAllowed, EntitySpawner.ES_GetSpawnPosition _getSpawnPosition, EntitySpawner.ES_OnEntitySpawned _onEntitySpawned, List<Entity2> _spawned, int _max = int.MaxValue)
 	{
 		EntityPlayer playerToAttack;
 		if (!_checkSpawnAllowed(this, out playerToAttack))
@@ -48,8 +48,11 @@ public class EntitySpawner
 		{
 			Log.Warning("EntitySpawner " + this.entitySpawnerClassName + ": no entity class to spawn");
 		}
-		int count = Random.Range(esClass.totalPerWaveMin, esClass.totalPerWaveMax + 1);
-		for (int i = 0; i < count && group.Count > 0; i++)
+		if (this.waveLeft <= 0)
+		{
+			this.waveLeft = Random.Range(esClass.totalPerWaveMin, esClass.totalPerWaveMax + 1);
+		}
+		for (int i = 0; i < _max && this.waveLeft > 0 && group.Count > 0; i++, this.waveLeft--)
 		{
 			EntityPlayer attackPlayer;
 			Vector3 pos;
@@ -75,20 +78,25 @@ public class EntitySpawner
 				_onEntitySpawned(this, entity);
 			}
 		}
-		this.CurrentWave++;
+		if (this.waveLeft <= 0 || group.Count == 0)
+		{
+			this.waveLeft = 0;
+			this.CurrentWave++;
+		}
 	}
 
 	/// <summary>
 	/// A spawner of a chunk, each tick of the world: while a living player stands within its trigger area at the
 	/// time of day its class spawns and fewer than its class's total are alive, a wave (up to that total) comes once
-	/// the delay to the next wave has passed, inside its box; its class may send them at that player at once.
+	/// the delay to the next wave has passed, one entity each delay between spawns, inside its box; its class may
+	/// send them at that player at once.
 	/// </summary>
 	public void Tick(World _world)
 	{
 		int day = StaticDirectories.GetWorldDay(_world.gameTime);
 		EntitySpawnerClass esClass = EntitySpawnerClass.list[this.entitySpawnerClassName].Day(day);
 		this.alive.RemoveAll(e => e == null || e.IsDead() || _world.GetEntity(e.entityId) == null);
-		if (Time.time < this.nextWaveTime || this.alive.Count >= esClass.totalAlive || (esClass.spawnAtTimeOfDay != EDaytime.Any && _world.IsDaytime() != (esClass.spawnAtTimeOfDay == EDaytime.Day)))
+		if (Time.time < this.nextWaveTime || Time.time < this.nextSpawnTime || this.alive.Count >= esClass.totalAlive || (esClass.spawnAtTimeOfDay != EDaytime.Any && _world.IsDaytime() != (esClass.spawnAtTimeOfDay == EDaytime.Day)))
 		{
 			return;
 		}
@@ -109,17 +117,21 @@ public class EntitySpawner
 				_outPlayerToAttack = esClass.bAttackPlayerImmediately ? _inPlayerToAttack : null;
 				_pos = Vector3.zero;
 				return this.alive.Count < esClass.totalAlive && _world.GetRandomSpawnPositionMinMaxToPosition(this.position.ToVector3(), 0, Mathf.Max(this.size.x, this.size.z) / 2, true, out _pos);
-			}, null, this.alive);
+			}, (EntitySpawner _es, Entity2 _entity) => { this.nextSpawnTime = Time.time + esClass.delayBetweenSpawns; }, this.alive, 1);
 		if (this.CurrentWave != before)
 		{
 			this.nextWaveTime = Time.time + esClass.delayToNextWave;
 		}
 	}
 
-	// What its waves spawned that still lives, and when the next wave may come.
+	// What its waves spawned that still lives, when the next wave and the wave's next entity may come, and how many of the wave are still to come.
 	private List<Entity2> alive = new List<Entity2>();
 
 	private float nextWaveTime;
+
+	private float nextSpawnTime;
+
+	private int waveLeft;
 
 	public string entitySpawnerClassName;
 

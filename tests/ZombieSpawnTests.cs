@@ -130,7 +130,7 @@ public class ZombieSpawnTests : IClassFixture<HudInventoryTests.LocalGame>
 	}
 
 	[Fact]
-	public void TheShippedWorldsSpawnerSendsAWaveWhenThePlayerComesNear()
+	public void TheShippedWorldsSpawnerSendsAWaveOneByOneWhenThePlayerComesNear()
 	{
 		EntityPlayer player = this.game.Player;
 		Vector3 start = player.position;
@@ -144,6 +144,12 @@ public class ZombieSpawnTests : IClassFixture<HudInventoryTests.LocalGame>
 			// The director's own wandering hordes may come meanwhile: they are not the spawner's.
 			Assert.Empty(this.all<Zombie>(z => !z.IsHordeZombie));
 			player.SetPosition(spawner + new Vector3(6f, 0f, 0f));
+			// One zombie comes at a time, the next one its class's delay between spawns later.
+			this.run(() => this.all<Zombie>(z => !z.IsHordeZombie).Count > 0);
+			Assert.Single(this.all<Zombie>(z => !z.IsHordeZombie));
+			float first = Time.time;
+			this.run(() => this.all<Zombie>(z => !z.IsHordeZombie).Count > 1);
+			Assert.True(Time.time - first >= esClass.delayBetweenSpawns);
 			this.run(() => this.all<Zombie>(z => !z.IsHordeZombie).Count >= esClass.totalPerWaveMin);
 			// Spawned within its box of 8 blocks (a spawn point's block less than 6 from its middle).
 			List<Zombie> wave = this.all<Zombie>(z => !z.IsHordeZombie && flat(z.position, spawner) <= 6f);
