@@ -138,7 +138,7 @@ public class ZombieSpawnTests : IClassFixture<HudInventoryTests.LocalGame>
 	}
 
 	[Fact]
-	public void TheShippedWorldsSpawnerSendsAWaveWhenThePlayerComesNear()
+	public void TheShippedWorldsSpawnerSendsAWaveOneByOneWhenThePlayerComesNear()
 	{
 		EntityPlayer player = this.game.Player;
 		Vector3 start = player.position;
@@ -152,6 +152,12 @@ public class ZombieSpawnTests : IClassFixture<HudInventoryTests.LocalGame>
 			// The director's own wandering hordes may come meanwhile: they are not the spawner's.
 			Assert.Empty(this.all<Zombie>(z => !z.IsHordeZombie));
 			player.SetPosition(spawner + new Vector3(6f, 0f, 0f));
+			// One zombie comes at a time, the next one its class's delay between spawns later.
+			this.run(() => this.all<Zombie>(z => !z.IsHordeZombie).Count > 0);
+			Assert.Single(this.all<Zombie>(z => !z.IsHordeZombie));
+			float first = Time.time;
+			this.run(() => this.all<Zombie>(z => !z.IsHordeZombie).Count > 1);
+			Assert.True(Time.time - first >= esClass.delayBetweenSpawns);
 			this.run(() => this.all<Zombie>(z => !z.IsHordeZombie).Count >= esClass.totalPerWaveMin);
 			// Spawned within its box of 8 blocks (a spawn point's block less than 6 from its middle).
 			List<Zombie> wave = this.all<Zombie>(z => !z.IsHordeZombie && flat(z.position, spawner) <= 6f);
@@ -178,6 +184,28 @@ public class ZombieSpawnTests : IClassFixture<HudInventoryTests.LocalGame>
 			Assert.True(crate.position.y > player.position.y + 50f);
 			this.run(() => this.onGround(crate));
 			Assert.True(flat(crate.position, player.position) < 2f);
+		}
+		finally
+		{
+			this.remove<EntitySupplyCrate>(c => true);
+		}
+	}
+
+	[Fact]
+	public void TheDirectorsOldestCrateLeavesTheWorldWhenOneMoreThanItKeepsHasDropped()
+	{
+		try
+		{
+			List<EntitySupplyCrate> crates = new List<EntitySupplyCrate>();
+			for (int i = 0; i <= AIDirector.kMaxSupplyCrates; i++)
+			{
+				this.command("spawnairdrop");
+				this.run(() => this.all<EntitySupplyCrate>(c => !crates.Contains(c)).Count > 0);
+				crates.AddRange(this.all<EntitySupplyCrate>(c => !crates.Contains(c)));
+			}
+			this.run(() => this.world.GetEntity(crates[0].entityId) == null);
+			Assert.True(crates[0] == null);
+			Assert.Equal(AIDirector.kMaxSupplyCrates, this.all<EntitySupplyCrate>(c => true).Count);
 		}
 		finally
 		{
