@@ -62,7 +62,7 @@ public class ConfigTests
 		Assert.Equal(3, spawner.Day(6).totalAlive);
 		Assert.Equal(6, spawner.Day(9).totalAlive);
 		Assert.True(spawner.Day(7).bAttackPlayerImmediately && spawner.Day(7).bTerritorial);
-		Assert.True(EntitySpawnerClass.list["ZombiesWandering"].bDynamicSpawner);
+		Assert.True(EntitySpawnerClass.list["RoamingHordeSpawnDay"].bDynamicSpawner);
 	}
 
 	[Fact]
