@@ -136,11 +136,11 @@ public abstract class GameWorld
 		int x = World.toBlockXZ(_blockPos.x);
 		int z = World.toBlockXZ(_blockPos.z);
 		BlockValue old = chunk.GetBlock(x, _blockPos.y, z);
+		chunk.SetBlockRaw(x, _blockPos.y, z, _blockValue);
 		if (old.type != _blockValue.type && old.type != 0)
 		{
 			Block.BlocksById[old.type].OnBlockRemovedFromChunk(this, chunk, _blockPos, old);
 		}
-		chunk.SetBlockRaw(x, _blockPos.y, z, _blockValue);
 		if (old.type != _blockValue.type && _blockValue.type != 0)
 		{
 			Block.BlocksById[_blockValue.type].OnBlockAddedToChunk(this, chunk, _blockPos, _blockValue);

@@ -222,4 +222,34 @@ public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
 		this.game.GameManager.windowManager.Close(CampfireWindowController.ControllerName);
 		this.game.GameManager.World.SetBlockRPC(pos, BlockValue.Air);
 	}
+
+	// The player, turned round, puts the bed before it, its foot under itself; worn nearly to breaking, the foot and
+	// then the bed go at a hit of the club (each dropping itself), and the bed's spawn point with it.
+	[Fact]
+	public void PrimaryBreaksTheBedsFootThenTheBed()
+	{
+		World world = this.game.GameManager.World;
+		EntityPlayerLocal player = this.Hold("bed", 1);
+		player.SetRotation(new Vector3(60f, 180f, 0f));
+		PlayerLoop.RunFrame();
+		Vector3i bed = player.inventory.holdingItemData.hitInfo.blockPosOutside;
+		Press(EnumControls.Secondary);
+		Vector3i foot = bed + new Vector3i(0, 0, 1);
+		Assert.Equal(Block.GetBlockValueByName("bedFoot").type, world.GetBlock(foot).type);
+		Assert.Contains(bed, player.SpawnPoints);
+		foreach (Vector3i pos in new Vector3i[] { foot, bed })
+		{
+			BlockValue worn = world.GetBlock(pos);
+			worn.damage = 250;
+			world.SetBlockRPC(pos, worn);
+			this.Hold("club", 1).SetRotation(new Vector3((pos == foot) ? 90f : 60f, 180f, 0f));
+			Press(EnumControls.Primary);
+			Assert.Equal(0, world.GetBlock(pos).type);
+		}
+		Assert.DoesNotContain(bed, player.SpawnPoints);
+		foreach (EntityItem dropped in UnityEngine.Object.FindObjectsOfType(typeof(EntityItem)))
+		{
+			this.game.GameManager.RemoveEntityServer(dropped.entityId);
+		}
+	}
 }
