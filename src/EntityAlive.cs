@@ -344,6 +344,8 @@ public class EntityAlive : Entity2
 	/// </summary>
 	public void moveEntity(Vector3 _move)
 	{
+		Vector3i from = World.worldToBlockPos(this.position + new Vector3(0f, 0.01f, 0f));
+		bool wasOnGround = this.onGround;
 		Bounds box = this.boundingBox;
 		Bounds swept = BoundsUtils.FromMinMax(box.min.x + Mathf.Min(_move.x, 0f), box.min.y + Mathf.Min(_move.y, 0f), box.min.z + Mathf.Min(_move.z, 0f), box.max.x + Mathf.Max(_move.x, 0f), box.max.y + Mathf.Max(_move.y, 0f), box.max.z + Mathf.Max(_move.z, 0f));
 		List<Bounds> blocks = new List<Bounds>();
@@ -391,6 +393,18 @@ public class EntityAlive : Entity2
 			}
 		}
 		this.position = new Vector3(box.center.x, box.min.y, box.center.z);
+		// Stepping into another block or landing, the block its feet are in (else the one they stand on) is told: one it
+		// falls through may hurt it or give way, one that bears it may fall under its weight, throw it up or go off.
+		Vector3i feet = World.worldToBlockPos(this.position + new Vector3(0f, 0.01f, 0f));
+		if (this.onGround && (!wasOnGround || feet != from))
+		{
+			feet = (this.world.GetBlock(feet).type != 0) ? feet : feet - Vector3i.up;
+			BlockValue bv = this.world.GetBlock(feet);
+			if (bv.type > 0 && !Block.BlocksById[bv.type].CanFallThrough(this.world, feet.x, feet.y, feet.z, bv, this))
+			{
+				Block.BlocksById[bv.type].CheckFalling(this.world, feet.x, feet.y, feet.z, bv, this);
+			}
+		}
 	}
 
 	// How far the box may move along the axis before it touches the block's box.

@@ -252,4 +252,32 @@ public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
 			this.game.GameManager.RemoveEntityServer(dropped.entityId);
 		}
 	}
+
+	// Walking into spikes hurts the player by their damage; walking onto a landmine sets it off, and its blast hurts.
+	[Fact]
+	public void WalkingIntoSpikesHurtsAndOntoALandmineSetsItOff()
+	{
+		World world = this.game.GameManager.World;
+		EntityPlayerLocal player = this.game.Player;
+		Vector3 start = player.position;
+		foreach (string name in new string[] { "spikesCountdown", "landmine" })
+		{
+			Vector3i pos = this.LookAtGround(name);
+			Press(EnumControls.Secondary);
+			player.SetRotation(Vector3.zero);
+			Input.keysHeld.Add(Key(EnumControls.Forward));
+			try
+			{
+				this.game.RunFrames(() => player.Health < 100);
+			}
+			finally
+			{
+				Input.keysHeld.Remove(Key(EnumControls.Forward));
+			}
+			Assert.Equal((name == "landmine") ? 20 : 95, player.Health);
+			world.SetBlockRPC(pos, BlockValue.Air);
+			player.Health = 100;
+			player.SetPosition(start);
+		}
+	}
 }
