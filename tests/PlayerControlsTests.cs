@@ -280,4 +280,20 @@ public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
 			player.SetPosition(start);
 		}
 	}
+
+	// Activate on a pickup plant takes its harvest into the bag or belt and the plant away.
+	[Fact]
+	public void ActivatePicksThePlantLookedAt()
+	{
+		World world = this.game.GameManager.World;
+		EntityPlayerLocal player = this.game.Player;
+		Vector3i pos = this.LookAtGround("pickupPlant");
+		Press(EnumControls.Secondary);
+		Press(EnumControls.Activate);
+		this.game.RunFrames(() => world.GetBlock(pos).type == 0);
+		ItemValue fibers = ItemBase.GetItem("plantFibers");
+		int slot = Array.FindIndex(player.bag.GetSlots(), _s => _s.itemValue.Equals(fibers));
+		Assert.Equal(1, player.bag.GetSlots()[slot].count);
+		player.bag.GetSlots()[slot].Clear();
+	}
 }
