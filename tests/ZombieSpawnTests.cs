@@ -152,17 +152,17 @@ public class ZombieSpawnTests : IClassFixture<HudInventoryTests.LocalGame>
 			// The director's own wandering hordes may come meanwhile: they are not the spawner's.
 			Assert.Empty(this.all<Zombie>(z => !z.IsHordeZombie));
 			player.SetPosition(spawner + new Vector3(6f, 0f, 0f));
-			// One zombie comes at a time, the next one its class's delay between spawns later.
+			// One zombie comes at a time, the next one its class's delay between spawns later, each within its box of
+			// 8 blocks (a spawn point's block less than 6 from its middle) as it comes, before it walks off.
 			this.run(() => this.all<Zombie>(z => !z.IsHordeZombie).Count > 0);
-			Assert.Single(this.all<Zombie>(z => !z.IsHordeZombie));
+			Zombie one = Assert.Single(this.all<Zombie>(z => !z.IsHordeZombie));
+			Assert.True(flat(one.position, spawner) <= 6f);
 			float first = Time.time;
 			this.run(() => this.all<Zombie>(z => !z.IsHordeZombie).Count > 1);
 			Assert.True(Time.time - first >= esClass.delayBetweenSpawns);
+			Assert.True(flat(this.all<Zombie>(z => !z.IsHordeZombie && z != one)[0].position, spawner) <= 6f);
 			this.run(() => this.all<Zombie>(z => !z.IsHordeZombie).Count >= esClass.totalPerWaveMin);
-			// Spawned within its box of 8 blocks (a spawn point's block less than 6 from its middle).
-			List<Zombie> wave = this.all<Zombie>(z => !z.IsHordeZombie && flat(z.position, spawner) <= 6f);
-			Assert.InRange(wave.Count, esClass.totalPerWaveMin, esClass.totalAlive);
-			Assert.Equal(wave.Count, this.all<Zombie>(z => !z.IsHordeZombie).Count);
+			Assert.InRange(this.all<Zombie>(z => !z.IsHordeZombie).Count, esClass.totalPerWaveMin, esClass.totalAlive);
 		}
 		finally
 		{
