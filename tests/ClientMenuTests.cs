@@ -252,9 +252,12 @@ public partial class ClientMenuTests : IClassFixture<ClientMenuTests.DedicatedGa
 		panel.GameModeList.value = "gmCreative";
 		// The first mode's rows go at the frame's end, as the scene's would.
 		this.Frames(1);
-		Assert.NotNull(panel.LevelList.Find(world));
-		panel.LevelList.Find(world).Find("Label").gameObject.SendMessage("OnClick");
+		// The world drop-down opens on its button, and a click on a world chooses it and shuts the list.
+		ClientMenuTests.Click(w, "Popup Button");
+		ClientMenuTests.Click(panel.LevelList.Find(world), "Label");
 		Assert.Equal(world, GamePrefs.GetString(EnumGamePrefs.GameWorld));
+		Assert.Equal(world, w.FindInChilds("Popup Button").Find("Label").GetComponent<UILabel>().text);
+		Assert.False(panel.LevelList.gameObject.activeInHierarchy);
 		panel.GameNameOption.textBox.value = "My Game!";
 		Assert.False(w.Find("btnStart").gameObject.activeSelf);
 		panel.GameNameOption.textBox.value = "Game" + world;

@@ -66,7 +66,7 @@ public class ContainerMapTests : IClassFixture<HudInventoryTests.LocalGame>
 	// The sprite names that the compass shows.
 	private static string[] CompassIcons()
 	{
-		UISprite[] sprites = Window(EnumNGUIWindow.PanelCompass).Find("Markers").GetComponentsInChildren<UISprite>();
+		UISprite[] sprites = Window(EnumNGUIWindow.PanelCompass).Find("Compass/Markers").GetComponentsInChildren<UISprite>();
 		return Array.ConvertAll(sprites, _s => _s.spriteName);
 	}
 
@@ -112,7 +112,10 @@ public class ContainerMapTests : IClassFixture<HudInventoryTests.LocalGame>
 		button.SendMessage("OnClick");
 		NGUIWindowManager.Instance.Close(EnumNGUIWindow.Map);
 		this.game.RunFrames(() => Array.IndexOf(CompassIcons(), "map_waypoint") >= 0);
-		map.GetComponent<NGuiMapBase>().OnBtnDeleteMapMarker();
+		// The map's delete button takes the marker away.
+		NGUIWindowManager.Instance.Open(EnumNGUIWindow.Map);
+		map.Find("PanelOverlay/btnDeleteMapMarker").SendMessage("OnClick");
+		NGUIWindowManager.Instance.Close(EnumNGUIWindow.Map);
 		this.game.RunFrames(() => Array.IndexOf(CompassIcons(), "map_waypoint") < 0);
 	}
 

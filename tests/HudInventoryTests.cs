@@ -111,15 +111,20 @@ public partial class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGa
 		player.bag.GetSlots()[5].Clear();
 		this.game.RunFrames(() => !info.GetComponent<UIPanel>().enabled);
 
-		// The compass: a marker for the waypoint.
+		// The compass: a marker for the waypoint, which turns with the ring as the player turns.
 		// It shows once no tooltip is due, with the markers of what is on the map already.
-		Transform markers = Window(EnumNGUIWindow.PanelCompass).Find("Markers");
+		Transform markers = Window(EnumNGUIWindow.PanelCompass).Find("Compass/Markers");
 		this.game.RunFrames(() => markers.gameObject.activeInHierarchy);
 		PlayerLoop.RunFrame();
 		int others = markers.childCount;
 		// Keyed apart from the marker that the player's map sets (its key is the player's id).
 		this.game.GameManager.World.objectsOnMap.Add(new MapObjectMarker(player.position + new Vector3(10f, 0f, 0f), -1L));
 		this.game.RunFrames(() => markers.childCount == others + 1);
+		Vector3 rotation = player.rotation;
+		player.SetRotation(new Vector3(0f, 90f, 0f));
+		Transform waypoint = markers.GetChild(others);
+		this.game.RunFrames(() => Vector3.Dot((waypoint.position - markers.position).normalized, Vector3.up) > 0.99f);
+		player.SetRotation(rotation);
 		this.game.GameManager.World.objectsOnMap.Remove(EnumMapObjectType.MapMarker, -1);
 		this.game.RunFrames(() => markers.childCount == others);
 

@@ -139,9 +139,12 @@ public static class Program
 		{
 			Program.Child(overlay, label, typeof(UILabel));
 		}
-		UIButtonMessage marker = Program.Child(overlay, "btnAddMapMarker", typeof(UIButtonMessage)).GetComponent<UIButtonMessage>();
-		marker.target = w;
-		marker.functionName = "OnBtnAddMapMarker";
+		foreach (string button in new string[] { "AddMapMarker", "DeleteMapMarker" })
+		{
+			UIButtonMessage marker = Program.Child(overlay, "btn" + button, typeof(UIButtonMessage)).GetComponent<UIButtonMessage>();
+			marker.target = w;
+			marker.functionName = "OnBtn" + button;
+		}
 		data.transformSpritesParent = Program.Child(w, "Sprites").transform;
 		data.spriteSelected = Program.Child(w, "SpriteSelected", typeof(UISprite)).transform;
 		data.btnZoomIn = Program.Child(w, "btnZoomIn", typeof(NGuiButtonOnClickHandler)).transform;
@@ -385,7 +388,10 @@ public static class Program
 		panel.GameModeList.functionName = "GameModeChanged";
 		panel.levelPreview = Program.Child(p, "texLevelPreview", typeof(UITexture)).GetComponent<UITexture>();
 		Transform level = Program.Child(p, "Level").transform;
-		Program.Child(Program.Child(level, "Popup Button").transform, "Label", typeof(UILabel));
+		UIButtonMessage popup = Program.Child(level, "Popup Button", typeof(UIButtonMessage)).GetComponent<UIButtonMessage>();
+		popup.target = go;
+		popup.functionName = "ToggleLevelList";
+		Program.Child(popup.transform, "Label", typeof(UILabel));
 		Transform dropDown = Program.Child(level, "LevelDropDown").transform;
 		Program.Child(dropDown, "Background", typeof(UISprite));
 		panel.LevelList = Program.Child(Program.Child(dropDown, "LevelPanel", typeof(UIPanel)).transform, "LevelList", typeof(UIGrid)).transform;
@@ -786,11 +792,12 @@ public static class Program
 		stats.TransformHealth = Program.Child(w, "Health", typeof(UISprite)).transform;
 		stats.TransformFood = Program.Child(w, "Food", typeof(UISprite)).transform;
 		stats.TransformWater = Program.Child(w, "Water", typeof(UISprite)).transform;
-		stats.TransformCompass = Program.Child(w, "Compass").transform;
 		w.gameObject.SetActive(true);
+		// The compass ring, which NGuiLifeStats turns with the player, holds the markers that NGuiCompass places.
 		w = Program.Window(_windows, _root, EnumNGUIWindow.PanelCompass, typeof(NGuiCompass));
 		NGuiCompass compass = w.GetComponent<NGuiCompass>();
-		compass.CompassSubgroup = Program.Child(w, "Markers").transform;
+		stats.TransformCompass = Program.Child(w, "Compass").transform;
+		compass.CompassSubgroup = Program.Child(stats.TransformCompass, "Markers").transform;
 		compass.CompassMarkerPrefab = Program.Child(prefabs, "CompassMarker").transform;
 		Program.Child(compass.CompassMarkerPrefab, "Sprite", typeof(UISprite));
 		compass.CompassSize = 100f;
