@@ -224,6 +224,37 @@ public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
 		}
 	}
 
+	// Activate on the backpack the player dropped at its death opens it in the loot window, whose Take All gives what
+	// it holds back into the bag and belt.
+	[Fact]
+	public void ActivateOpensTheDroppedBackpackAndTakeAllGivesItsItemsBack()
+	{
+		EntityPlayerLocal player = this.Hold("club", 1);
+		player.bag.GetSlots()[3] = new InventoryField(ItemBase.GetItem("stick"), 5);
+		this.game.RunFrames(() => player.onGround);
+		int drop = GamePrefs.GetInt(EnumGamePrefs.DropOnDeath);
+		try
+		{
+			GamePrefs.Set(EnumGamePrefs.DropOnDeath, 0);
+			this.KillMe();
+			SecureTileEntity2 backpack = (SecureTileEntity2)this.game.GameManager.World.GetTileEntity(player.GetDroppedBackpackPosition());
+			player.Stats.Health.Value = player.Stats.Health.Max;
+			player.SetRotation(new Vector3(90f, 0f, 0f));
+			Press(EnumControls.Activate);
+			this.game.RunFrames(() => IsShowing(EnumNGUIWindow.LootContainer));
+			NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.LootContainer).Find("ButtonTakeAll").SendMessage("OnClick");
+			this.game.RunFrames(() => !IsShowing(EnumNGUIWindow.LootContainer));
+			Assert.True(backpack.IsEmpty());
+			Assert.Contains(new InventoryField(ItemBase.GetItem("club"), 1), player.bag.GetSlots());
+			Assert.Contains(new InventoryField(ItemBase.GetItem("stick"), 5), player.bag.GetSlots());
+		}
+		finally
+		{
+			GamePrefs.Set(EnumGamePrefs.DropOnDeath, drop);
+			this.Revive();
+		}
+	}
+
 	[Fact]
 	public void SecondaryEatsAndDrinksTheHeldFoodIntoThePlayersStats()
 	{
