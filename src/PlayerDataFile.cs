@@ -2,7 +2,8 @@ using System.IO;
 using UnityEngine;
 
 // A player's saved state: where it stands and where it looks, what its bag and belt hold, its health and stamina, its
-// spawn points (its beds) and the one selected, its map marker and the equipment it wears.
+// spawn points (its beds) and the one selected, its map marker and the equipment it wears, its deaths, kills and score
+// and where its dropped backpack lies.
 public class PlayerDataFile
 {
 	public const string EXT = "plr";
@@ -16,6 +17,11 @@ public class PlayerDataFile
 	public int selectedSpawnPointKey;
 	public Vector3i markerPosition;
 	public Equipment equipment = new Equipment(null);
+	public int died;
+	public int killedZombies;
+	public int killedPlayers;
+	public int score;
+	public Vector3i droppedBackpackPosition;
 
 	public void FromPlayer(EntityPlayer _player)
 	{
@@ -29,10 +35,18 @@ public class PlayerDataFile
 		this.selectedSpawnPointKey = _player.selectedSpawnPointKey;
 		this.markerPosition = _player.markerPosition;
 		this.equipment = _player.equipment.CloneForSerialize();
+		this.died = _player.Died;
+		this.killedZombies = _player.KilledZombies;
+		this.killedPlayers = _player.KilledPlayers;
+		this.score = _player.Score;
+		if (_player is EntityPlayerLocal)
+		{
+			this.droppedBackpackPosition = ((EntityPlayerLocal)_player).GetDroppedBackpackPosition();
+		}
 	}
 
-	// Gives the player what it carried and wore, its health and stamina, its beds and marker back; the beds and the
-	// marker are on the map again.
+	// Gives the player what it carried and wore, its health and stamina, its beds and marker, its deaths, kills and score
+	// and its dropped backpack back; the beds, the marker and the backpack are on the map (and compass) again.
 	public void ToPlayer(EntityPlayer _player)
 	{
 		InventoryField[] slots = _player.bag.GetSlots();
@@ -58,6 +72,15 @@ public class PlayerDataFile
 		{
 			_player.world.objectsOnMap.Add(new MapObjectMarker(this.markerPosition.ToVector3(), _player.entityId));
 		}
+		_player.Died = this.died;
+		_player.KilledZombies = this.killedZombies;
+		_player.KilledPlayers = this.killedPlayers;
+		_player.Score = this.score;
+		if (_player is EntityPlayerLocal && !this.droppedBackpackPosition.Equals(Vector3i.zero))
+		{
+			((EntityPlayerLocal)_player).SetDroppedBackpackPosition(this.droppedBackpackPosition);
+			_player.world.objectsOnMap.Add(new MapObjectBackpack(this.droppedBackpackPosition.ToVector3(), this.droppedBackpackPosition.GetHashCode()));
+		}
 	}
 
 	// _version is the version the data was written by (uint.MaxValue: this one); all versions share this layout.
@@ -73,6 +96,11 @@ public class PlayerDataFile
 		this.selectedSpawnPointKey = _br.ReadInt32();
 		this.markerPosition = new Vector3i(_br.ReadInt32(), _br.ReadInt32(), _br.ReadInt32());
 		this.equipment = Equipment.Read(_br);
+		this.died = _br.ReadInt32();
+		this.killedZombies = _br.ReadInt32();
+		this.killedPlayers = _br.ReadInt32();
+		this.score = _br.ReadInt32();
+		this.droppedBackpackPosition = new Vector3i(_br.ReadInt32(), _br.ReadInt32(), _br.ReadInt32());
 	}
 
 	public void Write(BinaryWriter _bw)
@@ -89,6 +117,13 @@ public class PlayerDataFile
 		_bw.Write(this.markerPosition.y);
 		_bw.Write(this.markerPosition.z);
 		this.equipment.Write(_bw);
+		_bw.Write(this.died);
+		_bw.Write(this.killedZombies);
+		_bw.Write(this.killedPlayers);
+		_bw.Write(this.score);
+		_bw.Write(this.droppedBackpackPosition.x);
+		_bw.Write(this.droppedBackpackPosition.y);
+		_bw.Write(this.droppedBackpackPosition.z);
 	}
 
 	// Each slot's item and count.

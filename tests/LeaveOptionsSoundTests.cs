@@ -92,6 +92,9 @@ public partial class ClientMenuTests
 		int selected = player.selectedSpawnPointKey = player.entityId;
 		player.markerPosition = new Vector3i(100, 0, -50);
 		player.equipment.SetSlotItem(EnumEquipmentSlot.Head, ItemBase.GetItem("helmet"));
+		// A death, two zombies and a player killed, and the backpack it dropped at its death.
+		player.AddScore(1, 2, 1, 0);
+		player.SetDroppedBackpackPosition(new Vector3i(22, 60, 30));
 		this.QuitGame();
 		Assert.True(File.Exists(Path.Combine(StaticDirectories.GetPlayerDataDir(), GamePrefs.GetString(EnumGamePrefs.PlayerName) + ".plr")));
 		ClientMenuTests.Click(this.Open(EnumNGUIWindow.ContinueGame), "btnStart");
@@ -108,6 +111,11 @@ public partial class ClientMenuTests
 		Assert.Equal(new Vector3(21, 60, 30), Assert.Single(gm.World.objectsOnMap.GetList(EnumMapObjectType.SleepingBag)).GetPosition());
 		Assert.Equal(new Vector3(100, 0, -50), Assert.Single(gm.World.objectsOnMap.GetList(EnumMapObjectType.MapMarker)).GetPosition());
 		Assert.Equal(ItemBase.GetItem("helmet"), player.equipment.GetSlotItem(EnumEquipmentSlot.Head));
+		Assert.Equal(new int[] { 1, 2, 1, 3 }, new int[] { player.Died, player.KilledZombies, player.KilledPlayers, player.Score });
+		Assert.Equal(new Vector3i(22, 60, 30), player.GetDroppedBackpackPosition());
+		// The map's and the compass's backpack.
+		Assert.Equal(new Vector3(22, 60, 30), Assert.Single(gm.World.objectsOnMap.GetList(EnumMapObjectType.DroppedBackpack)).GetPosition());
+		Assert.Equal(new Vector3(22, 60, 30), Assert.Single(gm.World.objectsOnMap.GetList(EnumMapObjectType.Backpack)).GetPosition());
 	}
 
 	[Fact]
