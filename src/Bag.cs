@@ -33,7 +33,7 @@ public class Bag
 	}
 
 	/// <summary>
-	/// The bag window's grid shows the bag (see GUIWindowManager.OpenBag): its changes are the bag's.
+	/// The bag window's grid shows the bag (joined in GameManager.spawnLocalPlayer): its changes are the bag's.
 	/// </summary>
 	public void AddChangeListener(IInvGridChangedListener _listener)
 	{

@@ -317,7 +317,7 @@ public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
 
 	// The local player standing on the ground where it started, holding the item and looking down at
 	// the ground in front of it: the place that Secondary puts a block at.
-	private Vector3i LookAtGround(string _item)
+	internal Vector3i LookAtGround(string _item)
 	{
 		EntityPlayerLocal player = this.Hold(_item, 2);
 		player.SetRotation(new Vector3(60f, 0f, 0f));
@@ -421,20 +421,35 @@ public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
 			player.SetPosition(start);
 		}
 	}
+}
 
-	// Activate on a pickup plant takes its harvest into the bag or belt and the plant away.
+/// <summary>
+/// A local game of its own, whose bag window is never opened (the other controls' tests open it).
+/// </summary>
+[Collection("Game")]
+public class FirstPickupTests : IClassFixture<HudInventoryTests.LocalGame>
+{
+	private HudInventoryTests.LocalGame game;
+
+	private PlayerControlsTests controls;
+
+	public FirstPickupTests(GameFixture _dedicated, HudInventoryTests.LocalGame _game)
+	{
+		this.game = _game;
+		this.controls = new PlayerControlsTests(_dedicated, _game);
+	}
+
+	// Activate on a pickup plant takes its harvest into the bag, never opened yet, and the plant away.
 	[Fact]
 	public void ActivatePicksThePlantLookedAt()
 	{
 		World world = this.game.GameManager.World;
 		EntityPlayerLocal player = this.game.Player;
-		Vector3i pos = this.LookAtGround("pickupPlant");
-		Press(EnumControls.Secondary);
-		Press(EnumControls.Activate);
+		Vector3i pos = this.controls.LookAtGround("pickupPlant");
+		PlayerControlsTests.Press(EnumControls.Secondary);
+		PlayerControlsTests.Press(EnumControls.Activate);
 		this.game.RunFrames(() => world.GetBlock(pos).type == 0);
 		ItemValue fibers = ItemBase.GetItem("plantFibers");
-		int slot = Array.FindIndex(player.bag.GetSlots(), _s => _s.itemValue.Equals(fibers));
-		Assert.Equal(1, player.bag.GetSlots()[slot].count);
-		player.bag.GetSlots()[slot].Clear();
+		Assert.Equal(1, Array.Find(player.bag.GetSlots(), _s => _s.itemValue.Equals(fibers)).count);
 	}
 }
