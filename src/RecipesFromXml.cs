@@ -102,7 +102,11 @@ public class RecipesFromXml
 			}
 			root.AppendChild(element);
 		}
-		doc.Save(_fileName);
+		// Written without a byte-order mark, which XmlLoader doesn't take, so the next start loads the file.
+		using (System.IO.StreamWriter writer = new System.IO.StreamWriter(_fileName))
+		{
+			doc.Save(writer);
+		}
 	}
 
 	private static ItemValue GetItem(string _name)

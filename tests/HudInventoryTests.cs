@@ -448,8 +448,10 @@ public partial class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGa
 		GameStats.Set(EnumGameStats.GameModeId, (int)EnumGameMode.EditWorld);
 		try
 		{
-			// A new recipe: an output on the placeholder row, its ingredient in the grid, saved.
-			windows.Open(CraftingWindow.WindowName, false);
+			// A new recipe: the I key's window, its crafting tab (the editor in a world's editing), an output on the
+			// placeholder row, its ingredient in the grid, saved.
+			PlayerControlsTests.Press(EnumControls.Inventory);
+			Window(EnumNGUIWindow.InventoryMenu).Find("btnCrafting").SendMessage("OnClick");
 			Transform w = Window(EnumNGUIWindow.CraftingEditor);
 			NGuiListEditableRecipes list = w.Find("ListRecipes").GetComponent<NGuiListEditableRecipes>();
 			Assert.Equal("<new item> cobblestone stick", Rows(list));
@@ -458,10 +460,14 @@ public partial class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGa
 			this.Give(w.Find("InvGridCrafted").GetComponent<NGuiInvGrid>(), 0, ItemBase.GetItem("wood"), 1);
 			Assert.Equal("<new item> cobblestone stick wood", Rows(list));
 			w.Find("btnSave").SendMessage("OnClick");
+			// The next start loads the file saved, with every recipe.
+			int count = CraftingManager.GetAllRecipes().Length;
+			CraftingManager.ClearAllRecipes();
+			Assert.True(RecipesFromXml.LoadRecipies(new XmlLoader(GameUtils.GetRelativePath("Data/Config"), "recipes.xml")));
+			Assert.Equal(count, CraftingManager.GetAllRecipes().Length);
 			Recipe wood = Assert.Single(CraftingManager.GetRecipes("wood"));
 			Assert.Equal(new InventoryField(ItemBase.GetItem("stick"), 1), wood.ingredients[new Vector2i(0, 0)]);
-			Assert.Contains("<recipe name=\"wood\" count=\"1\">", File.ReadAllText(file));
-			windows.Close(CraftingWindow.WindowName);
+			windows.Close(TabbedMenuWindow.InventoryWindowId);
 
 			// The campfire's editor lists the recipes of the utensil put in.
 			World world = this.game.GameManager.World;
