@@ -44,12 +44,29 @@ public class EntityPlayer : EntityAlive
 		this.teleportPos = _pos;
 	}
 
+	/// <summary>
+	/// A teleport puts the player where it asked to go; a return after its death (any other type) puts it at its
+	/// lastSpawnPosition with its health and stats full, alive again.
+	/// </summary>
 	public void Respawn(RespawnType _type)
 	{
 		if (_type == RespawnType.Teleport && this.teleportPos != UnityEngine.Vector3.zero)
 		{
 			this.SetPosition(this.teleportPos);
 			this.teleportPos = UnityEngine.Vector3.zero;
+		}
+		else if (_type != RespawnType.Teleport)
+		{
+			this.SetPosition(this.lastSpawnPosition.position);
+			this.Motion = UnityEngine.Vector3.zero;
+			this.Stats.Health.Value = this.Stats.Health.Max;
+			this.Stats.Stamina.Value = this.Stats.Stamina.Max;
+			this.foodLevel.Value = this.foodLevel.Max;
+			this.waterLevel.Value = this.waterLevel.Max;
+			if (this.emodel != null && this.emodel.avatarController != null)
+			{
+				this.emodel.avatarController.SetAlive();
+			}
 		}
 	}
 

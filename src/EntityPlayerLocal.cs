@@ -46,6 +46,32 @@ public class EntityPlayerLocal : EntityPlayer
 			this.biomeStandingOn = BiomeGrid.Instance.GetBiomeAt((int)this.position.x, (int)this.position.z, out intensity);
 		}
 		this.moveByInput();
+		this.deadTicks = this.IsDead() ? this.deadTicks + 1 : 0;
+		if (this.deadTicks > BlockConstants.RespawnDelaySeconds * 20f)
+		{
+			this.respawnAfterDeath();
+		}
+	}
+
+	// The ticks (20 a second) the player has lain dead, also since a game it was saved dead in went on.
+	private int deadTicks;
+
+	/// <summary>
+	/// The player comes back where its lastSpawnPosition is then: at the spawn point of the map (its bed) where it has
+	/// one, else where it last came into the world, else where a new player starts. Respawn treats each kill reason alike.
+	/// </summary>
+	private void respawnAfterDeath()
+	{
+		SpawnPosition bed = NGUIWindowManager.Instance.GetWindow(EnumNGUIWindow.PanelCompass).GetComponentInChildren<NGuiMapBase>().GetSpawnPoint();
+		if (!bed.Equals(SpawnPosition.Undef))
+		{
+			this.lastSpawnPosition = bed;
+		}
+		else if (this.lastSpawnPosition.Equals(SpawnPosition.Undef))
+		{
+			this.lastSpawnPosition = new SpawnPosition(this.world.GetGameManager().getSpawnPosition(), 0f);
+		}
+		this.Respawn(RespawnType.KilledByMonster);
 	}
 
 	/// <summary>

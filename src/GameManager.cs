@@ -561,7 +561,7 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	/// Where a player starts that has no place of its own: at a spawn point of the world, else on the ground at the
 	/// world's middle, whose chunk is loaded for it.
 	/// </summary>
-	private Vector3 getSpawnPosition()
+	public Vector3 getSpawnPosition()
 	{
 		Vector3 pos;
 		if (this.spawnPoints.Count > 0)

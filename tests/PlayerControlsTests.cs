@@ -364,17 +364,24 @@ public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
 		this.game.GameManager.World.SetBlockRPC(pos, BlockValue.Air);
 	}
 
-	// The player, turned round, puts the bed before it, its foot under itself; worn nearly to breaking, the foot and
-	// then the bed go at a hit of the club (each dropping itself), and the bed's spawn point with it.
+	// The player, turned round, puts the bed before it, its foot under itself.
+	private Vector3i PlaceBed()
+	{
+		this.Hold("bed", 1).SetRotation(new Vector3(60f, 180f, 0f));
+		PlayerLoop.RunFrame();
+		Vector3i bed = this.game.Player.inventory.holdingItemData.hitInfo.blockPosOutside;
+		Press(EnumControls.Secondary);
+		return bed;
+	}
+
+	// Worn nearly to breaking, the foot of the bed the player put down and then the bed go at a hit of the club (each
+	// dropping itself), and the bed's spawn point with it.
 	[Fact]
 	public void PrimaryBreaksTheBedsFootThenTheBed()
 	{
 		World world = this.game.GameManager.World;
-		EntityPlayerLocal player = this.Hold("bed", 1);
-		player.SetRotation(new Vector3(60f, 180f, 0f));
-		PlayerLoop.RunFrame();
-		Vector3i bed = player.inventory.holdingItemData.hitInfo.blockPosOutside;
-		Press(EnumControls.Secondary);
+		EntityPlayerLocal player = this.game.Player;
+		Vector3i bed = this.PlaceBed();
 		Vector3i foot = bed + new Vector3i(0, 0, 1);
 		Assert.Equal(Block.GetBlockValueByName("bedFoot").type, world.GetBlock(foot).type);
 		Assert.Contains(bed, player.SpawnPoints);
@@ -391,6 +398,36 @@ public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
 		foreach (EntityItem dropped in UnityEngine.Object.FindObjectsOfType(typeof(EntityItem)))
 		{
 			this.game.GameManager.RemoveEntityServer(dropped.entityId);
+		}
+	}
+
+	// The player who put its bed down dies away from it; once the respawn delay has passed it is back at the bed,
+	// alive, its health and stats full.
+	[Fact]
+	public void ADeadPlayerComesBackAtItsBedAfterTheDelay()
+	{
+		World world = this.game.GameManager.World;
+		EntityPlayerLocal player = this.game.Player;
+		Vector3i bed = this.PlaceBed();
+		player.SetPosition(player.position + new Vector3(4f, 1f, 0f));
+		player.foodLevel.Value = 30f;
+		// The compass panel, whose minimap knows the bed, shows once the game runs.
+		this.game.RunFrames(() => player.onGround && NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.PanelCompass));
+		try
+		{
+			this.KillMe();
+			ulong died = GameClient.Instance.TotalTicks;
+			this.game.RunFrames(() => !player.IsDead());
+			Assert.True(GameClient.Instance.TotalTicks - died >= 100);
+			Assert.True((player.position - bed.ToVector3()).magnitude < 0.01f);
+			Assert.Equal(player.GetMaxHealth(), player.Health);
+			Assert.Equal(100f, player.foodLevel.Value);
+		}
+		finally
+		{
+			world.SetBlockRPC(bed + new Vector3i(0, 0, 1), BlockValue.Air);
+			world.SetBlockRPC(bed, BlockValue.Air);
+			this.Revive();
 		}
 	}
 
