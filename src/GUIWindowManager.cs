@@ -187,7 +187,7 @@ public class GUIWindowManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Hides the bag window; what its grid holds is the local player's bag.
+	/// Hides the bag window; what its grid holds is the local player's bag, which it holds again after a recipe's choice gave it a copy.
 	/// </summary>
 	public void CloseBag()
 	{
@@ -197,6 +197,7 @@ public class GUIWindowManager : MonoBehaviour
 		{
 			InventoryField[] items = NGUIWindowManager.Instance.NGuiUpperBackpack.GetComponent<NGuiInvGrid>().GetItemStack();
 			Array.Copy(items, player.bag.GetSlots(), Math.Min(items.Length, player.bag.GetSlots().Length));
+			NGUIWindowManager.Instance.NGuiUpperBackpack.GetComponent<NGuiInvGrid>().SetContent(player.bag.GetSlots());
 		}
 	}
 }

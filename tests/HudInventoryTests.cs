@@ -373,8 +373,19 @@ public partial class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGa
 		Assert.True(campfire.IsInputEmpty());
 		Assert.True(campfire.IsBurning);
 		Assert.Equal(campfire.GetOutput(), w.Find("InvOutput").GetComponent<NGuiInvGrid>().GetItemStack()[0]);
+
+		// Cooked once, the recipe's row lays its raw meat from the bag in the campfire; after the window closes, a plant picked is in the bag.
+		player.bag.GetSlots()[0] = new InventoryField(ItemBase.GetItem("meatRaw"), 1);
+		NGuiList list = w.Find("ListCookable").GetComponent<NGuiList>();
+		list.transform.Find("GridPanel/UIGrid").GetChild(Array.FindIndex(list.GetContent(), _r => _r.text == "meatCooked")).SendMessage("OnClick");
+		Assert.False(campfire.IsInputEmpty());
 		this.game.GameManager.windowManager.Close(CampfireWindowController.ControllerName);
 		Assert.False(NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.Campfire));
+		Vector3i plant = new PlayerControlsTests(this.game.Dedicated, this.game).LookAtGround("pickupPlant");
+		PlayerControlsTests.Press(EnumControls.Secondary);
+		PlayerControlsTests.Press(EnumControls.Activate);
+		this.game.RunFrames(() => world.GetBlock(plant).type == 0);
+		Assert.Equal(new InventoryField(ItemBase.GetItem("plantFibers"), 1), player.bag.GetSlots()[0]);
 
 		// The forge melts its input into the mold until the mold's item is cast.
 		ItemValue ore = ItemBase.GetItem("stoneOre");
