@@ -551,6 +551,8 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		player.EntityName = GamePrefs.GetString(EnumGamePrefs.PlayerName);
 		this.World.SpawnEntityInWorld(player, true);
 		Entity2.LocalEntityId = player.entityId;
+		// Where it comes into the world is where it comes back after a death when it has no bed.
+		player.lastSpawnPosition = new SpawnPosition(player.position, player.rotation.y);
 		// The bag window's grid holds the player's bag from now on, so what is picked up before it first opens is in the bag.
 		NGUIWindowManager.Instance.NGuiUpperBackpack.GetComponent<NGuiInvGrid>().SetContent(player.bag.GetSlots());
 		if (pdf.pos != Vector3.zero)

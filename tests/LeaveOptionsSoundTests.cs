@@ -118,6 +118,31 @@ public partial class ClientMenuTests
 		Assert.Equal(new Vector3(22, 60, 30), Assert.Single(gm.World.objectsOnMap.GetList(EnumMapObjectType.Backpack)).GetPosition());
 	}
 
+	// Without a bed, a dead player comes back where it came into the world: after Continue, where the save left it.
+	[Fact]
+	public void ADeadPlayerWithoutABedComesBackWhereContinueBroughtItIn()
+	{
+		this.StartNewGame().World.GetLocalPlayer().SetPosition(new Vector3(20f, 70f, 30f));
+		this.QuitGame();
+		ClientMenuTests.Click(this.Open(EnumNGUIWindow.ContinueGame), "btnStart");
+		EntityPlayerLocal player = this.WaitForGame().World.GetLocalPlayer();
+		// The compass panel, whose minimap tells the player's bed, shows once the game runs.
+		System.DateTime start = System.DateTime.Now;
+		for (int i = 0; !(player.onGround && this.Showing(EnumNGUIWindow.PanelCompass)) && GameFixture.KeepWaiting(i, start); i++)
+		{
+			PlayerLoop.RunFrame();
+		}
+		player.SetPosition(player.position + new Vector3(5f, 0f, 0f));
+		player.DamageEntity(new DamageSource(EnumDamageSourceType.Suicide), player.Health);
+		Assert.True(player.IsDead());
+		for (int i = 0; player.IsDead() && GameFixture.KeepWaiting(i, start); i++)
+		{
+			PlayerLoop.RunFrame();
+		}
+		Assert.Equal(player.GetMaxHealth(), player.Health);
+		Assert.True(new Vector2(player.position.x - 20f, player.position.z - 30f).magnitude < 0.01f && player.position.y <= 70f);
+	}
+
 	[Fact]
 	public void ContinueGoesOnAtTheWorldsTimeTheGameWasLeftAt()
 	{
