@@ -13,6 +13,8 @@ public class NGuiInvGridCrafting : NGuiInvGrid, IInvGridChangedListener
 
 	public NGuiInvGridCrafted uiInvGridCraftedItem;
 
+	public NGuiListCraftableItems uiListCraftableItems;
+
 	private Recipe craftableRecipe;
 
 	// The recipe picked in the crafting list, whose ingredients the grid outlines.
@@ -72,13 +74,18 @@ public class NGuiInvGridCrafting : NGuiInvGrid, IInvGridChangedListener
 	}
 
 	/// <summary>
-	/// The crafted item was taken: one craft's ingredients leave the grid.
+	/// The crafted item was taken: one craft's ingredients leave the grid, and a recipe crafted for the first time
+	/// becomes known in the crafting list.
 	/// </summary>
 	public void OnInvGridItemRemoved(NGuiInvGrid _invGrid, int _idx, InventoryField _itemStack)
 	{
 		if (this.craftableRecipe == null)
 		{
 			return;
+		}
+		if (!CraftingManager.AlreadyCraftedList.Contains(this.craftableRecipe.GetName()))
+		{
+			this.uiListCraftableItems.AddRecipe(this.craftableRecipe);
 		}
 		new CraftingGrid(this.GetItemStack(), this.col, this.row).Remove(this.craftableRecipe, 1);
 		this.UpdateContent();

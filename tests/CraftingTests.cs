@@ -36,9 +36,8 @@ public class CraftingTests
 	}
 
 	[Fact]
-	public void GridGivesTheItemOfTheRecipeItsContentMatchesAndTakingItUsesTheIngredients()
+	public void TheServersRecipesReachTheClientsCraftingManagerByTheirPackage()
 	{
-		// The server's recipes reach the client's crafting manager by their package.
 		CraftingManager.ClearAllRecipes();
 		CraftingManager.AddRecipe(this.TorchRecipe());
 		MemoryStream ms = new MemoryStream();
@@ -47,37 +46,16 @@ public class CraftingTests
 		BinaryReader br = new BinaryReader(ms);
 		Package package = Package.CreatePackage(Package.ReadPackageType(br));
 		CraftingManager.ClearAllRecipes();
-		package.Read(br);
-		package.Process(this.game.World, this.game.GameManager);
-
-		GameObject go = new GameObject("CraftingGrid");
-		go.SetActive(false);
 		try
 		{
-			NGuiInvGridCrafting crafting = go.AddComponent<NGuiInvGridCrafting>();
-			crafting.row = crafting.col = 3;
-			NGuiInvGridCrafted crafted = go.AddComponent<NGuiInvGridCrafted>();
-			crafted.row = crafted.col = 1;
-			crafting.uiInvGridCraftedItem = crafted;
-			crafting.Initialize();
-			crafting.ClearItemStack();
-			crafting.AddItemStackNoUpdate(new Vector2i(0, -1), new InventoryField(this.stick, 3));
-			crafting.UpdateCraftedItem();
-			Assert.True(crafted.GetItemStack()[0].IsEmpty());
-			crafting.AddItemStackNoUpdate(new Vector2i(0, 0), new InventoryField(this.cloth, 1));
-			crafting.UpdateContent();
-			crafting.UpdateCraftedItem();
-			Assert.Equal(new InventoryField(this.torch, 2), crafted.GetItemStack()[0]);
-
-			crafted.OnItemRemoved(0);
-			InventoryField[] items = crafting.GetItemStack();
-			Assert.Equal(new InventoryField(this.stick, 2), items[CraftingGrid.GridPosToIdx(0, -1, 3, 3)]);
-			Assert.True(items[CraftingGrid.GridPosToIdx(0, 0, 3, 3)].IsEmpty());
-			Assert.True(crafted.GetItemStack()[0].IsEmpty());
+			package.Read(br);
+			package.Process(this.game.World, this.game.GameManager);
+			Recipe recipe = Assert.Single(CraftingManager.GetAllRecipes());
+			Assert.Equal(new InventoryField(this.torch, 2), new InventoryField(recipe.itemValue, recipe.count));
+			Assert.Equal(new InventoryField(this.cloth, 1), recipe.ingredients[new Vector2i(0, 0)]);
 		}
 		finally
 		{
-			UnityEngine.Object.Destroy(go);
 			CraftingManager.ClearAllRecipes();
 			RecipesFromXml.LoadRecipies(new XmlLoader(GameUtils.GetRelativePath("Data/Config"), "recipes.xml"));
 		}

@@ -336,8 +336,23 @@ public partial class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGa
 		Assert.True(crafting.IsItemStackEmpty());
 		Slot(bag, 2).SendMessage("OnClick");
 		Assert.Equal(new InventoryField(ItemBase.GetItem("cobblestone"), 1), player.bag.GetSlots()[2]);
-		Assert.Equal(new Color(0.7f, 0.7f, 0.7f, 1f), cobblestoneRow());
+
+		// Crafted once, the recipe is known: its row turns to the crafted colour, and chosen with four stones in the
+		// bag it lays them in the grid, whose cobblestone is taken as the first was.
+		Assert.Contains("cobblestone", CraftingManager.AlreadyCraftedList);
+		Assert.Equal(new Color(0f, 0.6f, 0f, 1f), cobblestoneRow());
+		stones = new InventoryField(stone, 4);
+		bag.AddItemStack(ref stones, true);
+		Assert.Equal(Color.green, cobblestoneRow());
+		list.transform.Find("GridPanel/UIGrid").GetChild(Array.FindIndex(list.GetContent(), _r => _r.text == "cobblestone")).SendMessage("OnClick");
+		Assert.Equal(new InventoryField(ItemBase.GetItem("cobblestone"), 1), crafted.GetItemStack()[0]);
+		Assert.True(bag.GetItemStack()[0].IsEmpty());
+		PickUp(Slot(crafted, 0));
+		Assert.True(crafting.IsItemStackEmpty());
+		Slot(bag, 3).SendMessage("OnClick");
 		windows.Close(CraftingWindow.WindowName);
+		Assert.Equal(new InventoryField(ItemBase.GetItem("cobblestone"), 1), player.bag.GetSlots()[3]);
+		Assert.True(player.bag.GetSlots()[0].IsEmpty());
 		Assert.False(NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.Bag));
 	}
 

@@ -622,6 +622,7 @@ public static class Program
 		crafting.uiInvGridCraftedItem = crafted;
 		NGuiListCraftableItems craftable = Program.List<NGuiListCraftableItems>(w, "ListCrafted", listItem);
 		craftable.InvGridCraftingGrid = crafting.transform;
+		crafting.uiListCraftableItems = craftable;
 		craftable.InvGridBag = bag.transform;
 		craftable.InvGridQuickAccess = belt.transform;
 		craftable.ColorCrafted = Color.green;
