@@ -370,14 +370,12 @@ public class ConnectionManager : SingletonMonoBehaviour<ConnectionManager>
 				for (int index = 0; index < this.Server.clientConnections.Count; ++index)
 				{
 					NetConnection clientConnection = this.Server.clientConnections[index];
-					if (!clientConnection.disconnecting)
+					// Also what a client sent just before it closed the channel, such as its player's data as it leaves.
+					System.Collections.Generic.List<Package> packages = clientConnection.GetPackages();
+					for (int packageIndex = 0; packageIndex < packages.Count; ++packageIndex)
 					{
-						System.Collections.Generic.List<Package> packages = clientConnection.GetPackages();
-						for (int packageIndex = 0; packageIndex < packages.Count; ++packageIndex)
-						{
-							Package package = packages[packageIndex];
-							package.Process(gameManager.World, gameManager);
-						}
+						Package package = packages[packageIndex];
+						package.Process(gameManager.World, gameManager);
 					}
 				}
 			}

@@ -595,7 +595,8 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	}
 
 	/// <summary>
-	/// Writes each connected client's player where it stands, and the host's under its name.
+	/// Writes the host's player under its name, and each connected client's that has no save yet where it stands: a client
+	/// saves what it carries by its reports (NetPackage_PlayerData), which the server's copy, whose bag is empty, would overwrite.
 	/// </summary>
 	private void savePlayers()
 	{
@@ -609,7 +610,7 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		foreach (int clientId in new List<int>(this.clientPlayerIds.Keys))
 		{
 			EntityPlayer player = this.World.GetEntity(cm.GetEntityIdForClientId(clientId)) as EntityPlayer;
-			if (player != null)
+			if (player != null && !File.Exists(StaticDirectories.GetPlayerDataDir() + "/" + this.clientPlayerIds[clientId] + "." + PlayerDataFile.EXT))
 			{
 				PlayerDataFile pdf = new PlayerDataFile();
 				pdf.FromPlayer(player);

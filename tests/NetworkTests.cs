@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -215,6 +216,116 @@ public class NetworkTests
 		{
 			this.Leave(clientId, client);
 		}
+	}
+
+	/// <summary>
+	/// The client's player, which the server makes on the client's request (sent once the client has its id).
+	/// </summary>
+	private EntityPlayer Spawn(int _clientId, NetConnection[] _channels, string _name)
+	{
+		_channels[0].SendPackage(new NetPackage_RequestToSpawnPlayer(_clientId, _name, "playerMale", string.Empty, 5));
+		_channels[0].Flush();
+		EntityPlayer player = null;
+		this.game.RunFrames(null, () => (player = this.game.World.GetEntity(this.cm.GetEntityIdForClientId(_clientId)) as EntityPlayer) != null);
+		return player;
+	}
+
+	/// <summary>
+	/// A package as its client writes it (_write: its fields), read as the server reads it off a channel.
+	/// </summary>
+	private static T Written<T>(Action<BinaryWriter> _write) where T : Package, new()
+	{
+		MemoryStream ms = new MemoryStream();
+		_write(new BinaryWriter(ms));
+		ms.Position = 0;
+		T p = new T();
+		p.Read(new BinaryReader(ms));
+		return p;
+	}
+
+	/// <summary>
+	/// The client's report of its player, whose bag holds the bullets in its first slot.
+	/// </summary>
+	private static void Report(int _clientId, NetConnection _channel, int _bullets)
+	{
+		PlayerDataFile pdf = new PlayerDataFile { bag = new InventoryField[] { new InventoryField(ItemBase.GetItem("bullet"), _bullets) } };
+		_channel.SendPackage(NetworkTests.Written<NetPackage_PlayerData>(_w => { _w.Write(_clientId); pdf.Write(_w); }));
+		_channel.Flush();
+	}
+
+	[Fact]
+	public void AClientsPlayerFollowsItsMovesAndItsSaveHoldsWhatItLastReported()
+	{
+		string plr = StaticDirectories.GetPlayerDataDir() + "/id-Walker." + PlayerDataFile.EXT;
+		Func<int> savedBullets = delegate
+		{
+			PlayerDataFile f = new PlayerDataFile();
+			using (BinaryReader r = new BinaryReader(File.OpenRead(plr)))
+			{
+				f.Read(r, uint.MaxValue);
+			}
+			return f.bag.Length > 0 ? f.bag[0].count : 0;
+		};
+		int clientId = this.Admit("Walker");
+		NetConnection[] client = this.Connect(clientId);
+		try
+		{
+			// The player walks 100 blocks east and its client sends where it is: the server's copy goes there, the
+			// chunks around it come, and its own place is not sent back to it.
+			EntityPlayer player = this.Spawn(clientId, client, "Walker");
+			Vector3 there = player.position + new Vector3(100f, 0f, 0f);
+			client[0].SendPackage(NetworkTests.Written<NetPackage_EntityPosAndRot>(_w => { _w.Write(player.entityId); VectorIO.Write(_w, there); VectorIO.Write(_w, new Vector3(0f, 90f, 0f)); }));
+			client[0].Flush();
+			long key = WorldChunkCache.MakeChunkKey(World.toChunkXZ(Mathf.FloorToInt(there.x)), World.toChunkXZ(Mathf.FloorToInt(there.z)));
+			FieldInfo chunk = typeof(NetPackage_Chunk).GetField("chunk", BindingFlags.Instance | BindingFlags.NonPublic);
+			List<Package> got = new List<Package>();
+			this.game.RunFrames(() => got.AddRange(client[0].GetPackages()), () => got.Exists(p => p is NetPackage_Chunk && ((Chunk)chunk.GetValue(p)).Key == key));
+			Assert.Equal(there, player.position);
+			Assert.DoesNotContain(got, p => p is NetPackage_EntityPosAndRot && TrackingTests.entityIdOf(p) == player.entityId);
+			// It reports its bag: the server writes it, and the world's save leaves it.
+			NetworkTests.Report(clientId, client[0], 30);
+			this.game.RunFrames(null, () => File.Exists(plr) && savedBullets() == 30);
+			string header = StaticDirectories.GetSaveGameDir() + "/main.ttw";
+			DateTime before = File.GetLastWriteTimeUtc(header);
+			this.game.GameManager.m_GUIConsole.QueueCommand("saveworld");
+			this.game.RunFrames(null, () => File.GetLastWriteTimeUtc(header) > before);
+			Assert.Equal(30, savedBullets());
+			// It leaves, its last report reaching the server just before its channels close.
+			NetworkTests.Report(clientId, client[0], 20);
+			NetConnection server = this.cm.GetNetConnection(clientId, 1);
+			FieldInfo received = typeof(NetConnection).GetField("receivedPackages", BindingFlags.Instance | BindingFlags.NonPublic);
+			Assert.True(SpinWait.SpinUntil(() => ((List<Package>)received.GetValue(server)).Count > 0, 10000));
+			Array.ForEach(client, _c => _c.Disconnect());
+			Assert.True(SpinWait.SpinUntil(() => server.disconnecting, 10000));
+		}
+		finally
+		{
+			this.Leave(clientId, client);
+		}
+		Assert.Equal(20, savedBullets());
+		// It comes back, and the server shuts down before it reports again: the save keeps its bag, not the server
+		// copy's empty one. The engine sends OnApplicationQuit as the program ends; then the server starts again.
+		clientId = this.Admit("Walker");
+		client = this.Connect(clientId);
+		this.Spawn(clientId, client, "Walker");
+		this.game.GameManager.m_GUIConsole.QueueCommand("shutdown");
+		try
+		{
+			this.game.RunFrames(null, () => PlayerLoop.IsQuitting);
+			PlayerLoop.Run();
+		}
+		finally
+		{
+			Array.ForEach(client, _c => _c.Disconnect());
+			this.cm.Shutdown();
+			PlayerLoop.Reset();
+			ConnectionManager.Instance = null;
+			ConnectionManager.LevelLoadOperation = null;
+			Network.Disconnect();
+			PlayerLoop.LoadScene(Program.SceneDedicated);
+			this.game.RunFrames(() => this.game.GameManager = UnityEngine.Object.FindObjectOfType<GameManager>(), () => this.game.GameManager != null && this.game.GameManager.World != null);
+		}
+		Assert.Equal(20, savedBullets());
 	}
 
 	[Fact]
