@@ -51,7 +51,31 @@ public class EntityPlayerLocal : EntityPlayer
 		{
 			this.respawnAfterDeath();
 		}
+		// A client tells the server where its player is, every few ticks while that changes (as the server's
+		// EntityTracker tells its clients), and what it carries every ten seconds, which the server saves.
+		if (!this.world.IsRemote())
+		{
+			return;
+		}
+		NetConnection server = ConnectionManager.Instance.ClientChannel1Connection;
+		if (++this.sendTicks % TrackingManager.DefaultUpdateTicks == 0 && (this.position != this.sentPosition || this.rotation != this.sentRotation))
+		{
+			this.sentPosition = this.position;
+			this.sentRotation = this.rotation;
+			server.SendPackage(new NetPackage_EntityPosAndRot(this));
+		}
+		if (this.sendTicks % 200 == 0)
+		{
+			server.SendPackage(new NetPackage_PlayerData(ConnectionManager.LocalConnectionId, this));
+		}
 	}
+
+	// The ticks a client's player played, and the place and rotation it last sent the server.
+	private int sendTicks;
+
+	private Vector3 sentPosition;
+
+	private Vector3 sentRotation;
 
 	// The ticks (20 a second) the player has lain dead, also since a game it was saved dead in went on.
 	private int deadTicks;

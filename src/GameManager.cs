@@ -117,7 +117,7 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 			}
 			else
 			{
-				this.spawnLocalPlayer();
+				this.spawnLocalPlayer(null);
 			}
 			Log.Out("Game started: " + GamePrefs.GetString(EnumGamePrefs.GameName) + " in " + GamePrefs.GetString(EnumGamePrefs.GameWorld) + "; the server is ready on port " + GamePrefs.GetInt(EnumGamePrefs.ServerPort));
 			return;
@@ -265,7 +265,7 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		this.worldEnvironment = (WorldEnvironmentAbstract)UnityEngine.Object.FindObjectOfType(typeof(WorldEnvironmentAbstract));
 		if (this.worldEnvironment != null)
 		{
-			this.worldEnvironment.Init(new WorldCreationData(), this.World, _chunkProvider.GetBiomeProvider());
+			this.worldEnvironment.Init(new WorldCreationData(), this.World, (_chunkProvider != null) ? _chunkProvider.GetBiomeProvider() : null);
 		}
 		this.addConsoleCommands();
 	}
@@ -344,8 +344,8 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	}
 
 	/// <summary>
-	/// Leaves the game: its windows close, and a server saves its world, players and admin file. The
-	/// network's disconnect message takes ConnectionManager back to the menu.
+	/// Leaves the game: its windows close, a server saves its world, players and admin file, and a client sends the
+	/// server its player's data. The network's disconnect message takes ConnectionManager back to the menu.
 	/// </summary>
 	public void Disconnect()
 	{
@@ -355,6 +355,12 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 			this.savePlayers();
 			this.SaveAndCleanupWorld();
 			this.adminTools.Save();
+		}
+		else if (this.World != null && this.World.GetLocalPlayer() != null)
+		{
+			// A client's player goes with what it carries, for the server to save.
+			SingletonMonoBehaviour<ConnectionManager>.Instance.ClientChannel1Connection.SendPackage(new NetPackage_PlayerData(ConnectionManager.LocalConnectionId, this.World.GetLocalPlayer()));
+			SingletonMonoBehaviour<ConnectionManager>.Instance.ClientChannel1Connection.Flush();
 		}
 		Network.Disconnect();
 	}
@@ -535,19 +541,21 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		// Tied to the client first, so that the client is sent the entities already in the world.
 		SingletonMonoBehaviour<ConnectionManager>.Instance.RegisterClientEntity(_playerId, player.entityId);
 		this.World.SpawnEntityInWorld(player, true);
+		// The client is sent its own player, which it plays as its local player.
+		SingletonMonoBehaviour<ConnectionManager>.Instance.GetNetConnection(_playerId, 1).SendPackage(new NetPackage_EntitySpawn(player) { ownPlayer = true });
 		player.ChunkObserver.viewDim = _chunkViewDim;
 		this.GameMessage(EnumGameMessages.JoinedGame, player, null);
 	}
 
 	/// <summary>
-	/// The player of a game this machine hosts: made as a client's is (RequestToSpawnPlayer), of the
-	/// model and name the options chose, as the local player.
+	/// The local player of the name the options chose: the host's is made as a client's is (RequestToSpawnPlayer), of
+	/// the model the options chose; a client's is the one the server spawned for it (NetPackage_EntitySpawn).
 	/// </summary>
-	private void spawnLocalPlayer()
+	public void spawnLocalPlayer(EntityPlayerLocal _player)
 	{
-		// Where the game's save left the host's player, with what it carried.
-		PlayerDataFile pdf = this.loadPlayerData(GamePrefs.GetString(EnumGamePrefs.PlayerName));
-		EntityPlayerLocal player = (EntityPlayerLocal)EntityFactory.CreateEntity(EntityClass.FromString(GamePrefs.GetString(EnumGamePrefs.OptionsPlayerModel)), typeof(EntityPlayerLocal), pdf.pos != Vector3.zero ? pdf.pos : this.getSpawnPosition(), pdf.rot);
+		// Where the game's save left the host's player, with what it carried; a client's came with PlayerId.
+		PlayerDataFile pdf = (_player != null) ? this.playerDataFile : this.loadPlayerData(GamePrefs.GetString(EnumGamePrefs.PlayerName));
+		EntityPlayerLocal player = _player ?? (EntityPlayerLocal)EntityFactory.CreateEntity(EntityClass.FromString(GamePrefs.GetString(EnumGamePrefs.OptionsPlayerModel)), typeof(EntityPlayerLocal), pdf.pos != Vector3.zero ? pdf.pos : this.getSpawnPosition(), pdf.rot);
 		player.EntityName = GamePrefs.GetString(EnumGamePrefs.PlayerName);
 		this.World.SpawnEntityInWorld(player, true);
 		Entity2.LocalEntityId = player.entityId;
@@ -694,12 +702,16 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		cluster.Rotation = _rot;
 	}
 
+	// What the server saved of this client's player, which PlayerId brought; its local player gets it.
+	private PlayerDataFile playerDataFile;
+
 	/// <summary>
 	/// The server gave this client its id and saved data: the client asks for its player, which
 	/// the server makes from that data.
 	/// </summary>
 	public void PlayerId(int _id, int _teamNumber, PlayerDataFile _playerDataFile)
 	{
+		this.playerDataFile = _playerDataFile;
 		SingletonMonoBehaviour<ConnectionManager>.Instance.ClientChannel1Connection.SendPackage(new NetPackage_RequestToSpawnPlayer(_id, GamePrefs.GetString(EnumGamePrefs.PlayerName), GamePrefs.GetString(EnumGamePrefs.OptionsPlayerModel), GamePrefs.GetString(EnumGamePrefs.OptionsPlayerModelTexture), GamePrefs.GetInt(EnumGamePrefs.OptionsViewDistance)));
 	}
 

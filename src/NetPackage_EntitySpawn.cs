@@ -9,6 +9,9 @@ public class NetPackage_EntitySpawn : Package
 	private Vector3 pos;
 	private Vector3 rot;
 
+	// The receiving client's own player, which it makes its local player.
+	public bool ownPlayer;
+
 	public NetPackage_EntitySpawn()
 	{
 	}
@@ -32,6 +35,7 @@ public class NetPackage_EntitySpawn : Package
 		this.entityId = _reader.ReadInt32();
 		this.pos = VectorIO.ReadVector3(_reader);
 		this.rot = VectorIO.ReadVector3(_reader);
+		this.ownPlayer = _reader.ReadBoolean();
 	}
 
 	public override void Write(BinaryWriter _writer)
@@ -41,6 +45,7 @@ public class NetPackage_EntitySpawn : Package
 		_writer.Write(this.entityId);
 		VectorIO.Write(_writer, this.pos);
 		VectorIO.Write(_writer, this.rot);
+		_writer.Write(this.ownPlayer);
 	}
 
 	public override void Process(World _world, INetConnectionCallbacks _netConnectionCallback)
@@ -49,8 +54,13 @@ public class NetPackage_EntitySpawn : Package
 		{
 			return;
 		}
-		Entity2 entity = EntityFactory.CreateEntity(this.entityClass, this.pos, this.rot);
+		Entity2 entity = EntityFactory.CreateEntity(this.entityClass, this.ownPlayer ? typeof(EntityPlayerLocal) : null, this.pos, this.rot);
 		entity.entityId = this.entityId;
+		if (this.ownPlayer)
+		{
+			_world.GetGameManager().spawnLocalPlayer((EntityPlayerLocal)entity);
+			return;
+		}
 		_world.SpawnEntityInWorld(entity, true);
 	}
 
