@@ -503,6 +503,8 @@ public class ConnectionManager : SingletonMonoBehaviour<ConnectionManager>
 		{
 			this.gameManager.Cleanup();
 		}
+		// The game's channels close with it, so that the next game opens its own.
+		this.Shutdown();
 		if (GamePrefs.GetInt(EnumGamePrefs.AutopilotMode) > 0)
 		{
 			Application.Quit();

@@ -99,6 +99,8 @@ public partial class ClientMenuTests
 			Assert.Equal(7, data.ReadInt32());
 			saved.Read(data, uint.MaxValue);
 			Assert.Equal(5, saved.bag[1].count);
+			// Its channels close with the game, so that a next join opens its own.
+			runUntil(() => server[0].disconnecting && server[1].disconnecting);
 		}
 		finally
 		{
