@@ -23,10 +23,12 @@ public partial class ClientMenuTests
 		panel.GameNameOption.textBox.value = "Game" + world;
 		ClientMenuTests.Click(w, "btnStart");
 		GameManager gm = this.WaitForGame();
-		while (GameStats.GetInt(EnumGameStats.GameState) == 0 || gm.World.GetLocalPlayer() == null)
+		System.DateTime start = System.DateTime.Now;
+		for (int i = 0; (GameStats.GetInt(EnumGameStats.GameState) == 0 || gm.World.GetLocalPlayer() == null) && GameFixture.KeepWaiting(i, start); i++)
 		{
 			PlayerLoop.RunFrame();
 		}
+		Assert.NotNull(gm.World.GetLocalPlayer());
 		return gm;
 	}
 
