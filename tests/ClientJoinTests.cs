@@ -12,13 +12,6 @@ using Xunit;
 /// </summary>
 public partial class ClientMenuTests
 {
-	private static byte[] Bytes(Package _p)
-	{
-		MemoryStream ms = new MemoryStream();
-		_p.Write(new BinaryWriter(ms));
-		return ms.ToArray();
-	}
-
 	[Fact]
 	public void AJoiningClientPlaysTheSpawnOfItsPlayerWithItsSavedBagSendsItsMovesAndLeavesWithItsData()
 	{
@@ -88,13 +81,13 @@ public partial class ClientMenuTests
 			Input.keysHeld.Add(PlayerControlsTests.Key(EnumControls.Forward));
 			runUntil(() => player.position.z > from.z + 0.5f);
 			Input.keysHeld.Remove(PlayerControlsTests.Key(EnumControls.Forward));
-			runUntil(() => got.FindLast(p => p is NetPackage_EntityPosAndRot) is Package p && Convert.ToHexString(Bytes(p)) == Convert.ToHexString(Bytes(new NetPackage_EntityPosAndRot(player))));
+			runUntil(() => got.FindLast(p => p is NetPackage_EntityPosAndRot) is Package p && Convert.ToHexString(NetworkTests.Bytes(p)) == Convert.ToHexString(NetworkTests.Bytes(new NetPackage_EntityPosAndRot(player))));
 			// Quit Game sends it what the player carries; the engine tells the client that it left, which ends its game.
 			got.Clear();
 			this.QuitGame();
 			ConnectionManager.Instance.gameObject.SendMessage("OnDisconnectedFromServer", NetworkDisconnection.Disconnected);
 			runUntil(() => got.Exists(p => p is NetPackage_PlayerData));
-			BinaryReader data = new BinaryReader(new MemoryStream(Bytes(got.Find(p => p is NetPackage_PlayerData))));
+			BinaryReader data = new BinaryReader(new MemoryStream(NetworkTests.Bytes(got.Find(p => p is NetPackage_PlayerData))));
 			data.ReadByte();
 			Assert.Equal(7, data.ReadInt32());
 			saved.Read(data, uint.MaxValue);

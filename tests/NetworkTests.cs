@@ -74,7 +74,7 @@ public class NetworkTests
 		this.game.RunFrames(null, () => !this.cm.connectedClients.ContainsKey(_clientId));
 	}
 
-	private static byte[] Bytes(Package _p)
+	internal static byte[] Bytes(Package _p)
 	{
 		MemoryStream ms = new MemoryStream();
 		_p.Write(new BinaryWriter(ms));
