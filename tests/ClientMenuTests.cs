@@ -401,6 +401,9 @@ public partial class ClientMenuTests : IClassFixture<ClientMenuTests.DedicatedGa
 	[Fact]
 	public void ConnectToServerKeepsTheAddressAndReportsAFailedConnectionOrAWrongPassword()
 	{
+		// After a game, in the main menu loaded again, as the first time.
+		this.StartNewGame();
+		this.QuitGame();
 		Transform w = this.Open(EnumNGUIWindow.ConnectToServer);
 		w.Find("edtServerIP").GetComponent<UIInput>().value = "127.0.0.1";
 		w.Find("edtServerPort").GetComponent<UIInput>().value = "26999";

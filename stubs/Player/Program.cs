@@ -36,14 +36,11 @@ public static class Program
 	}
 
 	/// <summary>
-	/// The network's ConnectionManager lives in the intro scenes and is kept across scene loads.
+	/// The network's ConnectionManager lives in the intro scenes and is kept across scene loads: a
+	/// scene loaded again holds its own copy, which wakes the kept one to this scene and goes.
 	/// </summary>
 	private static void AddConnectionManager()
 	{
-		if (ConnectionManager.Instance)
-		{
-			return;
-		}
 		GameObject go = new GameObject("ConnectionManager");
 		go.SetActive(false);
 		go.AddComponent<NetworkView>();
