@@ -563,6 +563,8 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		player.lastSpawnPosition = new SpawnPosition(player.position, player.rotation.y);
 		// The bag window's grid holds the player's bag from now on, so what is picked up before it first opens is in the bag.
 		NGUIWindowManager.Instance.NGuiUpperBackpack.GetComponent<NGuiInvGrid>().SetContent(player.bag.GetSlots());
+		// The recipes it knows: none in a new game.
+		CraftingManager.AlreadyCraftedList = new List<string>(pdf.knownRecipes);
 		if (pdf.pos != Vector3.zero)
 		{
 			pdf.ToPlayer(player);

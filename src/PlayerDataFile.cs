@@ -1,9 +1,10 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
 // A player's saved state: where it stands and where it looks, what its bag and belt hold, its health and stamina, its
-// spawn points (its beds) and the one selected, its map marker and the equipment it wears, its deaths, kills and score
-// and where its dropped backpack lies.
+// spawn points (its beds) and the one selected, its map marker and the equipment it wears, its deaths, kills and score,
+// where its dropped backpack lies and the recipes it knows.
 public class PlayerDataFile
 {
 	public const string EXT = "plr";
@@ -22,6 +23,7 @@ public class PlayerDataFile
 	public int killedPlayers;
 	public int score;
 	public Vector3i droppedBackpackPosition;
+	public List<string> knownRecipes = new List<string>();
 
 	public void FromPlayer(EntityPlayer _player)
 	{
@@ -42,6 +44,7 @@ public class PlayerDataFile
 		if (_player is EntityPlayerLocal)
 		{
 			this.droppedBackpackPosition = ((EntityPlayerLocal)_player).GetDroppedBackpackPosition();
+			this.knownRecipes = new List<string>(CraftingManager.AlreadyCraftedList);
 		}
 	}
 
@@ -101,6 +104,11 @@ public class PlayerDataFile
 		this.killedPlayers = _br.ReadInt32();
 		this.score = _br.ReadInt32();
 		this.droppedBackpackPosition = new Vector3i(_br.ReadInt32(), _br.ReadInt32(), _br.ReadInt32());
+		this.knownRecipes = new List<string>(new string[_br.ReadInt32()]);
+		for (int i = 0; i < this.knownRecipes.Count; i++)
+		{
+			this.knownRecipes[i] = _br.ReadString();
+		}
 	}
 
 	public void Write(BinaryWriter _bw)
@@ -124,6 +132,11 @@ public class PlayerDataFile
 		_bw.Write(this.droppedBackpackPosition.x);
 		_bw.Write(this.droppedBackpackPosition.y);
 		_bw.Write(this.droppedBackpackPosition.z);
+		_bw.Write(this.knownRecipes.Count);
+		for (int i = 0; i < this.knownRecipes.Count; i++)
+		{
+			_bw.Write(this.knownRecipes[i]);
+		}
 	}
 
 	// Each slot's item and count.

@@ -97,9 +97,17 @@ public partial class ClientMenuTests
 		// A death, two zombies and a player killed, and the backpack it dropped at its death.
 		player.AddScore(1, 2, 1, 0);
 		player.SetDroppedBackpackPosition(new Vector3i(22, 60, 30));
+		// A recipe it has crafted, which a new game's player doesn't know.
+		CraftingManager.AlreadyCraftedList.Add("cobblestone");
 		this.QuitGame();
 		Assert.True(File.Exists(Path.Combine(StaticDirectories.GetPlayerDataDir(), GamePrefs.GetString(EnumGamePrefs.PlayerName) + ".plr")));
-		ClientMenuTests.Click(this.Open(EnumNGUIWindow.ContinueGame), "btnStart");
+		this.StartNewGame();
+		Assert.Empty(CraftingManager.AlreadyCraftedList);
+		this.QuitGame();
+		// The first game, now the older one.
+		Transform w = this.Open(EnumNGUIWindow.ContinueGame);
+		ClientMenuTests.Click(w.Find("GameOptionsPanel").GetComponent<MonoGameOptionPanel>().SaveGameList.GetChild(1), "Sprite");
+		ClientMenuTests.Click(w, "btnStart");
 		GameManager gm = this.WaitForGame();
 		this.Frames(2);
 		player = gm.World.GetLocalPlayer();
@@ -118,6 +126,7 @@ public partial class ClientMenuTests
 		// The map's and the compass's backpack.
 		Assert.Equal(new Vector3(22, 60, 30), Assert.Single(gm.World.objectsOnMap.GetList(EnumMapObjectType.DroppedBackpack)).GetPosition());
 		Assert.Equal(new Vector3(22, 60, 30), Assert.Single(gm.World.objectsOnMap.GetList(EnumMapObjectType.Backpack)).GetPosition());
+		Assert.Equal("cobblestone", Assert.Single(CraftingManager.AlreadyCraftedList));
 	}
 
 	// Without a bed, a dead player comes back where it came into the world: after Continue, where the save left it.
