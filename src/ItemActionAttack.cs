@@ -51,8 +51,8 @@ public class ItemActionAttack : ItemAction
 
 	/// <summary>
 	/// A swing, when pressed: the holder's avatar swings; the entity it would hit now takes DamageEntity
-	/// and the action's buffs, else the first block within Range along its look takes DamageBlock. A gun
-	/// shoots only with a round loaded (its meta), which the shot uses.
+	/// and the action's buffs, else the block that its look's ray meets within Range takes DamageBlock
+	/// (a liquid takes none). A gun shoots only with a round loaded (its meta), which the shot uses.
 	/// </summary>
 	public override void ExecuteAction(ItemActionData _data, bool _bReleased)
 	{
@@ -79,16 +79,12 @@ public class ItemActionAttack : ItemAction
 			this.ExecuteBuffActions(holder.entityId, target);
 			return;
 		}
-		Vector3 eyes = holder.getHeadPosition();
-		Vector3 look = holder.GetLookVector();
-		for (float d = 0.25f; d <= this.Range; d += 0.25f)
+		if (Voxel.Raycast(holder.world, holder.GetLookRay(), this.Range, 255, 0f))
 		{
-			Vector3i pos = World.worldToBlockPos(eyes + look * d);
-			BlockValue bv = holder.world.GetBlock(pos);
-			if (bv.type > 0 && !Block.BlocksById[bv.type].Material.IsLiquid)
+			BlockValue bv = Voxel.voxelRayHitInfo.hit.blockValue;
+			if (!Block.BlocksById[bv.type].Material.IsLiquid)
 			{
-				Block.BlocksById[bv.type].DamageBlock(holder.world, 0, pos, bv, this.DamageBlock, holder.entityId);
-				return;
+				Block.BlocksById[bv.type].DamageBlock(holder.world, 0, Voxel.voxelRayHitInfo.hit.blockPos, bv, this.DamageBlock, holder.entityId);
 			}
 		}
 	}

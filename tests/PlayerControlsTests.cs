@@ -368,10 +368,14 @@ public class PlayerControlsTests : IClassFixture<HudInventoryTests.LocalGame>
 		this.game.GameManager.World.SetBlockRPC(pos, BlockValue.Air);
 	}
 
+	// The player stands a tenth into its block along z, where the point 1.75 along its look is still in its own
+	// block and the one at 2 is in the ground under the block it puts down: the club's blow lands on that block.
 	[Fact]
 	public void SecondaryWithTheHammerRepairsTheBlockLookedAt()
 	{
 		World world = this.game.GameManager.World;
+		EntityPlayerLocal player = this.game.Player;
+		player.SetPosition(new Vector3(player.position.x, player.position.y, Mathf.Floor(player.position.z) + 0.1f));
 		Vector3i pos = this.LookAtGround("cobblestone");
 		Press(EnumControls.Secondary);
 		this.Hold("club", 1).SetRotation(new Vector3(60f, 0f, 0f));
