@@ -797,6 +797,7 @@ public class AssistAttackTask: cl007d {
 						this.lastSeenPosition = candidate.GetPosition();
 						break;
 					}
+					candidate = null;
 				}
 				this.targetEntity = candidate;
 				return this.targetEntity != null;
