@@ -57,7 +57,7 @@ public class AssetBundleManager
 		// must build the key the same way.
 		var key = _bundleName + 1;
 		AssetBundleManager.BundleEntry entry;
-		if (!this.bundles.TryGetValue(key, out entry))
+		if (!this.bundles.TryGetValue(key, out entry) || entry.Bundle == null)
 		{
 			return null;
 		}
