@@ -126,7 +126,7 @@ public class AttackTargetTask2 : EntityAiTask
 
 		// Compares squared distances to the target's feet against the squared weapon range, so no
 		// square root is needed.
-		if (OwnerEntity.GetDistanceSq(new Vector3(targetEntity.position.x, targetEntity.boundingBox.min.y, targetEntity.position.z)) > OwnerEntity.inventory.holdingItem.AttackAction.Range * OwnerEntity.inventory.holdingItem.AttackAction.Range)
+		if (OwnerEntity.inventory.holdingItem.AttackAction != null && OwnerEntity.GetDistanceSq(new Vector3(targetEntity.position.x, targetEntity.boundingBox.min.y, targetEntity.position.z)) > OwnerEntity.inventory.holdingItem.AttackAction.Range * OwnerEntity.inventory.holdingItem.AttackAction.Range)
 		{
 			// Out of range with no path or a finished one, the owner stops looking at the target
 			// when AttackBlockTask.CanAttackTarget is true.
