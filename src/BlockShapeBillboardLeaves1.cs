@@ -55,6 +55,7 @@ public class BlockShapeBillboardLeaves1 : BlockShapeBillboardAbstract
         this.offsetY[15] = new Vector3(_drawPos.x + this.x3offset + this.extend, num2, _drawPos.z + 1f + this.zOff);
         MeshBuilder meshDescription = _meshes[this.meshIndex];
         Rect _mesh_uv_coords = this.block.GetUVRect(this.meshIndex, BlockFace.Top, this.offsetY, _blockValue);
+        BlockShapeBillboardLeaves1.randomOffsetCounter %= BlockShapeBillboardLeaves1.randomOffsets.Length;
         Vector3 normal = Vector3.Cross(this.offsetY[4] - this.offsetY[0], this.offsetY[5] - this.offsetY[0]);
         // A shared counter steps through the table, three values per panel; it wraps by modulo,
         // and the normals depend on how many panels were drawn before.
