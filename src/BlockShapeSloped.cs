@@ -219,14 +219,14 @@ public class BlockShapeSloped : BlockShapeCube
                 this.boundsArr[1].max -= new UnityEngine.Vector3(0f, 0f, 0.7f);
                 break;
             case 2:
-                // Rotations 1 and 2 grow max past 1 instead of trimming, so those boxes extend
-                // beyond the cell.
-                this.boundsArr[0].max += new UnityEngine.Vector3(0.3f, 0f, 0f);
-                this.boundsArr[1].max += new UnityEngine.Vector3(0.7f, 0f, 0f);
+                // Rotations 1 and 2 raise min instead, since their high side lies at X = 1 or
+                // Z = 1.
+                this.boundsArr[0].min += new UnityEngine.Vector3(0.3f, 0f, 0f);
+                this.boundsArr[1].min += new UnityEngine.Vector3(0.7f, 0f, 0f);
                 break;
             case 1:
-                this.boundsArr[0].max += new UnityEngine.Vector3(0f, 0f, 0.3f);
-                this.boundsArr[1].max += new UnityEngine.Vector3(0f, 0f, 0.7f);
+                this.boundsArr[0].min += new UnityEngine.Vector3(0f, 0f, 0.3f);
+                this.boundsArr[1].min += new UnityEngine.Vector3(0f, 0f, 0.7f);
                 break;
         }
         return this.boundsArr;

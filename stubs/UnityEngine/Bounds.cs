@@ -6,7 +6,7 @@ namespace UnityEngine
 		public Vector3 center;
 		private Vector3 extents;
 
-		public Vector3 min { get { return this.center - this.extents; } }
+		public Vector3 min { get { return this.center - this.extents; } set { this.SetMinMax(value, this.max); } }
 		public Vector3 max { get { return this.center + this.extents; } set { this.SetMinMax(this.min, value); } }
 
 		public void SetMinMax(Vector3 _min, Vector3 _max)
