@@ -280,7 +280,7 @@ public class BlockShapeTubeHalf : BlockShape {
 		// The side panels are drawn before the caps.
 		renderDecorations(_blockValue, _drawPos, _vertices, _lightingAround, _meshes);
 
-		renderFace(_blockValue, _drawPos - Vector3.up, BlockFace.Top, new Vector3[] {
+		renderFace(_blockValue, _drawPos - Vector3.up, BlockFace.Bottom, new Vector3[] {
 			_vertices[1],
 			_vertices[2],
 			_vertices[6],
