@@ -95,13 +95,13 @@ public class BuffsFromXml {
         if(_buff.HasAttribute("ondebuff")) {
             multiBuffClass.DebuffBuff = _buff.GetAttribute("ondebuff");
             if(_buff.HasAttribute("ondebuff_chance")) {
-                multiBuffClass.DebuffBuffChance = float.Parse(_buff.GetAttribute("ondebuff_chance"));
+                multiBuffClass.DebuffBuffChance = float.Parse(_buff.GetAttribute("ondebuff_chance"), System.Globalization.CultureInfo.InvariantCulture);
             }
         }
         if(_buff.HasAttribute("onexpired")) {
             multiBuffClass.ExpiryBuff = _buff.GetAttribute("onexpired");
             if(_buff.HasAttribute("onexpired_chance")) {
-                multiBuffClass.ExpiryBuffChance = float.Parse(_buff.GetAttribute("onexpired_chance"));
+                multiBuffClass.ExpiryBuffChance = float.Parse(_buff.GetAttribute("onexpired_chance"), System.Globalization.CultureInfo.InvariantCulture);
             }
         }
         if(_buff.HasAttribute("stack")) {
@@ -195,21 +195,21 @@ public class BuffsFromXml {
         // and makes an over-time modifier, with an optional rate.
         if(_modify.HasAttribute("modifyMaxValue")) {
             modifier.TypeOfModifier = EnumMultiBuffModifierType.Max;
-            modifier.ModifierValue = float.Parse(_modify.GetAttribute("modifyMaxValue"));
+            modifier.ModifierValue = float.Parse(_modify.GetAttribute("modifyMaxValue"), System.Globalization.CultureInfo.InvariantCulture);
         } else if(_modify.HasAttribute("setValue")) {
             modifier.TypeOfModifier = EnumMultiBuffModifierType.SetValue;
-            modifier.ModifierValue = float.Parse(_modify.GetAttribute("setValue"));
+            modifier.ModifierValue = float.Parse(_modify.GetAttribute("setValue"), System.Globalization.CultureInfo.InvariantCulture);
         } else if(_modify.HasAttribute("modifyValue")) {
             modifier.TypeOfModifier = EnumMultiBuffModifierType.ModifyValue;
-            modifier.ModifierValue = float.Parse(_modify.GetAttribute("modifyValue"));
+            modifier.ModifierValue = float.Parse(_modify.GetAttribute("modifyValue"), System.Globalization.CultureInfo.InvariantCulture);
         } else {
             if(!_modify.HasAttribute("amount")) {
                 throw new System.Exception("modify must have a modifyMaxValue or value attribute!");
             }
             modifier.TypeOfModifier = EnumMultiBuffModifierType.ValueOT;
-            modifier.ModifierValue = float.Parse(_modify.GetAttribute("amount"));
+            modifier.ModifierValue = float.Parse(_modify.GetAttribute("amount"), System.Globalization.CultureInfo.InvariantCulture);
             if(_modify.HasAttribute("rate")) {
-                modifier.ModifierFrequency = float.Parse(_modify.GetAttribute("rate"));
+                modifier.ModifierFrequency = float.Parse(_modify.GetAttribute("rate"), System.Globalization.CultureInfo.InvariantCulture);
             }
         }
         if(_modify.HasAttribute("stacklimit")) {
@@ -234,7 +234,7 @@ public class BuffsFromXml {
             d = d.Substring(0,d.Length - 1);
             _idur = int.Parse(d) * 10;
         } else {
-            _fDur = float.Parse(d);
+            _fDur = float.Parse(d,System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 }
