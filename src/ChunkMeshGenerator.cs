@@ -220,15 +220,26 @@ public class ChunkMeshGenerator : IMeshGenerator
 				// fd0012 material, which sets flag2.
 				for (int i2 = _num + 1; !flag2 && i2 < 256; i2++)
 				{
-					if (!IsTerrainColumnBlock(nBlocks.Get(0, i2, 0), out flag2))
+					bool hit;
+					bool terrain = IsTerrainColumnBlock(nBlocks.Get(0, i2, 0), out hit);
+					flag2 |= hit;
+					if (!terrain)
 						break;
-					if (!IsTerrainColumnBlock(nBlocks.Get(1, i2, 0), out flag2))
+					terrain = IsTerrainColumnBlock(nBlocks.Get(1, i2, 0), out hit);
+					flag2 |= hit;
+					if (!terrain)
 						break;
-					if (!IsTerrainColumnBlock(nBlocks.Get(-1, i2, 0), out flag2))
+					terrain = IsTerrainColumnBlock(nBlocks.Get(-1, i2, 0), out hit);
+					flag2 |= hit;
+					if (!terrain)
 						break;
-					if (!IsTerrainColumnBlock(nBlocks.Get(0, i2, 1), out flag2))
+					terrain = IsTerrainColumnBlock(nBlocks.Get(0, i2, 1), out hit);
+					flag2 |= hit;
+					if (!terrain)
 						break;
-					if (!IsTerrainColumnBlock(nBlocks.Get(0, i2, -1), out flag2))
+					terrain = IsTerrainColumnBlock(nBlocks.Get(0, i2, -1), out hit);
+					flag2 |= hit;
+					if (!terrain)
 						break;
 				}
 				// Blocks are walked top-down. This lets flag2, once set by a flagged-material
