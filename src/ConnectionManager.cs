@@ -758,9 +758,10 @@ public class ConnectionManager : SingletonMonoBehaviour<ConnectionManager>
 	}
 
 	[RPC]
-	public void RPC_Console(string _line, bool _bExecute)
+	public void RPC_Console(string _line, bool _bExecute, NetworkMessageInfo _networkInfo)
 	{
-		if (_bExecute)
+		bool fromServer = Network.isServer ? _networkInfo.sender == Network.player : (Network.connections.Length > 0 && _networkInfo.sender == Network.connections[0]);
+		if (_bExecute && fromServer)
 		{
 			this.gameManager.m_GUIConsole.ExecuteImmediateCommand(_line);
 		}
@@ -808,12 +809,13 @@ public class ConnectionManager : SingletonMonoBehaviour<ConnectionManager>
 	}
 
 	[RPC]
-	public void RPC_RawData_Ch1(int _clientId, byte[] _data)
+	public void RPC_RawData_Ch1(int _clientId, byte[] _data, NetworkMessageInfo _networkInfo)
 	{
 		if (this.isServer)
 		{
+			ClientInfo senderInfo = (this.connectedClients)[_clientId];
 			NetConnection clientConnection = this.GetNetConnection((int)_clientId, 1);
-			if (clientConnection != null)
+			if (clientConnection != null && senderInfo != null && senderInfo.networkPlayer == _networkInfo.sender)
 			{
 				clientConnection.AppendReceivedData(_data);
 			}
@@ -825,12 +827,13 @@ public class ConnectionManager : SingletonMonoBehaviour<ConnectionManager>
 	}
 
 	[RPC]
-	public void RPC_RawData_Ch2(int _clientId, byte[] _data)
+	public void RPC_RawData_Ch2(int _clientId, byte[] _data, NetworkMessageInfo _networkInfo)
 	{
 		if (this.isServer)
 		{
+			ClientInfo senderInfo = (this.connectedClients)[_clientId];
 			NetConnection clientConnection = this.GetNetConnection((int)_clientId, 2);
-			if (clientConnection != null)
+			if (clientConnection != null && senderInfo != null && senderInfo.networkPlayer == _networkInfo.sender)
 			{
 				clientConnection.AppendReceivedData(_data);
 			}

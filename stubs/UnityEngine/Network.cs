@@ -23,6 +23,12 @@ namespace UnityEngine
 			get { return new NetworkPlayer(0); }
 		}
 
+		// No other peer is ever connected.
+		public static NetworkPlayer[] connections
+		{
+			get { return new NetworkPlayer[0]; }
+		}
+
 		public static NetworkConnectionError InitializeServer(int _connections, int _listenPort, bool _useNat)
 		{
 			Network.server = true;
