@@ -98,7 +98,7 @@ public static class ControlPanel
     public static string SendResponse(HttpListenerRequest request)
     {
         //Generate a uid for the request. uid should be unique
-        var uid = request.RemoteEndPoint.ToString().GetHashCode();
+        var uid = request.RemoteEndPoint.Address.ToString().GetHashCode();
         var returnString = string.Empty;
         //Pass the request to the web request generator
         //to setup the data context for logging the user in

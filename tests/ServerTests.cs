@@ -208,6 +208,13 @@ public class ServerTests : IClassFixture<ServerProcess>
 			Assert.Equal("null^Login Failed", post("command=login&password=nope"));
 			string[] reply = post("command=login&password=cpw").Split('^');
 			Assert.Equal("Logged In", reply[1]);
+			// The browser's next request may come over a new connection, from another port.
+			using (HttpClient other = new HttpClient())
+			{
+				reply = other.PostAsync("http://127.0.0.1:" + this.server.PanelPort + "/command", new StringContent("command=control&control=controlMenu&token=" + reply[0])).Result.Content.ReadAsStringAsync().Result.Split('^');
+			}
+			Assert.Equal(32, reply[0].Length);
+			Assert.Contains("serverCommand", reply[1]);
 			reply = post("command=serverCommand&serverCommand=listplayers&token=" + reply[0]).Split('^');
 			Assert.Equal(32, reply[0].Length);
 			string output = string.Empty;
