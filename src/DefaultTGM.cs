@@ -45,9 +45,9 @@ internal class DefaultTGM : TGMAbstract {
     }
 
     public override void SetSeed(int _seed) {
-        // Noise layers are rebuilt only when the seed changes. Each layer gets its own seed offset
+        // Noise layers are built on first use and rebuilt only when the seed changes. Each layer gets its own seed offset
         // so they do not repeat one another.
-        if(currentSeed != _seed) {
+        if(currentSeed != _seed || baseNoise == null) {
             baseNoise = new TS_PerlinNoise(_seed);
             baseNoise.setOctaves(3);
             hillNoise = new TS_PerlinNoise(_seed + 1);
