@@ -45,7 +45,10 @@ public class DirectionalSiblingBlock : Block
             {
                 direction = new Vector3i(0, 0, -1);
             }
-            ((World)_world).SetBlock(origin + direction, BlockValue.Air, false, true);
+            if (!direction.Equals(Vector3i.zero))
+            {
+                ((World)_world).SetBlock(origin + direction, BlockValue.Air, false, true);
+            }
         }
         else
         {
