@@ -70,9 +70,12 @@ public class FavoriteServers : MasterServerConnection
             if (testIfOldFormat.IsValid == false)
                 separator = ';';
         }
-        // The last character is cut off first because every entry ends with a separator; without
-        // that, Split would add an empty entry at the end.
-        string[] serverData = this.savedData.Substring(0, this.savedData.Length - 1).Split(separator);
+        // A trailing separator is cut off first; without that, Split would add an empty entry at
+        // the end.
+        string data = this.savedData;
+        if (data[data.Length - 1] == separator)
+            data = data.Substring(0, data.Length - 1);
+        string[] serverData = data.Split(separator);
         foreach (string info in serverData)
         {
             GameServerInfo gameInfo = new GameServerInfo();
