@@ -222,7 +222,7 @@ public class GameServerInfo
 		}
 		else
 		{
-				info.Add(key.ToString(), value);
+				info.Add(key.ToString(), value.Replace(':', '^').Replace(';', '*'));
 		}
 	}
 	
