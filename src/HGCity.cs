@@ -82,8 +82,8 @@ public class HGCity : IHubGenerator
 
                 // This is drawn before the edge test, so skipped cells still use up a number.
                 // Moving the test earlier changes every later pick for the same seed. An empty key
-                // list makes Next(0, -1) throw.
-                int index3 = random.Next(0, valueKeys.Count() - 1);
+                // list makes the key lookup below throw.
+                int index3 = random.Next(0, valueKeys.Count());
 
                 _cityBlockData.PrefabName = valueKeys[index3];
                 // With block 100 and half width 5, the rect runs from center − 45 to center + 55
@@ -152,11 +152,11 @@ public class HGCity : IHubGenerator
             var _cityBlockData = m_CityBlocks[index1];
             // Seeded per block, so a block's picks do not depend on draws made for earlier blocks.
             var random = new Random(m_Seed * index1);
-            int index2 = random.Next(0, valueKeys.Count() - 1);
+            int index2 = random.Next(0, valueKeys.Count());
             if (m_SelectedPrefabs.ContainsKey(valueKeys[index2]))
             {
                 if (m_SelectedPrefabs[valueKeys[index2]] > 1) //prefab has already been used twice, find new prefab
-                    index2 = random.Next(0, valueKeys.Count() - 1);
+                    index2 = random.Next(0, valueKeys.Count());
                 else
                     m_SelectedPrefabs[valueKeys[index2]]++;
             }
@@ -174,11 +174,11 @@ public class HGCity : IHubGenerator
             lot.Height = _lotHeight;
             lot.RoadDirection = 3;
 
-            index2 = random.Next(0, valueKeys.Count() - 1);
+            index2 = random.Next(0, valueKeys.Count());
             if (m_SelectedPrefabs.ContainsKey(valueKeys[index2]))
             {
                 if (m_SelectedPrefabs[valueKeys[index2]] > 1) //prefab has already been used twice, find new prefab
-                    index2 = random.Next(0, valueKeys.Count() - 1);
+                    index2 = random.Next(0, valueKeys.Count());
                 else
                     m_SelectedPrefabs[valueKeys[index2]]++;
             }
@@ -191,11 +191,11 @@ public class HGCity : IHubGenerator
             lot1.Height = _lotHeight;
             lot1.RoadDirection = 0;
 
-            index2 = random.Next(0, valueKeys.Count() - 1);
+            index2 = random.Next(0, valueKeys.Count());
             if (m_SelectedPrefabs.ContainsKey(valueKeys[index2]))
             {
                 if (m_SelectedPrefabs[valueKeys[index2]] > 1) //prefab has already been used twice, find new prefab
-                    index2 = random.Next(0, valueKeys.Count() - 1);
+                    index2 = random.Next(0, valueKeys.Count());
                 else
                     m_SelectedPrefabs[valueKeys[index2]]++;
             }
@@ -208,11 +208,11 @@ public class HGCity : IHubGenerator
             lot2.Height = _lotHeight;
             lot2.RoadDirection = 2;
 
-            index2 = random.Next(0, valueKeys.Count() - 1);
+            index2 = random.Next(0, valueKeys.Count());
             if (m_SelectedPrefabs.ContainsKey(valueKeys[index2]))
             {
                 if (m_SelectedPrefabs[valueKeys[index2]] > 1) //prefab has already been used twice, find new prefab
-                    index2 = random.Next(0, valueKeys.Count() - 1);
+                    index2 = random.Next(0, valueKeys.Count());
                 else
                     m_SelectedPrefabs[valueKeys[index2]]++;
             }

@@ -120,6 +120,8 @@ public class WorldGenTests
 			}
 		}
 		Assert.Equal(blocks * 5, lots.Count);
+		// Every inner lot prefab can be drawn, the last in the prefabs file too.
+		Assert.Contains(lots, _lot => _lot.PrefabName == "factory");
 		BiomeCell.Path road = city.Hub.GetPaths()[0];
 		Vector3i roadPos = new Vector3i(Mathf.FloorToInt(road.From.x), 63, Mathf.FloorToInt(road.From.y));
 		WorldGenTests.chunk(this.game.World, provider, World.toChunkXZ(roadPos.x), World.toChunkXZ(roadPos.z));
