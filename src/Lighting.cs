@@ -109,7 +109,7 @@ public struct Lighting
     {
         // Both values come from alpha, read as a byte: the high four bits are sun and the low four
         // are block. For example, a = 0.5 gives 128, so sun is 8 and block is 0.
-        _sunlight = (int)(_c.a * 256f) >> 4;
-        _blockLight = (int)(_c.a * 256f) & 15;
+        _sunlight = Mathf.Min((int)(_c.a * 256f), 255) >> 4;
+        _blockLight = Mathf.Min((int)(_c.a * 256f), 255) & 15;
     }
 }
