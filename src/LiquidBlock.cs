@@ -160,7 +160,7 @@ public class LiquidBlock : ConnectableBlock
                 falling.Meta = (byte)level;
                 _world.SetBlockRPC(belowPos, falling);
             }
-            else
+            else if (level >= 0)
             {
                 BlockValue falling = new BlockValue((uint)BlockId);
                 falling.Meta = (byte)(level + MaxFlowLevel);

@@ -256,5 +256,14 @@ public class ContainerMapTests : IClassFixture<HudInventoryTests.LocalGame>
 		Assert.Equal(Block.GetBlockValueByName("water").type, world.GetBlock(pos).type);
 		world.SetBlockRPC(pos + new Vector3i(0, 1, 0), BlockValue.Air);
 		world.SetBlockRPC(pos, BlockValue.Air);
+
+		// Flowing water that nothing feeds dries up and leaves no water below it.
+		BlockValue flowing = Block.GetBlockValueByName("water");
+		flowing.Meta = 3;
+		Vector3i dry = this.Chunk00().GetWorldPos() + new Vector3i(11, 120, 11);
+		Assert.Equal(0, world.GetBlock(dry - Vector3i.up).type);
+		world.SetBlockRPC(dry, flowing);
+		this.game.RunFrames(() => world.GetBlock(dry).type == 0);
+		Assert.NotEqual(flowing.type, world.GetBlock(dry - Vector3i.up).type);
 	}
 }
