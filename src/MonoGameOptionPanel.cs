@@ -617,14 +617,18 @@ public class MonoGameOptionPanel : MonoBehaviour
                         // suffix removed.
                         newLevel.GameModes = props.Values["Modes"].Replace(" ", String.Empty).Split(',');
                     }
+                    else
+                    {
+                        newLevel.GameModes = new String[0];
+                    }
                     if (props.Values.ContainsKey("Description"))
                     {
                         newLevel.Description = props.Values["Description"];
                         
                     }
                     // Folder names are unique within one directory, so Add does not throw here.
-                    // When the file has no "Modes" entry, GameModes stays null and
-                    // CreateLevelEntries throws on it.
+                    // When the file has no "Modes" entry, GameModes is empty and the world is
+                    // not listed for any mode.
                     availableLevels.Add(newLevel.RealName, newLevel);
                     
                 }
