@@ -259,6 +259,7 @@ public class NGuiDragAndDropItem : MonoBehaviour
 			// Anything left over from the transfer is added to that 36.
 			int moveCount = (_itemCount <= stackNumber) ? _itemCount : stackNumber;
 			int leftCount = this.itemStack.count - moveCount;
+			int heldBackCount = leftCount;
 			this.itemStack.count = moveCount;
 			this.SetItemStack();
 			container.grid.UiGridQuickTake.AddItemStack(ref this.itemStack, false);
@@ -283,9 +284,9 @@ public class NGuiDragAndDropItem : MonoBehaviour
 			}
 			else
 			{
-				// When the stack was only partly moved, the slot keeps just the remainder of
-				// itemStack.
-				leftCount = this.itemStack.count;
+				// When the stack was only partly moved, the slot keeps the held-back part plus the
+				// remainder of itemStack.
+				leftCount = heldBackCount + this.itemStack.count;
 			}
 			if (leftCount == 0)
 			{
@@ -596,9 +597,9 @@ public class NGuiDragAndDropItem : MonoBehaviour
 		foreach (MultiBuffClassAction current in _itemAction.BuffActions)
 		{
 			text += string.Format("Effect: [e9db68]{0}[-]\n", current.Class.Name);
-			// Chance is rounded to the nearest whole value before scaling by 100, so a chance of
-			// 0.3 shows 0% and 0.6 shows 100%.
-			text += string.Format("Effect Chance: [e9db68]{0}%[-]\n", (int)(Mathf.Floor(current.Chance + 0.5f) * 100f));
+			// Chance is scaled by 100 and rounded to the nearest whole percent, so a chance of
+			// 0.3 shows 30% and 0.6 shows 60%.
+			text += string.Format("Effect Chance: [e9db68]{0}%[-]\n", (int)Mathf.Floor(current.Chance * 100f + 0.5f));
 			text += string.Format("Effect Description: [e9db68]{0}[-]\n", current.Class.Description);
 		}
 		return text;

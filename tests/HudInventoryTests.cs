@@ -209,6 +209,28 @@ public partial class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGa
 		Assert.Equal(new InventoryField(stone, 10), player.bag.GetSlots()[3]);
 		Assert.True(player.inventory.GetItem(1).IsEmpty());
 
+		// Shift and a right press send one item to the belt; with no room there, the slot keeps the whole stack.
+		for (int i = 0; i < belt.GetItemStack().Length; i++)
+		{
+			player.inventory.SetItem(i, ItemBase.GetItem("stick"), 1);
+		}
+		this.game.RunFrames(() => belt.GetItemStack()[1].count == 1);
+		Input.keysHeld.Add(KeyCode.LeftShift);
+		try
+		{
+			UICamera.currentTouchID = -2;
+			NGuiDragAndDropContainer.GetDragAndDropItem(Slot(bag, 3)).SendMessage("OnPress", true);
+		}
+		finally
+		{
+			Input.keysHeld.Remove(KeyCode.LeftShift);
+		}
+		Assert.Equal(10, player.bag.GetSlots()[3].count);
+		for (int i = 0; i < belt.GetItemStack().Length; i++)
+		{
+			player.inventory.SetItem(i, InventoryField.Empty);
+		}
+
 		// Released over the world, a picked-up stack drops there at the player.
 		PickUp(Slot(bag, 3));
 		Assert.True(player.bag.GetSlots()[3].IsEmpty());
