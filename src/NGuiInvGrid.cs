@@ -373,7 +373,7 @@ public class NGuiInvGrid : MonoBehaviour {
         if (transform != null)
         {
             UIBasicSprite component = transform.GetComponent<UIBasicSprite>();
-            if (component != null)
+            if (component != null && !_itemStack.itemValue.Equals(ItemValue.None))
             {
                 string colorForGroup = ItemBase.list[_itemStack.itemValue.type].IsBlock() ? Block.BlocksById[_itemStack.itemValue.ToBlockValue().type].GroupName : ItemBase.list[_itemStack.itemValue.type].GroupName;
                 component.color = Groups.GetColorForGroup(colorForGroup);
