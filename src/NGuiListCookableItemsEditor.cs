@@ -255,6 +255,8 @@ public class NGuiListCookableItemsEditor : NGuiList, INGuiButtonOnClick, IInvGri
 			{
 				utensil = invItems[0].itemValue;
 			}
+			selectedListIndex = -1;
+			selectedRecipe = null;
 			StartCoroutine(UpdateInvGridSize());
 			GetRecipeList();
 		}

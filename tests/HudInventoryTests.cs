@@ -533,6 +533,14 @@ public partial class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGa
 			Assert.Equal("<new item>", Rows(cooking));
 			this.Give(w.Find("InvUtensil").GetComponent<NGuiInvGrid>(), 0, ItemBase.GetItem("cookingPot"), 1);
 			Assert.Equal("<new item> meatCooked", Rows(cooking));
+			// Another utensil swapped in while a recipe is selected leaves that recipe's ingredients as they are; the pot
+			// taken out goes back to the bag.
+			cooking.transform.Find("GridPanel/UIGrid").GetChild(1).SendMessage("OnClick");
+			this.Give(w.Find("InvUtensil").GetComponent<NGuiInvGrid>(), 0, ItemBase.GetItem("stick"), 1);
+			Assert.Equal("<new item>", Rows(cooking));
+			cooking.transform.Find("GridPanel/UIGrid").GetChild(0).SendMessage("OnClick");
+			Slot(Window(EnumNGUIWindow.Bag).Find("InvGridBag").GetComponent<NGuiInvGrid>(), 0).SendMessage("OnClick");
+			Assert.Equal(1, Assert.Single(CraftingManager.GetRecipes("meatCooked")).ingredients.Count);
 			windows.Close(CampfireWindowController.ControllerName);
 		}
 		finally
