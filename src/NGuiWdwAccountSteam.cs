@@ -110,6 +110,7 @@ public class NGuiWdwAccountSteam : MonoBehaviour, IGamePrefsChangedListener, ING
                 {
                         //open main menu
                         this.windowManager.Open(EnumNGUIWindow.TitleMenu.ToString(), true);
+                        this.windowManager.Close(EnumNGUIWindow.AccountSteam.ToString());
                 }
             });
         }
