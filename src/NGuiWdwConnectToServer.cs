@@ -299,9 +299,12 @@ public class NGuiWdwConnectToServer : MonoBehaviour, IGamePrefsChangedListener, 
 		if (btnStart.gameObject.activeSelf && _t == btnStart)
 		{
 			GamePrefs.Set(EnumGamePrefs.ConnectToServerIP, edtServerIP.value);
-			// Convert.ToInt32 throws on a port that is empty or not numeric, unlike the TryParse
-			// used elsewhere.
-			GamePrefs.Set(EnumGamePrefs.ConnectToServerPort, Convert.ToInt32(edtServerPort.value));
+			// A port that is empty or not numeric leaves the saved port as it was, as in OnClose.
+			int port = 0;
+			if (int.TryParse(edtServerPort.value, out port))
+			{
+				GamePrefs.Set(EnumGamePrefs.ConnectToServerPort, port);
+			}
 			// A password-protected server opens the password prompt, prefilled with any cached
 			// password, and does not connect yet.
 			if (ConnectionManager.Instance.LastGameServerInfo != null && ConnectionManager.Instance.LastGameServerInfo.GetValue(GameInfoBool.IsPasswordProtected))
@@ -341,6 +344,8 @@ public class NGuiWdwConnectToServer : MonoBehaviour, IGamePrefsChangedListener, 
 			currentServerList.RefreshButtonEnable();
 			pnlMasterServerList.gameObject.SetActive(true);
 			pnlFavoriteServerList.gameObject.SetActive(false);
+			lblListHeader.text = "All Servers";
+			lblListSwap.text = "Favorites";
 			windowManager.Close(EnumNGUIWindow.ConnectToServer.ToString());
 			windowManager.Open(EnumNGUIWindow.TitleMenu.ToString(), true);
 			return;

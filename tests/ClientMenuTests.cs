@@ -419,6 +419,16 @@ public partial class ClientMenuTests : IClassFixture<ClientMenuTests.DedicatedGa
 		this.Frames(1);
 		Assert.False(this.windowManager.IsWindowOpen(ErrorDialogWindow.ID));
 		Assert.True(this.Showing(EnumNGUIWindow.TitleMenu));
+		// An empty port keeps the saved one, and the connection is tried and reported the same.
+		this.Open(EnumNGUIWindow.ConnectToServer);
+		w.Find("edtServerIP").GetComponent<UIInput>().value = "127.0.0.1";
+		w.Find("edtServerPort").GetComponent<UIInput>().value = "";
+		ClientMenuTests.Click(w, "btnStart");
+		Assert.Equal(26999, GamePrefs.GetInt(EnumGamePrefs.ConnectToServerPort));
+		Assert.True(this.windowManager.IsWindowOpen(ErrorDialogWindow.ID));
+		Assert.Equal("Could not connect to server: ConnectionFailed", error.Text);
+		GUI.clicked = "Ok";
+		this.Frames(1);
 		// A server that refuses the password: the engine tells the connection manager so.
 		ConnectionManager.Instance.gameObject.SendMessage("OnFailedToConnect", NetworkConnectionError.InvalidPassword);
 		this.Wait(0.15f);
