@@ -170,7 +170,7 @@ public class NGuiWdwOptionsGraphics : MonoBehaviour, INGuiButtonOnClick
             PlayerPrefs.SetInt("Screenmanager Resolution Height", height);
             // The screen is changed, and windows recentred to the new size, only when the size or
             // fullscreen state differs. The fullscreen flag is saved either way.
-            if (Screen.currentResolution.width != width || Screen.currentResolution.height != height || Screen.fullScreen != this.cbxFullscreen.isChecked)
+            if (Screen.width != width || Screen.height != height || Screen.fullScreen != this.cbxFullscreen.isChecked)
             {
                 Screen.SetResolution(width, height, this.cbxFullscreen.isChecked);
                 this.windowManager.RecenterAllWindows(width, height);
