@@ -62,6 +62,13 @@ public class SkinnedMeshCombiner : MonoBehaviour
       {
         texture2DList.Add(meshRenderer.renderer.material.mainTexture as Texture2D);
       }
+      else
+      {
+        Texture2D blankTexture = new Texture2D(1, 1);
+        blankTexture.SetPixel(0, 0, Color.white);
+        blankTexture.Apply();
+        texture2DList.Add(blankTexture);
+      }
       CombineInstance instance = new CombineInstance();
       instance.mesh = meshRenderer.sharedMesh;
       // Vertex counts per part mark where each source mesh's vertices end in the combined mesh.
