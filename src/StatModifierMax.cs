@@ -36,6 +36,7 @@ public class StatModifierMax : StatModifier
     {
         base.Read(stream, version);
         mValue = stream.ReadSingle();
+        mApplyTimer = BuffTimer.Null;
     }
 
     public float Value { get { return mValue; } }
