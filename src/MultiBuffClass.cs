@@ -443,7 +443,7 @@ public class MultiBuffAction
         }
 
         m_name = args[0].Trim();
-        m_value = float.Parse(args[1].Trim());
+        m_value = float.Parse(args[1].Trim(), System.Globalization.CultureInfo.InvariantCulture);
     }
     
     void ParseResetStat(string arg)
@@ -491,7 +491,7 @@ public class MultiBuffAction
             args[i] = args[i].Trim();
         }
 
-        m_value = float.Parse(args[0]);
+        m_value = float.Parse(args[0], System.Globalization.CultureInfo.InvariantCulture);
 
         // Without further arguments the damage is applied once
         m_remainingExecutions = 1;
@@ -509,7 +509,7 @@ public class MultiBuffAction
         }
         else // Assume a float duration in seconds
         {
-            m_applyTimer = new BuffTimerDuration(float.Parse(args[1]));
+            m_applyTimer = new BuffTimerDuration(float.Parse(args[1], System.Globalization.CultureInfo.InvariantCulture));
         }
 
         // ACTION TIMEOUT
@@ -529,7 +529,7 @@ public class MultiBuffAction
         }
         else
         {
-            float duration = float.Parse(args[2]);
+            float duration = float.Parse(args[2], System.Globalization.CultureInfo.InvariantCulture);
             if (duration > 0.0f)
             {
                 m_timer = new BuffTimerDuration(duration);
