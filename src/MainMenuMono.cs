@@ -57,7 +57,7 @@ public class MainMenuMono : MonoBehaviour, IGUIWindowMessageBoxCallback
         iWidth = Math.Max(iWidth, BlockConstants.DefaultResolution.x);
         iHeight = Math.Max(iHeight, BlockConstants.DefaultResolution.y);
         // The mode is changed only when it differs. Fullscreen is off if it was never stored.
-        if ( Screen.currentResolution.width != iWidth || Screen.currentResolution.height != iHeight)
+        if ( Screen.width != iWidth || Screen.height != iHeight)
             Screen.SetResolution(iWidth, iHeight, PlayerPrefs.HasKey("Screenmanager Is Fullscreen mode") ? PlayerPrefs.GetInt("Screenmanager Is Fullscreen mode") != 0 : false);
         
         //Set Default Audio Volume
