@@ -11,7 +11,7 @@ public class AttackBlockTask : cl0058 {
 	private int attemptCooldown;
 
 	public AttackBlockTask() {
-	    this.prop0020 = 8;
+	    this.MutexBits = 8;
 		attemptCooldown = 30;
 	}
 
@@ -114,16 +114,16 @@ public class AttackBlockTask : cl0058 {
 	}
 
 	public override bool CanExecute() {
-		if (!cl0058.EntityHasTarget(this.fd000f) || !this.fd000f.fd0091) {
+		if (!cl0058.EntityHasTarget(this.OwnerEntity) || !this.OwnerEntity.fd0091) {
 			return false;
 		}
 		// Does nothing while the entity is still following a path, unless the flag checked here
 		// (also used by the door tasks) is set.
-		if (this.fd000f.getNavigator().getPath() != null && !this.fd000f.getNavigator().getPath().isFinished() && !this.fd000f.fd0092) {
+		if (this.OwnerEntity.getNavigator().getPath() != null && !this.OwnerEntity.getNavigator().getPath().isFinished() && !this.OwnerEntity.fd0092) {
 			return false;
 		}
 		// Only runs when both of these movement values are near zero.
-		if (Mathf.Abs(this.fd000f.fd00c1) > 0.01f || Mathf.Abs(this.fd000f.fd00c0) > 0.01f) {
+		if (Mathf.Abs(this.OwnerEntity.fd00c1) > 0.01f || Mathf.Abs(this.OwnerEntity.fd00c0) > 0.01f) {
 			return false;
 		}
 		// A failed scan waits 30 calls before it is tried again. A successful scan sets the
@@ -133,16 +133,16 @@ public class AttackBlockTask : cl0058 {
 			return false;
 		}
 		this.attemptCooldown = 30;
-		float yaw = AttackBlockTask.GetYawToTarget(this.fd000f);
-		bool result=AttackBlockTask.FindAttackPosition(this.fd000f, yaw, out this.attackAngle, out this.attackAddPos, out this.targetBlockValue);
+		float yaw = AttackBlockTask.GetYawToTarget(this.OwnerEntity);
+		bool result=AttackBlockTask.FindAttackPosition(this.OwnerEntity, yaw, out this.attackAngle, out this.attackAddPos, out this.targetBlockValue);
 		if(result){
 			this.attemptCooldown=0;
-			this.fd000f.SeekYaw(yaw, 0.2f, false);
+			this.OwnerEntity.SeekYaw(yaw, 0.2f, false);
 		}
 		return result;
 	}
 	public override bool Continue() {
-		return this.fd000f.fd0091 && (this.attackCooldown>0||this.CanExecute());
+		return this.OwnerEntity.fd0091 && (this.attackCooldown>0||this.CanExecute());
 	}
 	public override void Update() {
 		if (this.attackCooldown>0){
@@ -151,19 +151,19 @@ public class AttackBlockTask : cl0058 {
 			// One swing every 25 ticks. The pitch chosen in FindAttackPosition is applied just
 			// before the attack.
 			this.attackCooldown=25;
-			this.fd000f.SetLookPosition(Vector3.zero);
-			this.fd000f.rotation.x = this.attackAngle;
-			this.fd000f.IsBreakingBlocks = true;
-			this.fd000f.Attack(false);
-			this.fd000f.Attack(true);
+			this.OwnerEntity.SetLookPosition(Vector3.zero);
+			this.OwnerEntity.rotation.x = this.attackAngle;
+			this.OwnerEntity.IsBreakingBlocks = true;
+			this.OwnerEntity.Attack(false);
+			this.OwnerEntity.Attack(true);
 		}
 	}
 
 	public override bool CanContinueWithPath(Legacy.PathEntity _path) {
-		if (!cl0058.EntityHasTarget(this.fd000f)) {
+		if (!cl0058.EntityHasTarget(this.OwnerEntity)) {
 			return false;
 		}
-		Vector3i targetBlockPos = World.md0045(cl0058.GetTargetPos(this.fd000f));
+		Vector3i targetBlockPos = World.md0045(cl0058.GetTargetPos(this.OwnerEntity));
 		// The path is only kept while its final point is not on the target's block, that is at a
 		// squared distance of 0.5 or more.
 		return (_path.getFinalPathPoint().SqrDistanceTo(targetBlockPos.x, targetBlockPos.y, targetBlockPos.z) >= 0.5) ? true : false;
@@ -172,7 +172,7 @@ public class AttackBlockTask : cl0058 {
 	public override void Reset() {
 		// Clearing IsBreakingBlocks here undoes the flag that Update set.
 		this.attemptCooldown = 30;
-		this.fd000f.IsBreakingBlocks = false;
+		this.OwnerEntity.IsBreakingBlocks = false;
 	}
 	public virtual string Describe() {
 		return base.ToString() + ": (" + this.attackAddPos + ") " + this.targetBlockValue;
@@ -182,14 +182,14 @@ public class AttackBlockTask : cl0058 {
 public class InvestigateTask : cl0058 {
 	public InvestigateTask() {
 		this.marker = null;
-		prop0020 = 3;
+		MutexBits = 3;
 	}
 
 	public override bool CanExecute() {
 		bool found = false;
-		this.marker = this.fd000f.CurrentDirectorMarker;
-		if (this.marker != null && (this.marker.Valid || !this.fd000f.HasInvestigatePosition) ) {
-			Vector3 vector = this.fd000f.GetPosition () - this.marker.TargetPosition;
+		this.marker = this.OwnerEntity.CurrentDirectorMarker;
+		if (this.marker != null && (this.marker.Valid || !this.OwnerEntity.HasInvestigatePosition) ) {
+			Vector3 vector = this.OwnerEntity.GetPosition () - this.marker.TargetPosition;
 			// Closer than 3 units (squared distance 9) to the marker target means there is nothing
 			// to investigate.
 			if (vector.sqrMagnitude < 9f) {
@@ -199,7 +199,7 @@ public class InvestigateTask : cl0058 {
 				// Picks a point near the marker within 60% of its radius, and never less than 1.
 				// Example: MaxRadius 10 gives radius 6.
 				int radius = ( int )Mathf.Max (this.marker.MaxRadius * 0.6f, 1f);
-				this.targetPos = cl0061.CalcNear (this.fd000f, this.marker.TargetPosition, radius, 0);
+				this.targetPos = cl0061.CalcNear (this.OwnerEntity, this.marker.TargetPosition, radius, 0);
 			} else {
 				this.targetPos = this.marker.Position;
 			}
@@ -207,10 +207,10 @@ public class InvestigateTask : cl0058 {
 			// must stay paired.
 			this.marker.Reference ();
 			found = true;
-		} else if (this.fd000f.HasInvestigatePosition) {
+		} else if (this.OwnerEntity.HasInvestigatePosition) {
 			this.marker = null;
 			this.isInvestigating = true;
-			this.investigatePos = this.fd000f.InvestigatePosition;
+			this.investigatePos = this.OwnerEntity.InvestigatePosition;
 			this.targetPos = this.investigatePos;
 			found = true;
 		}
@@ -220,29 +220,29 @@ public class InvestigateTask : cl0058 {
 	public override bool Continue() {
 		// A newer marker replaces this one, except that during an investigation it only does so if
 		// it is valid.
-		if (this.fd000f.CurrentDirectorMarker != null && this.fd000f.CurrentDirectorMarker != this.marker && (!this.isInvestigating || this.fd000f.CurrentDirectorMarker.Valid)) {
+		if (this.OwnerEntity.CurrentDirectorMarker != null && this.OwnerEntity.CurrentDirectorMarker != this.marker && (!this.isInvestigating || this.OwnerEntity.CurrentDirectorMarker.Valid)) {
 			return false;
 		}
 		if (( this.marker == null || !this.marker.Valid )
-			&& ( this.fd000f.HasInvestigatePosition != this.isInvestigating || (this.isInvestigating && this.fd000f.InvestigatePosition != this.investigatePos) )) {
+			&& ( this.OwnerEntity.HasInvestigatePosition != this.isInvestigating || (this.isInvestigating && this.OwnerEntity.InvestigatePosition != this.investigatePos) )) {
 			return false;
 		}
 		// awaitingPath stays true until Update first sees a path. This keeps the task alive while
 		// the path finder thread is still working on a request.
-		if (!this.awaitingPath && this.fd000f.getNavigator ().getPath () == null) {
+		if (!this.awaitingPath && this.OwnerEntity.getNavigator ().getPath () == null) {
 			return false;
 		}
-		Vector3 vector = this.fd000f.GetPosition () - this.targetPos;
+		Vector3 vector = this.OwnerEntity.GetPosition () - this.targetPos;
 		// 0.1225 is 0.35 squared, so arriving within 0.35 units counts as reached. The investigate
 		// position is cleared so the task does not start again for the same spot.
 		if (vector.sqrMagnitude < 0.12249999999999998) {
 			if (this.isInvestigating) {
-				this.fd000f.SetInvestigatePosition (Vector3.zero, 0);
+				this.OwnerEntity.SetInvestigatePosition (Vector3.zero, 0);
 			}
 			return false;
 		}
-		if (vector.sqrMagnitude <= 100f && this.fd000f.getNavigator ().getPath () != null && this.fd000f.getNavigator ().getPath ().isFinished ()) {
-			Legacy.PathEntity path = this.fd000f.getNavigator ().getPath ();
+		if (vector.sqrMagnitude <= 100f && this.OwnerEntity.getNavigator ().getPath () != null && this.OwnerEntity.getNavigator ().getPath ().isFinished ()) {
+			Legacy.PathEntity path = this.OwnerEntity.getNavigator ().getPath ();
 			Vector3 pathEnd = new Vector3 (path.getFinalPathPoint ().x, path.getFinalPathPoint ().y, path.getFinalPathPoint ().z);
 			Vector3 offset = this.targetPos - pathEnd;
 			offset.y = 0f;
@@ -251,7 +251,7 @@ public class InvestigateTask : cl0058 {
 			// path cannot reach exactly.
 			if (offset.sqrMagnitude < 1.6900000000000002) {
 				if (this.isInvestigating) {
-					this.fd000f.SetInvestigatePosition (Vector3.zero, 0);
+					this.OwnerEntity.SetInvestigatePosition (Vector3.zero, 0);
 				}
 				return false;
 			}
@@ -264,22 +264,22 @@ public class InvestigateTask : cl0058 {
 	}
 
 	public override void Update() {
-		Legacy.PathEntity path = this.fd000f.getNavigator ().getPath ();
+		Legacy.PathEntity path = this.OwnerEntity.getNavigator ().getPath ();
 		if (path != null) {
 			this.awaitingPath = false;
 		}
 		bool lookAtTarget = false;
-		if (path != null && !path.isFinished () && !this.fd000f.fd0092) {
+		if (path != null && !path.isFinished () && !this.OwnerEntity.fd0092) {
 			lookAtTarget = true;
 		}
-		if (this.fd000f.md001f ()) {
+		if (this.OwnerEntity.md001f ()) {
 			lookAtTarget = true;
 		}
-		if (Mathf.Abs (this.fd000f.fd00c1) > 0.01f || Mathf.Abs (this.fd000f.fd00c0) > 0.01f) {
+		if (Mathf.Abs (this.OwnerEntity.fd00c1) > 0.01f || Mathf.Abs (this.OwnerEntity.fd00c0) > 0.01f) {
 			lookAtTarget = true;
 		}
 		if (lookAtTarget) {
-			this.fd000f.SetLookPosition (this.targetPos);
+			this.OwnerEntity.SetLookPosition (this.targetPos);
 		}
 		this.pathRecalcTicks -= 1;
 		if (this.pathRecalcTicks <= 0) {
@@ -290,8 +290,8 @@ public class InvestigateTask : cl0058 {
 	private void UpdatePath() {
 		// Asks for a new path every 10 to 24 ticks. The random spread keeps many entities from
 		// asking on the same tick.
-		this.pathRecalcTicks = 10 + this.fd000f.md009c ().Next (15);
-		PathFinderThread.Instance.FindPath (this.fd000f, this.targetPos, this.fd000f.GetApproachSpeed (), this);
+		this.pathRecalcTicks = 10 + this.OwnerEntity.md009c ().Next (15);
+		PathFinderThread.Instance.FindPath (this.OwnerEntity, this.targetPos, this.OwnerEntity.GetApproachSpeed (), this);
 	}
 
 	public override void Reset () {
@@ -299,8 +299,8 @@ public class InvestigateTask : cl0058 {
 			this.marker.Release ();
 			this.marker = null;
 		}
-		this.fd000f.getNavigator ().clearPathEntity ();
-		this.fd000f.SetLookPosition (Vector3.zero);
+		this.OwnerEntity.getNavigator ().clearPathEntity ();
+		this.OwnerEntity.SetLookPosition (Vector3.zero);
 		// Set back to true so the next run does not stop before its first path comes back.
 		this.awaitingPath = true;
 		this.isInvestigating = false;
@@ -462,7 +462,7 @@ public class BreakDoorTask : DoorInteractTask {
 
 	public override void Init(EntityAlive _theEntity) {
 		base.Init(_theEntity);
-		this.fd000f.getNavigator().setBreakDoors(true);
+		this.OwnerEntity.getNavigator().setBreakDoors(true);
 	}
 
 	public override bool CanExecute () {
@@ -471,7 +471,7 @@ public class BreakDoorTask : DoorInteractTask {
 		}
 		// Only breaks doors that the md000d check on this position does not accept. A door block
 		// that is not a BlockMetadataUtils is always a target.
-		return this.targetDoor == null || !this.targetDoor.md000d (fd000f.fd0089, doorPos.x, doorPos.y, doorPos.z);
+		return this.targetDoor == null || !this.targetDoor.md000d (OwnerEntity.fd0089, doorPos.x, doorPos.y, doorPos.z);
 	}
 	public override void Start() {
 		base.Start();
@@ -479,42 +479,42 @@ public class BreakDoorTask : DoorInteractTask {
 		this.breakTimeout = 240;
 	}
 	public override bool Continue() {
-		double entityDistanceToDoor = this.fd000f.md001d(this.doorPos.ToVector3());
+		double entityDistanceToDoor = this.OwnerEntity.md001d(this.doorPos.ToVector3());
 		this.targetBlock = this.getDoorAt(this.doorPos);
 		if (this.targetBlock == null) {
 			return false;
 		}
 		this.targetDoor = (this.targetBlock as BlockMetadataUtils);
 		// Also stops once the entity is 4 or more units from the door.
-		return this.breakTimeout >= 0 && (this.targetDoor == null || !this.targetDoor.md000d(this.fd000f.fd0089, doorPos.x, doorPos.y, doorPos.z)) && entityDistanceToDoor < 4.0;
+		return this.breakTimeout >= 0 && (this.targetDoor == null || !this.targetDoor.md000d(this.OwnerEntity.fd0089, doorPos.x, doorPos.y, doorPos.z)) && entityDistanceToDoor < 4.0;
 	}
 	public override void Update() {
 		base.Update();
 		// Swings on about 1 tick in 20.
-		if (this.fd000f.md009c().Next(20) == 0) {
+		if (this.OwnerEntity.md009c().Next(20) == 0) {
 			float doorY = this.doorPos.y;
 			Vector3 position;
-			if ((doorY <= ( position = this.fd000f.GetPosition()).y)) {
-				var zombie = this.fd000f as EntityZombie;
+			if ((doorY <= ( position = this.OwnerEntity.GetPosition()).y)) {
+				var zombie = this.OwnerEntity as EntityZombie;
 				if (zombie != null) {
 					// Lowers the zombie's eye height while the door is at or below its feet. Reset
 					// sets it back to 1.
 					zombie.eyeHeightHackMod = 0.5f;
 				}
 			}
-			this.fd000f.SetLookPosition(Vector3.zero);
-			this.fd000f.inventory.holdingItem.AttackAction.ExecuteAction(this.fd000f.inventory.holdingItemData.attackActionData, false);
-			this.fd000f.IsBreakingBlocks = true;
+			this.OwnerEntity.SetLookPosition(Vector3.zero);
+			this.OwnerEntity.inventory.holdingItem.AttackAction.ExecuteAction(this.OwnerEntity.inventory.holdingItemData.attackActionData, false);
+			this.OwnerEntity.IsBreakingBlocks = true;
 		}
 		this.breakTimeout--;
 	}
 	public override void Reset() {
 		base.Reset();
-		var zombie = this.fd000f as EntityZombie;
+		var zombie = this.OwnerEntity as EntityZombie;
 		if (zombie != null) {
 			zombie.eyeHeightHackMod = 1f;
 		}
-		this.fd000f.IsBreakingBlocks = false;
+		this.OwnerEntity.IsBreakingBlocks = false;
 	}
 }
 
@@ -522,10 +522,10 @@ public abstract class DoorInteractTask : cl0058 {
 	public DoorInteractTask() {
 	}
 	public override bool CanExecute() {
-		if (!this.fd000f.fd0092) {
+		if (!this.OwnerEntity.fd0092) {
 			return false;
 		}
-		Legacy.PathNavigate navigator = this.fd000f.getNavigator();
+		Legacy.PathNavigate navigator = this.OwnerEntity.getNavigator();
 		Legacy.PathEntity path = navigator.getPath();
 		if (path == null || path.isFinished() || !navigator.IsBreakDoors()) {
 			return false;
@@ -537,7 +537,7 @@ public abstract class DoorInteractTask : cl0058 {
 			// Looks for a door first one block above the path point, then at the point itself.
 			this.doorPos = new Vector3i( pathPointFromIndex.x, pathPointFromIndex.y + 1, pathPointFromIndex.z);
 			// Only path points within 2.3 units of the entity are considered.
-			if (this.fd000f.md001d (doorPos.ToVector3 ()) <= 2.3f) {
+			if (this.OwnerEntity.md001d (doorPos.ToVector3 ()) <= 2.3f) {
 				if ((this.targetBlock = this.getDoorAt(this.doorPos)) == null) {
 					this.doorPos.y--;
 					this.targetBlock = this.getDoorAt(this.doorPos);
@@ -550,7 +550,7 @@ public abstract class DoorInteractTask : cl0058 {
 		}
 		// If nothing is found on the path, the block at the entity's head height is checked as a
 		// last try.
-		this.doorPos = new Vector3i(GameUtils.FloorToInt(this.fd000f.fd009c.x), GameUtils.FloorToInt(this.fd000f.fd009c.y + 1f), GameUtils.FloorToInt(this.fd000f.fd009c.z));
+		this.doorPos = new Vector3i(GameUtils.FloorToInt(this.OwnerEntity.fd009c.x), GameUtils.FloorToInt(this.OwnerEntity.fd009c.y + 1f), GameUtils.FloorToInt(this.OwnerEntity.fd009c.z));
 		this.targetBlock = this.getDoorAt(this.doorPos);
 		this.targetDoor = (this.targetBlock as BlockMetadataUtils);
 		return this.targetBlock != null;
@@ -560,12 +560,12 @@ public abstract class DoorInteractTask : cl0058 {
 	}
 	public override void Start() {
 		this.hasPassedDoor = false;
-		this.startDirX = (float)((double)(this.doorPos.x + 0.5f) - (double)this.fd000f.fd009c.x);
-		this.startDirZ = (float)((double)(this.doorPos.z + 0.5f) - (double)this.fd000f.fd009c.z);
+		this.startDirX = (float)((double)(this.doorPos.x + 0.5f) - (double)this.OwnerEntity.fd009c.x);
+		this.startDirZ = (float)((double)(this.doorPos.z + 0.5f) - (double)this.OwnerEntity.fd009c.z);
 	}
 	public override void Update() {
-		float dirX = (float)((double)(this.doorPos.x + 0.5f) - (double)this.fd000f.fd009c.x);
-		float dirZ = (float)((double)(this.doorPos.z + 0.5f) - (double)this.fd000f.fd009c.z);
+		float dirX = (float)((double)(this.doorPos.x + 0.5f) - (double)this.OwnerEntity.fd009c.x);
+		float dirZ = (float)((double)(this.doorPos.z + 0.5f) - (double)this.OwnerEntity.fd009c.z);
 		// The direction to the door centre is compared with the direction at Start. A negative dot
 		// product means the entity has crossed to the other side, which ends the task.
 		if (dirX * this.startDirX + dirZ * this.startDirZ < 0f) {
@@ -573,7 +573,7 @@ public abstract class DoorInteractTask : cl0058 {
 		}
 	}
 	protected Block getDoorAt(Vector3i _pos) {
-		int blockId = this.fd000f.fd0089.GetBlock(_pos).prop0041;
+		int blockId = this.OwnerEntity.fd0089.GetBlock(_pos).prop0041;
 		return (( (Block.BlocksById[blockId].HasTag(BlockTags.Door) || Block.BlocksById[blockId].HasTag(BlockTags.Window))) ? Block.BlocksById[blockId] : null);
 	}
 	protected Vector3i doorPos;
@@ -586,20 +586,20 @@ public abstract class DoorInteractTask : cl0058 {
 
 public class SwimTask : cl0058 {
 	public SwimTask() {
-		prop0020 = 4;
+		MutexBits = 4;
 	}
 	public override void Init(EntityAlive _theEntity) {
 		base.Init(_theEntity);
-		this.fd000f.getNavigator().setCanDrown(true);
-		this.fd000f.getNavigator().setInWater(true);
+		this.OwnerEntity.getNavigator().setCanDrown(true);
+		this.OwnerEntity.getNavigator().setInWater(true);
 	}
 	public override bool CanExecute() {
-		return this.fd000f.md001f() || this.fd000f.md0026();
+		return this.OwnerEntity.md001f() || this.OwnerEntity.md0026();
 	}
 	public override void Update() {
 		// The call below runs on about 80% of ticks.
-		if (fd000f.md009c().NextDouble() < 0.800000011920929) {
-			this.fd000f.md0058().md0001();
+		if (OwnerEntity.md009c().NextDouble() < 0.800000011920929) {
+			this.OwnerEntity.md0058().md0001();
 		}
 	}
 }
@@ -611,15 +611,15 @@ public class WanderAroundTask: cl0058 {
 	}
 
 	public WanderAroundTask() {
-		prop0020 = 1;
+		MutexBits = 1;
 	}
 
 	public override bool CanExecute() {
-		if (this.fd000f.md00a2()) {
+		if (this.OwnerEntity.md00a2()) {
 			return false;
 		}
-		cl0055 behaviorTask = this.fd000f.md00a5();
-		Vector3 directionVector = cl0061.md0002(this.fd000f, this.fd000f.md00a6(), 7, behaviorTask.fd0006.ToVector3());
+		cl0055 behaviorTask = this.OwnerEntity.md00a5();
+		Vector3 directionVector = cl0061.md0002(this.OwnerEntity, this.OwnerEntity.md00a6(), 7, behaviorTask.fd0006.ToVector3());
 		if (directionVector.Equals(Vector3.zero)) {
 			return false;
 		}
@@ -628,12 +628,12 @@ public class WanderAroundTask: cl0058 {
 	}
 
 	public override bool Continue() {
-		return !this.fd000f.getNavigator().noPathAndNotPlanningOne();
+		return !this.OwnerEntity.getNavigator().noPathAndNotPlanningOne();
 	}
 
 	public override void  Start ()
 	{
-		Legacy.PathFinderThread.Instance.FindPath(this.fd000f, this.directionPosition, this.fd000f.GetWanderSpeed(), this);
+		Legacy.PathFinderThread.Instance.FindPath(this.OwnerEntity, this.directionPosition, this.OwnerEntity.GetWanderSpeed(), this);
 	}
 
 	private UnityEngine.Vector3 directionPosition;
@@ -642,26 +642,26 @@ public class WanderAroundTask: cl0058 {
 
 public class WanderTask: cl0058 {
 	public WanderTask() {
-		prop0020 = 1;
+		MutexBits = 1;
 	}
 
 	public override bool CanExecute() {
-		if (this.fd000f.GetTicksNoPlayerAdjacent() >= 111) {
+		if (this.OwnerEntity.GetTicksNoPlayerAdjacent() >= 111) {
 			return false;
 		}
 		// Even when every other condition holds, this task starts on only about 1 call in 100.
-		if (this.fd000f.md009c().Next(100) != 0) {
+		if (this.OwnerEntity.md009c().Next(100) != 0) {
 			return false;
 		}
 		Vector3 vector;
 		int range = 10;
 		// An alert entity wanders twice as far (20 instead of 10), passing its last target
 		// position.
-		if (fd000f.IsAlert) {
+		if (OwnerEntity.IsAlert) {
 			range *= 2;
-			vector = cl0061.md0003 (this.fd000f, range, range, this.fd000f.LastTargetPos);
+			vector = cl0061.md0003 (this.OwnerEntity, range, range, this.OwnerEntity.LastTargetPos);
 		} else {
-			vector = cl0061.md0001(this.fd000f, range, range);
+			vector = cl0061.md0001(this.OwnerEntity, range, range);
 		}
 		// A zero vector here means no position was found.
 		if (vector.Equals(Vector3.zero)) {
@@ -673,12 +673,12 @@ public class WanderTask: cl0058 {
 
 
 	public override bool Continue() {
-		return !this.fd000f.getNavigator().noPathAndNotPlanningOne();
+		return !this.OwnerEntity.getNavigator().noPathAndNotPlanningOne();
 	}
 
 	public override void  Start ()
 	{
-		PathFinderThread.Instance.FindPath (this.fd000f, this.targetPosition, this.fd000f.GetWanderSpeed (), this);
+		PathFinderThread.Instance.FindPath (this.OwnerEntity, this.targetPosition, this.OwnerEntity.GetWanderSpeed (), this);
 	}
 
 	private Vector3 targetPosition;
@@ -687,7 +687,7 @@ public class WanderTask: cl0058 {
 public class AssistAttackTask: cl007d {
 	public AssistAttackTask() : base(16f, false) {
 		this.alertNearby = false;
-		prop0020 = 1;
+		MutexBits = 1;
 	}
 
 	public override void  SetParameter (string _par1){
@@ -695,14 +695,14 @@ public class AssistAttackTask: cl007d {
 	}
 
 	public override bool CanExecute() {
-		EntityAlive attacker = this.fd000f.md00b7();
-		return !(attacker == null) && !(attacker == this.fd000f.md00ac()) && attacker.fd00bb != this.fd000f.fd00bb && (this.targetType == null || this.targetType.IsInstanceOfType(attacker)) && this.check(attacker);
+		EntityAlive attacker = this.OwnerEntity.md00b7();
+		return !(attacker == null) && !(attacker == this.OwnerEntity.md00ac()) && attacker.fd00bb != this.OwnerEntity.fd00bb && (this.targetType == null || this.targetType.IsInstanceOfType(attacker)) && this.check(attacker);
 	}
 
 	public override bool Continue() {
 		// Stops when the attacker differs from the current target. If there is no attacker,
 		// base.Continue decides.
-		return (!(this.fd000f.md00b7() != null) || !(this.fd000f.md00ac() != this.fd000f.md00b7())) && base.Continue();
+		return (!(this.OwnerEntity.md00b7() != null) || !(this.OwnerEntity.md00ac() != this.OwnerEntity.md00b7())) && base.Continue();
 	}
 
 	public override void Reset() {
@@ -713,25 +713,25 @@ public class AssistAttackTask: cl007d {
 		// A saved angle of 0 means nothing is stored. This makes the restore run at most once for
 		// each Start.
 		if (this.savedViewAngle > 0f) {
-			this.fd000f.SetMaxViewAngle(this.savedViewAngle);
+			this.OwnerEntity.SetMaxViewAngle(this.savedViewAngle);
 			this.savedViewAngle = 0f;
 			this.viewAngleResetTicks = 0;
 		}
 	}
 	public override void Start() {
-		this.fd000f.md00ad(this.fd000f.md00b7(), 400);
-		this.savedViewAngle = this.fd000f.GetMaxViewAngle();
+		this.OwnerEntity.md00ad(this.OwnerEntity.md00b7(), 400);
+		this.savedViewAngle = this.OwnerEntity.GetMaxViewAngle();
 		// Sees in every direction for 60 ticks, after which Update restores the saved angle.
-		this.fd000f.SetMaxViewAngle(360f);
+		this.OwnerEntity.SetMaxViewAngle(360f);
 		this.viewAngleResetTicks = 60;
 		if (this.alertNearby) {
-			foreach ( Entity2 current in this.fd000f.fd0089.md004e( this.fd000f.GetType(), BoundsUtils.md0002(BoundsUtils.md0001(this.fd000f.fd009c.x, this.fd000f.fd009c.y, this.fd000f.fd009c.z, this.fd000f.fd009c.x + 1, this.fd000f.fd009c.y + 1, this.fd000f.fd009c.z + 1)
+			foreach ( Entity2 current in this.OwnerEntity.fd0089.md004e( this.OwnerEntity.GetType(), BoundsUtils.md0002(BoundsUtils.md0001(this.OwnerEntity.fd009c.x, this.OwnerEntity.fd009c.y, this.OwnerEntity.fd009c.z, this.OwnerEntity.fd009c.x + 1, this.OwnerEntity.fd009c.y + 1, this.OwnerEntity.fd009c.z + 1)
 					, this.maxXZDistance, 4, this.maxXZDistance)) ) {
 				EntityAlive other = (EntityAlive)current;
 				// Only allies of the same type that have no target yet are given the attacker, for
 				// 60.
-				if ( this.fd000f != other && other.md00ac() == null) {
-					other.md00ad(this.fd000f.md00b7(), 60);
+				if ( this.OwnerEntity != other && other.md00ac() == null) {
+					other.md00ad(this.OwnerEntity.md00b7(), 60);
 				}
 			}
 		}
@@ -756,7 +756,7 @@ public class AssistAttackTask: cl007d {
 	public class SeekTargetTask: cl007d {
 		public SeekTargetTask() : base(25f, true, false) {
 			this.executeChance = 0;
-			prop0020 = 1;
+			MutexBits = 1;
 		}
 
 		public override void Init(EntityAlive _theEntity) {
@@ -771,11 +771,11 @@ public class AssistAttackTask: cl007d {
 		public override bool CanExecute() {
 			// An executeChance of 0 turns off the random gate, so the task is checked on every
 			// call.
-			if (this.executeChance > 0 && this.fd000f.md009c().Next(this.executeChance) != 0) {
+			if (this.executeChance > 0 && this.OwnerEntity.md009c().Next(this.executeChance) != 0) {
 				return false;
 			}
 			if (this.targetClass == typeof(EntityPlayer)) {
-				EntityPlayer entityPlayer = this.fd000f.fd0089.md0065(this.fd000f, this.maxXZDistance);
+				EntityPlayer entityPlayer = this.OwnerEntity.fd0089.md0065(this.OwnerEntity, this.maxXZDistance);
 				if (this.check(entityPlayer)) {
 					this.targetEntity = entityPlayer;
 					this.lastSeenPosition = entityPlayer.GetPosition();
@@ -783,10 +783,10 @@ public class AssistAttackTask: cl007d {
 				}
 				return false;
 			} else {
-				if (this.fd000f.HasInvestigatePosition) {
+				if (this.OwnerEntity.HasInvestigatePosition) {
 					return false;
 				}
-				List<Entity2> nearTargetTo = this.fd000f.fd0089.md004e(this.targetClass, BoundsUtils.md0002(this.fd000f.fd008b, this.maxXZDistance, 4f, this.maxXZDistance));
+				List<Entity2> nearTargetTo = this.OwnerEntity.fd0089.md004e(this.targetClass, BoundsUtils.md0002(this.OwnerEntity.fd008b, this.maxXZDistance, 4f, this.maxXZDistance));
 				// Candidates are checked in the order given by the sort. The first one that passes
 				// check wins.
 				nearTargetTo.Sort(this.markEntityBehavior);
@@ -805,23 +805,23 @@ public class AssistAttackTask: cl007d {
 		}
 
 		public override void Start() {
-			this.fd000f.md00ad(this.targetEntity, 200);
+			this.OwnerEntity.md00ad(this.targetEntity, 200);
 			base.Start();
 		}
 
 		public override bool Continue() {
 			if (this.check(this.targetEntity)) {
-				this.fd000f.md00ad(this.targetEntity, 200);
+				this.OwnerEntity.md00ad(this.targetEntity, 200);
 				this.lastSeenPosition = this.targetEntity.GetPosition();
 				return true;
 			}
 			// Losing the target leaves an investigate position at the last place it was seen. The
 			// memory time is 20 times the EnemySenseMemory stat.
-			this.fd000f.md00ad(null, 0);
+			this.OwnerEntity.md00ad(null, 0);
 			if (this.targetEntity is EntityPlayer) {
-				this.fd000f.SetAlertTime(20 * GameStats.GetInt(EnumGameStats.EnemySenseMemory));
+				this.OwnerEntity.SetAlertTime(20 * GameStats.GetInt(EnumGameStats.EnemySenseMemory));
 			}
-			this.fd000f.SetInvestigatePosition(this.lastSeenPosition, 20 * GameStats.GetInt(EnumGameStats.EnemySenseMemory));
+			this.OwnerEntity.SetInvestigatePosition(this.lastSeenPosition, 20 * GameStats.GetInt(EnumGameStats.EnemySenseMemory));
 			return false;
 		}
 
@@ -835,7 +835,7 @@ public class AssistAttackTask: cl007d {
 	public class AttackTargetTask: cl0058 {
 		public AttackTargetTask() {
 			this.cooldown = 60;
-			prop0020 = 11;
+			MutexBits = 11;
 			this.attackPeriodMax = 20;
 		}
 
@@ -859,21 +859,21 @@ public class AssistAttackTask: cl007d {
 				this.cooldown--;
 				return false;
 			}
-			if (!this.fd000f.Spawned || !this.fd000f.IsAttackValid())
+			if (!this.OwnerEntity.Spawned || !this.OwnerEntity.IsAttackValid())
 				return false;
-			this.target = this.fd000f.md00ac ();
+			this.target = this.OwnerEntity.md00ac ();
 			if (this.target == null)
 				return false;
-			float distanceSq = this.target.md001c (this.fd000f);
+			float distanceSq = this.target.md001c (this.OwnerEntity);
 			if (!this.IsInRange(distanceSq)) {
 				return false;
 			}
-			this.isTargetVisible = this.fd000f.CanSee(this.target);
+			this.isTargetVisible = this.OwnerEntity.CanSee(this.target);
 			return this.isTargetVisible;
 		}
 
 		public override bool Continue() {
-			return this.attackTimeout > 0 && !( this.fd000f.hasBeenAttackedTime > 0 );
+			return this.attackTimeout > 0 && !( this.OwnerEntity.hasBeenAttackedTime > 0 );
 		}
 
 		public override void Start() {
@@ -883,15 +883,15 @@ public class AssistAttackTask: cl007d {
 		public override void Update() {
 			this.attackTimeout--;
 			// The entity only turns toward the head during the first half of the attack period.
-			if (this.attackTimeout > ( this.attackPeriodMax * 0.5f ) && this.fd000f.IsInFrontOfMe(this.target.getHeadPosition())) {
-				this.fd000f.SetLookPosition(this.target.getHeadPosition());
+			if (this.attackTimeout > ( this.attackPeriodMax * 0.5f ) && this.OwnerEntity.IsInFrontOfMe(this.target.getHeadPosition())) {
+				this.OwnerEntity.SetLookPosition(this.target.getHeadPosition());
 			}
 			if (this.itemActionType == 0) {
 				// The argument is true only on the last tick of the attack period.
-				this.fd000f.Attack(this.attackTimeout == 0);
+				this.OwnerEntity.Attack(this.attackTimeout == 0);
 				return;
 			}
-			this.fd000f.Use(this.attackTimeout == 0);
+			this.OwnerEntity.Use(this.attackTimeout == 0);
 		}
 
 		public override void Reset() {
@@ -901,14 +901,14 @@ public class AssistAttackTask: cl007d {
 			if (this.itemActionType == 0) {
 				// Sends the true form of the action when the task ends, so an action that was
 				// started is always finished.
-				this.fd000f.Attack(true);
+				this.OwnerEntity.Attack(true);
 				return;
 			}
-			this.fd000f.Use(true);
+			this.OwnerEntity.Use(true);
 		}
 
 		public override string ToString() {
-			bool inRange = this.target != null && this.IsInRange(this.target.md001c(this.fd000f));
+			bool inRange = this.target != null && this.IsInRange(this.target.md001c(this.OwnerEntity));
 			return string.Concat(new object[]{ base.ToString () + ": " + ((this.target != null) ? this.target.EntityName : "null") + " see: " + ((this.isTargetVisible) ? "Y" : "N"), " range=", (inRange) ? "Y" : "N"});
 		}
 
@@ -926,35 +926,35 @@ public abstract class FleeTask : cl0058 {
 	public FleeTask() {
 	}
 	protected bool FindFleeDirection(Vector3 positionToRunFrom, int distanceToRun) {
-		Vector3 vector = this.fd000f.GetPosition() - positionToRunFrom;
+		Vector3 vector = this.OwnerEntity.GetPosition() - positionToRunFrom;
 		Vector2 directionVector = new Vector2(vector.x, vector.z);
 		// If the entity stands exactly on the threat position, Normalize leaves a zero vector.
 		directionVector.Normalize();
-		Vector3 fleePosition = cl0061.CalcPositionInDirection(this.fd000f.GetPosition(), directionVector, distanceToRun, 30f, this.fd000f.fd0089);
+		Vector3 fleePosition = cl0061.CalcPositionInDirection(this.OwnerEntity.GetPosition(), directionVector, distanceToRun, 30f, this.OwnerEntity.fd0089);
 		if (fleePosition.Equals(Vector3.zero)) {
 			return false;
 		}
 		// A flee point that is nearer to the threat than the entity is now is rejected.
-		if ((positionToRunFrom - fleePosition).sqrMagnitude < (positionToRunFrom - this.fd000f.GetPosition()).sqrMagnitude) {
+		if ((positionToRunFrom - fleePosition).sqrMagnitude < (positionToRunFrom - this.OwnerEntity.GetPosition()).sqrMagnitude) {
 			return false;
 		}
 		this.fleeTarget = fleePosition;
 		return true;
 	}
 	public override bool Continue() {
-		return !this.fd000f.getNavigator().noPathAndNotPlanningOne();
+		return !this.OwnerEntity.getNavigator().noPathAndNotPlanningOne();
 	}
 	public override void Start() {
-		PathFinderThread.Instance.FindPath(this.fd000f, this.fleeTarget, this.fd000f.GetWanderSpeed(), this);
+		PathFinderThread.Instance.FindPath(this.OwnerEntity, this.fleeTarget, this.OwnerEntity.GetWanderSpeed(), this);
 		// The first new path is requested after 10 to 29 ticks, and later ones every 10 to 24
 		// ticks.
-		this.repathTicks = (this.fd000f.md009c().Next(20) + 10);
+		this.repathTicks = (this.OwnerEntity.md009c().Next(20) + 10);
 	}
 	public override void Update() {
 		this.repathTicks--;
 		if (this.repathTicks <= 0) {
-			this.repathTicks = 10 + this.fd000f.md009c().Next(15);
-			PathFinderThread.Instance.FindPath(this.fd000f, this.fleeTarget, this.fd000f.GetWanderSpeed(), this);
+			this.repathTicks = 10 + this.OwnerEntity.md009c().Next(15);
+			PathFinderThread.Instance.FindPath(this.OwnerEntity, this.fleeTarget, this.OwnerEntity.GetWanderSpeed(), this);
 		}
 	}
 	private int repathTicks;
@@ -963,21 +963,21 @@ public abstract class FleeTask : cl0058 {
 
 public class FleeFromAttackerTask: FleeTask {
 	public FleeFromAttackerTask() {
-		prop0020 = 1;
+		MutexBits = 1;
 	}
 	public override bool CanExecute() {
-		if (this.fd000f.md00b7() == null) {
+		if (this.OwnerEntity.md00b7() == null) {
 			return false;
 		}
-		return this.FindFleeDirection(this.fd000f.md00b7().GetPosition(), 45);
+		return this.FindFleeDirection(this.OwnerEntity.md00b7().GetPosition(), 45);
 	}
 	public override bool Continue() {
 		// Stops once the attacker is gone or 40 or more units away (1600 is 40 squared).
-		return base.Continue() && this.fd000f.md00b7() != null && this.fd000f.md001c(this.fd000f.md00b7()) < 40 * 40;
+		return base.Continue() && this.OwnerEntity.md00b7() != null && this.OwnerEntity.md001c(this.OwnerEntity.md00b7()) < 40 * 40;
 	}
 	public override void Update() {
 		base.Update();
-		this.fd000f.getNavigator().setMoveSpeed(this.fd000f.GetPanicSpeed());
+		this.OwnerEntity.getNavigator().setMoveSpeed(this.OwnerEntity.GetPanicSpeed());
 	}
 }
 
@@ -985,24 +985,24 @@ public class FleeFromTypeTask: FleeTask {
 	private EntityAlive fleeFrom;
 	private Type fleeType;
 	public FleeFromTypeTask() {
-		this.prop0020 = 1;
+		this.MutexBits = 1;
 	}
 	public override void  SetParameter (string _par1){
 		this.fleeType = Type.GetType (_par1);
 	}
 	public override bool CanExecute() {
-		float seeDistance = this.fd000f.GetSeeDistance();
-		Bounds boundingBox = BoundsUtils.md0001(this.fd000f.fd009c.x - seeDistance, this.fd000f.fd009c.y - seeDistance, this.fd000f.fd009c.z - seeDistance, this.fd000f.fd009c.x + seeDistance, this.fd000f.fd009c.y + seeDistance, this.fd000f.fd009c.z + seeDistance);
-		List<Entity2> list = this.fd000f.fd0089.md004e(this.fleeType, boundingBox);
+		float seeDistance = this.OwnerEntity.GetSeeDistance();
+		Bounds boundingBox = BoundsUtils.md0001(this.OwnerEntity.fd009c.x - seeDistance, this.OwnerEntity.fd009c.y - seeDistance, this.OwnerEntity.fd009c.z - seeDistance, this.OwnerEntity.fd009c.x + seeDistance, this.OwnerEntity.fd009c.y + seeDistance, this.OwnerEntity.fd009c.z + seeDistance);
+		List<Entity2> list = this.OwnerEntity.fd0089.md004e(this.fleeType, boundingBox);
 		foreach (Entity2 current in list) {
 			// The first entity that can be seen wins. If none can be seen, the first one within 4
 			// units wins (16 is 4 squared).
 			EntityAlive entity = (current as EntityAlive);
-			if (this.fd000f.CanSee(entity)) {
+			if (this.OwnerEntity.CanSee(entity)) {
 				this.fleeFrom = entity;
 				break;
 			}
-			if (this.fd000f.md001c(entity) <= 16f) {
+			if (this.OwnerEntity.md001c(entity) <= 16f) {
 				this.fleeFrom = entity;
 				break;
 			}
@@ -1010,7 +1010,7 @@ public class FleeFromTypeTask: FleeTask {
 		return !(this.fleeFrom == null) && this.FindFleeDirection(this.fleeFrom.GetPosition(), 45);
 	}
 	public override bool Continue() {
-		return base.Continue() && this.fd000f.md001c(this.fleeFrom) < 40 * 40;
+		return base.Continue() && this.OwnerEntity.md001c(this.fleeFrom) < 40 * 40;
 	}
 	public override void Reset() {
 		// fleeFrom is only cleared here, so it must be reset before CanExecute runs again.
@@ -1018,6 +1018,6 @@ public class FleeFromTypeTask: FleeTask {
 	}
 	public override void Update() {
 		base.Update();
-		this.fd000f.getNavigator().setMoveSpeed(this.fd000f.GetPanicSpeed());
+		this.OwnerEntity.getNavigator().setMoveSpeed(this.OwnerEntity.GetPanicSpeed());
 	}
 }

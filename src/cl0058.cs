@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// An AI task under its short names: fd000f is the owner, prop0020 the mutex bits; Init, CanExecute,
+/// An AI task under its short names: Init, CanExecute,
 /// Continue, Start, Update and Reset are the task's set-owner, can-start, can-continue, start, tick and
 /// stop. The task manager runs it as the EntityAiTask it is. The entity class's first parameter of the
 /// task goes to SetParameter, SetRange and SetActionType (each task takes the one it has), the second to
@@ -9,26 +9,6 @@ using UnityEngine;
 /// </summary>
 public abstract class cl0058 : EntityAiTask
 {
-	public EntityAlive fd000f
-	{
-		get
-		{
-			return this.OwnerEntity;
-		}
-	}
-
-	public int prop0020
-	{
-		get
-		{
-			return this.MutexBits;
-		}
-		set
-		{
-			this.MutexBits = value;
-		}
-	}
-
 	public virtual void Init(EntityAlive _theEntity)
 	{
 		base.SetOwner(_theEntity);

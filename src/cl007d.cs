@@ -1,6 +1,5 @@
 /// <summary>
-/// A target task (TargetTask: maxXZDistance, check) under the short names of cl0058: fd000f is the
-/// owner; Init, CanExecute, Continue, Start, Update and Reset are set-owner, can-start, can-continue,
+/// A target task (TargetTask: maxXZDistance, check) under the short names of cl0058: Init, CanExecute, Continue, Start, Update and Reset are set-owner, can-start, can-continue,
 /// start, tick and stop, whose base forms keep TargetTask's.
 /// </summary>
 public abstract class cl007d : TargetTask
@@ -11,26 +10,6 @@ public abstract class cl007d : TargetTask
 
 	public cl007d(float _maxXZDistance, bool _aggroOnSee, bool _pathfindingCheck) : base(_maxXZDistance, _aggroOnSee, _pathfindingCheck)
 	{
-	}
-
-	public EntityAlive fd000f
-	{
-		get
-		{
-			return this.OwnerEntity;
-		}
-	}
-
-	public int prop0020
-	{
-		get
-		{
-			return this.MutexBits;
-		}
-		set
-		{
-			this.MutexBits = value;
-		}
 	}
 
 	public virtual void Init(EntityAlive _theEntity)
