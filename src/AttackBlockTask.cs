@@ -21,7 +21,7 @@ public class AttackBlockTask : cl0058 {
 	/// </summary>
 	private static bool IsObstacleAt(EntityAlive entity, int x, int y, int z, out BlockValue blockValue) {
 		blockValue = entity.fd0089.GetBlock(x, y, z);
-		int blockID = blockValue.prop0041;
+		int blockID = blockValue.type;
 		BlockFaceFlag facingDir = BlockFaceFlags.FrontSidesFromPosition(new Vector3i(x, y, z), entity.GetPosition());
 		return (blockID > 0 && Block.BlocksById[blockID].GetMinStepHeight(blockValue, facingDir) > 0.5f) ? true : false;
 	}
@@ -573,7 +573,7 @@ public abstract class DoorInteractTask : cl0058 {
 		}
 	}
 	protected Block getDoorAt(Vector3i _pos) {
-		int blockId = this.OwnerEntity.fd0089.GetBlock(_pos).prop0041;
+		int blockId = this.OwnerEntity.fd0089.GetBlock(_pos).type;
 		return (( (Block.BlocksById[blockId].HasTag(BlockTags.Door) || Block.BlocksById[blockId].HasTag(BlockTags.Window))) ? Block.BlocksById[blockId] : null);
 	}
 	protected Vector3i doorPos;

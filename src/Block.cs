@@ -197,7 +197,7 @@ public class Block
             // Sibling names are resolved after every block is parsed, since the sibling may be
             // defined later in the list.
             this.SiblingBlockValue = ItemBase.GetItem(this.Properties.Values[Block.PropSiblingBlock]).ToBlockValue();
-			if (this.SiblingBlockValue.Equals(BlockValue.fd0028))
+			if (this.SiblingBlockValue.Equals(BlockValue.Air))
 			{
 				// A sibling name that resolves to air counts as missing, so a block cannot name
 				// air as its sibling.
@@ -206,7 +206,7 @@ public class Block
 		}
 		else
 		{
-			this.SiblingBlockValue = BlockValue.fd0028;
+			this.SiblingBlockValue = BlockValue.Air;
 		}
 	}
 
@@ -566,7 +566,7 @@ public class Block
 
 	public static bool IsSupportedBelow(GameWorld _world, int _x, int _y, int _z)
 	{
-		int blockType = _world.GetBlock(_x, _y - 1, _z).prop0041;
+		int blockType = _world.GetBlock(_x, _y - 1, _z).type;
 		// Type 0 is air and counts as support.
 		if (blockType == 0)
 		{
@@ -606,12 +606,12 @@ public class Block
 		// current stored damage is returned as is.
 		if (_damagePoints <= 0f)
         {
-			return _blockValue.prop0043;
+			return _blockValue.damage;
         }
 
         // The byte field holds damage already taken; adding the new points gives total damage,
         // which is compared against the destroy threshold below.
-        float removeHealth = _blockValue.prop0043;
+        float removeHealth = _blockValue.damage;
 		removeHealth += _damagePoints;
 
 		ChunkCluster chunkCluster = _world.ChunkClusters[_clrIdx];
@@ -631,13 +631,13 @@ public class Block
 				BlockValue downgradeBlockValue = Block.GetBlockValueByName(this.DowngradeBlockName);
 				// The downgrade keeps the two fields copied from the destroyed value, while its
 				// damage and texture instance start from the looked-up value.
-				downgradeBlockValue.prop0046 = _blockValue.prop0046;
-				downgradeBlockValue.prop0042 = _blockValue.prop0042;
+				downgradeBlockValue.rotation = _blockValue.rotation;
+				downgradeBlockValue.meta = _blockValue.meta;
 				_world.SetBlockRPC(_clrIdx, _blockPos, downgradeBlockValue);
             }
             else
             {
-				_world.SetBlockRPC(_clrIdx, _blockPos, BlockValue.fd0028);
+				_world.SetBlockRPC(_clrIdx, _blockPos, BlockValue.Air);
             }
 
             // The effect and drops use the original value passed in, not the downgrade written
@@ -647,7 +647,7 @@ public class Block
             {
                 // Drops come from the registered block for the value's type id, which can differ
                 // from this instance when a subclass handles damage for another id.
-                BlocksById[_blockValue.prop0041].DropItems(_world, _blockValue, EnumDropEvent.Destroy, 1f, World.blockToTransformPos(_blockPos), new Vector3(0.5f, 0f, 0.5f), 0f, _entityId, true);
+                BlocksById[_blockValue.type].DropItems(_world, _blockValue, EnumDropEvent.Destroy, 1f, World.blockToTransformPos(_blockPos), new Vector3(0.5f, 0f, 0.5f), 0f, _entityId, true);
             }
             // Returns 0 when a downgrade block replaces this one, so callers see a fresh block at
             // full health rather than a destroyed one.
@@ -657,13 +657,13 @@ public class Block
         // Damage is stored in a byte, so the cast wraps above 255; only values below the destroy
         // threshold reach here. Writing only on change avoids sending an RPC for damage that
         // rounds to the same byte.
-        if (_blockValue.prop0043 != (byte)removeHealth)
+        if (_blockValue.damage != (byte)removeHealth)
         {
-            _blockValue.prop0043 = (byte)removeHealth;
+            _blockValue.damage = (byte)removeHealth;
             _world.SetBlockRPC(_clrIdx, _blockPos, _blockValue);
         }
 
-        return _blockValue.prop0043;
+        return _blockValue.damage;
     }
 
 	public void AddItemToDrop(EnumDropEvent _eEvent, string _name, int _minCount, int _maxCount, float _prob)
@@ -693,7 +693,7 @@ public class Block
         {
             if (_bGetSameItemIfNoneFound)
             {
-                ItemValue itemValue = _blockValue.md0013();
+                ItemValue itemValue = _blockValue.ToItemValue();
                 this.dropBuffer.Add(new InventoryField(itemValue, 1));
             }
         }
@@ -707,7 +707,7 @@ public class Block
                 if (num > 0)
                 {
                     // "*" means drop this block's own item.
-                    ItemValue itemValue2 = (!current.ItemName.Equals("*")) ? ItemBase.GetItem(current.ItemName) : _blockValue.md0013();
+                    ItemValue itemValue2 = (!current.ItemName.Equals("*")) ? ItemBase.GetItem(current.ItemName) : _blockValue.ToItemValue();
                     if (!itemValue2.Equals(ItemValue.None) && current.Probability > UnityEngine.Random.value)
                     {
                         this.dropBuffer.Add(new InventoryField(itemValue2, num));
@@ -747,7 +747,7 @@ public class Block
 
 	public virtual bool CanPlaceAt(GameWorld _world, int _clrIdx, Vector3i _blockPos, BlockValue _blockValue)
 	{
-		int blockType = _world.GetBlock(_clrIdx, _blockPos).prop0041;
+		int blockType = _world.GetBlock(_clrIdx, _blockPos).type;
 		return blockType == 0 || Block.BlocksById[blockType].Material.fd0020 || Block.BlocksById[blockType].Material.fd0012;
 	}
 
@@ -790,9 +790,9 @@ public class Block
 		{
 			return false;
 		}
-		InventoryField inventoryField = new InventoryField((this.PickupItemName == null) ? _blockValue.md0013() : ItemBase.GetItem(this.PickupItemName), 1);
+		InventoryField inventoryField = new InventoryField((this.PickupItemName == null) ? _blockValue.ToItemValue() : ItemBase.GetItem(this.PickupItemName), 1);
 		// An alternative pickup block overrides both the item name and the block's own item.
-		inventoryField = ((this.PickupAltBlockName == null) ? inventoryField : new InventoryField(Block.GetBlockValueByName(this.PickupAltBlockName).md0013(), 1));
+		inventoryField = ((this.PickupAltBlockName == null) ? inventoryField : new InventoryField(Block.GetBlockValueByName(this.PickupAltBlockName).ToItemValue(), 1));
 		if (NGuiInvGrid.TransferItemStackToBagAndBeltNoUpdate(NGuiInvGridCrafting.Instance.uiBag, NGuiInvGridCrafting.Instance.uiQuickAccess, ref inventoryField, null, null))
 		{
 			NGuiInvGridCrafting.Instance.uiBag.UpdateContent();
@@ -800,7 +800,7 @@ public class Block
 			_player.PlayOneShot("item_pickup");
 			// The block is removed once the transfer succeeds, even if only part of the stack fit;
 			// the remainder is dropped at the player.
-			_world.SetBlockRPC(_blockPos, BlockValue.fd0028);
+			_world.SetBlockRPC(_blockPos, BlockValue.Air);
 			if (!inventoryField.md0003())
 			{
 				_world.GetGameManager().DropEntityItemServer((int)inventoryField.itemValue.rawData, inventoryField.count, _player.GetPosition(), Vector3.zero, new Vector3(0.5f, 0f, 0.5f), BlockConstants.DroppedItemLifetime, _player.fd00b8);
@@ -875,7 +875,7 @@ public class Block
 	public int GetTextureId(BlockValue _blockValue, BlockFace _side)
 	{
 		// The texture instance byte indexes a 16-slot array; larger values throw.
-		TextureInstance textureInstance = this.textureInstances[(int)_blockValue.prop0047];
+		TextureInstance textureInstance = this.textureInstances[(int)_blockValue.texture];
 		if (textureInstance != null)
 		{
 			return textureInstance.GetTextureId(_blockValue, _side);
@@ -895,7 +895,7 @@ public class Block
 		// value.
 		if (material == null)
 		{
-			material = Block.BlocksById[_blockValue.prop0041].Material;
+			material = Block.BlocksById[_blockValue.type].Material;
 		}
 		return material;
 	}
@@ -940,9 +940,9 @@ public class Block
 			return atlas.uvMapping[num].color;
 		}
 		// Black counts as unset, so an instance colour set to pure black shows as gray.
-		if (this.instanceColors[(int)_blockValue.prop0047] != Color.black)
+		if (this.instanceColors[(int)_blockValue.texture] != Color.black)
 		{
-			return this.instanceColors[(int)_blockValue.prop0047];
+			return this.instanceColors[(int)_blockValue.texture];
 		}
 		return Color.gray;
 	}
@@ -1023,7 +1023,7 @@ public class Block
 
 	public static bool IsNotAir(BlockValue _blockValue)
 	{
-		return !_blockValue.Equals(BlockValue.fd0028);
+		return !_blockValue.Equals(BlockValue.Air);
 	}
 
 	public virtual bool IsTicking()
@@ -1073,26 +1073,26 @@ public class Block
 						{
 							return new BlockValue
 							{
-								prop0041 = i,
-								prop0047 = (byte)j
+								type = i,
+								texture = (byte)j
 							};
 						}
 					}
 				}
 			}
 		}
-		return BlockValue.fd0028;
+		return BlockValue.Air;
 	}
 
 	public BlockValue GetBlockValueFromProperty(string _propValue)
 	{
-		BlockValue result = BlockValue.fd0028;
+		BlockValue result = BlockValue.Air;
 		if (!this.Properties.Values.ContainsKey(_propValue))
 		{
 			throw new Exception("You need to specify a property with name '" + _propValue + "' for the block id " + this.BlockId);
 		}
 		result = Block.GetBlockValueByName(this.Properties.Values[_propValue]);
-		if (result.Equals(BlockValue.fd0028))
+		if (result.Equals(BlockValue.Air))
 		{
 			throw new Exception("Block with name '" + this.Properties.Values[_propValue] + "' not found!");
 		}

@@ -18,8 +18,8 @@ public struct BlockValue
 
 	public int type
 	{
-		get { return (int)(this.rawData & BlockValue.fd0017); }
-		set { this.set(0, BlockValue.fd0017, (uint)value); }
+		get { return (int)(this.rawData & BlockValue.TypeMask); }
+		set { this.set(0, BlockValue.TypeMask, (uint)value); }
 	}
 
 	public int blockNumber
@@ -29,12 +29,6 @@ public struct BlockValue
 	}
 
 	public int Type
-	{
-		get { return this.type; }
-		set { this.type = value; }
-	}
-
-	public int prop0041
 	{
 		get { return this.type; }
 		set { this.type = value; }
@@ -64,12 +58,6 @@ public struct BlockValue
 		set { this.meta2 = value; }
 	}
 
-	public byte prop0047
-	{
-		get { return (byte)this.meta2; }
-		set { this.meta2 = value; }
-	}
-
 	public byte meta
 	{
 		get { return (byte)this.get(16, 15u); }
@@ -77,12 +65,6 @@ public struct BlockValue
 	}
 
 	public byte Meta
-	{
-		get { return this.meta; }
-		set { this.meta = value; }
-	}
-
-	public byte prop0042
 	{
 		get { return this.meta; }
 		set { this.meta = value; }
@@ -100,12 +82,6 @@ public struct BlockValue
 		set { this.Rotation = value; }
 	}
 
-	public byte prop0046
-	{
-		get { return this.Rotation; }
-		set { this.Rotation = value; }
-	}
-
 	public byte damage
 	{
 		get { return (byte)this.get(24, 255u); }
@@ -118,13 +94,7 @@ public struct BlockValue
 		set { this.damage = value; }
 	}
 
-	public byte prop0043
-	{
-		get { return this.damage; }
-		set { this.damage = value; }
-	}
-
-	public ItemValue md0013()
+	public ItemValue ToItemValue()
 	{
 		return new ItemValue((uint)this.type);
 	}
@@ -149,11 +119,9 @@ public struct BlockValue
 		return "id=" + this.type + " r=" + this.Rotation + " d=" + this.damage + " m=" + this.meta + " m2=" + this.meta2;
 	}
 
-	public const uint fd0017 = 4095u;
+	public const uint TypeMask = 4095u;
 
 	public static readonly BlockValue Air = new BlockValue(0u);
-
-	public static readonly BlockValue fd0028 = new BlockValue(0u);
 
 	public uint rawData;
 

@@ -61,7 +61,7 @@ public class ChunkCoordinates : IMemoryPoolableObject
 
     public void SetAt(int _offs, uint _fullBlock)
     {
-        uint oldId = blocksLow[_offs] & BlockValue.fd0017;
+        uint oldId = blocksLow[_offs] & BlockValue.TypeMask;
         blocksLow[_offs] = (ushort)(_fullBlock & 65535u);
         if ((_fullBlock & 4294901760u) != 0u)
         {
@@ -82,7 +82,7 @@ public class ChunkCoordinates : IMemoryPoolableObject
             return;
         }
 
-        uint newId = _fullBlock & BlockValue.fd0017;
+        uint newId = _fullBlock & BlockValue.TypeMask;
         Block oldBlock = Block.BlocksById[oldId];
         Block newBlock = Block.BlocksById[newId];
         if (oldId == 0u && newId != 0u)
@@ -169,7 +169,7 @@ public class ChunkCoordinates : IMemoryPoolableObject
         {
             for (int j = 0; j < sizeZ; j++)
             {
-                int blockId = GetAt(i, j).prop0041;
+                int blockId = GetAt(i, j).type;
                 if (blockId <= 0)
                 {
                     continue;
@@ -306,10 +306,10 @@ public class ChunkCoordinates : IMemoryPoolableObject
     public void CheckSameSolidState()
     {
         hasSameSolidState = true;
-        sameSolidState = Block.BlocksById[blocksLow[0] & BlockValue.fd0017].Shape.IsTerrain();
+        sameSolidState = Block.BlocksById[blocksLow[0] & BlockValue.TypeMask].Shape.IsTerrain();
         for (int i = 0; i < blocksLow.Length; i++)
         {
-            if (Block.BlocksById[blocksLow[i] & BlockValue.fd0017].Shape.IsTerrain() != sameSolidState)
+            if (Block.BlocksById[blocksLow[i] & BlockValue.TypeMask].Shape.IsTerrain() != sameSolidState)
             {
                 hasSameSolidState = false;
                 break;

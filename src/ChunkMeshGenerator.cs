@@ -139,9 +139,9 @@ public class ChunkMeshGenerator : IMeshGenerator
     /// </summary>
     private bool IsTerrainColumnBlock(BlockValue blockValue, out bool hasFlaggedMaterial) {
         hasFlaggedMaterial = false;
-        if ((int)blockValue.prop0041 == 0)
+        if ((int)blockValue.type == 0)
             return false;
-        Block namedBlockValue = Block.BlocksById[(int)blockValue.prop0041];
+        Block namedBlockValue = Block.BlocksById[(int)blockValue.type];
         if (namedBlockValue.Material.fd0012)
             hasFlaggedMaterial = true;
         return namedBlockValue.Shape.IsTerrain();
@@ -247,7 +247,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 				for (int i3 = _num; i3 >= l; i3--)
 				{
 					BlockValue blockValue = nBlocks.Get(0, i3, 0);
-					Block namedBlockValue = Block.BlocksById[(int)blockValue.prop0041];
+					Block namedBlockValue = Block.BlocksById[(int)blockValue.type];
 					// Blocks whose shape has fd0030 set and that are not terrain produce no faces
 					// and no decorations here.
 					if (namedBlockValue.Shape.fd0030 && !namedBlockValue.Shape.IsTerrain())
@@ -286,10 +286,10 @@ public class ChunkMeshGenerator : IMeshGenerator
 					if ((i4 & 8) == 0)
 					{
 						BlockValue blockValue2 = nBlocks.Get(0, i3, -1);
-						Block namedBlockValue2 = Block.BlocksById[(int)blockValue2.prop0041];
+						Block namedBlockValue2 = Block.BlocksById[(int)blockValue2.type];
 						if (namedBlockValue2.Shape.isRenderFace(blockValue2, BlockFace.North, blockValue))
 						{
-							bool flag4 = Block.BlocksById[blockValue2.prop0041].GetBlockLight(blockValue2) > 0;
+							bool flag4 = Block.BlocksById[blockValue2.type].GetBlockLight(blockValue2) > 0;
 							// Neighbours that give off their own light skip the directional
 							// shading factor, and their vertices are coloured plain white.
 							float _aoFactor = (!flag4) ? MeshBuilder.fd003c : MeshBuilder.fd003e;
@@ -341,10 +341,10 @@ public class ChunkMeshGenerator : IMeshGenerator
 					if ((i4 & 4) == 0)
 					{
 						BlockValue blockValue3 = nBlocks.Get(0, i3, 1);
-						Block namedBlockValue3 = Block.BlocksById[(int)blockValue3.prop0041];
+						Block namedBlockValue3 = Block.BlocksById[(int)blockValue3.type];
 						if (namedBlockValue3.Shape.isRenderFace(blockValue3, BlockFace.South, blockValue))
 						{
-							bool flag5 = Block.BlocksById[blockValue3.prop0041].GetBlockLight(blockValue3) > 0;
+							bool flag5 = Block.BlocksById[blockValue3.type].GetBlockLight(blockValue3) > 0;
 							float _aoFactor2 = (!flag5) ? MeshBuilder.fd003a : MeshBuilder.fd003e;
 							byte _lSun2 = nBlocks.GetChunk(0, 1).GetStability(j, i3, World.md0039(k + 1));
 							BlockFace _face2 = BlockFace.South;
@@ -383,10 +383,10 @@ public class ChunkMeshGenerator : IMeshGenerator
 					if ((i4 & 16) == 0)
 					{
 						BlockValue blockValue4 = nBlocks.Get(-1, i3, 0);
-						Block namedBlockValue4 = Block.BlocksById[(int)blockValue4.prop0041];
+						Block namedBlockValue4 = Block.BlocksById[(int)blockValue4.type];
 						if (namedBlockValue4.Shape.isRenderFace(blockValue4, BlockFace.East, blockValue))
 						{
-							bool flag6 = Block.BlocksById[blockValue4.prop0041].GetBlockLight(blockValue4) > 0;
+							bool flag6 = Block.BlocksById[blockValue4.type].GetBlockLight(blockValue4) > 0;
 							float _aoFactor3 = (!flag6) ? MeshBuilder.fd003d : MeshBuilder.fd003e;
 							byte _lSun3 = nBlocks.GetChunk(-1, 0).GetStability(World.md0039(j - 1), i3, k);
 							BlockFace _face3 = BlockFace.East;
@@ -425,10 +425,10 @@ public class ChunkMeshGenerator : IMeshGenerator
 					if ((i4 & 32) == 0)
 					{
 						BlockValue blockValue5 = nBlocks.Get(1, i3, 0);
-						Block namedBlockValue5 = Block.BlocksById[(int)blockValue5.prop0041];
+						Block namedBlockValue5 = Block.BlocksById[(int)blockValue5.type];
 						if (namedBlockValue5.Shape.isRenderFace(blockValue5, BlockFace.West, blockValue))
 						{
-							bool flag7 = Block.BlocksById[blockValue5.prop0041].GetBlockLight(blockValue5) > 0;
+							bool flag7 = Block.BlocksById[blockValue5.type].GetBlockLight(blockValue5) > 0;
 							float _aoFactor4 = (!flag7) ? MeshBuilder.fd003b : MeshBuilder.fd003e;
 							byte _lSun4 = nBlocks.GetChunk(1, 0).GetStability(World.md0039(j + 1), i3, k);
 							BlockFace _face4 = BlockFace.West;
@@ -467,10 +467,10 @@ public class ChunkMeshGenerator : IMeshGenerator
 					if ((i4 & 1) == 0)
 					{
 						BlockValue blockValue6 = nBlocks.Get(0, i3 + 1, 0);
-						Block namedBlockValue6 = Block.BlocksById[(int)blockValue6.prop0041];
+						Block namedBlockValue6 = Block.BlocksById[(int)blockValue6.type];
 						if (namedBlockValue6.Shape.isRenderFace(blockValue6, BlockFace.Bottom, blockValue))
 						{
-							bool flag8 = Block.BlocksById[blockValue6.prop0041].GetBlockLight(blockValue6) > 0;
+							bool flag8 = Block.BlocksById[blockValue6.type].GetBlockLight(blockValue6) > 0;
 							float _aoFactor5 = (!flag8) ? MeshBuilder.fd003f : MeshBuilder.fd003e;
 							// The face above reads stability from the same chunk at i3 + 1, so the
 							// caller's end y must leave room for that layer.
@@ -489,10 +489,10 @@ public class ChunkMeshGenerator : IMeshGenerator
 					if (i3 > 0)
 					{
 						BlockValue blockValue7 = nBlocks.Get(0, i3 - 1, 0);
-						Block namedBlockValue7 = Block.BlocksById[(int)blockValue7.prop0041];
+						Block namedBlockValue7 = Block.BlocksById[(int)blockValue7.type];
 						if ((i4 & 2) == 0 && i3 > 0 && namedBlockValue7.Shape.isRenderFace(blockValue7, BlockFace.Top, blockValue))
 						{
-							bool flag9 = Block.BlocksById[blockValue7.prop0041].GetBlockLight(blockValue7) > 0;
+							bool flag9 = Block.BlocksById[blockValue7.type].GetBlockLight(blockValue7) > 0;
 							float _aoFactor6 = (!flag9) ? MeshBuilder.fd003e : MeshBuilder.fd003e;
 							byte _lSun6 = nBlocks.GetChunk(0, 0).GetStability(j, i3 - 1, k);
 							verts[0] = cubeVerts[0];
