@@ -20,7 +20,7 @@ public class AttackBlockTask : cl0058 {
 	/// the entity's side, is more than half a block.
 	/// </summary>
 	private static bool IsObstacleAt(EntityAlive entity, int x, int y, int z, out BlockValue blockValue) {
-		blockValue = entity.fd0089.GetBlock(x, y, z);
+		blockValue = entity.world.GetBlock(x, y, z);
 		int blockID = blockValue.type;
 		BlockFaceFlag facingDir = BlockFaceFlags.FrontSidesFromPosition(new Vector3i(x, y, z), entity.GetPosition());
 		return (blockID > 0 && Block.BlocksById[blockID].GetMinStepHeight(blockValue, facingDir) > 0.5f) ? true : false;
@@ -39,9 +39,9 @@ public class AttackBlockTask : cl0058 {
 	/// out values always describe the last cell checked, even when nothing is found.
 	/// </summary>
 	public static bool FindAttackPosition(EntityAlive theEntity, float yawAngle, out float attackAngle, out Vector3i attackAddPos, out BlockValue attackBlockValue) {
-		int x = GameUtils.FloorToInt(theEntity.fd009c.x);
-		int y = GameUtils.FloorToInt(theEntity.fd009c.y + 0.5f);
-		int z = GameUtils.FloorToInt(theEntity.fd009c.z);
+		int x = GameUtils.FloorToInt(theEntity.position.x);
+		int y = GameUtils.FloorToInt(theEntity.position.y + 0.5f);
+		int z = GameUtils.FloorToInt(theEntity.position.z);
 		attackAddPos = new Vector3i(0, 1, 0);
 		bool found = AttackBlockTask.IsObstacleAt(theEntity, x, y + 1, z, out attackBlockValue);
 		attackAngle = 0f;
@@ -110,16 +110,16 @@ public class AttackBlockTask : cl0058 {
 	}
 
 	private static float GetYawToTarget(EntityAlive entity) {
-		return (entity.md00ac() != null) ? entity.YawForTarget(entity.md00ac()) : entity.YawForTarget(cl0058.GetTargetPos(entity));
+		return (entity.GetAttackTarget() != null) ? entity.YawForTarget(entity.GetAttackTarget()) : entity.YawForTarget(cl0058.GetTargetPos(entity));
 	}
 
 	public override bool CanExecute() {
-		if (!cl0058.EntityHasTarget(this.OwnerEntity) || !this.OwnerEntity.fd0091) {
+		if (!cl0058.EntityHasTarget(this.OwnerEntity) || !this.OwnerEntity.onGround) {
 			return false;
 		}
 		// Does nothing while the entity is still following a path, unless the flag checked here
 		// (also used by the door tasks) is set.
-		if (this.OwnerEntity.getNavigator().getPath() != null && !this.OwnerEntity.getNavigator().getPath().isFinished() && !this.OwnerEntity.fd0092) {
+		if (this.OwnerEntity.getNavigator().getPath() != null && !this.OwnerEntity.getNavigator().getPath().isFinished() && !this.OwnerEntity.isCollidedHorizontally) {
 			return false;
 		}
 		// Only runs when both of these movement values are near zero.
@@ -142,7 +142,7 @@ public class AttackBlockTask : cl0058 {
 		return result;
 	}
 	public override bool Continue() {
-		return this.OwnerEntity.fd0091 && (this.attackCooldown>0||this.CanExecute());
+		return this.OwnerEntity.onGround && (this.attackCooldown>0||this.CanExecute());
 	}
 	public override void Update() {
 		if (this.attackCooldown>0){
@@ -269,10 +269,10 @@ public class InvestigateTask : cl0058 {
 			this.awaitingPath = false;
 		}
 		bool lookAtTarget = false;
-		if (path != null && !path.isFinished () && !this.OwnerEntity.fd0092) {
+		if (path != null && !path.isFinished () && !this.OwnerEntity.isCollidedHorizontally) {
 			lookAtTarget = true;
 		}
-		if (this.OwnerEntity.md001f ()) {
+		if (this.OwnerEntity.IsInWater ()) {
 			lookAtTarget = true;
 		}
 		if (Mathf.Abs (this.OwnerEntity.fd00c1) > 0.01f || Mathf.Abs (this.OwnerEntity.fd00c0) > 0.01f) {
@@ -290,7 +290,7 @@ public class InvestigateTask : cl0058 {
 	private void UpdatePath() {
 		// Asks for a new path every 10 to 24 ticks. The random spread keeps many entities from
 		// asking on the same tick.
-		this.pathRecalcTicks = 10 + this.OwnerEntity.md009c ().Next (15);
+		this.pathRecalcTicks = 10 + this.OwnerEntity.GetRandom ().Next (15);
 		PathFinderThread.Instance.FindPath (this.OwnerEntity, this.targetPos, this.OwnerEntity.GetApproachSpeed (), this);
 	}
 
@@ -471,7 +471,7 @@ public class BreakDoorTask : DoorInteractTask {
 		}
 		// Only breaks doors that the md000d check on this position does not accept. A door block
 		// that is not a BlockMetadataUtils is always a target.
-		return this.targetDoor == null || !this.targetDoor.md000d (OwnerEntity.fd0089, doorPos.x, doorPos.y, doorPos.z);
+		return this.targetDoor == null || !this.targetDoor.md000d (OwnerEntity.world, doorPos.x, doorPos.y, doorPos.z);
 	}
 	public override void Start() {
 		base.Start();
@@ -486,12 +486,12 @@ public class BreakDoorTask : DoorInteractTask {
 		}
 		this.targetDoor = (this.targetBlock as BlockMetadataUtils);
 		// Also stops once the entity is 4 or more units from the door.
-		return this.breakTimeout >= 0 && (this.targetDoor == null || !this.targetDoor.md000d(this.OwnerEntity.fd0089, doorPos.x, doorPos.y, doorPos.z)) && entityDistanceToDoor < 4.0;
+		return this.breakTimeout >= 0 && (this.targetDoor == null || !this.targetDoor.md000d(this.OwnerEntity.world, doorPos.x, doorPos.y, doorPos.z)) && entityDistanceToDoor < 4.0;
 	}
 	public override void Update() {
 		base.Update();
 		// Swings on about 1 tick in 20.
-		if (this.OwnerEntity.md009c().Next(20) == 0) {
+		if (this.OwnerEntity.GetRandom().Next(20) == 0) {
 			float doorY = this.doorPos.y;
 			Vector3 position;
 			if ((doorY <= ( position = this.OwnerEntity.GetPosition()).y)) {
@@ -522,7 +522,7 @@ public abstract class DoorInteractTask : cl0058 {
 	public DoorInteractTask() {
 	}
 	public override bool CanExecute() {
-		if (!this.OwnerEntity.fd0092) {
+		if (!this.OwnerEntity.isCollidedHorizontally) {
 			return false;
 		}
 		Legacy.PathNavigate navigator = this.OwnerEntity.getNavigator();
@@ -550,7 +550,7 @@ public abstract class DoorInteractTask : cl0058 {
 		}
 		// If nothing is found on the path, the block at the entity's head height is checked as a
 		// last try.
-		this.doorPos = new Vector3i(GameUtils.FloorToInt(this.OwnerEntity.fd009c.x), GameUtils.FloorToInt(this.OwnerEntity.fd009c.y + 1f), GameUtils.FloorToInt(this.OwnerEntity.fd009c.z));
+		this.doorPos = new Vector3i(GameUtils.FloorToInt(this.OwnerEntity.position.x), GameUtils.FloorToInt(this.OwnerEntity.position.y + 1f), GameUtils.FloorToInt(this.OwnerEntity.position.z));
 		this.targetBlock = this.getDoorAt(this.doorPos);
 		this.targetDoor = (this.targetBlock as BlockMetadataUtils);
 		return this.targetBlock != null;
@@ -560,12 +560,12 @@ public abstract class DoorInteractTask : cl0058 {
 	}
 	public override void Start() {
 		this.hasPassedDoor = false;
-		this.startDirX = (float)((double)(this.doorPos.x + 0.5f) - (double)this.OwnerEntity.fd009c.x);
-		this.startDirZ = (float)((double)(this.doorPos.z + 0.5f) - (double)this.OwnerEntity.fd009c.z);
+		this.startDirX = (float)((double)(this.doorPos.x + 0.5f) - (double)this.OwnerEntity.position.x);
+		this.startDirZ = (float)((double)(this.doorPos.z + 0.5f) - (double)this.OwnerEntity.position.z);
 	}
 	public override void Update() {
-		float dirX = (float)((double)(this.doorPos.x + 0.5f) - (double)this.OwnerEntity.fd009c.x);
-		float dirZ = (float)((double)(this.doorPos.z + 0.5f) - (double)this.OwnerEntity.fd009c.z);
+		float dirX = (float)((double)(this.doorPos.x + 0.5f) - (double)this.OwnerEntity.position.x);
+		float dirZ = (float)((double)(this.doorPos.z + 0.5f) - (double)this.OwnerEntity.position.z);
 		// The direction to the door centre is compared with the direction at Start. A negative dot
 		// product means the entity has crossed to the other side, which ends the task.
 		if (dirX * this.startDirX + dirZ * this.startDirZ < 0f) {
@@ -573,7 +573,7 @@ public abstract class DoorInteractTask : cl0058 {
 		}
 	}
 	protected Block getDoorAt(Vector3i _pos) {
-		int blockId = this.OwnerEntity.fd0089.GetBlock(_pos).type;
+		int blockId = this.OwnerEntity.world.GetBlock(_pos).type;
 		return (( (Block.BlocksById[blockId].HasTag(BlockTags.Door) || Block.BlocksById[blockId].HasTag(BlockTags.Window))) ? Block.BlocksById[blockId] : null);
 	}
 	protected Vector3i doorPos;
@@ -594,11 +594,11 @@ public class SwimTask : cl0058 {
 		this.OwnerEntity.getNavigator().setInWater(true);
 	}
 	public override bool CanExecute() {
-		return this.OwnerEntity.md001f() || this.OwnerEntity.md0026();
+		return this.OwnerEntity.IsInWater() || this.OwnerEntity.IsInLava();
 	}
 	public override void Update() {
 		// The call below runs on about 80% of ticks.
-		if (OwnerEntity.md009c().NextDouble() < 0.800000011920929) {
+		if (OwnerEntity.GetRandom().NextDouble() < 0.800000011920929) {
 			this.OwnerEntity.md0058().md0001();
 		}
 	}
@@ -618,8 +618,8 @@ public class WanderAroundTask: cl0058 {
 		if (this.OwnerEntity.md00a2()) {
 			return false;
 		}
-		cl0055 behaviorTask = this.OwnerEntity.md00a5();
-		Vector3 directionVector = cl0061.md0002(this.OwnerEntity, this.OwnerEntity.md00a6(), 7, behaviorTask.fd0006.ToVector3());
+		cl0055 behaviorTask = this.OwnerEntity.GetHomePosition();
+		Vector3 directionVector = cl0061.md0002(this.OwnerEntity, this.OwnerEntity.GetMaximumHomeDistance(), 7, behaviorTask.fd0006.ToVector3());
 		if (directionVector.Equals(Vector3.zero)) {
 			return false;
 		}
@@ -650,7 +650,7 @@ public class WanderTask: cl0058 {
 			return false;
 		}
 		// Even when every other condition holds, this task starts on only about 1 call in 100.
-		if (this.OwnerEntity.md009c().Next(100) != 0) {
+		if (this.OwnerEntity.GetRandom().Next(100) != 0) {
 			return false;
 		}
 		Vector3 vector;
@@ -696,13 +696,13 @@ public class AssistAttackTask: cl007d {
 
 	public override bool CanExecute() {
 		EntityAlive attacker = this.OwnerEntity.md00b7();
-		return !(attacker == null) && !(attacker == this.OwnerEntity.md00ac()) && attacker.fd00bb != this.OwnerEntity.fd00bb && (this.targetType == null || this.targetType.IsInstanceOfType(attacker)) && this.check(attacker);
+		return !(attacker == null) && !(attacker == this.OwnerEntity.GetAttackTarget()) && attacker.entityClass != this.OwnerEntity.entityClass && (this.targetType == null || this.targetType.IsInstanceOfType(attacker)) && this.check(attacker);
 	}
 
 	public override bool Continue() {
 		// Stops when the attacker differs from the current target. If there is no attacker,
 		// base.Continue decides.
-		return (!(this.OwnerEntity.md00b7() != null) || !(this.OwnerEntity.md00ac() != this.OwnerEntity.md00b7())) && base.Continue();
+		return (!(this.OwnerEntity.md00b7() != null) || !(this.OwnerEntity.GetAttackTarget() != this.OwnerEntity.md00b7())) && base.Continue();
 	}
 
 	public override void Reset() {
@@ -725,12 +725,12 @@ public class AssistAttackTask: cl007d {
 		this.OwnerEntity.SetMaxViewAngle(360f);
 		this.viewAngleResetTicks = 60;
 		if (this.alertNearby) {
-			foreach ( Entity2 current in this.OwnerEntity.fd0089.md004e( this.OwnerEntity.GetType(), BoundsUtils.md0002(BoundsUtils.md0001(this.OwnerEntity.fd009c.x, this.OwnerEntity.fd009c.y, this.OwnerEntity.fd009c.z, this.OwnerEntity.fd009c.x + 1, this.OwnerEntity.fd009c.y + 1, this.OwnerEntity.fd009c.z + 1)
+			foreach ( Entity2 current in this.OwnerEntity.world.md004e( this.OwnerEntity.GetType(), BoundsUtils.md0002(BoundsUtils.md0001(this.OwnerEntity.position.x, this.OwnerEntity.position.y, this.OwnerEntity.position.z, this.OwnerEntity.position.x + 1, this.OwnerEntity.position.y + 1, this.OwnerEntity.position.z + 1)
 					, this.maxXZDistance, 4, this.maxXZDistance)) ) {
 				EntityAlive other = (EntityAlive)current;
 				// Only allies of the same type that have no target yet are given the attacker, for
 				// 60.
-				if ( this.OwnerEntity != other && other.md00ac() == null) {
+				if ( this.OwnerEntity != other && other.GetAttackTarget() == null) {
 					other.md00ad(this.OwnerEntity.md00b7(), 60);
 				}
 			}
@@ -771,11 +771,11 @@ public class AssistAttackTask: cl007d {
 		public override bool CanExecute() {
 			// An executeChance of 0 turns off the random gate, so the task is checked on every
 			// call.
-			if (this.executeChance > 0 && this.OwnerEntity.md009c().Next(this.executeChance) != 0) {
+			if (this.executeChance > 0 && this.OwnerEntity.GetRandom().Next(this.executeChance) != 0) {
 				return false;
 			}
 			if (this.targetClass == typeof(EntityPlayer)) {
-				EntityPlayer entityPlayer = this.OwnerEntity.fd0089.md0065(this.OwnerEntity, this.maxXZDistance);
+				EntityPlayer entityPlayer = this.OwnerEntity.world.md0065(this.OwnerEntity, this.maxXZDistance);
 				if (this.check(entityPlayer)) {
 					this.targetEntity = entityPlayer;
 					this.lastSeenPosition = entityPlayer.GetPosition();
@@ -786,7 +786,7 @@ public class AssistAttackTask: cl007d {
 				if (this.OwnerEntity.HasInvestigatePosition) {
 					return false;
 				}
-				List<Entity2> nearTargetTo = this.OwnerEntity.fd0089.md004e(this.targetClass, BoundsUtils.md0002(this.OwnerEntity.fd008b, this.maxXZDistance, 4f, this.maxXZDistance));
+				List<Entity2> nearTargetTo = this.OwnerEntity.world.md004e(this.targetClass, BoundsUtils.md0002(this.OwnerEntity.boundingBox, this.maxXZDistance, 4f, this.maxXZDistance));
 				// Candidates are checked in the order given by the sort. The first one that passes
 				// check wins.
 				nearTargetTo.Sort(this.markEntityBehavior);
@@ -861,10 +861,10 @@ public class AssistAttackTask: cl007d {
 			}
 			if (!this.OwnerEntity.Spawned || !this.OwnerEntity.IsAttackValid())
 				return false;
-			this.target = this.OwnerEntity.md00ac ();
+			this.target = this.OwnerEntity.GetAttackTarget ();
 			if (this.target == null)
 				return false;
-			float distanceSq = this.target.md001c (this.OwnerEntity);
+			float distanceSq = this.target.GetDistanceSq (this.OwnerEntity);
 			if (!this.IsInRange(distanceSq)) {
 				return false;
 			}
@@ -908,7 +908,7 @@ public class AssistAttackTask: cl007d {
 		}
 
 		public override string ToString() {
-			bool inRange = this.target != null && this.IsInRange(this.target.md001c(this.OwnerEntity));
+			bool inRange = this.target != null && this.IsInRange(this.target.GetDistanceSq(this.OwnerEntity));
 			return string.Concat(new object[]{ base.ToString () + ": " + ((this.target != null) ? this.target.EntityName : "null") + " see: " + ((this.isTargetVisible) ? "Y" : "N"), " range=", (inRange) ? "Y" : "N"});
 		}
 
@@ -930,7 +930,7 @@ public abstract class FleeTask : cl0058 {
 		Vector2 directionVector = new Vector2(vector.x, vector.z);
 		// If the entity stands exactly on the threat position, Normalize leaves a zero vector.
 		directionVector.Normalize();
-		Vector3 fleePosition = cl0061.CalcPositionInDirection(this.OwnerEntity.GetPosition(), directionVector, distanceToRun, 30f, this.OwnerEntity.fd0089);
+		Vector3 fleePosition = cl0061.CalcPositionInDirection(this.OwnerEntity.GetPosition(), directionVector, distanceToRun, 30f, this.OwnerEntity.world);
 		if (fleePosition.Equals(Vector3.zero)) {
 			return false;
 		}
@@ -948,12 +948,12 @@ public abstract class FleeTask : cl0058 {
 		PathFinderThread.Instance.FindPath(this.OwnerEntity, this.fleeTarget, this.OwnerEntity.GetWanderSpeed(), this);
 		// The first new path is requested after 10 to 29 ticks, and later ones every 10 to 24
 		// ticks.
-		this.repathTicks = (this.OwnerEntity.md009c().Next(20) + 10);
+		this.repathTicks = (this.OwnerEntity.GetRandom().Next(20) + 10);
 	}
 	public override void Update() {
 		this.repathTicks--;
 		if (this.repathTicks <= 0) {
-			this.repathTicks = 10 + this.OwnerEntity.md009c().Next(15);
+			this.repathTicks = 10 + this.OwnerEntity.GetRandom().Next(15);
 			PathFinderThread.Instance.FindPath(this.OwnerEntity, this.fleeTarget, this.OwnerEntity.GetWanderSpeed(), this);
 		}
 	}
@@ -973,7 +973,7 @@ public class FleeFromAttackerTask: FleeTask {
 	}
 	public override bool Continue() {
 		// Stops once the attacker is gone or 40 or more units away (1600 is 40 squared).
-		return base.Continue() && this.OwnerEntity.md00b7() != null && this.OwnerEntity.md001c(this.OwnerEntity.md00b7()) < 40 * 40;
+		return base.Continue() && this.OwnerEntity.md00b7() != null && this.OwnerEntity.GetDistanceSq(this.OwnerEntity.md00b7()) < 40 * 40;
 	}
 	public override void Update() {
 		base.Update();
@@ -992,8 +992,8 @@ public class FleeFromTypeTask: FleeTask {
 	}
 	public override bool CanExecute() {
 		float seeDistance = this.OwnerEntity.GetSeeDistance();
-		Bounds boundingBox = BoundsUtils.md0001(this.OwnerEntity.fd009c.x - seeDistance, this.OwnerEntity.fd009c.y - seeDistance, this.OwnerEntity.fd009c.z - seeDistance, this.OwnerEntity.fd009c.x + seeDistance, this.OwnerEntity.fd009c.y + seeDistance, this.OwnerEntity.fd009c.z + seeDistance);
-		List<Entity2> list = this.OwnerEntity.fd0089.md004e(this.fleeType, boundingBox);
+		Bounds boundingBox = BoundsUtils.md0001(this.OwnerEntity.position.x - seeDistance, this.OwnerEntity.position.y - seeDistance, this.OwnerEntity.position.z - seeDistance, this.OwnerEntity.position.x + seeDistance, this.OwnerEntity.position.y + seeDistance, this.OwnerEntity.position.z + seeDistance);
+		List<Entity2> list = this.OwnerEntity.world.md004e(this.fleeType, boundingBox);
 		foreach (Entity2 current in list) {
 			// The first entity that can be seen wins. If none can be seen, the first one within 4
 			// units wins (16 is 4 squared).
@@ -1002,7 +1002,7 @@ public class FleeFromTypeTask: FleeTask {
 				this.fleeFrom = entity;
 				break;
 			}
-			if (this.OwnerEntity.md001c(entity) <= 16f) {
+			if (this.OwnerEntity.GetDistanceSq(entity) <= 16f) {
 				this.fleeFrom = entity;
 				break;
 			}
@@ -1010,7 +1010,7 @@ public class FleeFromTypeTask: FleeTask {
 		return !(this.fleeFrom == null) && this.FindFleeDirection(this.fleeFrom.GetPosition(), 45);
 	}
 	public override bool Continue() {
-		return base.Continue() && this.OwnerEntity.md001c(this.fleeFrom) < 40 * 40;
+		return base.Continue() && this.OwnerEntity.GetDistanceSq(this.fleeFrom) < 40 * 40;
 	}
 	public override void Reset() {
 		// fleeFrom is only cleared here, so it must be reset before CanExecute runs again.

@@ -803,7 +803,7 @@ public class Block
 			_world.SetBlockRPC(_blockPos, BlockValue.Air);
 			if (!inventoryField.md0003())
 			{
-				_world.GetGameManager().DropEntityItemServer((int)inventoryField.itemValue.rawData, inventoryField.count, _player.GetPosition(), Vector3.zero, new Vector3(0.5f, 0f, 0.5f), BlockConstants.DroppedItemLifetime, _player.fd00b8);
+				_world.GetGameManager().DropEntityItemServer((int)inventoryField.itemValue.rawData, inventoryField.count, _player.GetPosition(), Vector3.zero, new Vector3(0.5f, 0f, 0.5f), BlockConstants.DroppedItemLifetime, _player.BelongsPlayerId);
 				_player.PlayOneShot("itemdropped");
 			}
 			return true;

@@ -591,11 +591,6 @@ public class EntityAlive : Entity2
 		return (double)(_pos - this.position).magnitude;
 	}
 
-	public float md001c(Entity2 _other)
-	{
-		return this.GetDistanceSq(_other);
-	}
-
 	public float GetDistanceSq(Vector3 _pos)
 	{
 		return (_pos - this.position).sqrMagnitude;
@@ -609,11 +604,6 @@ public class EntityAlive : Entity2
 	public float getOriginalSqrDistance3d(Entity2 _other)
 	{
 		return this.GetDistanceSq(_other);
-	}
-
-	public EntityAlive md00ac()
-	{
-		return this.GetAttackTarget();
 	}
 
 	public EntityAlive getAttackTarget()
@@ -729,11 +719,6 @@ public class EntityAlive : Entity2
 		return this.rand;
 	}
 
-	public System.Random md009c()
-	{
-		return this.rand;
-	}
-
 	public System.Random GetSearchDelay()
 	{
 		return this.rand;
@@ -802,17 +787,7 @@ public class EntityAlive : Entity2
 		return this.homePosition;
 	}
 
-	public cl0055 md00a5()
-	{
-		return this.homePosition;
-	}
-
 	public int GetMaximumHomeDistance()
-	{
-		return this.maximumHomeDistance;
-	}
-
-	public int md00a6()
 	{
 		return this.maximumHomeDistance;
 	}
@@ -838,22 +813,12 @@ public class EntityAlive : Entity2
 		return this.inWater;
 	}
 
-	public bool md001f()
-	{
-		return this.inWater;
-	}
-
 	public bool IsInLava()
 	{
 		return this.inLava;
 	}
 
 	public bool isInLava()
-	{
-		return this.inLava;
-	}
-
-	public bool md0026()
 	{
 		return this.inLava;
 	}
@@ -936,23 +901,7 @@ public class EntityAlive : Entity2
 		}
 	}
 
-	public int fd00b8
-	{
-		get
-		{
-			return this.BelongsPlayerId;
-		}
-	}
-
 	public World gameState
-	{
-		get
-		{
-			return this.world;
-		}
-	}
-
-	public World fd0089
 	{
 		get
 		{
@@ -968,14 +917,6 @@ public class EntityAlive : Entity2
 		}
 	}
 
-	public Vector3 fd009c
-	{
-		get
-		{
-			return this.position;
-		}
-	}
-
 	/// <summary>
 	/// Its box: width by depth round its position, height up from its feet.
 	/// </summary>
@@ -984,14 +925,6 @@ public class EntityAlive : Entity2
 		get
 		{
 			return BoundsUtils.FromMinMax(this.position.x - this.width * 0.5f, this.position.y, this.position.z - this.depth * 0.5f, this.position.x + this.width * 0.5f, this.position.y + this.height, this.position.z + this.depth * 0.5f);
-		}
-	}
-
-	public Bounds fd008b
-	{
-		get
-		{
-			return this.boundingBox;
 		}
 	}
 
@@ -1004,37 +937,12 @@ public class EntityAlive : Entity2
 		}
 	}
 
-	public bool fd0091
-	{
-		get
-		{
-			return this.onGround;
-		}
-	}
-
-	public bool fd0092
-	{
-		get
-		{
-			return this.isCollidedHorizontally;
-		}
-	}
-
 	// Its upward speed.
 	public float fd00c2
 	{
 		get
 		{
 			return this.motion.y;
-		}
-	}
-
-	// Its kind: entities of one class do not take revenge on each other.
-	public int fd00bb
-	{
-		get
-		{
-			return this.entityClass;
 		}
 	}
 
