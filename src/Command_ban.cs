@@ -31,7 +31,7 @@ public class Command_ban : ConsoleCommand
 				{
 					matches.Add(value);
 				}
-				else if (value.fd008f.ToString().Equals(playerName.Trim()))
+				else if (value.EntityId.ToString().Equals(playerName.Trim()))
 				{
 					matches.Add(value);
 				}
@@ -55,11 +55,11 @@ public class Command_ban : ConsoleCommand
 						{
 							// The client gets the denial first and then the disconnect package,
 							// before its client entry is removed and the connection is closed.
-							SingletonMonoBehaviour<ConnectionManager>.Instance.SendToConnectedClients(player.fd008f, 1, new NetPackage_PlayerDenied("Banned"));
-							SingletonMonoBehaviour<ConnectionManager>.Instance.SendToConnectedClients(player.fd008f, 1, new NetPackage_PlayerDisconnect());
+							SingletonMonoBehaviour<ConnectionManager>.Instance.SendToConnectedClients(player.EntityId, 1, new NetPackage_PlayerDenied("Banned"));
+							SingletonMonoBehaviour<ConnectionManager>.Instance.SendToConnectedClients(player.EntityId, 1, new NetPackage_PlayerDisconnect());
 							foreach (ClientInfo connectedClient in SingletonMonoBehaviour<ConnectionManager>.Instance.GetConnectedClients())
 							{
-								if (player.fd008f == SingletonMonoBehaviour<ConnectionManager>.Instance.GetEntityIdForClientId(connectedClient.clientId))
+								if (player.EntityId == SingletonMonoBehaviour<ConnectionManager>.Instance.GetEntityIdForClientId(connectedClient.clientId))
 								{
 									SingletonMonoBehaviour<ConnectionManager>.Instance.RemoveClient(connectedClient.clientId, false);
 									Network.CloseConnection(connectedClient.networkPlayer, true);
@@ -79,11 +79,11 @@ public class Command_ban : ConsoleCommand
 				EntityPlayer entityPlayer = matches[0];
 				DateTime dateTime = Command_ban.GetExpiryTime(duration, unit);
 				m_Console.SendResult($"Banning Player {entityPlayer.EntityName}, SteamID {SingletonMonoBehaviour<Authenticator>.Instance.GetPlayerId(entityPlayer.EntityName)}");
-				SingletonMonoBehaviour<ConnectionManager>.Instance.SendToConnectedClients(entityPlayer.fd008f, 1, new NetPackage_PlayerDenied("Banned"));
-				SingletonMonoBehaviour<ConnectionManager>.Instance.SendToConnectedClients(entityPlayer.fd008f, 1, new NetPackage_PlayerDisconnect());
+				SingletonMonoBehaviour<ConnectionManager>.Instance.SendToConnectedClients(entityPlayer.EntityId, 1, new NetPackage_PlayerDenied("Banned"));
+				SingletonMonoBehaviour<ConnectionManager>.Instance.SendToConnectedClients(entityPlayer.EntityId, 1, new NetPackage_PlayerDisconnect());
 				foreach (ClientInfo connectedClient2 in SingletonMonoBehaviour<ConnectionManager>.Instance.GetConnectedClients())
 				{
-					if (entityPlayer.fd008f == SingletonMonoBehaviour<ConnectionManager>.Instance.GetEntityIdForClientId(connectedClient2.clientId))
+					if (entityPlayer.EntityId == SingletonMonoBehaviour<ConnectionManager>.Instance.GetEntityIdForClientId(connectedClient2.clientId))
 					{
 						SingletonMonoBehaviour<ConnectionManager>.Instance.RemoveClient(connectedClient2.clientId, false);
 						Network.CloseConnection(connectedClient2.networkPlayer, true);
@@ -98,7 +98,7 @@ public class Command_ban : ConsoleCommand
 				m_Console.SendResult(string.Format("{0} players found with name containing or id of '{1}' please refine search:", matches.Count, playerName));
 				for (int j = 0; j < matches.Count; j++)
 				{
-					m_Console.SendResult($"{j + 1}. name: {matches[j].EntityName} id: {matches[j].fd008f}");
+					m_Console.SendResult($"{j + 1}. name: {matches[j].EntityName} id: {matches[j].EntityId}");
 				}
 			}
 		}

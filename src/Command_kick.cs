@@ -40,7 +40,7 @@ public class Command_kick : ConsoleCommand
 				{
 					matches.Add(value);
 				}
-				else if (value.fd008f.ToString().Equals(playerName.Trim()))
+				else if (value.EntityId.ToString().Equals(playerName.Trim()))
 				{
 					matches.Add(value);
 				}
@@ -54,7 +54,7 @@ public class Command_kick : ConsoleCommand
 				EntityPlayer entityPlayer = matches[0];
 				m_Console.SendResult($"Kicking Player {entityPlayer.EntityName}");
 				// An empty or all-space reason falls back to "Kicked by admin".
-				StaticDirectories.KickPlayerForEntityId(entityPlayer.fd008f, reason.Trim().Length > 0 ? reason.Trim() : "Kicked by admin");
+				StaticDirectories.KickPlayerForEntityId(entityPlayer.EntityId, reason.Trim().Length > 0 ? reason.Trim() : "Kicked by admin");
 			}
 			else
 			{
@@ -63,7 +63,7 @@ public class Command_kick : ConsoleCommand
 				m_Console.SendResult(string.Format("{0} players found with name containing or id of '{1}' please refine search:", matches.Count, playerName));
 				for (int j = 0; j < matches.Count; j++)
 				{
-					m_Console.SendResult($"{j + 1}. name: {matches[j].EntityName} id: {matches[j].fd008f}");
+					m_Console.SendResult($"{j + 1}. name: {matches[j].EntityName} id: {matches[j].EntityId}");
 				}
 			}
 		}

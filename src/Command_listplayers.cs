@@ -22,7 +22,7 @@ public class Command_listplayers : ConsoleCommand
 		{
 			// Pre-increment numbers the rows from 1. Each row ends with the player id that
 			// Authenticator returns for the entity name.
-			m_Console.SendResult(string.Empty + ++index + ". id=" + item.Value.fd008f + ", " + item.Value.EntityName + ", pos=" + item.Value.GetPosition() + ", rot=" + item.Value.rotation + ", remote=" + item.Value.fd00b2 + ", health=" + item.Value.Health + ", " + SingletonMonoBehaviour<Authenticator>.Instance.GetPlayerId(item.Value.EntityName));
+			m_Console.SendResult(string.Empty + ++index + ". id=" + item.Value.EntityId + ", " + item.Value.EntityName + ", pos=" + item.Value.GetPosition() + ", rot=" + item.Value.rotation + ", remote=" + item.Value.isRemote + ", health=" + item.Value.Health + ", " + SingletonMonoBehaviour<Authenticator>.Instance.GetPlayerId(item.Value.EntityName));
 		}
 		// The total is read from playerEntities.list, while the rows come from dict.
 		m_Console.SendResult("Total of " + world.playerEntities.list.Count + " in the game");

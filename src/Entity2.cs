@@ -130,23 +130,7 @@ public class Entity2 : MonoBehaviour
 		}
 	}
 
-	public int fd008f
-	{
-		get
-		{
-			return this.entityId;
-		}
-	}
-
 	public bool isRemote
-	{
-		get
-		{
-			return this.isEntityRemote;
-		}
-	}
-
-	public bool fd00b2
 	{
 		get
 		{

@@ -13,7 +13,7 @@ public class NetPackage_EntitySpeeds : Package
 
     public NetPackage_EntitySpeeds(Entity2 _entity)
     {
-        entityId = _entity.fd008f;
+        entityId = _entity.EntityId;
         movementState = _entity.MovementState;
         firstSpeed = _entity.fd00c1;
         secondSpeed = _entity.fd00c0;
