@@ -163,7 +163,7 @@ public class AttackBlockTask : cl0058 {
 		if (!cl0058.EntityHasTarget(this.OwnerEntity)) {
 			return false;
 		}
-		Vector3i targetBlockPos = World.md0045(cl0058.GetTargetPos(this.OwnerEntity));
+		Vector3i targetBlockPos = World.worldToBlockPos(cl0058.GetTargetPos(this.OwnerEntity));
 		// The path is only kept while its final point is not on the target's block, that is at a
 		// squared distance of 0.5 or more.
 		return (_path.getFinalPathPoint().SqrDistanceTo(targetBlockPos.x, targetBlockPos.y, targetBlockPos.z) >= 0.5) ? true : false;

@@ -176,11 +176,6 @@ public class ChunkManager
 		}
 	}
 
-	public void md0004(int _entityId, int _excludeEntityId, Package _package)
-	{
-		this.ResendPackageNearby(_entityId, _excludeEntityId, _package);
-	}
-
 	public void BroadcastToTrackers(int _entityId, int _excludeEntityId, Package _package)
 	{
 		this.ResendPackageNearby(_entityId, _excludeEntityId, _package);

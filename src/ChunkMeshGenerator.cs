@@ -51,7 +51,7 @@ public class ChunkMeshGenerator : IMeshGenerator
     /// </summary>
     public void md0003(IChunkAccess _chunkAccess, ChunkCacheNeighborChunks _nChunks, Vector3 _worldPos, int _radius, MeshBuilder[] _meshes, bool _bCalcAmbientLight)
     {
-        Vector3i vector3i = World.md0045(_worldPos) - new Vector3i(_radius, _radius, _radius);
+        Vector3i vector3i = World.worldToBlockPos(_worldPos) - new Vector3i(_radius, _radius, _radius);
         IChunk chunkFromWorldPos = _chunkAccess.GetChunkFromWorldPos(vector3i);
         // If the starting corner has no chunk, nothing is built and the meshes are not finished.
         if (chunkFromWorldPos == null)
@@ -295,7 +295,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 							float _aoFactor = (!flag4) ? MeshBuilder.fd003c : MeshBuilder.fd003e;
 							// The neighbour's stability is read from its own chunk, with its z
 							// wrapped into that chunk's local range.
-							byte _lSun = nBlocks.GetChunk(0, -1).GetStability(j, i3, World.md0039(k - 1));
+							byte _lSun = nBlocks.GetChunk(0, -1).GetStability(j, i3, World.toBlockXZ(k - 1));
 							BlockFace _face = BlockFace.North;
 							// A side neighbour with the fd0012 material next to a terrain block is
 							// drawn as a single top quad over this block instead of a side face.
@@ -346,7 +346,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 						{
 							bool flag5 = Block.BlocksById[blockValue3.type].GetBlockLight(blockValue3) > 0;
 							float _aoFactor2 = (!flag5) ? MeshBuilder.fd003a : MeshBuilder.fd003e;
-							byte _lSun2 = nBlocks.GetChunk(0, 1).GetStability(j, i3, World.md0039(k + 1));
+							byte _lSun2 = nBlocks.GetChunk(0, 1).GetStability(j, i3, World.toBlockXZ(k + 1));
 							BlockFace _face2 = BlockFace.South;
 							if (namedBlockValue3.Material.fd0012 && namedBlockValue.Shape.IsTerrain())
 							{
@@ -388,7 +388,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 						{
 							bool flag6 = Block.BlocksById[blockValue4.type].GetBlockLight(blockValue4) > 0;
 							float _aoFactor3 = (!flag6) ? MeshBuilder.fd003d : MeshBuilder.fd003e;
-							byte _lSun3 = nBlocks.GetChunk(-1, 0).GetStability(World.md0039(j - 1), i3, k);
+							byte _lSun3 = nBlocks.GetChunk(-1, 0).GetStability(World.toBlockXZ(j - 1), i3, k);
 							BlockFace _face3 = BlockFace.East;
 							if (namedBlockValue4.Material.fd0012 && namedBlockValue.Shape.IsTerrain())
 							{
@@ -430,7 +430,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 						{
 							bool flag7 = Block.BlocksById[blockValue5.type].GetBlockLight(blockValue5) > 0;
 							float _aoFactor4 = (!flag7) ? MeshBuilder.fd003b : MeshBuilder.fd003e;
-							byte _lSun4 = nBlocks.GetChunk(1, 0).GetStability(World.md0039(j + 1), i3, k);
+							byte _lSun4 = nBlocks.GetChunk(1, 0).GetStability(World.toBlockXZ(j + 1), i3, k);
 							BlockFace _face4 = BlockFace.West;
 							if (namedBlockValue5.Material.fd0012 && namedBlockValue.Shape.IsTerrain())
 							{

@@ -56,7 +56,7 @@ public class NetPackage_EntitySpeeds : Package
             entity.fd00c0 = secondSpeed;
             if (!_world.IsRemote())
             {
-                _world.fd0086.md0004(entityId, entityId, this);
+                _world.m_ChunkManager.ResendPackageNearby(entityId, entityId, this);
             }
         }
     }

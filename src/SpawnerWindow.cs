@@ -157,7 +157,7 @@ public class SpawnerWindow : GuiWindow
 		Vector3 worldPos = this.GetLookAtPosition();
 		if (!worldPos.Equals(Vector3.zero))
 		{
-			Vector3i blockPos = World.md0045(worldPos);
+			Vector3i blockPos = World.worldToBlockPos(worldPos);
 			this.gameManager.ChunkProvider.GetSpawnPointList().Add(new SpawnPoint(blockPos));
 			// The selection box id is the block position as a string, sized one block.
 			SelectionBoxManager.Instance.AddSelectionBox("StartPoint", string.Empty + blockPos, blockPos, Vector3i.one);
@@ -170,7 +170,7 @@ public class SpawnerWindow : GuiWindow
 		Vector3 worldPos = this.GetLookAtPosition();
 		if (!worldPos.Equals(Vector3.zero))
 		{
-			Vector3i blockPos = World.md0045(worldPos);
+			Vector3i blockPos = World.worldToBlockPos(worldPos);
 			IChunk chunkFromWorldPos = this.gameManager.World.GetChunkFromWorldPos(blockPos);
 			if (chunkFromWorldPos != null)
 			{

@@ -30,8 +30,6 @@ public class World : GameWorld
 
 	public ChunkManager m_ChunkManager;
 
-	public ChunkManager fd0086;
-
 	public ChunkManager entitySpawner;
 
 	public AtmosphereBlend fd008d = AtmosphereBlend.Default;
@@ -57,7 +55,6 @@ public class World : GameWorld
 		this.trackingManager = this.IsRemote() ? null : new TrackingManager(this, TrackingManager.DefaultUpdateTicks);
 		this.audioManager = new AudioManager.AudioManager(this, !this.IsRemote());
 		this.m_ChunkManager = new ChunkManager(this);
-		this.fd0086 = this.m_ChunkManager;
 		this.entitySpawner = this.m_ChunkManager;
 		this.ChunkClusters.Clear();
 		this.ChunkClusters.Add(new ChunkCluster(0, _chunksParent));
@@ -384,11 +381,6 @@ public class World : GameWorld
 		return _v & 15;
 	}
 
-	public static int md0039(int _v)
-	{
-		return _v & 15;
-	}
-
 	public static int toBlockY(int _v)
 	{
 		return _v & 255;
@@ -425,11 +417,6 @@ public class World : GameWorld
 	}
 
 	public static Vector3i WorldToBlockPos(Vector3 _pos)
-	{
-		return World.worldToBlockPos(_pos);
-	}
-
-	public static Vector3i md0045(Vector3 _pos)
 	{
 		return World.worldToBlockPos(_pos);
 	}
