@@ -447,11 +447,11 @@ public class Block
 	{
 		int num = this.GetTextureId(_blockValue, _side);
 		// An unknown or out-of-range texture id gives an empty rect and not an index error.
-		if (num == -1 || num >= MeshDescription.meshes[_meshIndex].fd0021.uvMapping.Length)
+		if (num == -1 || num >= MeshDescription.meshes[_meshIndex].TextureAtlas.uvMapping.Length)
 		{
 			return UVRectTiling.Empty.uv;
 		}
-		UVRectTiling uvrectTiling = MeshDescription.meshes[_meshIndex].fd0021.uvMapping[num];
+		UVRectTiling uvrectTiling = MeshDescription.meshes[_meshIndex].TextureAtlas.uvMapping[num];
 		// A 1x1 tile covers the whole face; larger tiles pick one cell from world position so
 		// textures run across neighbouring blocks.
 		if (uvrectTiling.blockW == 1 && uvrectTiling.blockH == 1)
@@ -490,7 +490,7 @@ public class Block
 		{
 			return UVRectTiling.Empty.uv;
 		}
-		UVRectTiling uvrectTiling = MeshDescription.meshes[_meshIndex].fd0021.uvMapping[num];
+		UVRectTiling uvrectTiling = MeshDescription.meshes[_meshIndex].TextureAtlas.uvMapping[num];
 		if (uvrectTiling.blockW == 1 && uvrectTiling.blockH == 1)
 		{
 			return uvrectTiling.uv;
@@ -887,9 +887,9 @@ public class Block
 	{
 		BlockMaterial material = null;
 		int num = this.GetTextureId(_blockValue, _side);
-		if (num != -1 && MeshDescription.meshes[this.Shape.fd0037].fd0021.uvMapping.Length > num)
+		if (num != -1 && MeshDescription.meshes[this.Shape.fd0037].TextureAtlas.uvMapping.Length > num)
 		{
-			material = MeshDescription.meshes[this.Shape.fd0037].fd0021.uvMapping[num].material;
+			material = MeshDescription.meshes[this.Shape.fd0037].TextureAtlas.uvMapping[num].material;
 		}
 		// A texture without its own material falls back to the material of the block type in the
 		// value.
@@ -933,7 +933,7 @@ public class Block
 
 	public Color GetTextureColor(BlockValue _blockValue, BlockFace _side)
 	{
-		TextureAtlas atlas = MeshDescription.meshes[this.Shape.fd0037].fd0021;
+		TextureAtlas atlas = MeshDescription.meshes[this.Shape.fd0037].TextureAtlas;
 		int num = this.GetTextureId(_blockValue, _side);
 		if (num != -1 && atlas.uvMapping.Length > num)
 		{

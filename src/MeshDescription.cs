@@ -49,12 +49,4 @@ public class MeshDescription
 	{
 		MeshDescription.meshes = new MeshDescription[0];
 	}
-
-	public TextureAtlas fd0021
-	{
-		get
-		{
-			return this.TextureAtlas;
-		}
-	}
 }
