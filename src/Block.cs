@@ -801,7 +801,7 @@ public class Block
 			// The block is removed once the transfer succeeds, even if only part of the stack fit;
 			// the remainder is dropped at the player.
 			_world.SetBlockRPC(_blockPos, BlockValue.Air);
-			if (!inventoryField.md0003())
+			if (!inventoryField.IsEmpty())
 			{
 				_world.GetGameManager().DropEntityItemServer((int)inventoryField.itemValue.rawData, inventoryField.count, _player.GetPosition(), Vector3.zero, new Vector3(0.5f, 0f, 0.5f), BlockConstants.DroppedItemLifetime, _player.BelongsPlayerId);
 				_player.PlayOneShot("itemdropped");

@@ -22,11 +22,6 @@ public struct InventoryField
 		return this.count < 1 || this.itemValue.Equals(ItemValue.None);
 	}
 
-	public bool md0003()
-	{
-		return this.IsEmpty();
-	}
-
 	public void Clear()
 	{
 		this.itemValue = ItemValue.None;
