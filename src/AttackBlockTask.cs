@@ -725,7 +725,7 @@ public class AssistAttackTask: cl007d {
 		this.OwnerEntity.SetMaxViewAngle(360f);
 		this.viewAngleResetTicks = 60;
 		if (this.alertNearby) {
-			foreach ( Entity2 current in this.OwnerEntity.world.md004e( this.OwnerEntity.GetType(), BoundsUtils.md0002(BoundsUtils.md0001(this.OwnerEntity.position.x, this.OwnerEntity.position.y, this.OwnerEntity.position.z, this.OwnerEntity.position.x + 1, this.OwnerEntity.position.y + 1, this.OwnerEntity.position.z + 1)
+			foreach ( Entity2 current in this.OwnerEntity.world.md004e( this.OwnerEntity.GetType(), BoundsUtils.Expand(BoundsUtils.FromMinMax(this.OwnerEntity.position.x, this.OwnerEntity.position.y, this.OwnerEntity.position.z, this.OwnerEntity.position.x + 1, this.OwnerEntity.position.y + 1, this.OwnerEntity.position.z + 1)
 					, this.maxXZDistance, 4, this.maxXZDistance)) ) {
 				EntityAlive other = (EntityAlive)current;
 				// Only allies of the same type that have no target yet are given the attacker, for
@@ -786,7 +786,7 @@ public class AssistAttackTask: cl007d {
 				if (this.OwnerEntity.HasInvestigatePosition) {
 					return false;
 				}
-				List<Entity2> nearTargetTo = this.OwnerEntity.world.md004e(this.targetClass, BoundsUtils.md0002(this.OwnerEntity.boundingBox, this.maxXZDistance, 4f, this.maxXZDistance));
+				List<Entity2> nearTargetTo = this.OwnerEntity.world.md004e(this.targetClass, BoundsUtils.Expand(this.OwnerEntity.boundingBox, this.maxXZDistance, 4f, this.maxXZDistance));
 				// Candidates are checked in the order given by the sort. The first one that passes
 				// check wins.
 				nearTargetTo.Sort(this.markEntityBehavior);
@@ -992,7 +992,7 @@ public class FleeFromTypeTask: FleeTask {
 	}
 	public override bool CanExecute() {
 		float seeDistance = this.OwnerEntity.GetSeeDistance();
-		Bounds boundingBox = BoundsUtils.md0001(this.OwnerEntity.position.x - seeDistance, this.OwnerEntity.position.y - seeDistance, this.OwnerEntity.position.z - seeDistance, this.OwnerEntity.position.x + seeDistance, this.OwnerEntity.position.y + seeDistance, this.OwnerEntity.position.z + seeDistance);
+		Bounds boundingBox = BoundsUtils.FromMinMax(this.OwnerEntity.position.x - seeDistance, this.OwnerEntity.position.y - seeDistance, this.OwnerEntity.position.z - seeDistance, this.OwnerEntity.position.x + seeDistance, this.OwnerEntity.position.y + seeDistance, this.OwnerEntity.position.z + seeDistance);
 		List<Entity2> list = this.OwnerEntity.world.md004e(this.fleeType, boundingBox);
 		foreach (Entity2 current in list) {
 			// The first entity that can be seen wins. If none can be seen, the first one within 4

@@ -23,13 +23,8 @@ public static class BoundsUtils
 		return BoundsUtils.FromMinMax(_minX, _minY, _minZ, _maxX, _maxY, _maxZ);
 	}
 
-	public static Bounds md0001(float _minX, float _minY, float _minZ, float _maxX, float _maxY, float _maxZ)
-	{
-		return BoundsUtils.FromMinMax(_minX, _minY, _minZ, _maxX, _maxY, _maxZ);
-	}
-
 	// The box grown by _x, _y and _z on each side.
-	public static Bounds md0002(Bounds _bounds, float _x, float _y, float _z)
+	public static Bounds Expand(Bounds _bounds, float _x, float _y, float _z)
 	{
 		return BoundsUtils.FromMinMax(_bounds.min.x - _x, _bounds.min.y - _y, _bounds.min.z - _z, _bounds.max.x + _x, _bounds.max.y + _y, _bounds.max.z + _z);
 	}
