@@ -145,19 +145,9 @@ public class GuiWindow
 		return GUI.Button(_rect, _text);
 	}
 
-	public bool md000b(string _text, params GUILayoutOption[] _options)
-	{
-		return GUILayout.Button(_text, _options);
-	}
-
 	public bool md000c(Rect _rect, bool _value, string _text)
 	{
 		return GUI.Toggle(_rect, _value, _text);
-	}
-
-	public bool md000e(bool _value, string _text, params GUILayoutOption[] _options)
-	{
-		return GUILayout.Toggle(_value, _text, _options);
 	}
 
 	/// <summary>

@@ -16,7 +16,7 @@ public class PropertiesWindow : SelectionListWindow
 
 	protected override void showActionLine(SelectionCategory _cat)
 	{
-		if (this.md000b(_cat.name, GUILayout.Width(200f)))
+		if (this.DrawButton(_cat.name, GUILayout.Width(200f)))
 		{
 			_cat.callback.OnSelectionBoxShowProperties(true, this.fd001f);
 		}

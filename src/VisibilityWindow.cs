@@ -17,8 +17,8 @@ public class VisibilityWindow : SelectionListWindow
 	protected override void showActionLine(SelectionCategory cat)
 	{
 		bool isVisible = SelectionBoxManager.Instance.IsVisible(cat.name);
-		// SetVisible runs only when the value md000e returns differs from the current visibility.
-		if (this.md000e(isVisible, " " + cat.name, GUILayout.Width(140f)) != isVisible)
+		// SetVisible runs only when the value DrawButton returns differs from the current visibility.
+		if (this.DrawButton(isVisible, " " + cat.name, GUILayout.Width(140f)) != isVisible)
 		{
 			SelectionBoxManager.Instance.SetVisible(cat.name, !isVisible);
 		}
