@@ -761,7 +761,7 @@ public class AssistAttackTask: cl007d {
 
 		public override void Init(EntityAlive _theEntity) {
 			base.Init(_theEntity);
-			this.markEntityBehavior = new cl007e(this, _theEntity);
+			this.markEntityBehavior = new DistanceComparer(this, _theEntity);
 		}
 
 		public override void SetParameter (string _par1){
@@ -829,7 +829,7 @@ public class AssistAttackTask: cl007d {
 		private Type targetClass;
 		private int executeChance;
 		private Vector3 lastSeenPosition;
-		private cl007e markEntityBehavior;
+		private DistanceComparer markEntityBehavior;
 	}
 
 	public class AttackTargetTask: cl0058 {
