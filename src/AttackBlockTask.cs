@@ -199,7 +199,7 @@ public class InvestigateTask : cl0058 {
 				// Picks a point near the marker within 60% of its radius, and never less than 1.
 				// Example: MaxRadius 10 gives radius 6.
 				int radius = ( int )Mathf.Max (this.marker.MaxRadius * 0.6f, 1f);
-				this.targetPos = cl0061.CalcNear (this.OwnerEntity, this.marker.TargetPosition, radius, 0);
+				this.targetPos = EntityPositionFinder.CalcNear (this.OwnerEntity, this.marker.TargetPosition, radius, 0);
 			} else {
 				this.targetPos = this.marker.Position;
 			}
@@ -619,7 +619,7 @@ public class WanderAroundTask: cl0058 {
 			return false;
 		}
 		cl0055 behaviorTask = this.OwnerEntity.GetHomePosition();
-		Vector3 directionVector = cl0061.md0002(this.OwnerEntity, this.OwnerEntity.GetMaximumHomeDistance(), 7, behaviorTask.fd0006.ToVector3());
+		Vector3 directionVector = EntityPositionFinder.FindPositionAwayFrom(this.OwnerEntity, this.OwnerEntity.GetMaximumHomeDistance(), 7, behaviorTask.fd0006.ToVector3());
 		if (directionVector.Equals(Vector3.zero)) {
 			return false;
 		}
@@ -659,9 +659,9 @@ public class WanderTask: cl0058 {
 		// position.
 		if (OwnerEntity.IsAlert) {
 			range *= 2;
-			vector = cl0061.md0003 (this.OwnerEntity, range, range, this.OwnerEntity.LastTargetPos);
+			vector = EntityPositionFinder.FindPositionTowards (this.OwnerEntity, range, range, this.OwnerEntity.LastTargetPos);
 		} else {
-			vector = cl0061.md0001(this.OwnerEntity, range, range);
+			vector = EntityPositionFinder.FindRandomPosition(this.OwnerEntity, range, range);
 		}
 		// A zero vector here means no position was found.
 		if (vector.Equals(Vector3.zero)) {
@@ -930,7 +930,7 @@ public abstract class FleeTask : cl0058 {
 		Vector2 directionVector = new Vector2(vector.x, vector.z);
 		// If the entity stands exactly on the threat position, Normalize leaves a zero vector.
 		directionVector.Normalize();
-		Vector3 fleePosition = cl0061.CalcPositionInDirection(this.OwnerEntity.GetPosition(), directionVector, distanceToRun, 30f, this.OwnerEntity.world);
+		Vector3 fleePosition = EntityPositionFinder.CalcPositionInDirection(this.OwnerEntity.GetPosition(), directionVector, distanceToRun, 30f, this.OwnerEntity.world);
 		if (fleePosition.Equals(Vector3.zero)) {
 			return false;
 		}
