@@ -18,7 +18,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 	/// This meshes a whole chunk from layer 1 to 255 with vertex distortion only and no ambient
 	/// lighting, then finishes every mesh.
 	/// </summary>
-	public void md0001(Chunk _chunk, MeshBuilder[] _meshes)
+	public void GenerateMeshDistortOnly(Chunk _chunk, MeshBuilder[] _meshes)
 	{
 		Vector3i _start = new Vector3i(0, 1, 0);
 		Vector3i _end = new Vector3i(15, 255, 15);
@@ -32,7 +32,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 	/// <summary>
 	/// This meshes one 16-high slice, given by the slice index, with ambient lighting on.
 	/// </summary>
-	public void md0002(Vector3i _chunkPos, int _yIdx, MeshBuilder[] _meshes)
+	public void GenerateMesh(Vector3i _chunkPos, int _yIdx, MeshBuilder[] _meshes)
 	{
 		// The lower bound is raised to 1, so layer 0 is never meshed as a block. It is only read
 		// as the neighbour below layer 1.
@@ -49,7 +49,7 @@ public class ChunkMeshGenerator : IMeshGenerator
     /// This meshes a cube of side 2*radius+1 around a world position. It walks the chunks it
     /// overlaps, and each piece is drawn relative to the position.
     /// </summary>
-    public void md0003(IChunkAccess _chunkAccess, ChunkCacheNeighborChunks _nChunks, Vector3 _worldPos, int _radius, MeshBuilder[] _meshes, bool _bCalcAmbientLight)
+    public void GenerateMeshAround(IChunkAccess _chunkAccess, ChunkCacheNeighborChunks _nChunks, Vector3 _worldPos, int _radius, MeshBuilder[] _meshes, bool _bCalcAmbientLight)
     {
         Vector3i vector3i = World.worldToBlockPos(_worldPos) - new Vector3i(_radius, _radius, _radius);
         IChunk chunkFromWorldPos = _chunkAccess.GetChunkFromWorldPos(vector3i);
@@ -105,7 +105,7 @@ public class ChunkMeshGenerator : IMeshGenerator
     /// <summary>
     /// The given positions are passed as the block range together with a zero chunk origin.
     /// </summary>
-    public void md0004(Vector3i _worldStartPos, Vector3i _worldEndPos, MeshBuilder[] _meshes)
+    public void GenerateMeshForRange(Vector3i _worldStartPos, Vector3i _worldEndPos, MeshBuilder[] _meshes)
     {
         createMesh(Vector3i.zero, Vector3.zero, _worldStartPos, _worldEndPos, _meshes, true, false);
         for (int index = 0; index < _meshes.Length; ++index)

@@ -188,7 +188,7 @@ public class StaticDirectories
         {
             if (cdata.Init(chunkFromWorldPos))
             {
-                meshGenerator.md0003(_chunkCluster, cdata, _worldPos, _radius, array, false);
+                meshGenerator.GenerateMeshAround(_chunkCluster, cdata, _worldPos, _radius, array, false);
             }
         }
         Mesh mesh = new Mesh();

@@ -249,7 +249,7 @@ public class World : GameWorld
 		}
 		for (int j = 0; j < 16; j++)
 		{
-			this.meshGenerator.md0002(_chunk.GetWorldPos(), j, meshes);
+			this.meshGenerator.GenerateMesh(_chunk.GetWorldPos(), j, meshes);
 		}
 		_chunk.Meshes = meshes;
 		_chunk.NeedsRegeneration = false;

@@ -25,7 +25,7 @@ public class MeshingTests
 		{
 			meshes[i] = new MeshBuilder(i);
 		}
-		new MeshGeneratorMC2(new ChunkCacheNeighborBlocks(nChunks), nChunks).md0002(chunk.GetWorldPos(), _yIdx, meshes);
+		new MeshGeneratorMC2(new ChunkCacheNeighborBlocks(nChunks), nChunks).GenerateMesh(chunk.GetWorldPos(), _yIdx, meshes);
 		return meshes;
 	}
 
