@@ -79,7 +79,7 @@ public class Block
 		Block.BlocksById[this.BlockId] = this;
 		// Hardness is the larger of the material and shape values, so a hard shape lifts a soft
 		// material and the reverse.
-		Block.BlockHardnessById[this.BlockId] = Math.Max(this.Material.fd0010, (int)this.Shape.fd0036);
+		Block.BlockHardnessById[this.BlockId] = Math.Max(this.Material.HardnessPoints, (int)this.Shape.fd0036);
 		// A missing key throws on this lookup, and a value that fails to parse leaves CanPickUp
 		// false.
 		bool.TryParse(this.Properties.Values[Block.PropCanPickup], out this.CanPickUp);
@@ -422,7 +422,7 @@ public class Block
 
 	public virtual float GetDurabilityMultiplier()
 	{
-		return this.Material.fd000d * GameStats.GetFloat(EnumGameStats.BlockDurabilityModifier);
+		return this.Material.DurabilityMultiplier * GameStats.GetFloat(EnumGameStats.BlockDurabilityModifier);
 	}
 
 	public Block SetForceEnabled(bool _b)
@@ -573,7 +573,7 @@ public class Block
 			return true;
 		}
 		BlockMaterial blockMaterial = Block.BlocksById[blockType].Material;
-		return blockMaterial.fd0012;
+		return blockMaterial.IsLiquid;
 	}
 
 	public virtual int GetTickDelay()
@@ -729,7 +729,7 @@ public class Block
 
 	public float GetDurability()
 	{
-		return this.Material.fd000c;
+		return this.Material.Durability;
 	}
 
 	public virtual void OnExplosionDamage(GameWorld _world, int _clrIdx, Vector3i _blockPos, BlockValue _blockValue, int _playerThatStartedExpl)
@@ -748,7 +748,7 @@ public class Block
 	public virtual bool CanPlaceAt(GameWorld _world, int _clrIdx, Vector3i _blockPos, BlockValue _blockValue)
 	{
 		int blockType = _world.GetBlock(_clrIdx, _blockPos).type;
-		return blockType == 0 || Block.BlocksById[blockType].Material.fd0020 || Block.BlocksById[blockType].Material.fd0012;
+		return blockType == 0 || Block.BlocksById[blockType].Material.CanBeReplaced || Block.BlocksById[blockType].Material.IsLiquid;
 	}
 
 	public virtual void CheckFalling(GameWorld _world, int _x, int _y, int _z, BlockValue _blockValue, Entity2 entity)
@@ -903,30 +903,30 @@ public class Block
 	public string GetMaterialTexture(BlockValue _blockValue, BlockFace _side)
 	{
 		BlockMaterial material = this.GetMaterialForSide(_blockValue, _side);
-		if (material != null && material.fd0015 != null)
+		if (material != null && material.ParticleCategory != null)
 		{
-			return material.fd0015;
+			return material.ParticleCategory;
 		}
-		if (material != null && material.fd0014 != null)
+		if (material != null && material.SurfaceCategory != null)
 		{
-			return material.fd0014;
+			return material.SurfaceCategory;
 		}
 		return null;
 	}
 
 	public string GetDefaultTexture(BlockValue _blockValue)
 	{
-		if (this.Material.fd0016 != null)
+		if (this.Material.ParticleDestroyName != null)
 		{
-			return this.Material.fd0016;
+			return this.Material.ParticleDestroyName;
 		}
-		if (this.Material.fd0015 != null)
+		if (this.Material.ParticleCategory != null)
 		{
-			return this.Material.fd0015;
+			return this.Material.ParticleCategory;
 		}
-		if (this.Material.fd0014 != null)
+		if (this.Material.SurfaceCategory != null)
 		{
-			return this.Material.fd0014;
+			return this.Material.SurfaceCategory;
 		}
 		return null;
 	}
@@ -975,7 +975,7 @@ public class Block
 			color = Color.Lerp(this.mapColor, this.mapColor2, num);
             b = GameUtils.MaxFloat(b - num * 0.5f, 0f);
 		}
-		if (!this.Material.fd0012)
+		if (!this.Material.IsLiquid)
 		{
 			// Shading depends on the normal: (0,1,0) gives 0.25*2=0.5, so the colour is scaled by
 			// 1.0.
@@ -1051,9 +1051,9 @@ public class Block
 	{
 		BlockMaterial material = this.GetMaterialForSide(_blockValue, BlockFace.Top);
 		string text = this.GetDefaultTexture(_blockValue);
-		if (text != null && material.fd0014 != null)
+		if (text != null && material.SurfaceCategory != null)
 		{
-			_world.GetGameManager().SpawnParticleEffect(new ParticleEffect("blockdestroy_" + text, World.blockToTransformPos(_blockPos) + new Vector3(0f, 0.5f, 0f), _lightValue, _color, this.Material.fd0014 + "destroy", null, true), false, _entityIdThatCaused);
+			_world.GetGameManager().SpawnParticleEffect(new ParticleEffect("blockdestroy_" + text, World.blockToTransformPos(_blockPos) + new Vector3(0f, 0.5f, 0f), _lightValue, _color, this.Material.SurfaceCategory + "destroy", null, true), false, _entityIdThatCaused);
 		}
 	}
 

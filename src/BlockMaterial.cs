@@ -127,24 +127,24 @@ public class BlockMaterial
 	public float SlipperyFactor = 1f;
 
 	// Whole hardness points, durability and its multiplier.
-	public int fd0010;
+	public int HardnessPoints;
 
-	public float fd000c;
+	public float Durability;
 
-	public float fd000d;
+	public float DurabilityMultiplier;
 
 	// Liquid (water, lava).
-	public bool fd0012;
+	public bool isLiquid;
 
 	// The surface category (sounds, destroy particles), and the particle and texture names that override it.
-	public string fd0014;
+	public string surfaceCategory;
 
-	public string fd0015;
+	public string ParticleCategory;
 
-	public string fd0016;
+	public string ParticleDestroyName;
 
 	// Placing a block may replace one of this material.
-	public bool fd0020;
+	public bool CanBeReplaced;
 
 	public bool IsPlantable;
 
@@ -162,7 +162,7 @@ public class BlockMaterial
 	{
 		get
 		{
-			return this.fd0012;
+			return this.isLiquid;
 		}
 	}
 
@@ -170,7 +170,7 @@ public class BlockMaterial
 	{
 		get
 		{
-			return this.fd0014;
+			return this.surfaceCategory;
 		}
 	}
 
@@ -179,7 +179,7 @@ public class BlockMaterial
 	{
 		get
 		{
-			return "stone".Equals(this.fd0014);
+			return "stone".Equals(this.surfaceCategory);
 		}
 	}
 

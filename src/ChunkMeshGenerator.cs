@@ -142,7 +142,7 @@ public class ChunkMeshGenerator : IMeshGenerator
         if ((int)blockValue.type == 0)
             return false;
         Block namedBlockValue = Block.BlocksById[(int)blockValue.type];
-        if (namedBlockValue.Material.fd0012)
+        if (namedBlockValue.Material.IsLiquid)
             hasFlaggedMaterial = true;
         return namedBlockValue.Shape.IsTerrain();
     }
@@ -217,7 +217,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 				_num = GameUtils.MinInt(254, _num);
 				// This walks upward while this column and all four neighbours hold terrain-shaped
 				// blocks. It stops at the first non-terrain block, or once any of them has the
-				// fd0012 material, which sets flag2.
+				// liquid material, which sets flag2.
 				for (int i2 = _num + 1; !flag2 && i2 < 256; i2++)
 				{
 					bool hit;
@@ -252,7 +252,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 					// and no decorations here.
 					if (namedBlockValue.Shape.fd0030 && !namedBlockValue.Shape.IsTerrain())
 						continue;
-					if (!flag2 && namedBlockValue.Material.fd0012)
+					if (!flag2 && namedBlockValue.Material.IsLiquid)
 						flag2 = true;
 					v = _drawPosOffset + new Vector3((float)j, (float)i3, (float)k);
 					pos = new Vector3i(j, i3, k);
@@ -281,7 +281,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 					// south, 8 north, 16 west and 32 east.
 					int i4 = namedBlockValue.Shape.getFacesDrawnFullBitfield(blockValue);
 					// This flag makes sure at most one merged top face is emitted per block, even
-					// when several side neighbours have the fd0012 material.
+					// when several side neighbours have the liquid material.
 					bool flag3 = false;
 					if ((i4 & 8) == 0)
 					{
@@ -297,9 +297,9 @@ public class ChunkMeshGenerator : IMeshGenerator
 							// wrapped into that chunk's local range.
 							byte _lSun = nBlocks.GetChunk(0, -1).GetStability(j, i3, World.toBlockXZ(k - 1));
 							BlockFace _face = BlockFace.North;
-							// A side neighbour with the fd0012 material next to a terrain block is
+							// A side neighbour with the liquid material next to a terrain block is
 							// drawn as a single top quad over this block instead of a side face.
-							if (namedBlockValue2.Material.fd0012 && namedBlockValue.Shape.IsTerrain())
+							if (namedBlockValue2.Material.IsLiquid && namedBlockValue.Shape.IsTerrain())
 							{
 								if (!flag3)
 								{
@@ -348,7 +348,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 							float _aoFactor2 = (!flag5) ? MeshBuilder.fd003a : MeshBuilder.fd003e;
 							byte _lSun2 = nBlocks.GetChunk(0, 1).GetStability(j, i3, World.toBlockXZ(k + 1));
 							BlockFace _face2 = BlockFace.South;
-							if (namedBlockValue3.Material.fd0012 && namedBlockValue.Shape.IsTerrain())
+							if (namedBlockValue3.Material.IsLiquid && namedBlockValue.Shape.IsTerrain())
 							{
 								if (!flag3)
 								{
@@ -390,7 +390,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 							float _aoFactor3 = (!flag6) ? MeshBuilder.fd003d : MeshBuilder.fd003e;
 							byte _lSun3 = nBlocks.GetChunk(-1, 0).GetStability(World.toBlockXZ(j - 1), i3, k);
 							BlockFace _face3 = BlockFace.East;
-							if (namedBlockValue4.Material.fd0012 && namedBlockValue.Shape.IsTerrain())
+							if (namedBlockValue4.Material.IsLiquid && namedBlockValue.Shape.IsTerrain())
 							{
 								if (!flag3)
 								{
@@ -432,7 +432,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 							float _aoFactor4 = (!flag7) ? MeshBuilder.fd003b : MeshBuilder.fd003e;
 							byte _lSun4 = nBlocks.GetChunk(1, 0).GetStability(World.toBlockXZ(j + 1), i3, k);
 							BlockFace _face4 = BlockFace.West;
-							if (namedBlockValue5.Material.fd0012 && namedBlockValue.Shape.IsTerrain())
+							if (namedBlockValue5.Material.IsLiquid && namedBlockValue.Shape.IsTerrain())
 							{
 								if (!flag3)
 								{

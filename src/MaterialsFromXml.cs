@@ -51,35 +51,35 @@ public class MaterialsFromXml
 		string value;
 		if (properties.Values.TryGetValue("Hardness", out value))
 		{
-			material.fd0010 = int.Parse(value);
+			material.HardnessPoints = int.Parse(value);
 		}
 		if (properties.Values.TryGetValue("Durability", out value))
 		{
-			material.fd000c = GameUtils.ParseFloat(value);
+			material.Durability = GameUtils.ParseFloat(value);
 		}
 		if (properties.Values.TryGetValue("DurabilityMultiplier", out value))
 		{
-			material.fd000d = GameUtils.ParseFloat(value);
+			material.DurabilityMultiplier = GameUtils.ParseFloat(value);
 		}
 		if (properties.Values.TryGetValue("IsLiquid", out value))
 		{
-			material.fd0012 = bool.Parse(value);
+			material.isLiquid = bool.Parse(value);
 		}
 		if (properties.Values.TryGetValue("SurfaceCategory", out value))
 		{
-			material.fd0014 = value;
+			material.surfaceCategory = value;
 		}
 		if (properties.Values.TryGetValue("ParticleCategory", out value))
 		{
-			material.fd0015 = value;
+			material.ParticleCategory = value;
 		}
 		if (properties.Values.TryGetValue("ParticleDestroyName", out value))
 		{
-			material.fd0016 = value;
+			material.ParticleDestroyName = value;
 		}
 		if (properties.Values.TryGetValue("CanBeReplaced", out value))
 		{
-			material.fd0020 = bool.Parse(value);
+			material.CanBeReplaced = bool.Parse(value);
 		}
 		if (properties.Values.TryGetValue("IsPlantable", out value))
 		{
