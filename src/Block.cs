@@ -79,7 +79,7 @@ public class Block
 		Block.BlocksById[this.BlockId] = this;
 		// Hardness is the larger of the material and shape values, so a hard shape lifts a soft
 		// material and the reverse.
-		Block.BlockHardnessById[this.BlockId] = Math.Max(this.Material.HardnessPoints, (int)this.Shape.fd0036);
+		Block.BlockHardnessById[this.BlockId] = Math.Max(this.Material.HardnessPoints, (int)this.Shape.hardness);
 		// A missing key throws on this lookup, and a value that fails to parse leaves CanPickUp
 		// false.
 		bool.TryParse(this.Properties.Values[Block.PropCanPickup], out this.CanPickUp);
@@ -887,9 +887,9 @@ public class Block
 	{
 		BlockMaterial material = null;
 		int num = this.GetTextureId(_blockValue, _side);
-		if (num != -1 && MeshDescription.meshes[this.Shape.fd0037].TextureAtlas.uvMapping.Length > num)
+		if (num != -1 && MeshDescription.meshes[this.Shape.meshIndex].TextureAtlas.uvMapping.Length > num)
 		{
-			material = MeshDescription.meshes[this.Shape.fd0037].TextureAtlas.uvMapping[num].material;
+			material = MeshDescription.meshes[this.Shape.meshIndex].TextureAtlas.uvMapping[num].material;
 		}
 		// A texture without its own material falls back to the material of the block type in the
 		// value.
@@ -933,7 +933,7 @@ public class Block
 
 	public Color GetTextureColor(BlockValue _blockValue, BlockFace _side)
 	{
-		TextureAtlas atlas = MeshDescription.meshes[this.Shape.fd0037].TextureAtlas;
+		TextureAtlas atlas = MeshDescription.meshes[this.Shape.meshIndex].TextureAtlas;
 		int num = this.GetTextureId(_blockValue, _side);
 		if (num != -1 && atlas.uvMapping.Length > num)
 		{

@@ -10,10 +10,10 @@ public class BlockShape
 	public bool fd0030;
 
 	// The shape's hardness; the block takes the larger of this and its material's.
-	public float fd0036;
+	public float hardness;
 
 	// Index into MeshDescription.meshes of the mesh the shape draws into.
-	public byte fd0037;
+	public byte meshIdx;
 
 	public virtual bool IsSolid
 	{
@@ -66,14 +66,14 @@ public class BlockShape
 	// The mesh slot the shape draws into, under the names the shapes use for it.
 	public byte meshIndex
 	{
-		get { return this.fd0037; }
-		set { this.fd0037 = value; }
+		get { return this.meshIdx; }
+		set { this.meshIdx = value; }
 	}
 
 	public byte textureId
 	{
-		get { return this.fd0037; }
-		set { this.fd0037 = value; }
+		get { return this.meshIdx; }
+		set { this.meshIdx = value; }
 	}
 
 	public virtual void Init(Block _block)
@@ -161,9 +161,9 @@ public class BlockShape
 	// Draws one side as the quad _vertices, whose corners run round it as seen from the cell it faces.
 	public virtual void renderFace(BlockValue _blockValue, Vector3 _drawPos, BlockFace _face, Vector3[] _vertices, Color[] _colors, MeshBuilder[] _meshes, bool _bWaterLevelReached)
 	{
-		MeshBuilder meshBuilder = _meshes[(int)this.fd0037];
+		MeshBuilder meshBuilder = _meshes[(int)this.meshIdx];
 		int textureId = this.block.GetTextureId(_blockValue, _face);
-		meshBuilder.AddQuad(_vertices, _colors, this.block.GetUVRect((int)this.fd0037, _face, _vertices, _blockValue), meshBuilder.FindOrCreateSubMesh(textureId, textureId, textureId));
+		meshBuilder.AddQuad(_vertices, _colors, this.block.GetUVRect((int)this.meshIdx, _face, _vertices, _blockValue), meshBuilder.FindOrCreateSubMesh(textureId, textureId, textureId));
 	}
 
 	// What the chunk mesher draws of the block besides its faces: shapes without faces draw themselves whole.
@@ -180,7 +180,7 @@ public class BlockShape
 	// Bits of the MeshDescription slots the shape draws into.
 	public virtual int GetMeshMask()
 	{
-		return 1 << this.fd0037;
+		return 1 << this.meshIdx;
 	}
 
 	public virtual Quaternion GetRotation(BlockValue _blockValue)
