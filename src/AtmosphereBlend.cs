@@ -5,7 +5,6 @@ public struct AtmosphereBlend
 {
 	// The default atmosphere (slot 0) alone, at full weight: where no biome is known.
 	public static AtmosphereBlend Default = new AtmosphereBlend { m_biomeIntensity_id0 = 1f };
-	public static AtmosphereBlend fd0013 = AtmosphereBlend.Default;
 	public byte m_lastBiomeId_id0;
 	public byte m_lastBiomeId_id1;
 	public byte m_lastBiomeId_id2;
@@ -15,7 +14,7 @@ public struct AtmosphereBlend
 	public float m_biomeIntensity_id2;
 	public float m_biomeIntensity_id3;
 
-	public void md000d(BinaryWriter _bw)
+	public void Write(BinaryWriter _bw)
 	{
 		_bw.Write(this.m_lastBiomeId_id0);
 		_bw.Write(this.m_lastBiomeId_id1);
@@ -27,7 +26,7 @@ public struct AtmosphereBlend
 		_bw.Write(this.m_biomeIntensity_id3);
 	}
 
-	public void md000e(BinaryReader _br)
+	public void Read(BinaryReader _br)
 	{
 		this.m_lastBiomeId_id0 = _br.ReadByte();
 		this.m_lastBiomeId_id1 = _br.ReadByte();

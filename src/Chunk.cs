@@ -513,7 +513,7 @@ public class Chunk : IChunk, IMemoryPoolableObject
 		_bw.Write(this.terrainHeights);
 		for (int i = 0; i < this.biomeIntensities.Length; i++)
 		{
-			this.biomeIntensities[i].md000d(_bw);
+			this.biomeIntensities[i].Write(_bw);
 		}
 		_bw.Write(this.tileEntities.Count);
 		foreach (TileEntity te in this.tileEntities.Values)
@@ -557,7 +557,7 @@ public class Chunk : IChunk, IMemoryPoolableObject
 		this.terrainHeights = _br.ReadBytes(this.terrainHeights.Length);
 		for (int i = 0; i < this.biomeIntensities.Length; i++)
 		{
-			this.biomeIntensities[i].md000e(_br);
+			this.biomeIntensities[i].Read(_br);
 		}
 		this.tileEntities.Clear();
 		int count = _br.ReadInt32();

@@ -76,14 +76,14 @@ public partial class WorldDataPackage : Package
 
 	public virtual void Read2(BinaryReader _reader)
 	{
-		this.fd0007 = AtmosphereBlend.fd0013;
-		this.fd0007.md000e(_reader);
+		this.fd0007 = AtmosphereBlend.Default;
+		this.fd0007.Read(_reader);
 	}
 
 	public virtual void Write2(BinaryWriter _writer)
 	{
 		base.Write(_writer);
-		this.fd0007.md000d(_writer);
+		this.fd0007.Write(_writer);
 	}
 
 	public virtual void ApplyToWorld(World _world, INetConnectionCallbacks _netConnectionCallback)
