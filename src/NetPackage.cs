@@ -66,7 +66,7 @@ public partial class WorldDataPackage : Package
 	/// </summary>
 	public WorldDataPackage(AtmosphereBlend _bi)
 	{
-		this.fd0007 = _bi;
+		this.biomeIntensity = _bi;
 	}
 
 	public virtual PackageType GetPackageType2()
@@ -76,14 +76,14 @@ public partial class WorldDataPackage : Package
 
 	public virtual void Read2(BinaryReader _reader)
 	{
-		this.fd0007 = AtmosphereBlend.Default;
-		this.fd0007.Read(_reader);
+		this.biomeIntensity = AtmosphereBlend.Default;
+		this.biomeIntensity.Read(_reader);
 	}
 
 	public virtual void Write2(BinaryWriter _writer)
 	{
 		base.Write(_writer);
-		this.fd0007.Write(_writer);
+		this.biomeIntensity.Write(_writer);
 	}
 
 	public virtual void ApplyToWorld(World _world, INetConnectionCallbacks _netConnectionCallback)
@@ -91,7 +91,7 @@ public partial class WorldDataPackage : Package
 		// A null world leaves the package unapplied and raises no error.
 		if (_world != null)
 		{
-			_world.fd008d = this.fd0007;
+			_world.BiomeIntensity = this.biomeIntensity;
 		}
 	}
 

@@ -32,7 +32,7 @@ public class World : GameWorld
 
 	public ChunkManager entitySpawner;
 
-	public AtmosphereBlend fd008d = AtmosphereBlend.Default;
+	public AtmosphereBlend BiomeIntensity = AtmosphereBlend.Default;
 
 	private Dictionary<int, Entity2> entityById = new Dictionary<int, Entity2>();
 

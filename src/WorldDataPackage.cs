@@ -3,7 +3,7 @@ using System.IO;
 // The package members for the atmosphere data that NetPackage.cs reads, writes and applies.
 public partial class WorldDataPackage
 {
-	private AtmosphereBlend fd0007;
+	private AtmosphereBlend biomeIntensity;
 
 	public override PackageType GetPackageType()
 	{
