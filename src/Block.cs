@@ -875,7 +875,7 @@ public class Block
 	public int GetTextureId(BlockValue _blockValue, BlockFace _side)
 	{
 		// The texture instance byte indexes a 16-slot array; larger values throw.
-		TextureInstance textureInstance = this.textureInstances[(int)_blockValue.texture];
+		TextureInstance textureInstance = this.textureInstances[_blockValue.texture];
 		if (textureInstance != null)
 		{
 			return textureInstance.GetTextureId(_blockValue, _side);
@@ -940,9 +940,9 @@ public class Block
 			return atlas.uvMapping[num].color;
 		}
 		// Black counts as unset, so an instance colour set to pure black shows as gray.
-		if (this.instanceColors[(int)_blockValue.texture] != Color.black)
+		if (this.instanceColors[_blockValue.texture] != Color.black)
 		{
-			return this.instanceColors[(int)_blockValue.texture];
+			return this.instanceColors[_blockValue.texture];
 		}
 		return Color.gray;
 	}

@@ -161,9 +161,9 @@ public class BlockShape
 	// Draws one side as the quad _vertices, whose corners run round it as seen from the cell it faces.
 	public virtual void renderFace(BlockValue _blockValue, Vector3 _drawPos, BlockFace _face, Vector3[] _vertices, Color[] _colors, MeshBuilder[] _meshes, bool _bWaterLevelReached)
 	{
-		MeshBuilder meshBuilder = _meshes[(int)this.meshIdx];
+		MeshBuilder meshBuilder = _meshes[this.meshIdx];
 		int textureId = this.block.GetTextureId(_blockValue, _face);
-		meshBuilder.AddQuad(_vertices, _colors, this.block.GetUVRect((int)this.meshIdx, _face, _vertices, _blockValue), meshBuilder.FindOrCreateSubMesh(textureId, textureId, textureId));
+		meshBuilder.AddQuad(_vertices, _colors, this.block.GetUVRect(this.meshIdx, _face, _vertices, _blockValue), meshBuilder.FindOrCreateSubMesh(textureId, textureId, textureId));
 	}
 
 	// What the chunk mesher draws of the block besides its faces: shapes without faces draw themselves whole.

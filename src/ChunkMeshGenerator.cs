@@ -139,9 +139,9 @@ public class ChunkMeshGenerator : IMeshGenerator
     /// </summary>
     private bool IsTerrainColumnBlock(BlockValue blockValue, out bool hasFlaggedMaterial) {
         hasFlaggedMaterial = false;
-        if ((int)blockValue.type == 0)
+        if (blockValue.type == 0)
             return false;
-        Block namedBlockValue = Block.BlocksById[(int)blockValue.type];
+        Block namedBlockValue = Block.BlocksById[blockValue.type];
         if (namedBlockValue.Material.IsLiquid)
             hasFlaggedMaterial = true;
         return namedBlockValue.Shape.IsTerrain();
@@ -247,7 +247,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 				for (int i3 = _num; i3 >= l; i3--)
 				{
 					BlockValue blockValue = nBlocks.Get(0, i3, 0);
-					Block namedBlockValue = Block.BlocksById[(int)blockValue.type];
+					Block namedBlockValue = Block.BlocksById[blockValue.type];
 					// Blocks whose shape has fd0030 set and that are not terrain produce no faces
 					// and no decorations here.
 					if (namedBlockValue.Shape.fd0030 && !namedBlockValue.Shape.IsTerrain())
@@ -286,7 +286,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 					if ((i4 & 8) == 0)
 					{
 						BlockValue blockValue2 = nBlocks.Get(0, i3, -1);
-						Block namedBlockValue2 = Block.BlocksById[(int)blockValue2.type];
+						Block namedBlockValue2 = Block.BlocksById[blockValue2.type];
 						if (namedBlockValue2.Shape.isRenderFace(blockValue2, BlockFace.North, blockValue))
 						{
 							bool flag4 = Block.BlocksById[blockValue2.type].GetBlockLight(blockValue2) > 0;
@@ -341,7 +341,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 					if ((i4 & 4) == 0)
 					{
 						BlockValue blockValue3 = nBlocks.Get(0, i3, 1);
-						Block namedBlockValue3 = Block.BlocksById[(int)blockValue3.type];
+						Block namedBlockValue3 = Block.BlocksById[blockValue3.type];
 						if (namedBlockValue3.Shape.isRenderFace(blockValue3, BlockFace.South, blockValue))
 						{
 							bool flag5 = Block.BlocksById[blockValue3.type].GetBlockLight(blockValue3) > 0;
@@ -383,7 +383,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 					if ((i4 & 16) == 0)
 					{
 						BlockValue blockValue4 = nBlocks.Get(-1, i3, 0);
-						Block namedBlockValue4 = Block.BlocksById[(int)blockValue4.type];
+						Block namedBlockValue4 = Block.BlocksById[blockValue4.type];
 						if (namedBlockValue4.Shape.isRenderFace(blockValue4, BlockFace.East, blockValue))
 						{
 							bool flag6 = Block.BlocksById[blockValue4.type].GetBlockLight(blockValue4) > 0;
@@ -425,7 +425,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 					if ((i4 & 32) == 0)
 					{
 						BlockValue blockValue5 = nBlocks.Get(1, i3, 0);
-						Block namedBlockValue5 = Block.BlocksById[(int)blockValue5.type];
+						Block namedBlockValue5 = Block.BlocksById[blockValue5.type];
 						if (namedBlockValue5.Shape.isRenderFace(blockValue5, BlockFace.West, blockValue))
 						{
 							bool flag7 = Block.BlocksById[blockValue5.type].GetBlockLight(blockValue5) > 0;
@@ -467,7 +467,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 					if ((i4 & 1) == 0)
 					{
 						BlockValue blockValue6 = nBlocks.Get(0, i3 + 1, 0);
-						Block namedBlockValue6 = Block.BlocksById[(int)blockValue6.type];
+						Block namedBlockValue6 = Block.BlocksById[blockValue6.type];
 						if (namedBlockValue6.Shape.isRenderFace(blockValue6, BlockFace.Bottom, blockValue))
 						{
 							bool flag8 = Block.BlocksById[blockValue6.type].GetBlockLight(blockValue6) > 0;
@@ -489,7 +489,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 					if (i3 > 0)
 					{
 						BlockValue blockValue7 = nBlocks.Get(0, i3 - 1, 0);
-						Block namedBlockValue7 = Block.BlocksById[(int)blockValue7.type];
+						Block namedBlockValue7 = Block.BlocksById[blockValue7.type];
 						if ((i4 & 2) == 0 && i3 > 0 && namedBlockValue7.Shape.isRenderFace(blockValue7, BlockFace.Top, blockValue))
 						{
 							bool flag9 = Block.BlocksById[blockValue7.type].GetBlockLight(blockValue7) > 0;
