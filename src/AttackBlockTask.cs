@@ -57,8 +57,8 @@ public class AttackBlockTask : cl0058 {
 			int dirZ = 0;
 			// 0.0175 is roughly the degrees-to-radians factor. Example: yaw 90 gives sin about 1
 			// and cos about 0, so dirX = 1 and dirZ = 0.
-			float sinYaw = -Mathf.Sin(yawAngle * 0.0175f - 3.1415927f);
-			float cosYaw = -Mathf.Cos(yawAngle * 0.0175f - 3.1415927f);
+			float sinYaw = -Mathf.Sin(yawAngle * 0.0175f - Mathf.PI);
+			float cosYaw = -Mathf.Cos(yawAngle * 0.0175f - Mathf.PI);
 			// Components of 0.1 or less count as 0, so a yaw close to an axis tests straight ahead
 			// rather than diagonally.
 			if (Mathf.Abs(sinYaw) > 0.1f) {
@@ -380,7 +380,7 @@ public class PathPoint {
 		int yBits = _y & 255;
 		int xBits = (_x & 32767) << 8;
 		int zBits = (_z & 32767) << 24;
-		int xSign = ( _x >= 0 ) ? 0 : -2147483648; // -2147483648 == Int32.MinValue;
+		int xSign = ( _x >= 0 ) ? 0 : int.MinValue;
 		int zSign = ( _z >= 0 ) ? 0 : 32768;
 		return yBits | xBits | zBits | xSign | zSign;
 	}

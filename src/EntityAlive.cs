@@ -346,7 +346,7 @@ public class EntityAlive : Entity2
 			return;
 		}
 		len = _strength / Mathf.Max(Mathf.Sqrt(len), 1f);
-		float yaw = this.rotation.y * 0.017453292f;
+		float yaw = this.rotation.y * Mathf.Deg2Rad;
 		float sin = Mathf.Sin(yaw);
 		float cos = Mathf.Cos(yaw);
 		this.motion.x += (_mStrafe * cos + _mForward * sin) * len;
@@ -468,7 +468,7 @@ public class EntityAlive : Entity2
 			return false;
 		}
 		Vector3 forward = Quaternion.Euler(0f, this.rotation.y, 0f) * Vector3.forward;
-		if (this.maxViewAngle < 360f && Vector3.Dot(forward, new Vector3(dir.x, 0f, dir.z).normalized) < Mathf.Cos(this.maxViewAngle * 0.5f * 0.017453292f))
+		if (this.maxViewAngle < 360f && Vector3.Dot(forward, new Vector3(dir.x, 0f, dir.z).normalized) < Mathf.Cos(this.maxViewAngle * 0.5f * Mathf.Deg2Rad))
 		{
 			return false;
 		}
@@ -542,7 +542,7 @@ public class EntityAlive : Entity2
 	// The yaw that faces the position.
 	public float YawForTarget(Vector3 _pos)
 	{
-		return Mathf.Atan2(_pos.x - this.position.x, _pos.z - this.position.z) * 57.29578f;
+		return Mathf.Atan2(_pos.x - this.position.x, _pos.z - this.position.z) * Mathf.Rad2Deg;
 	}
 
 	public float YawForTarget(EntityAlive _target)
@@ -566,7 +566,7 @@ public class EntityAlive : Entity2
 	{
 		this.SeekYaw(this.YawForTarget(_target), _yawSpeed, false);
 		Vector3 d = _target.getHeadPosition() - this.getHeadPosition();
-		float pitch = -Mathf.Atan2(d.y, Mathf.Sqrt(d.x * d.x + d.z * d.z)) * 57.29578f;
+		float pitch = -Mathf.Atan2(d.y, Mathf.Sqrt(d.x * d.x + d.z * d.z)) * Mathf.Rad2Deg;
 		this.rotation.x += Mathf.Clamp(Mathf.DeltaAngle(this.rotation.x, pitch), -_pitchSpeed, _pitchSpeed);
 	}
 

@@ -67,7 +67,7 @@ public class GUIHUDEntityName : MonoBehaviour
 			this.mHUDFollowTarget.target = null;
 			// A duration of float.MaxValue keeps the text from ever expiring. Visibility is
 			// switched with SetActive instead.
-			this.mHUDText.Add(this.myT.EntityName, Color.white, 3.40282347E+38f);
+			this.mHUDText.Add(this.myT.EntityName, Color.white, float.MaxValue);
 			this.mHUDText.gameObject.SetActive(false);
 		}
 	}

@@ -103,7 +103,7 @@ public class NGuiCompass : MonoBehaviour
 				gameObject.transform.localPosition = new Vector3(normalized.x, normalized.y, 0f);
 				// Converts radians to degrees. The +90 turns the marker to face along that
 				// direction.
-				gameObject.transform.localEulerAngles = new Vector3(0f, 0f, 57.29578f * Mathf.Atan2(normalized.y, normalized.x) + 90f);
+				gameObject.transform.localEulerAngles = new Vector3(0f, 0f, Mathf.Rad2Deg * Mathf.Atan2(normalized.y, normalized.x) + 90f);
 				this.objectsOnMapAlive.Add(num);
 			}
 		}

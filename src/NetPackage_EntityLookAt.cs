@@ -40,7 +40,7 @@ public class NetPackage_EntityLookAt : Package
 		{
 			// Turns the entity's yaw towards the point.
 			Vector3 d = this.lookAtPos - entity.position;
-			entity.rotation.y = Mathf.Atan2(d.x, d.z) * 57.29578f;
+			entity.rotation.y = Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg;
 		}
 	}
 

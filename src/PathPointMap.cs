@@ -88,7 +88,7 @@ public class PathPointMap
         int num = array.Length;
         if (num == 1073741824)
         {
-            this.threshold = 2147483647;
+            this.threshold = int.MaxValue;
             return;
         }
         HashNode[] newTable = new HashNode[_newCapacity];

@@ -14,7 +14,7 @@ public class TrackingManager
 
 	private List<TrackingManager.SpawnRule> spawnRules = new List<TrackingManager.SpawnRule>
 	{
-		new TrackingManager.SpawnRule(typeof(EntityPlayer), 2147483647, 3, false),
+		new TrackingManager.SpawnRule(typeof(EntityPlayer), int.MaxValue, 3, false),
 		new TrackingManager.SpawnRule(typeof(Zombie), 80, 3, false),
 		new TrackingManager.SpawnRule(typeof(EntityItem), 64, 3, false),
 		new TrackingManager.SpawnRule(typeof(EntityFallingBlock), 64, 3, false),

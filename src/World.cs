@@ -143,7 +143,7 @@ public class World : GameWorld
 	/// </summary>
 	public int CalculateSkylightSubtracted(float _t)
 	{
-		float light = Mathf.Clamp01(Mathf.Cos(WorldEnvironment.GetSmoothedDayTime(this.gameTime, _t) * 2f * 3.14159274f) * 2f + 0.5f);
+		float light = Mathf.Clamp01(Mathf.Cos(WorldEnvironment.GetSmoothedDayTime(this.gameTime, _t) * 2f * Mathf.PI) * 2f + 0.5f);
 		return (int)((1f - light) * 11f);
 	}
 

@@ -208,7 +208,7 @@ public class WorldEnvironment : WorldEnvironmentAbstract
 		{
 			float num = WorldEnvironment.GetSmoothedDayTime(this.m_World.gameTime, _t);
 			// Which horizon side the sun is on flips with the sign of sin(2π·dayTime).
-			Vector3 alignWith = (Mathf.Sin(num * 3.14159274f * 2f) > 0f) ? new Vector3(-1f, 0f, 0.25f) : new Vector3(1f, 0f, -0.25f);
+			Vector3 alignWith = (Mathf.Sin(num * Mathf.PI * 2f) > 0f) ? new Vector3(-1f, 0f, 0.25f) : new Vector3(1f, 0f, -0.25f);
 			// How far the player looks toward the sun side, clamped to at least 0. It is 1 when
 			// the camera is ignored.
 			float num2 = _useCameraLook ? Vector3.Dot(this.m_World.GetLocalPlayer().GetCameraLook(_t), alignWith) : 1f;
@@ -438,7 +438,7 @@ public class WorldEnvironment : WorldEnvironmentAbstract
 			num2 -= 1f;
 		}
 		float num3 = num2;
-		num2 = 1f - (float)((Math.Cos((double)num2 * 3.141592653589793) + 1.0) / 2.0);
+		num2 = 1f - (float)((Math.Cos((double)num2 * Math.PI) + 1.0) / 2.0);
 		num2 = num3 + (num2 - num3) / 3f;
 		return num2;
 	}
@@ -542,7 +542,7 @@ public class WorldEnvironment : WorldEnvironmentAbstract
 			float num = WorldEnvironment.GetSmoothedDayTime(this.lastWorldTimeDaylightCalculated, _t);
 			// 2cos(2πs) + 0.5, clamped to [0, 1]. s 0 gives 1, s 0.25 gives 0.5 and s 0.5 gives 0.
 			// Light stays full while cos ≥ 0.25.
-			this.daylight = (float)Math.Cos((double)(num * 3.14159274f * 2f)) * 2f + 0.5f;
+			this.daylight = (float)Math.Cos((double)(num * Mathf.PI * 2f)) * 2f + 0.5f;
 			bool flag2 = this.daylight < 0f;
 			if (flag2)
 			{

@@ -5,6 +5,10 @@ namespace UnityEngine
 {
 	public static class Mathf
 	{
+		public const float PI = (float)Math.PI;
+		public const float Deg2Rad = 0.017453292f;
+		public const float Rad2Deg = 57.29578f;
+
 		public static float Sin(float _f) { return (float)Math.Sin(_f); }
 		public static float Cos(float _f) { return (float)Math.Cos(_f); }
 		public static float Atan2(float _y, float _x) { return (float)Math.Atan2(_y, _x); }
