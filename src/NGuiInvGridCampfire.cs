@@ -244,7 +244,6 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 			// seconds. For example, 125 shows 2 and 05.
 			int num = this.te.GetFuelLeft(GameClient.Instance.TotalTicks) + this.te.GetFuelInStorage();
 			this.fuelBurnTime.text = string.Format(Localization.Get("forgeFuelBurnTime"), num / 60, (num % 60).ToString("D2"));
-			int num2 = this.te.GetFuelLeft(GameClient.Instance.TotalTicks);
 			if (num <= 0)
 			{
 				this.burningItem.fillAmount = 0f;

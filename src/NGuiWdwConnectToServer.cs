@@ -300,7 +300,7 @@ public class NGuiWdwConnectToServer : MonoBehaviour, IGamePrefsChangedListener, 
 		{
 			GamePrefs.Set(EnumGamePrefs.ConnectToServerIP, edtServerIP.value);
 			// A port that is empty or not numeric leaves the saved port as it was, as in OnClose.
-			int port = 0;
+			int port;
 			if (int.TryParse(edtServerPort.value, out port))
 			{
 				GamePrefs.Set(EnumGamePrefs.ConnectToServerPort, port);
