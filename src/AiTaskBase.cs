@@ -1,13 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// An AI task under its short names: Init, CanExecute,
+/// An AI task under the method names its task classes use: Init, CanExecute,
 /// Continue, Start, Update and Reset are the task's set-owner, can-start, can-continue, start, tick and
 /// stop. The task manager runs it as the EntityAiTask it is. The entity class's first parameter of the
 /// task goes to SetParameter, SetRange and SetActionType (each task takes the one it has), the second to
 /// SetAttackPeriodMax.
 /// </summary>
-public abstract class cl0058 : EntityAiTask
+public abstract class AiTaskBase : EntityAiTask
 {
 	public virtual void Init(EntityAlive _theEntity)
 	{

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Legacy;
 using UnityEngine;
 
-public class AttackBlockTask : cl0058 {
+public class AttackBlockTask : AiTaskBase {
 	private float attackAngle;
 	private int attackCooldown;
 	private BlockValue targetBlockValue;
@@ -110,11 +110,11 @@ public class AttackBlockTask : cl0058 {
 	}
 
 	private static float GetYawToTarget(EntityAlive entity) {
-		return (entity.GetAttackTarget() != null) ? entity.YawForTarget(entity.GetAttackTarget()) : entity.YawForTarget(cl0058.GetTargetPos(entity));
+		return (entity.GetAttackTarget() != null) ? entity.YawForTarget(entity.GetAttackTarget()) : entity.YawForTarget(AiTaskBase.GetTargetPos(entity));
 	}
 
 	public override bool CanExecute() {
-		if (!cl0058.EntityHasTarget(this.OwnerEntity) || !this.OwnerEntity.onGround) {
+		if (!AiTaskBase.EntityHasTarget(this.OwnerEntity) || !this.OwnerEntity.onGround) {
 			return false;
 		}
 		// Does nothing while the entity is still following a path, unless the flag checked here
@@ -160,10 +160,10 @@ public class AttackBlockTask : cl0058 {
 	}
 
 	public override bool CanContinueWithPath(Legacy.PathEntity _path) {
-		if (!cl0058.EntityHasTarget(this.OwnerEntity)) {
+		if (!AiTaskBase.EntityHasTarget(this.OwnerEntity)) {
 			return false;
 		}
-		Vector3i targetBlockPos = World.worldToBlockPos(cl0058.GetTargetPos(this.OwnerEntity));
+		Vector3i targetBlockPos = World.worldToBlockPos(AiTaskBase.GetTargetPos(this.OwnerEntity));
 		// The path is only kept while its final point is not on the target's block, that is at a
 		// squared distance of 0.5 or more.
 		return (_path.getFinalPathPoint().SqrDistanceTo(targetBlockPos.x, targetBlockPos.y, targetBlockPos.z) >= 0.5) ? true : false;
@@ -179,7 +179,7 @@ public class AttackBlockTask : cl0058 {
 	}
 }
 
-public class InvestigateTask : cl0058 {
+public class InvestigateTask : AiTaskBase {
 	public InvestigateTask() {
 		this.marker = null;
 		MutexBits = 3;
@@ -518,7 +518,7 @@ public class BreakDoorTask : DoorInteractTask {
 	}
 }
 
-public abstract class DoorInteractTask : cl0058 {
+public abstract class DoorInteractTask : AiTaskBase {
 	public DoorInteractTask() {
 	}
 	public override bool CanExecute() {
@@ -584,7 +584,7 @@ public abstract class DoorInteractTask : cl0058 {
 	private float startDirZ;
 }
 
-public class SwimTask : cl0058 {
+public class SwimTask : AiTaskBase {
 	public SwimTask() {
 		MutexBits = 4;
 	}
@@ -604,7 +604,7 @@ public class SwimTask : cl0058 {
 	}
 }
 
-public class WanderAroundTask: cl0058 {
+public class WanderAroundTask: AiTaskBase {
 	public override void  SetRange (string _iRange){
 		// Throws on a string that is not an integer. The parsed value is stored as a float.
 		this.range = int.Parse (_iRange);
@@ -640,7 +640,7 @@ public class WanderAroundTask: cl0058 {
 	private float range;
 }
 
-public class WanderTask: cl0058 {
+public class WanderTask: AiTaskBase {
 	public WanderTask() {
 		MutexBits = 1;
 	}
@@ -684,7 +684,7 @@ public class WanderTask: cl0058 {
 	private Vector3 targetPosition;
 }
 
-public class AssistAttackTask: cl007d {
+public class AssistAttackTask: TargetTaskBase {
 	public AssistAttackTask() : base(16f, false) {
 		this.alertNearby = false;
 		MutexBits = 1;
@@ -753,7 +753,7 @@ public class AssistAttackTask: cl007d {
 	private int viewAngleResetTicks;
 }
 
-	public class SeekTargetTask: cl007d {
+	public class SeekTargetTask: TargetTaskBase {
 		public SeekTargetTask() : base(25f, true, false) {
 			this.executeChance = 0;
 			MutexBits = 1;
@@ -832,7 +832,7 @@ public class AssistAttackTask: cl007d {
 		private DistanceComparer markEntityBehavior;
 	}
 
-	public class AttackTargetTask: cl0058 {
+	public class AttackTargetTask: AiTaskBase {
 		public AttackTargetTask() {
 			this.cooldown = 60;
 			MutexBits = 11;
@@ -922,7 +922,7 @@ public class AssistAttackTask: cl007d {
 
 
 
-public abstract class FleeTask : cl0058 {
+public abstract class FleeTask : AiTaskBase {
 	public FleeTask() {
 	}
 	protected bool FindFleeDirection(Vector3 positionToRunFrom, int distanceToRun) {

@@ -1,14 +1,14 @@
 /// <summary>
-/// A target task (TargetTask: maxXZDistance, check) under the short names of cl0058: Init, CanExecute, Continue, Start, Update and Reset are set-owner, can-start, can-continue,
+/// A target task (TargetTask: maxXZDistance, check) under the method names of AiTaskBase: Init, CanExecute, Continue, Start, Update and Reset are set-owner, can-start, can-continue,
 /// start, tick and stop, whose base forms keep TargetTask's.
 /// </summary>
-public abstract class cl007d : TargetTask
+public abstract class TargetTaskBase : TargetTask
 {
-	public cl007d(float _maxXZDistance, bool _aggroOnSee) : base(_maxXZDistance, _aggroOnSee)
+	public TargetTaskBase(float _maxXZDistance, bool _aggroOnSee) : base(_maxXZDistance, _aggroOnSee)
 	{
 	}
 
-	public cl007d(float _maxXZDistance, bool _aggroOnSee, bool _pathfindingCheck) : base(_maxXZDistance, _aggroOnSee, _pathfindingCheck)
+	public TargetTaskBase(float _maxXZDistance, bool _aggroOnSee, bool _pathfindingCheck) : base(_maxXZDistance, _aggroOnSee, _pathfindingCheck)
 	{
 	}
 
