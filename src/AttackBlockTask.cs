@@ -618,8 +618,8 @@ public class WanderAroundTask: AiTaskBase {
 		if (this.OwnerEntity.md00a2()) {
 			return false;
 		}
-		cl0055 behaviorTask = this.OwnerEntity.GetHomePosition();
-		Vector3 directionVector = EntityPositionFinder.FindPositionAwayFrom(this.OwnerEntity, this.OwnerEntity.GetMaximumHomeDistance(), 7, behaviorTask.fd0006.ToVector3());
+		HomePosition behaviorTask = this.OwnerEntity.GetHomePosition();
+		Vector3 directionVector = EntityPositionFinder.FindPositionAwayFrom(this.OwnerEntity, this.OwnerEntity.GetMaximumHomeDistance(), 7, behaviorTask.position.ToVector3());
 		if (directionVector.Equals(Vector3.zero)) {
 			return false;
 		}

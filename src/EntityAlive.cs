@@ -782,7 +782,7 @@ public class EntityAlive : Entity2
 		return this.homePosition != null;
 	}
 
-	public cl0055 GetHomePosition()
+	public HomePosition GetHomePosition()
 	{
 		return this.homePosition;
 	}
@@ -1047,7 +1047,7 @@ public class EntityAlive : Entity2
 
 	private bool inLava;
 
-	private cl0055 homePosition;
+	private HomePosition homePosition;
 
 	private int maximumHomeDistance;
 
