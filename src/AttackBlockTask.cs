@@ -479,7 +479,7 @@ public class BreakDoorTask : DoorInteractTask {
 		this.breakTimeout = 240;
 	}
 	public override bool Continue() {
-		double entityDistanceToDoor = this.OwnerEntity.md001d(this.doorPos.ToVector3());
+		double entityDistanceToDoor = this.OwnerEntity.GetDistance(this.doorPos.ToVector3());
 		this.targetBlock = this.getDoorAt(this.doorPos);
 		if (this.targetBlock == null) {
 			return false;
@@ -537,7 +537,7 @@ public abstract class DoorInteractTask : AiTaskBase {
 			// Looks for a door first one block above the path point, then at the point itself.
 			this.doorPos = new Vector3i( pathPointFromIndex.x, pathPointFromIndex.y + 1, pathPointFromIndex.z);
 			// Only path points within 2.3 units of the entity are considered.
-			if (this.OwnerEntity.md001d (doorPos.ToVector3 ()) <= 2.3f) {
+			if (this.OwnerEntity.GetDistance (doorPos.ToVector3 ()) <= 2.3f) {
 				if ((this.targetBlock = this.getDoorAt(this.doorPos)) == null) {
 					this.doorPos.y--;
 					this.targetBlock = this.getDoorAt(this.doorPos);
@@ -599,7 +599,7 @@ public class SwimTask : AiTaskBase {
 	public override void Update() {
 		// The call below runs on about 80% of ticks.
 		if (OwnerEntity.GetRandom().NextDouble() < 0.800000011920929) {
-			this.OwnerEntity.md0058().md0001();
+			this.OwnerEntity.md0058().Jump();
 		}
 	}
 }
@@ -615,7 +615,7 @@ public class WanderAroundTask: AiTaskBase {
 	}
 
 	public override bool CanExecute() {
-		if (this.OwnerEntity.md00a2()) {
+		if (this.OwnerEntity.IsWithinHomeDistance()) {
 			return false;
 		}
 		HomePosition behaviorTask = this.OwnerEntity.GetHomePosition();
@@ -695,14 +695,14 @@ public class AssistAttackTask: TargetTaskBase {
 	}
 
 	public override bool CanExecute() {
-		EntityAlive attacker = this.OwnerEntity.md00b7();
+		EntityAlive attacker = this.OwnerEntity.GetRevengeTarget();
 		return !(attacker == null) && !(attacker == this.OwnerEntity.GetAttackTarget()) && attacker.entityClass != this.OwnerEntity.entityClass && (this.targetType == null || this.targetType.IsInstanceOfType(attacker)) && this.check(attacker);
 	}
 
 	public override bool Continue() {
 		// Stops when the attacker differs from the current target. If there is no attacker,
 		// base.Continue decides.
-		return (!(this.OwnerEntity.md00b7() != null) || !(this.OwnerEntity.GetAttackTarget() != this.OwnerEntity.md00b7())) && base.Continue();
+		return (!(this.OwnerEntity.GetRevengeTarget() != null) || !(this.OwnerEntity.GetAttackTarget() != this.OwnerEntity.GetRevengeTarget())) && base.Continue();
 	}
 
 	public override void Reset() {
@@ -719,7 +719,7 @@ public class AssistAttackTask: TargetTaskBase {
 		}
 	}
 	public override void Start() {
-		this.OwnerEntity.md00ad(this.OwnerEntity.md00b7(), 400);
+		this.OwnerEntity.SetAttackTarget(this.OwnerEntity.GetRevengeTarget(), 400);
 		this.savedViewAngle = this.OwnerEntity.GetMaxViewAngle();
 		// Sees in every direction for 60 ticks, after which Update restores the saved angle.
 		this.OwnerEntity.SetMaxViewAngle(360f);
@@ -731,7 +731,7 @@ public class AssistAttackTask: TargetTaskBase {
 				// Only allies of the same type that have no target yet are given the attacker, for
 				// 60.
 				if ( this.OwnerEntity != other && other.GetAttackTarget() == null) {
-					other.md00ad(this.OwnerEntity.md00b7(), 60);
+					other.SetAttackTarget(this.OwnerEntity.GetRevengeTarget(), 60);
 				}
 			}
 		}
@@ -805,19 +805,19 @@ public class AssistAttackTask: TargetTaskBase {
 		}
 
 		public override void Start() {
-			this.OwnerEntity.md00ad(this.targetEntity, 200);
+			this.OwnerEntity.SetAttackTarget(this.targetEntity, 200);
 			base.Start();
 		}
 
 		public override bool Continue() {
 			if (this.check(this.targetEntity)) {
-				this.OwnerEntity.md00ad(this.targetEntity, 200);
+				this.OwnerEntity.SetAttackTarget(this.targetEntity, 200);
 				this.lastSeenPosition = this.targetEntity.GetPosition();
 				return true;
 			}
 			// Losing the target leaves an investigate position at the last place it was seen. The
 			// memory time is 20 times the EnemySenseMemory stat.
-			this.OwnerEntity.md00ad(null, 0);
+			this.OwnerEntity.SetAttackTarget(null, 0);
 			if (this.targetEntity is EntityPlayer) {
 				this.OwnerEntity.SetAlertTime(20 * GameStats.GetInt(EnumGameStats.EnemySenseMemory));
 			}
@@ -966,14 +966,14 @@ public class FleeFromAttackerTask: FleeTask {
 		MutexBits = 1;
 	}
 	public override bool CanExecute() {
-		if (this.OwnerEntity.md00b7() == null) {
+		if (this.OwnerEntity.GetRevengeTarget() == null) {
 			return false;
 		}
-		return this.FindFleeDirection(this.OwnerEntity.md00b7().GetPosition(), 45);
+		return this.FindFleeDirection(this.OwnerEntity.GetRevengeTarget().GetPosition(), 45);
 	}
 	public override bool Continue() {
 		// Stops once the attacker is gone or 40 or more units away (1600 is 40 squared).
-		return base.Continue() && this.OwnerEntity.md00b7() != null && this.OwnerEntity.GetDistanceSq(this.OwnerEntity.md00b7()) < 40 * 40;
+		return base.Continue() && this.OwnerEntity.GetRevengeTarget() != null && this.OwnerEntity.GetDistanceSq(this.OwnerEntity.GetRevengeTarget()) < 40 * 40;
 	}
 	public override void Update() {
 		base.Update();

@@ -339,10 +339,10 @@ public class AvatarZombieController : AvatarBipedController
         }
         // VerticalSpeed carries the entity value only while climbing and is reset to 0 otherwise,
         // so no climb speed lingers after climbing stops.
-        if (entityLiving.md0060() || entityLiving.Climbing)
+        if (entityLiving.IsOnLadder() || entityLiving.Climbing)
         {
             anim.SetBool("IsClimbing", true);
-            anim.SetFloat("VerticalSpeed", entityLiving.fd00c2);
+            anim.SetFloat("VerticalSpeed", entityLiving.VerticalSpeed);
             return;
         }
         anim.SetBool("IsClimbing", false);

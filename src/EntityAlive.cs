@@ -283,7 +283,7 @@ public class EntityAlive : Entity2
 		this.MovementRunning = this.moveSpeed > 1f;
 		if (this.onGround && (d.y > 0.5f || this.isCollidedHorizontally))
 		{
-			this.md0001();
+			this.Jump();
 		}
 	}
 
@@ -305,7 +305,7 @@ public class EntityAlive : Entity2
 	}
 
 	// Jumps.
-	public void md0001()
+	public void Jump()
 	{
 		this.motion.y = 0.6f;
 		this.onGround = false;
@@ -586,7 +586,7 @@ public class EntityAlive : Entity2
 		return (_other.position - this.position).magnitude;
 	}
 
-	public double md001d(Vector3 _pos)
+	public double GetDistance(Vector3 _pos)
 	{
 		return (double)(_pos - this.position).magnitude;
 	}
@@ -614,7 +614,7 @@ public class EntityAlive : Entity2
 	/// <summary>
 	/// Sets the target it attacks for _ticks ticks (0: until changed); null forgets it.
 	/// </summary>
-	public void md00ad(EntityAlive _target, int _ticks)
+	public void SetAttackTarget(EntityAlive _target, int _ticks)
 	{
 		this.net_attackTargetId = (_target != null) ? _target.entityId : Entity2.InvalidEntityId;
 		this.attackTargetTime = _ticks;
@@ -626,11 +626,11 @@ public class EntityAlive : Entity2
 
 	public void setAttackTarget(EntityAlive _target, int _ticks)
 	{
-		this.md00ad(_target, _ticks);
+		this.SetAttackTarget(_target, _ticks);
 	}
 
 	// Who last hurt it, for a while.
-	public EntityAlive md00b7()
+	public EntityAlive GetRevengeTarget()
 	{
 		return this.world.GetEntity(this.revengeTargetId) as EntityAlive;
 	}
@@ -797,7 +797,7 @@ public class EntityAlive : Entity2
 		return this.homePosition == null || this.homePosition.GetDistanceSquared(_x, _y, _z) < (float)(this.maximumHomeDistance * this.maximumHomeDistance);
 	}
 
-	public bool md00a2()
+	public bool IsWithinHomeDistance()
 	{
 		Vector3i pos = this.GetBlockPosition();
 		return this.IsWithinHomeDistance(pos.x, pos.y, pos.z);
@@ -824,7 +824,7 @@ public class EntityAlive : Entity2
 	}
 
 	// On a climbable block.
-	public bool md0060()
+	public bool IsOnLadder()
 	{
 		BlockValue bv = this.world.GetBlock(this.GetBlockPosition());
 		return bv.type > 0 && Block.BlocksById[bv.type].IsClimbable;
@@ -938,7 +938,7 @@ public class EntityAlive : Entity2
 	}
 
 	// Its upward speed.
-	public float fd00c2
+	public float VerticalSpeed
 	{
 		get
 		{

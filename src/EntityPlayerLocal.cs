@@ -114,7 +114,7 @@ public class EntityPlayerLocal : EntityPlayer
 		float speed = this.MovementRunning ? 1f : (this.Crouching ? 0.25f : 0.5f);
 		if (held[5] && this.onGround)
 		{
-			this.md0001();
+			this.Jump();
 		}
 		if (this.world.GetChunkFromWorldPos(this.GetBlockPosition()) != null)
 		{
