@@ -123,7 +123,7 @@ public class AttackBlockTask : AiTaskBase {
 			return false;
 		}
 		// Only runs when both of these movement values are near zero.
-		if (Mathf.Abs(this.OwnerEntity.fd00c1) > 0.01f || Mathf.Abs(this.OwnerEntity.fd00c0) > 0.01f) {
+		if (Mathf.Abs(this.OwnerEntity.speedForward) > 0.01f || Mathf.Abs(this.OwnerEntity.speedStrafe) > 0.01f) {
 			return false;
 		}
 		// A failed scan waits 30 calls before it is tried again. A successful scan sets the
@@ -275,7 +275,7 @@ public class InvestigateTask : AiTaskBase {
 		if (this.OwnerEntity.IsInWater ()) {
 			lookAtTarget = true;
 		}
-		if (Mathf.Abs (this.OwnerEntity.fd00c1) > 0.01f || Mathf.Abs (this.OwnerEntity.fd00c0) > 0.01f) {
+		if (Mathf.Abs (this.OwnerEntity.speedForward) > 0.01f || Mathf.Abs (this.OwnerEntity.speedStrafe) > 0.01f) {
 			lookAtTarget = true;
 		}
 		if (lookAtTarget) {

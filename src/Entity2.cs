@@ -217,9 +217,9 @@ public class Entity2 : MonoBehaviour
 
 	public int MovementState;
 
-	public float fd00c1;
+	public float speedForward;
 
-	public float fd00c0;
+	public float speedStrafe;
 
 	private int health;
 }

@@ -241,8 +241,8 @@ public class EntityAlive : Entity2
 		this.canPathThroughDoorsDecisionTime++;
 		EntityPlayer player = this.world.md0065(this, 64f);
 		this.ticksNoPlayerAdjacent = (player != null) ? 0 : this.ticksNoPlayerAdjacent + 1;
-		this.fd00c1 = 0f;
-		this.fd00c0 = 0f;
+		this.speedForward = 0f;
+		this.speedStrafe = 0f;
 		BlockValue at = this.world.GetBlock(World.worldToBlockPos(this.position + new Vector3(0f, 0.4f, 0f)));
 		this.inLava = at.type > 0 && Block.BlocksById[at.type].Material == BlockMaterial.LavaMaterial;
 		this.inWater = at.type > 0 && Block.BlocksById[at.type].Material.IsLiquid && !this.inLava;
@@ -258,7 +258,7 @@ public class EntityAlive : Entity2
 				this.motion.y = (this.motion.y - 0.08f) * 0.98f;
 			}
 		}
-		this.Move(this.fd00c0, this.fd00c1);
+		this.Move(this.speedStrafe, this.speedForward);
 		this.m_vCurrentPos = this.position;
 	}
 
@@ -279,7 +279,7 @@ public class EntityAlive : Entity2
 			return;
 		}
 		this.SeekYaw(this.YawForTarget(this.moveToPos), 30f, false);
-		this.fd00c1 = this.moveSpeed;
+		this.speedForward = this.moveSpeed;
 		this.MovementRunning = this.moveSpeed > 1f;
 		if (this.onGround && (d.y > 0.5f || this.isCollidedHorizontally))
 		{
@@ -993,7 +993,7 @@ public class EntityAlive : Entity2
 	{
 		get
 		{
-			return this.onGround && this.fd00c1 != 0f;
+			return this.onGround && this.speedForward != 0f;
 		}
 	}
 

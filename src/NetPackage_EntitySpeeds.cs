@@ -15,8 +15,8 @@ public class NetPackage_EntitySpeeds : Package
     {
         entityId = _entity.EntityId;
         movementState = _entity.MovementState;
-        firstSpeed = _entity.fd00c1;
-        secondSpeed = _entity.fd00c0;
+        firstSpeed = _entity.speedForward;
+        secondSpeed = _entity.speedStrafe;
     }
 
     public override PackageType GetPackageType()
@@ -52,8 +52,8 @@ public class NetPackage_EntitySpeeds : Package
         if (entity != null)
         {
             entity.MovementState = movementState;
-            entity.fd00c1 = firstSpeed;
-            entity.fd00c0 = secondSpeed;
+            entity.speedForward = firstSpeed;
+            entity.speedStrafe = secondSpeed;
             if (!_world.IsRemote())
             {
                 _world.m_ChunkManager.ResendPackageNearby(entityId, entityId, this);
