@@ -469,9 +469,9 @@ public class BreakDoorTask : DoorInteractTask {
 		if (!base.CanExecute()) {
 			return false;
 		}
-		// Only breaks doors that the md000d check on this position does not accept. A door block
+		// Only breaks doors that the IsDoorOpen check on this position does not accept. A door block
 		// that is not a BlockMetadataUtils is always a target.
-		return this.targetDoor == null || !this.targetDoor.md000d (OwnerEntity.world, doorPos.x, doorPos.y, doorPos.z);
+		return this.targetDoor == null || !this.targetDoor.IsDoorOpen (OwnerEntity.world, doorPos.x, doorPos.y, doorPos.z);
 	}
 	public override void Start() {
 		base.Start();
@@ -486,7 +486,7 @@ public class BreakDoorTask : DoorInteractTask {
 		}
 		this.targetDoor = (this.targetBlock as BlockMetadataUtils);
 		// Also stops once the entity is 4 or more units from the door.
-		return this.breakTimeout >= 0 && (this.targetDoor == null || !this.targetDoor.md000d(this.OwnerEntity.world, doorPos.x, doorPos.y, doorPos.z)) && entityDistanceToDoor < 4.0;
+		return this.breakTimeout >= 0 && (this.targetDoor == null || !this.targetDoor.IsDoorOpen(this.OwnerEntity.world, doorPos.x, doorPos.y, doorPos.z)) && entityDistanceToDoor < 4.0;
 	}
 	public override void Update() {
 		base.Update();

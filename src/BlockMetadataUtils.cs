@@ -8,7 +8,7 @@ public class BlockMetadataUtils : Block
 	}
 
 	// Whether the door at the place stands open.
-	public bool md000d(GameWorld _world, int _x, int _y, int _z)
+	public bool IsDoorOpen(GameWorld _world, int _x, int _y, int _z)
 	{
 		return BlockMetadataUtils.IsOpen(_world.GetBlock(_x, _y, _z).meta);
 	}
