@@ -211,32 +211,32 @@ public class BlockShape
 		if (dir.y > 0.5f)
 		{
 			lighting = _lightingAround[LightingAround.Pos.YPlus];
-			lighting.side = MeshBuilder.fd003e;
+			lighting.side = MeshBuilder.cLightFactorTop;
 		}
 		else if (dir.y < -0.5f)
 		{
 			lighting = _lightingAround[LightingAround.Pos.YMinus];
-			lighting.side = MeshBuilder.fd003f;
+			lighting.side = MeshBuilder.cLightFactorBottom;
 		}
 		else if (dir.x > 0.5f)
 		{
 			lighting = _lightingAround[LightingAround.Pos.XPlus];
-			lighting.side = MeshBuilder.fd003d;
+			lighting.side = MeshBuilder.cLightFactorEast;
 		}
 		else if (dir.x < -0.5f)
 		{
 			lighting = _lightingAround[LightingAround.Pos.XMinus];
-			lighting.side = MeshBuilder.fd003b;
+			lighting.side = MeshBuilder.cLightFactorWest;
 		}
 		else if (dir.z > 0.5f)
 		{
 			lighting = _lightingAround[LightingAround.Pos.ZPlus];
-			lighting.side = MeshBuilder.fd003c;
+			lighting.side = MeshBuilder.cLightFactorNorth;
 		}
 		else
 		{
 			lighting = _lightingAround[LightingAround.Pos.ZMinus];
-			lighting.side = MeshBuilder.fd003a;
+			lighting.side = MeshBuilder.cLightFactorSouth;
 		}
 		return lighting;
 	}

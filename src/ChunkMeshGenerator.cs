@@ -292,7 +292,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 							bool flag4 = Block.BlocksById[blockValue2.type].GetBlockLight(blockValue2) > 0;
 							// Neighbours that give off their own light skip the directional
 							// shading factor, and their vertices are coloured plain white.
-							float _aoFactor = (!flag4) ? MeshBuilder.fd003c : MeshBuilder.fd003e;
+							float _aoFactor = (!flag4) ? MeshBuilder.cLightFactorNorth : MeshBuilder.cLightFactorTop;
 							// The neighbour's stability is read from its own chunk, with its z
 							// wrapped into that chunk's local range.
 							byte _lSun = nBlocks.GetChunk(0, -1).GetStability(j, i3, World.toBlockXZ(k - 1));
@@ -309,7 +309,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 									verts[2] = cubeVerts[6];
 									verts[3] = cubeVerts[5];
 									_face = BlockFace.Top;
-									colors[0] = ((!flag4) ? CalcMaxLightColor(lightingCube[1, 1, 0], lightingCube[-1, 1, 0], lightingCube[0, 1, 1], lightingCube[0, 1, -1], MeshBuilder.fd003e, _lSun, namedBlockValue2) : Color.white);
+									colors[0] = ((!flag4) ? CalcMaxLightColor(lightingCube[1, 1, 0], lightingCube[-1, 1, 0], lightingCube[0, 1, 1], lightingCube[0, 1, -1], MeshBuilder.cLightFactorTop, _lSun, namedBlockValue2) : Color.white);
 									colors[1] = colors[0];
 									colors[2] = colors[0];
 									colors[3] = colors[0];
@@ -345,7 +345,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 						if (namedBlockValue3.Shape.isRenderFace(blockValue3, BlockFace.South, blockValue))
 						{
 							bool flag5 = Block.BlocksById[blockValue3.type].GetBlockLight(blockValue3) > 0;
-							float _aoFactor2 = (!flag5) ? MeshBuilder.fd003a : MeshBuilder.fd003e;
+							float _aoFactor2 = (!flag5) ? MeshBuilder.cLightFactorSouth : MeshBuilder.cLightFactorTop;
 							byte _lSun2 = nBlocks.GetChunk(0, 1).GetStability(j, i3, World.toBlockXZ(k + 1));
 							BlockFace _face2 = BlockFace.South;
 							if (namedBlockValue3.Material.IsLiquid && namedBlockValue.Shape.IsTerrain())
@@ -358,7 +358,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 									verts[2] = cubeVerts[6];
 									verts[3] = cubeVerts[5];
 									_face2 = BlockFace.Top;
-									colors[0] = ((!flag5) ? CalcMaxLightColor(lightingCube[1, 1, 0], lightingCube[-1, 1, 0], lightingCube[0, 1, 1], lightingCube[0, 1, -1], MeshBuilder.fd003e, _lSun2, namedBlockValue3) : Color.white);
+									colors[0] = ((!flag5) ? CalcMaxLightColor(lightingCube[1, 1, 0], lightingCube[-1, 1, 0], lightingCube[0, 1, 1], lightingCube[0, 1, -1], MeshBuilder.cLightFactorTop, _lSun2, namedBlockValue3) : Color.white);
 									colors[1] = colors[0];
 									colors[2] = colors[0];
 									colors[3] = colors[0];
@@ -387,7 +387,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 						if (namedBlockValue4.Shape.isRenderFace(blockValue4, BlockFace.East, blockValue))
 						{
 							bool flag6 = Block.BlocksById[blockValue4.type].GetBlockLight(blockValue4) > 0;
-							float _aoFactor3 = (!flag6) ? MeshBuilder.fd003d : MeshBuilder.fd003e;
+							float _aoFactor3 = (!flag6) ? MeshBuilder.cLightFactorEast : MeshBuilder.cLightFactorTop;
 							byte _lSun3 = nBlocks.GetChunk(-1, 0).GetStability(World.toBlockXZ(j - 1), i3, k);
 							BlockFace _face3 = BlockFace.East;
 							if (namedBlockValue4.Material.IsLiquid && namedBlockValue.Shape.IsTerrain())
@@ -400,7 +400,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 									verts[2] = cubeVerts[6];
 									verts[3] = cubeVerts[5];
 									_face3 = BlockFace.Top;
-									colors[0] = ((!flag6) ? CalcMaxLightColor(lightingCube[1, 1, 0], lightingCube[-1, 1, 0], lightingCube[0, 1, 1], lightingCube[0, 1, -1], MeshBuilder.fd003e, _lSun3, namedBlockValue4) : Color.white);
+									colors[0] = ((!flag6) ? CalcMaxLightColor(lightingCube[1, 1, 0], lightingCube[-1, 1, 0], lightingCube[0, 1, 1], lightingCube[0, 1, -1], MeshBuilder.cLightFactorTop, _lSun3, namedBlockValue4) : Color.white);
 									colors[1] = colors[0];
 									colors[2] = colors[0];
 									colors[3] = colors[0];
@@ -429,7 +429,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 						if (namedBlockValue5.Shape.isRenderFace(blockValue5, BlockFace.West, blockValue))
 						{
 							bool flag7 = Block.BlocksById[blockValue5.type].GetBlockLight(blockValue5) > 0;
-							float _aoFactor4 = (!flag7) ? MeshBuilder.fd003b : MeshBuilder.fd003e;
+							float _aoFactor4 = (!flag7) ? MeshBuilder.cLightFactorWest : MeshBuilder.cLightFactorTop;
 							byte _lSun4 = nBlocks.GetChunk(1, 0).GetStability(World.toBlockXZ(j + 1), i3, k);
 							BlockFace _face4 = BlockFace.West;
 							if (namedBlockValue5.Material.IsLiquid && namedBlockValue.Shape.IsTerrain())
@@ -442,7 +442,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 									verts[2] = cubeVerts[6];
 									verts[3] = cubeVerts[5];
 									_face4 = BlockFace.Top;
-									colors[0] = ((!flag7) ? CalcMaxLightColor(lightingCube[1, 1, 0], lightingCube[-1, 1, 0], lightingCube[0, 1, 1], lightingCube[0, 1, -1], MeshBuilder.fd003e, _lSun4, namedBlockValue5) : Color.white);
+									colors[0] = ((!flag7) ? CalcMaxLightColor(lightingCube[1, 1, 0], lightingCube[-1, 1, 0], lightingCube[0, 1, 1], lightingCube[0, 1, -1], MeshBuilder.cLightFactorTop, _lSun4, namedBlockValue5) : Color.white);
 									colors[1] = colors[0];
 									colors[2] = colors[0];
 									colors[3] = colors[0];
@@ -471,7 +471,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 						if (namedBlockValue6.Shape.isRenderFace(blockValue6, BlockFace.Bottom, blockValue))
 						{
 							bool flag8 = Block.BlocksById[blockValue6.type].GetBlockLight(blockValue6) > 0;
-							float _aoFactor5 = (!flag8) ? MeshBuilder.fd003f : MeshBuilder.fd003e;
+							float _aoFactor5 = (!flag8) ? MeshBuilder.cLightFactorBottom : MeshBuilder.cLightFactorTop;
 							// The face above reads stability from the same chunk at i3 + 1, so the
 							// caller's end y must leave room for that layer.
 							byte _lSun5 = nBlocks.GetChunk(0, 0).GetStability(j, i3 + 1, k);
@@ -493,7 +493,7 @@ public class ChunkMeshGenerator : IMeshGenerator
 						if ((i4 & 2) == 0 && i3 > 0 && namedBlockValue7.Shape.isRenderFace(blockValue7, BlockFace.Top, blockValue))
 						{
 							bool flag9 = Block.BlocksById[blockValue7.type].GetBlockLight(blockValue7) > 0;
-							float _aoFactor6 = (!flag9) ? MeshBuilder.fd003e : MeshBuilder.fd003e;
+							float _aoFactor6 = (!flag9) ? MeshBuilder.cLightFactorTop : MeshBuilder.cLightFactorTop;
 							byte _lSun6 = nBlocks.GetChunk(0, 0).GetStability(j, i3 - 1, k);
 							verts[0] = cubeVerts[0];
 							verts[1] = cubeVerts[3];

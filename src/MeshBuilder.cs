@@ -5,19 +5,19 @@ using UnityEngine;
 // triangles, grouped into submeshes by the textures they use. Finished works out the normals.
 public class MeshBuilder
 {
-	// Light factors of faces by the way they face: fd003e is full light (tops, and faces of light-giving
-	// blocks), then the -z (fd003a) and +z (fd003c) sides, the -x (fd003b) and +x (fd003d) sides, and bottoms.
-	public const float fd003a = 0.8f;
+	// Light factors of faces by the way they face: the top's is full light (tops, and faces of light-giving
+	// blocks), then the -z (south) and +z (north) sides, the -x (west) and +x (east) sides, and bottoms.
+	public const float cLightFactorSouth = 0.8f;
 
-	public const float fd003b = 0.6f;
+	public const float cLightFactorWest = 0.6f;
 
-	public const float fd003c = 0.8f;
+	public const float cLightFactorNorth = 0.8f;
 
-	public const float fd003d = 0.6f;
+	public const float cLightFactorEast = 0.6f;
 
-	public const float fd003e = 1f;
+	public const float cLightFactorTop = 1f;
 
-	public const float fd003f = 0.5f;
+	public const float cLightFactorBottom = 0.5f;
 
 	public List<Vector3> Vertices = new List<Vector3>();
 
@@ -143,17 +143,17 @@ public class MeshBuilder
 		switch (_face)
 		{
 		case BlockFace.Bottom:
-			return MeshBuilder.fd003f;
+			return MeshBuilder.cLightFactorBottom;
 		case BlockFace.North:
-			return MeshBuilder.fd003c;
+			return MeshBuilder.cLightFactorNorth;
 		case BlockFace.South:
-			return MeshBuilder.fd003a;
+			return MeshBuilder.cLightFactorSouth;
 		case BlockFace.West:
-			return MeshBuilder.fd003b;
+			return MeshBuilder.cLightFactorWest;
 		case BlockFace.East:
-			return MeshBuilder.fd003d;
+			return MeshBuilder.cLightFactorEast;
 		default:
-			return MeshBuilder.fd003e;
+			return MeshBuilder.cLightFactorTop;
 		}
 	}
 
@@ -290,7 +290,7 @@ public class MeshBuilder
 	// A panel of a plant or bush with the block's texture _face, lit alike from every side.
 	public void AddXQuad(Vector3 _v0, Vector3 _v1, Vector3 _v2, Vector3 _v3, BlockValue _blockValue, Vector2[] _uvs, BlockFace _face, byte _sun, byte _block, int _meshIndex)
 	{
-		this.addBlockQuad(_v0, _v1, _v2, _v3, _blockValue, _uvs, _face, Lighting.ToColor(_sun, _block, MeshBuilder.fd003e), _meshIndex);
+		this.addBlockQuad(_v0, _v1, _v2, _v3, _blockValue, _uvs, _face, Lighting.ToColor(_sun, _block, MeshBuilder.cLightFactorTop), _meshIndex);
 	}
 
 	public void AddDoubleQuadMirrored(Vector3 _v0, Vector3 _v1, Vector3 _v2, Vector3 _v3, BlockValue _blockValue, Vector2[] _uvs, BlockFace _face, byte _sun, byte _block, int _meshIndex)
@@ -302,7 +302,7 @@ public class MeshBuilder
 	// its triangles, as every vertex's does.
 	public void AddDoubleQuad(Vector3 _v0, Vector2 _uv0, Vector3 _v1, Vector2 _uv1, Vector3 _v2, Vector2 _uv2, Vector3 _v3, Vector2 _uv3, Vector3 _normal, Vector3 _tangent, Rect _uvRect, byte _sun, byte _block)
 	{
-		Color color = Lighting.ToColor(_sun, _block, MeshBuilder.fd003e);
+		Color color = Lighting.ToColor(_sun, _block, MeshBuilder.cLightFactorTop);
 		this.AddTexturedQuad(_v0, _uv0, color, _v1, _uv1, color, _v2, _uv2, color, _v3, _uv3, color, _uvRect, BlockUvHelper.EmptyUvRect);
 	}
 
