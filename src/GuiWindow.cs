@@ -140,12 +140,12 @@ public class GuiWindow
 		return GUILayout.Toggle(_value, _text, _options);
 	}
 
-	public bool md0007(Rect _rect, string _text)
+	public bool DrawButton(Rect _rect, string _text)
 	{
 		return GUI.Button(_rect, _text);
 	}
 
-	public bool md000c(Rect _rect, bool _value, string _text)
+	public bool DrawToggle(Rect _rect, bool _value, string _text)
 	{
 		return GUI.Toggle(_rect, _value, _text);
 	}
@@ -153,7 +153,7 @@ public class GuiWindow
 	/// <summary>
 	/// The window takes the size given, in the middle of the screen.
 	/// </summary>
-	public void md0011(float _width, float _height)
+	public void SetSizeCentered(float _width, float _height)
 	{
 		this.m_WinPosition = new Rect(((float)Screen.width - _width) / 2f, ((float)Screen.height - _height) / 2f, _width, _height);
 	}
@@ -163,11 +163,6 @@ public class GuiWindow
 	/// </summary>
 	public virtual void UpdateSize()
 	{
-	}
-
-	public GUIWindowManager fd001f
-	{
-		get { return this.windowManager; }
 	}
 
 	/// <summary>

@@ -18,7 +18,7 @@ public class PropertiesWindow : SelectionListWindow
 	{
 		if (this.DrawButton(_cat.name, GUILayout.Width(200f)))
 		{
-			_cat.callback.OnSelectionBoxShowProperties(true, this.fd001f);
+			_cat.callback.OnSelectionBoxShowProperties(true, this.windowManager);
 		}
 	}
 
@@ -39,8 +39,8 @@ public class PropertiesWindow : SelectionListWindow
 				{
 					if (value.callback != null && value.callback.OnSelectionBoxIsAvailable(value.name, EnumSelectionBoxAvailabilities.CanShowProperties))
 					{
-						this.fd001f.Close(this);
-						value.callback.OnSelectionBoxShowProperties(_show: true, this.fd001f);
+						this.windowManager.Close(this);
+						value.callback.OnSelectionBoxShowProperties(_show: true, this.windowManager);
 					}
 					// Stops at the first category whose name matches, whether or not it can show
 					// properties.

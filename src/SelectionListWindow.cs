@@ -53,6 +53,6 @@ public abstract class SelectionListWindow : GuiWindow
 		}
 		// Uses the same filter as DrawWindow so that each listed row gets 30 units. For example, 3
 		// rows give 50 + 90 = 140.
-		this.md0011(240f, 50 + count * 30);
+		this.SetSizeCentered(240f, 50 + count * 30);
 	}
 }

@@ -37,24 +37,24 @@ public class SpawnerWindow : GuiWindow
 		// The spawn and placement controls are only drawn when Network.isServer is true.
 		if (Network.isServer)
 		{
-			this.lookAtPlayer = this.md000c(new Rect(x, y, buttonWidth, buttonHeight), this.lookAtPlayer, " Look at you");
+			this.lookAtPlayer = this.DrawToggle(new Rect(x, y, buttonWidth, buttonHeight), this.lookAtPlayer, " Look at you");
 			x = 130;
-			if (this.md000c(new Rect(x, y, 160f, buttonHeight), this.spawnSource == 0, " From Dynamic Spawner"))
+			if (this.DrawToggle(new Rect(x, y, 160f, buttonHeight), this.spawnSource == 0, " From Dynamic Spawner"))
 			{
 				this.spawnSource = 0;
 			}
 			y += 20;
-			if (this.md000c(new Rect(x, y, 160f, buttonHeight), this.spawnSource == 1, " From Static Spawner"))
+			if (this.DrawToggle(new Rect(x, y, 160f, buttonHeight), this.spawnSource == 1, " From Static Spawner"))
 			{
 				this.spawnSource = 1;
 			}
 			y += 20;
-			if (this.md000c(new Rect(x, y, 160f, buttonHeight), this.spawnSource == 2, " From Biome Spawner"))
+			if (this.DrawToggle(new Rect(x, y, 160f, buttonHeight), this.spawnSource == 2, " From Biome Spawner"))
 			{
 				this.spawnSource = 2;
 			}
 			x = 10;
-			this.spawnMultiple = this.md000c(new Rect(x, y, 160f, buttonHeight), this.spawnMultiple, " Spawn 25");
+			this.spawnMultiple = this.DrawToggle(new Rect(x, y, 160f, buttonHeight), this.spawnMultiple, " Spawn 25");
 			y += 30;
 			int column = 0;
 			int count = 0;
@@ -64,7 +64,7 @@ public class SpawnerWindow : GuiWindow
 			{
 				if (EntityClass.list[key].bAllowUserInstantiate)
 				{
-					if (this.md0007(new Rect(x, y, buttonWidth, buttonHeight), string.Empty + EntityClass.list[key].entityClassName))
+					if (this.DrawButton(new Rect(x, y, buttonWidth, buttonHeight), string.Empty + EntityClass.list[key].entityClassName))
 					{
 						this.SpawnEntity(key);
 					}
@@ -87,17 +87,17 @@ public class SpawnerWindow : GuiWindow
 				y += 30;
 			}
 			x = 82;
-			if (this.md0007(new Rect(x, y, buttonWidth, buttonHeight), "Level Start Point"))
+			if (this.DrawButton(new Rect(x, y, buttonWidth, buttonHeight), "Level Start Point"))
 			{
 				this.AddStartPoint();
 			}
 			y += 30;
-			if (this.md0007(new Rect(x, y, buttonWidth, buttonHeight), "Entity Spawner"))
+			if (this.DrawButton(new Rect(x, y, buttonWidth, buttonHeight), "Entity Spawner"))
 			{
 				this.AddEntitySpawner();
 			}
 			y += 30;
-			if (this.md0007(new Rect(x, y, buttonWidth, buttonHeight), "POI"))
+			if (this.DrawButton(new Rect(x, y, buttonWidth, buttonHeight), "POI"))
 			{
 			}
 			y += 30;
@@ -199,6 +199,6 @@ public class SpawnerWindow : GuiWindow
 		}
 		// Keeps the height in step with DrawWindow. For example, 5 spawnable classes round up to
 		// 6, which gives 3 rows and 80 + 90 + 120 = 290.
-		this.md0011(300f, (float)(80 + count / 2 * 30 + 120));
+		this.SetSizeCentered(300f, (float)(80 + count / 2 * 30 + 120));
 	}
 }
