@@ -9,7 +9,7 @@ internal static class IEnumerableExtensions
 {
 	public static IEnumerable<T> Shuffle<T>(this IEnumerable<T> ie)
 	{
-		return ie.OrderBy(a => XRandom.a(0, int.MaxValue));
+		return ie.OrderBy(a => XRandom.Range(0, int.MaxValue));
 	}
 
 	public static bool IsEmpty<T>(this IEnumerable<T> ie)

@@ -10,7 +10,7 @@ public static class XRandom
 	/// <summary>
 	/// A whole number from _min up to, not including, _max.
 	/// </summary>
-	public static int a(int _min, int _max)
+	public static int Range(int _min, int _max)
 	{
 		lock (XRandom.random)
 		{
