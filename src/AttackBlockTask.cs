@@ -618,8 +618,8 @@ public class WanderAroundTask: AiTaskBase {
 		if (this.OwnerEntity.IsWithinHomeDistance()) {
 			return false;
 		}
-		HomePosition behaviorTask = this.OwnerEntity.GetHomePosition();
-		Vector3 directionVector = EntityPositionFinder.FindPositionAwayFrom(this.OwnerEntity, this.OwnerEntity.GetMaximumHomeDistance(), 7, behaviorTask.position.ToVector3());
+		HomePosition home = this.OwnerEntity.GetHomePosition();
+		Vector3 directionVector = EntityPositionFinder.FindPositionAwayFrom(this.OwnerEntity, this.OwnerEntity.GetMaximumHomeDistance(), 7, home.position.ToVector3());
 		if (directionVector.Equals(Vector3.zero)) {
 			return false;
 		}
@@ -761,7 +761,7 @@ public class AssistAttackTask: TargetTaskBase {
 
 		public override void Init(EntityAlive _theEntity) {
 			base.Init(_theEntity);
-			this.markEntityBehavior = new DistanceComparer(this, _theEntity);
+			this.distanceComparer = new DistanceComparer(this, _theEntity);
 		}
 
 		public override void SetParameter (string _par1){
@@ -789,7 +789,7 @@ public class AssistAttackTask: TargetTaskBase {
 				List<Entity2> nearTargetTo = this.OwnerEntity.world.md004e(this.targetClass, BoundsUtils.Expand(this.OwnerEntity.boundingBox, this.maxXZDistance, 4f, this.maxXZDistance));
 				// Candidates are checked in the order given by the sort. The first one that passes
 				// check wins.
-				nearTargetTo.Sort(this.markEntityBehavior);
+				nearTargetTo.Sort(this.distanceComparer);
 				EntityAlive candidate = null;
 				foreach (Entity2 current in nearTargetTo) {
 					candidate = (EntityAlive)current;
@@ -829,7 +829,7 @@ public class AssistAttackTask: TargetTaskBase {
 		private Type targetClass;
 		private int executeChance;
 		private Vector3 lastSeenPosition;
-		private DistanceComparer markEntityBehavior;
+		private DistanceComparer distanceComparer;
 	}
 
 	public class AttackTargetTask: AiTaskBase {
