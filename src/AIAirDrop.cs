@@ -23,7 +23,7 @@ public class AIAirDrop
 		{
 			center += this.players[i].GetPosition();
 		}
-		center /= (float)this.players.Length;
+		center /= this.players.Length;
 		this.director.SpawnSupplyCrate(center + new Vector3(0f, AIAirDrop.kDropHeight, 0f));
 		return true;
 	}

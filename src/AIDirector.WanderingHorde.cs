@@ -30,7 +30,7 @@ public partial class AIDirector
 				count++;
 			}
 		}
-		_clusterPos /= (float)count;
+		_clusterPos /= count;
 		_spawnPos = Vector3.zero;
 		for (int d = AIDirector.kWanderingHordeSpawnDistance; d >= 20; d -= 10)
 		{

@@ -51,7 +51,7 @@ public class BiomeGrid : IBiomeProvider
 
 	private Vector2 cellCenter(System.Random _random, int _gx, int _gz)
 	{
-		return new Vector2(((float)_gx + 0.25f + (float)_random.NextDouble() * 0.5f) * (float)BiomeGrid.cCellSize, ((float)_gz + 0.25f + (float)_random.NextDouble() * 0.5f) * (float)BiomeGrid.cCellSize);
+		return new Vector2((_gx + 0.25f + (float)_random.NextDouble() * 0.5f) * BiomeGrid.cCellSize, (_gz + 0.25f + (float)_random.NextDouble() * 0.5f) * BiomeGrid.cCellSize);
 	}
 
 	/// <summary>
@@ -79,7 +79,7 @@ public class BiomeGrid : IBiomeProvider
 				}
 			}
 		}
-		if (random.NextDouble() < (double)cell.Definition.m_HubProb)
+		if (random.NextDouble() < cell.Definition.m_HubProb)
 		{
 			HGCity city = new HGCity(cell, cell.Position, random.Next());
 			city.Init(new Vector2(2f, 2f), new Vector2(100f, 100f), cell.Definition.m_HubPathBlock, 10f);
@@ -94,9 +94,9 @@ public class BiomeGrid : IBiomeProvider
 	/// </summary>
 	public BiomeCell GetCellAt(int _x, int _z, out BiomeCell _second)
 	{
-		int gx = Mathf.FloorToInt((float)_x / (float)BiomeGrid.cCellSize);
-		int gz = Mathf.FloorToInt((float)_z / (float)BiomeGrid.cCellSize);
-		Vector2 pos = new Vector2((float)_x, (float)_z);
+		int gx = Mathf.FloorToInt(_x / (float)BiomeGrid.cCellSize);
+		int gz = Mathf.FloorToInt(_z / (float)BiomeGrid.cCellSize);
+		Vector2 pos = new Vector2(_x, _z);
 		BiomeCell nearest = null;
 		_second = null;
 		float nearestDist = float.MaxValue;
@@ -137,7 +137,7 @@ public class BiomeGrid : IBiomeProvider
 	{
 		BiomeCell second;
 		BiomeCell cell = this.GetCellAt(_x, _z, out second);
-		_intensity = TeraMath.clamp(cell.GetDistanceFromClosestEdge(new Vector2((float)_x, (float)_z)) / BiomeGrid.cBlendWidth);
+		_intensity = TeraMath.clamp(cell.GetDistanceFromClosestEdge(new Vector2(_x, _z)) / BiomeGrid.cBlendWidth);
 		return cell.Definition;
 	}
 
@@ -148,7 +148,7 @@ public class BiomeGrid : IBiomeProvider
 	{
 		BiomeCell second;
 		BiomeCell cell = this.GetCellAt(_x, _z, out second);
-		float intensity = TeraMath.clamp(cell.GetDistanceFromClosestEdge(new Vector2((float)_x, (float)_z)) / BiomeGrid.cBlendWidth);
+		float intensity = TeraMath.clamp(cell.GetDistanceFromClosestEdge(new Vector2(_x, _z)) / BiomeGrid.cBlendWidth);
 		AtmosphereBlend blend = new AtmosphereBlend();
 		blend.m_lastBiomeId_id0 = cell.Definition.m_Id;
 		blend.m_biomeIntensity_id0 = 0.5f + intensity * 0.5f;
@@ -159,11 +159,11 @@ public class BiomeGrid : IBiomeProvider
 
 	public float GetHumidityAt(int x, int z)
 	{
-		return TeraMath.clamp((this.humidityNoise.fBm((float)x * 0.001f, 0f, (float)z * 0.001f) + 1f) / 2f);
+		return TeraMath.clamp((this.humidityNoise.fBm(x * 0.001f, 0f, z * 0.001f) + 1f) / 2f);
 	}
 
 	public float GetTemperatureAt(int x, int z)
 	{
-		return TeraMath.clamp((this.temperatureNoise.fBm((float)x * 0.001f, 0f, (float)z * 0.001f) + 1f) / 2f);
+		return TeraMath.clamp((this.temperatureNoise.fBm(x * 0.001f, 0f, z * 0.001f) + 1f) / 2f);
 	}
 }

@@ -22,7 +22,7 @@ public class BlockChangeInfo
 
 	public void Read(BinaryReader _br)
 	{
-		this.clrIdx = (int)_br.ReadByte();
+		this.clrIdx = _br.ReadByte();
 		this.pos = new Vector3i(_br.ReadInt32(), _br.ReadInt32(), _br.ReadInt32());
 		this.blockValue = new BlockValue(_br.ReadUInt32());
 	}

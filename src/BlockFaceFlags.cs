@@ -7,19 +7,19 @@ public class BlockFaceFlags
 	public static BlockFaceFlag FrontSidesFromPosition(Vector3i _blockPos, Vector3 _entityPos)
 	{
 		BlockFaceFlag blockFaceFlag = BlockFaceFlag.None;
-		if (_entityPos.x < (float)_blockPos.x)
+		if (_entityPos.x < _blockPos.x)
 		{
 			blockFaceFlag |= BlockFaceFlag.West;
 		}
-		else if (_entityPos.x > (float)(_blockPos.x + 1))
+		else if (_entityPos.x > _blockPos.x + 1)
 		{
 			blockFaceFlag |= BlockFaceFlag.East;
 		}
-		if (_entityPos.z < (float)_blockPos.z)
+		if (_entityPos.z < _blockPos.z)
 		{
 			blockFaceFlag |= BlockFaceFlag.South;
 		}
-		else if (_entityPos.z > (float)(_blockPos.z + 1))
+		else if (_entityPos.z > _blockPos.z + 1)
 		{
 			blockFaceFlag |= BlockFaceFlag.North;
 		}

@@ -29,7 +29,7 @@ public class BlockShapeEighth : BlockShapeHalf
 		{
 			return Quaternion.identity;
 		}
-		Quaternion quaternion = Quaternion.AngleAxis((float)(90 * (rotation & 3)), Vector3.up);
+		Quaternion quaternion = Quaternion.AngleAxis(90 * (rotation & 3), Vector3.up);
 		if (rotation < 4)
 		{
 			return quaternion;

@@ -26,7 +26,7 @@ public class BlockShapeHalf : BlockShapeRotatedAbstract
 		{
 			return Quaternion.identity;
 		}
-		Quaternion quaternion = Quaternion.AngleAxis((float)(90 * (rotation & 3)), Vector3.up);
+		Quaternion quaternion = Quaternion.AngleAxis(90 * (rotation & 3), Vector3.up);
 		return (rotation < 4) ? quaternion : (quaternion * Quaternion.AngleAxis(180f, Vector3.forward));
 	}
 

@@ -7,7 +7,7 @@ public abstract class BlockShapeWedgedCornerFull : BlockShapeRotatedAbstract
 	public override Quaternion GetRotation(BlockValue _blockValue)
 	{
 		int rotation = _blockValue.rotation;
-		Quaternion quaternion = Quaternion.AngleAxis((float)(90 * (rotation & 3)), Vector3.up);
+		Quaternion quaternion = Quaternion.AngleAxis(90 * (rotation & 3), Vector3.up);
 		switch (rotation >> 2)
 		{
 		case 1:

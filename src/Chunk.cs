@@ -380,7 +380,7 @@ public class Chunk : IChunk, IMemoryPoolableObject
 	// The brighter of the sun and block light at the block, from 0 to 1.
 	public float GetLightBrightness(int _x, int _y, int _z, ChunkManager _chunkManager)
 	{
-		return (float)GameUtils.MaxInt(this.GetLight(_x, _y, _z, Chunk.LIGHT_TYPE.SUN), this.GetLight(_x, _y, _z, Chunk.LIGHT_TYPE.BLOCK)) / 15f;
+		return GameUtils.MaxInt(this.GetLight(_x, _y, _z, Chunk.LIGHT_TYPE.SUN), this.GetLight(_x, _y, _z, Chunk.LIGHT_TYPE.BLOCK)) / 15f;
 	}
 
 	public void SetLight(int _x, int _y, int _z, byte _v, Chunk.LIGHT_TYPE _type)

@@ -76,7 +76,7 @@ public class ChunkCluster : IChunkAccess
 	// How big its blocks are in the world.
 	public float GetScale()
 	{
-		return (float)this.BlockSize;
+		return this.BlockSize;
 	}
 
 	public BlockValue GetBlock(int _x, int _y, int _z)
@@ -116,11 +116,11 @@ public class ChunkCluster : IChunkAccess
 	public Vector3 ToLocalPosition(Vector3 _worldPos)
 	{
 		Quaternion inverse = new Quaternion(-this.Rotation.x, -this.Rotation.y, -this.Rotation.z, this.Rotation.w);
-		return inverse * (_worldPos - this.Position) / (float)this.BlockSize;
+		return inverse * (_worldPos - this.Position) / this.BlockSize;
 	}
 
 	public Vector3 ToWorldPosition(Vector3 _localPos)
 	{
-		return this.Rotation * (_localPos * (float)this.BlockSize) + this.Position;
+		return this.Rotation * (_localPos * this.BlockSize) + this.Position;
 	}
 }

@@ -82,7 +82,7 @@ public class ChunkProviderGenerateWorld : ChunkProviderDisc
 				int height = this.terrainGenerator.GetTerrainHeightAt(wx, wz, biome, intensity);
 				sbyte topDensity = this.terrainGenerator.GetDensityAt(wx, height, wz, biome, intensity);
 				BiomeCell.Path path = null;
-				if (cell.Hub != null && this.hubAt(cell.Hub, new Vector2((float)wx, (float)wz), out path))
+				if (cell.Hub != null && this.hubAt(cell.Hub, new Vector2(wx, wz), out path))
 				{
 					height = ChunkProviderGenerateWorld.cHubGround;
 					topDensity = MarchingCubes.DensityTerrain;
@@ -113,7 +113,7 @@ public class ChunkProviderGenerateWorld : ChunkProviderDisc
 			for (int j = 0; j < lots.Count; j++)
 			{
 				Prefab prefab = this.biomeGrid.PrefabDecorator.GetAllPrefabs()[lots[j].PrefabName];
-				prefab.CopyIntoChunk(chunk, new Vector3i(Mathf.FloorToInt(lots[j].WorldLotRect.x), (int)lots[j].Height, Mathf.FloorToInt(lots[j].WorldLotRect.y)), (float)prefab.size.x > lots[j].WorldLotRect.width);
+				prefab.CopyIntoChunk(chunk, new Vector3i(Mathf.FloorToInt(lots[j].WorldLotRect.x), (int)lots[j].Height, Mathf.FloorToInt(lots[j].WorldLotRect.y)), prefab.size.x > lots[j].WorldLotRect.width);
 			}
 		}
 		this.decorateBlocks(chunk, columnBiomes, inHub, random);
@@ -197,7 +197,7 @@ public class ChunkProviderGenerateWorld : ChunkProviderDisc
 		for (int i = 0; i < _biome.m_DecoPrefabs.Count; i++)
 		{
 			Prefab prefab;
-			if (_random.NextDouble() >= (double)_biome.m_DecoPrefabs[i].m_Prob || !this.biomeGrid.PrefabDecorator.GetAllPrefabs().TryGetValue(_biome.m_DecoPrefabs[i].m_sPrefabName, out prefab) || prefab.size.x > 16 || prefab.size.z > 16)
+			if (_random.NextDouble() >= _biome.m_DecoPrefabs[i].m_Prob || !this.biomeGrid.PrefabDecorator.GetAllPrefabs().TryGetValue(_biome.m_DecoPrefabs[i].m_sPrefabName, out prefab) || prefab.size.x > 16 || prefab.size.z > 16)
 			{
 				continue;
 			}

@@ -163,7 +163,7 @@ public class DebugMenuWindow : GuiWindow
         int day = 0;
         if (Network.isServer)
         {
-            day = (int)GUILayout.HorizontalSlider((int)(gameManager.World.gameTime / 24000ul), 0f, Mathf.Max(10f, (float)(gameManager.World.gameTime / 24000ul)), GUILayout.Width(120f));
+            day = (int)GUILayout.HorizontalSlider((int)(gameManager.World.gameTime / 24000ul), 0f, Mathf.Max(10f, gameManager.World.gameTime / 24000ul), GUILayout.Width(120f));
             if (day != (int)(gameManager.World.gameTime / 24000ul))
             {
                 // Replaces only the day part and keeps the time of day. For example, 50000 moved

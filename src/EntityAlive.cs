@@ -36,7 +36,7 @@ public class EntityAlive : Entity2
 			ItemActionAttack weapon = (attacker.inventory != null) ? attacker.inventory.holdingItem.AttackAction as ItemActionAttack : null;
 			if (weapon != null)
 			{
-				_strength = (int)((float)_strength * weapon.damageMultiplier.Get(bodyPart.ToString().ToLower()));
+				_strength = (int)(_strength * weapon.damageMultiplier.Get(bodyPart.ToString().ToLower()));
 			}
 		}
 		bool wasAlive = !this.IsDead();
@@ -496,7 +496,7 @@ public class EntityAlive : Entity2
 		int steps = (int)(dir.magnitude * 4f);
 		for (int i = 1; i < steps; i++)
 		{
-			Vector3i pos = World.worldToBlockPos(_from + dir * ((float)i / (float)steps));
+			Vector3i pos = World.worldToBlockPos(_from + dir * (i / (float)steps));
 			BlockValue bv = this.world.GetBlock(pos);
 			if (bv.type > 0 && Block.BlocksById[bv.type].IsMovementBlocked(bv, BlockFace.None))
 			{
@@ -794,7 +794,7 @@ public class EntityAlive : Entity2
 
 	public bool IsWithinHomeDistance(int _x, int _y, int _z)
 	{
-		return this.homePosition == null || this.homePosition.GetDistanceSquared(_x, _y, _z) < (float)(this.maximumHomeDistance * this.maximumHomeDistance);
+		return this.homePosition == null || this.homePosition.GetDistanceSquared(_x, _y, _z) < this.maximumHomeDistance * this.maximumHomeDistance;
 	}
 
 	public bool IsWithinHomeDistance()
@@ -886,7 +886,7 @@ public class EntityAlive : Entity2
 		}
 		set
 		{
-			this.Stats.Health.Value = (float)value;
+			this.Stats.Health.Value = value;
 		}
 	}
 

@@ -33,7 +33,7 @@ public class EntityPlayerLocal : EntityPlayer
 	{
 		if (_gui.CrosshairTexture != null)
 		{
-			GUI.DrawTexture(new Rect((float)((Screen.width - _gui.CrosshairTexture.width) / 2), (float)((Screen.height - _gui.CrosshairTexture.height) / 2), (float)_gui.CrosshairTexture.width, (float)_gui.CrosshairTexture.height), _gui.CrosshairTexture);
+			GUI.DrawTexture(new Rect((Screen.width - _gui.CrosshairTexture.width) / 2, (Screen.height - _gui.CrosshairTexture.height) / 2, _gui.CrosshairTexture.width, _gui.CrosshairTexture.height), _gui.CrosshairTexture);
 		}
 	}
 

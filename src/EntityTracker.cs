@@ -101,7 +101,7 @@ public class EntityTracker
 			return;
 		}
 		Vector3 d = _player.position - this.trackedEntity.position;
-		bool near = Mathf.Abs(d.x) <= (float)this.distance && Mathf.Abs(d.z) <= (float)this.distance;
+		bool near = Mathf.Abs(d.x) <= this.distance && Mathf.Abs(d.z) <= this.distance;
 		if (near && this.trackingPlayers.Add(_player))
 		{
 			EntityTracker.send(_player, new NetPackage_EntitySpawn(this.trackedEntity));

@@ -153,7 +153,7 @@ public class GUIWindowManager : MonoBehaviour
 	{
 		foreach (GuiWindow window in this.windows.Values)
 		{
-			window.SetPosition(((float)_width - window.m_WinPosition.width) / 2f, ((float)_height - window.m_WinPosition.height) / 2f);
+			window.SetPosition((_width - window.m_WinPosition.width) / 2f, (_height - window.m_WinPosition.height) / 2f);
 		}
 	}
 

@@ -99,7 +99,7 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		this.isServer = Network.isServer || GameManager.IsDedicatedServer;
 		// The blocks, items and other config the world is made of come first.
 		WorldStaticData.Init2(false, (MeshDescriptionCollection)UnityEngine.Object.FindObjectOfType(typeof(MeshDescriptionCollection)), GameManager.IsDedicatedServer);
-		this.timeOfDayIncPerSec = 24000f / (float)(GamePrefs.GetInt(EnumGamePrefs.DayNightLength) * 60);
+		this.timeOfDayIncPerSec = 24000f / (GamePrefs.GetInt(EnumGamePrefs.DayNightLength) * 60);
 		GameStats.Set(EnumGameStats.TimeOfDayIncPerSec, (int)this.timeOfDayIncPerSec);
 		ConnectionManager cm = SingletonMonoBehaviour<ConnectionManager>.Instance;
 		cm.gameManager = this;
@@ -159,12 +159,12 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 		{
 			this.worldTimeRest += Time.deltaTime * this.timeOfDayIncPerSec;
 			this.World.gameTime += (ulong)this.worldTimeRest;
-			this.worldTimeRest -= (float)(int)this.worldTimeRest;
+			this.worldTimeRest -= (int)this.worldTimeRest;
 		}
 		this.isGameRunning = this.gameStateManager.OnUpdateTick();
 		if (this.isGameRunning && this.World.aiDirector != null)
 		{
-			this.World.aiDirector.Tick((double)Time.deltaTime);
+			this.World.aiDirector.Tick(Time.deltaTime);
 		}
 		if (this.isGameRunning && this.isServer)
 		{
@@ -871,8 +871,8 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 	/// </summary>
 	public void SetWorldTime(int worldTimeUpper, int worldTimeLower, int _timeOfDayInc)
 	{
-		this.World.gameTime = ((ulong)(uint)worldTimeUpper << 32) | (ulong)(uint)worldTimeLower;
-		this.timeOfDayIncPerSec = (float)_timeOfDayInc;
+		this.World.gameTime = ((ulong)(uint)worldTimeUpper << 32) | (uint)worldTimeLower;
+		this.timeOfDayIncPerSec = _timeOfDayInc;
 	}
 
 	public void AddVelocityToEntity(int _entityId, Vector3 _addVel)
@@ -1007,7 +1007,7 @@ public class GameManager : MonoBehaviour, INetConnectionCallbacks
 				{
 					Vector3i pos = new Vector3i(_blockPos.x + x, _blockPos.y + y, _blockPos.z + z);
 					BlockValue bv = this.World.GetBlock(_clrIdx, pos);
-					if (bv.type == 0 || (float)(x * x + y * y + z * z) > radiusBlocks * radiusBlocks)
+					if (bv.type == 0 || x * x + y * y + z * z > radiusBlocks * radiusBlocks)
 					{
 						continue;
 					}

@@ -39,7 +39,7 @@ public class GameModeCreative : GameMode
 
 	public override void Init()
 	{
-		GameStats.Set(EnumGameStats.BlockDurabilityModifier, (float)GamePrefs.GetInt(EnumGamePrefs.BlockDurabilityModifier) / 100f);
+		GameStats.Set(EnumGameStats.BlockDurabilityModifier, GamePrefs.GetInt(EnumGamePrefs.BlockDurabilityModifier) / 100f);
 		GameStats.Set(EnumGameStats.IsSpawnEnemies, GamePrefs.GetBool(EnumGamePrefs.EnemySpawning));
 		GameStats.Set(EnumGameStats.IsFlyingEnabled, true);
 		GameStats.Set(EnumGameStats.IsResetMapOnRestart, false);

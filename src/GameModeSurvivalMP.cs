@@ -65,7 +65,7 @@ public class GameModeSurvivalMP : GameMode
 	public override void Init()
 	{
 		GameStats.Set(EnumGameStats.AirDropFrequency, GamePrefs.GetInt(EnumGamePrefs.AirDropFrequency));
-		GameStats.Set(EnumGameStats.BlockDurabilityModifier, (float)GamePrefs.GetInt(EnumGamePrefs.BlockDurabilityModifier) / 100f);
+		GameStats.Set(EnumGameStats.BlockDurabilityModifier, GamePrefs.GetInt(EnumGamePrefs.BlockDurabilityModifier) / 100f);
 		GameStats.Set(EnumGameStats.EnemyDifficulty, GamePrefs.GetInt(EnumGamePrefs.EnemyDifficulty));
 		GameStats.Set(EnumGameStats.EnemySenseMemory, GamePrefs.GetInt(EnumGamePrefs.EnemySenseMemory));
 		GameStats.Set(EnumGameStats.IsSpawnEnemies, GamePrefs.GetBool(EnumGamePrefs.EnemySpawning));

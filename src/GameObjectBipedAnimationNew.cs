@@ -214,7 +214,7 @@ internal class GameObjectBipedAnimationNew : MonoBehaviour, IAvatarController
     }
     // Locomotion is chosen only while no one-shot clip is running, so those clips finish
     // uninterrupted.
-    if (!this.isDead && !this.modelTransform.animation["Attack"].enabled && (!this.modelTransform.animation["Death01"].enabled && ((TrackedReference) this.modelTransform.animation["HitFront"] == (TrackedReference) null || !this.modelTransform.animation["HitFront"].enabled)) && (((TrackedReference) this.modelTransform.animation["HitBack"] == (TrackedReference) null || !this.modelTransform.animation["HitBack"].enabled) && !this.modelTransform.animation["Jump"].enabled))
+    if (!this.isDead && !this.modelTransform.animation["Attack"].enabled && (!this.modelTransform.animation["Death01"].enabled && (this.modelTransform.animation["HitFront"] == null || !this.modelTransform.animation["HitFront"].enabled)) && ((this.modelTransform.animation["HitBack"] == null || !this.modelTransform.animation["HitBack"].enabled) && !this.modelTransform.animation["Jump"].enabled))
     {
       float f1 = 0.0f;
       float f2 = 0.0f;

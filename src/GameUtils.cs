@@ -46,7 +46,7 @@ public static class GameUtils
 
 	public static float MillisToSeconds(long _millis)
 	{
-		return (float)_millis / 1000f;
+		return _millis / 1000f;
 	}
 
 	public static string EncodeBase64(string _s)

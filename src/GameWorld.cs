@@ -275,7 +275,7 @@ public abstract class GameWorld
 		}
 		int sun = chunk.GetLight(_blockPos.x, _blockPos.y, _blockPos.z, Chunk.LIGHT_TYPE.SUN);
 		int block = chunk.GetLight(_blockPos.x, _blockPos.y, _blockPos.z, Chunk.LIGHT_TYPE.BLOCK);
-		return (float)GameUtils.MaxInt(sun, block) / 15f;
+		return GameUtils.MaxInt(sun, block) / 15f;
 	}
 
 	public byte GetBlockLightValue(Vector3i _blockPos)

@@ -15,7 +15,7 @@ public class Groups
 	public static void Add(string _name, string _color, float _alpha)
 	{
 		int rgb = Convert.ToInt32(_color.TrimStart('#'), 16);
-		Groups.colors[_name] = new Color((float)((rgb >> 16) & 255) / 255f, (float)((rgb >> 8) & 255) / 255f, (float)(rgb & 255) / 255f, _alpha);
+		Groups.colors[_name] = new Color(((rgb >> 16) & 255) / 255f, ((rgb >> 8) & 255) / 255f, (rgb & 255) / 255f, _alpha);
 	}
 
 	public static void Cleanup()

@@ -35,7 +35,7 @@ public class GuiWindow
 	/// <summary>
 	/// A window of the size given, in the middle of the screen.
 	/// </summary>
-	public GuiWindow(string _id, int _width, int _height, bool _hasCaption) : this(_id, new Rect((float)((Screen.width - _width) / 2), (float)((Screen.height - _height) / 2), (float)_width, (float)_height))
+	public GuiWindow(string _id, int _width, int _height, bool _hasCaption) : this(_id, new Rect((Screen.width - _width) / 2, (Screen.height - _height) / 2, _width, _height))
 	{
 	}
 
@@ -155,7 +155,7 @@ public class GuiWindow
 	/// </summary>
 	public void SetSizeCentered(float _width, float _height)
 	{
-		this.m_WinPosition = new Rect(((float)Screen.width - _width) / 2f, ((float)Screen.height - _height) / 2f, _width, _height);
+		this.m_WinPosition = new Rect((Screen.width - _width) / 2f, (Screen.height - _height) / 2f, _width, _height);
 	}
 
 	/// <summary>

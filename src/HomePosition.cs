@@ -5,9 +5,9 @@ public class HomePosition
 {
 	public float GetDistanceSquared(int _x, int _y, int _z)
 	{
-		float dx = (float)(this.position.x - _x);
-		float dy = (float)(this.position.y - _y);
-		float dz = (float)(this.position.z - _z);
+		float dx = this.position.x - _x;
+		float dy = this.position.y - _y;
+		float dz = this.position.z - _z;
 		return dx * dx + dy * dy + dz * dz;
 	}
 

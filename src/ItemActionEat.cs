@@ -61,6 +61,6 @@ public class ItemActionEat : ItemAction
 
 	private static void add(Stat _stat, int _gain)
 	{
-		_stat.Value = UnityEngine.Mathf.Clamp(_stat.Value + (float)_gain, 0f, _stat.Max);
+		_stat.Value = UnityEngine.Mathf.Clamp(_stat.Value + _gain, 0f, _stat.Max);
 	}
 }

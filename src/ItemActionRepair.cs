@@ -36,7 +36,7 @@ public class ItemActionRepair : ItemAction
 		BlockValue bv = Voxel.voxelRayHitInfo.hit.blockValue;
 		if (bv.damage > 0)
 		{
-			bv.damage = (byte)Mathf.Max(0f, (float)bv.damage - this.RepairAmount);
+			bv.damage = (byte)Mathf.Max(0f, bv.damage - this.RepairAmount);
 			holder.world.SetBlockRPC(Voxel.voxelRayHitInfo.hit.blockPos, bv);
 		}
 	}

@@ -14,6 +14,6 @@ public class MarchingCubes
 		{
 			return 0f;
 		}
-		return (float)_densityBelow / (float)(_densityBelow - _density) - 0.5f;
+		return _densityBelow / (float)(_densityBelow - _density) - 0.5f;
 	}
 }

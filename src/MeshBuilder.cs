@@ -105,7 +105,7 @@ public class MeshBuilder
 	public Color GetColorForTextureId(int _subMesh, int _textureId, byte _sun, byte _block)
 	{
 		int num = System.Array.IndexOf(this.subMeshTextures[_subMesh], _textureId);
-		return new Color((num == 0) ? 1f : 0f, (num == 1) ? 1f : 0f, (num == 2) ? 1f : 0f, (float)((_sun << 4) | _block) / 256f);
+		return new Color((num == 0) ? 1f : 0f, (num == 1) ? 1f : 0f, (num == 2) ? 1f : 0f, ((_sun << 4) | _block) / 256f);
 	}
 
 	public void AddIndices(int _i0, int _i1, int _i2, int _subMesh)

@@ -234,7 +234,7 @@ public class MeshTables
 
 	private static Vector3 cornerPos(int _corner)
 	{
-		return new Vector3((float)(_corner & 1), (float)((_corner >> 1) & 1), (float)((_corner >> 2) & 1));
+		return new Vector3(_corner & 1, (_corner >> 1) & 1, (_corner >> 2) & 1);
 	}
 
 	private static Vector3 edgeMiddle(int _edge)

@@ -254,7 +254,7 @@ public class NGuiInvGridCampfire : NGuiInvGrid, ITileEntityChangedListener, INGu
 			{
 				// Lerping by deltaTime eases the burn fill toward the remaining share of the
 				// current item's fuel value instead of jumping there.
-				this.burningItem.fillAmount = Mathf.Lerp(this.burningItem.fillAmount, (float)this.te.GetFuelLeft(GameClient.Instance.TotalTicks) / (float)this.burningTempItem, Time.deltaTime);
+				this.burningItem.fillAmount = Mathf.Lerp(this.burningItem.fillAmount, this.te.GetFuelLeft(GameClient.Instance.TotalTicks) / (float)this.burningTempItem, Time.deltaTime);
 				this.burningItem.color = new Color(this.burningItem.fillAmount, this.burningItem.fillAmount, this.burningItem.fillAmount, 0.65f);
 				this.transTextureLit.gameObject.SetActive(true);
 			}

@@ -195,7 +195,7 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
             }
             this.currentFuel = this.tileEntityForge.GetFuelLeft(GameClient.Instance.TotalTicks);
             // Lerp by deltaTime eases the bar toward the fuel fraction instead of snapping.
-            this.itemBurningSpr.fillAmount = Mathf.Lerp(this.itemBurningSpr.fillAmount, (float)this.tileEntityForge.GetFuelLeft(GameClient.Instance.TotalTicks) / (float)this.itemValueFuelTime, Time.deltaTime);
+            this.itemBurningSpr.fillAmount = Mathf.Lerp(this.itemBurningSpr.fillAmount, this.tileEntityForge.GetFuelLeft(GameClient.Instance.TotalTicks) / (float)this.itemValueFuelTime, Time.deltaTime);
             float fillCurrentTime = 0f;
             if (this.tileEntityForge.GetOutputWeight() != 0)
             {
@@ -206,7 +206,7 @@ public class NGuiInvGridForge : NGuiInvGrid, ITileEntityChangedListener
                 }
                 this.currentMetalForgedSoFar = this.tileEntityForge.GetMetalForgedSoFar(GameClient.Instance.TotalTicks);
                 // Progress is forged metal over mold weight; 8 of 16 gives 0.5.
-                fillCurrentTime = (float)this.tileEntityForge.GetMetalForgedSoFar(GameClient.Instance.TotalTicks) / (float)this.tileEntityForge.GetOutputWeight();
+                fillCurrentTime = this.tileEntityForge.GetMetalForgedSoFar(GameClient.Instance.TotalTicks) / (float)this.tileEntityForge.GetOutputWeight();
                 previewFillSpr.fillAmount = Mathf.Lerp(previewFillSpr.fillAmount, fillCurrentTime, Time.deltaTime);
                 this.sprFill.text = string.Format(Localization.Get("forgeMoldCapacity"), (this.tileEntityForge.GetOutputWeight() / 16f).ToString("F1"));
                 this.sprFill.gameObject.SetActive(true);

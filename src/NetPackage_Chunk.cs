@@ -23,7 +23,7 @@ public class NetPackage_Chunk : Package
 
 	public override void Read(BinaryReader _reader)
 	{
-		this.clrIdx = (int)_reader.ReadUInt16();
+		this.clrIdx = _reader.ReadUInt16();
 		this.chunk = new Chunk();
 		this.chunk.load(_reader, Chunk.WORLD_HEADER_VERSION);
 	}

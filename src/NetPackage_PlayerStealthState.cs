@@ -40,7 +40,7 @@ public class NetPackage_PlayerStealthState : Package
 		{
 			return;
 		}
-		EntityPlayerLocal localPlayer = _world.GetLocalPlayer() as EntityPlayerLocal;
+		EntityPlayerLocal localPlayer = _world.GetLocalPlayer();
 		if (localPlayer != null)
 		{
 			localPlayer.StealthState = this.state;

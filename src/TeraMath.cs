@@ -14,6 +14,6 @@ public static class TeraMath
 	public static int fastFloor(float _v)
 	{
 		int i = (int)_v;
-		return (_v < (float)i) ? (i - 1) : i;
+		return (_v < i) ? (i - 1) : i;
 	}
 }

@@ -6,7 +6,7 @@ public class TerrainGenerator
 {
 	private float getHeight(int _x, int _z, Biome _bd, float _intensity)
 	{
-		return _bd.m_Terrain.GetBaseHeight() + _bd.m_Terrain.GetValue((float)_x, (float)_z, _intensity);
+		return _bd.m_Terrain.GetBaseHeight() + _bd.m_Terrain.GetValue(_x, _z, _intensity);
 	}
 
 	public int GetTerrainHeightAt(int _x, int _z, Biome _bd, float _intensity)
@@ -20,7 +20,7 @@ public class TerrainGenerator
 	/// </summary>
 	public sbyte GetDensityAt(int _x, int _y, int _z, Biome _bd, float _intensity)
 	{
-		float density = ((float)_y - this.getHeight(_x, _z, _bd, _intensity)) * 128f;
+		float density = (_y - this.getHeight(_x, _z, _bd, _intensity)) * 128f;
 		return (sbyte)((density < -128f) ? -128f : ((density > 127f) ? 127f : density));
 	}
 

@@ -155,7 +155,7 @@ public class TileEntityCampfire : TileEntity
 				this.isCooking = false;
 			}
 		}
-		this.cookTimeLeft -= (float)ticksPassed / 20f;
+		this.cookTimeLeft -= ticksPassed / 20f;
 		return true;
 	}
 

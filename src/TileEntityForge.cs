@@ -173,7 +173,7 @@ public class TileEntityForge : TileEntity
 		{
 			return this.burningFuelTicks / 20;
 		}
-		return (int)Math.Max((float)this.burningFuelTicks - (float)(_worldTimeInTicks - this.lastTickTime), 0f) / 20;
+		return (int)Math.Max(this.burningFuelTicks - (float)(_worldTimeInTicks - this.lastTickTime), 0f) / 20;
 	}
 
 	public int GetFuelInStorage()

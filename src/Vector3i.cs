@@ -19,7 +19,7 @@ public struct Vector3i
 
 	public Vector3 ToVector3()
 	{
-		return new Vector3((float)this.x, (float)this.y, (float)this.z);
+		return new Vector3(this.x, this.y, this.z);
 	}
 
 	public void RoundToInt(Vector3 _v)
@@ -46,7 +46,7 @@ public struct Vector3i
 
 	public static Vector3i operator *(Vector3i _a, float _f)
 	{
-		return new Vector3i((int)((float)_a.x * _f), (int)((float)_a.y * _f), (int)((float)_a.z * _f));
+		return new Vector3i((int)(_a.x * _f), (int)(_a.y * _f), (int)(_a.z * _f));
 	}
 
 	public static Vector3i operator *(float _f, Vector3i _a)

@@ -23,9 +23,9 @@ public class Voxel
 		float deltaX = (d.x != 0f) ? (1f / Mathf.Abs(d.x)) : float.MaxValue;
 		float deltaY = (d.y != 0f) ? (1f / Mathf.Abs(d.y)) : float.MaxValue;
 		float deltaZ = (d.z != 0f) ? (1f / Mathf.Abs(d.z)) : float.MaxValue;
-		float maxX = (d.x != 0f) ? (((d.x > 0f) ? ((float)(pos.x + 1) - o.x) : (o.x - (float)pos.x)) * deltaX) : float.MaxValue;
-		float maxY = (d.y != 0f) ? (((d.y > 0f) ? ((float)(pos.y + 1) - o.y) : (o.y - (float)pos.y)) * deltaY) : float.MaxValue;
-		float maxZ = (d.z != 0f) ? (((d.z > 0f) ? ((float)(pos.z + 1) - o.z) : (o.z - (float)pos.z)) * deltaZ) : float.MaxValue;
+		float maxX = (d.x != 0f) ? (((d.x > 0f) ? (pos.x + 1 - o.x) : (o.x - pos.x)) * deltaX) : float.MaxValue;
+		float maxY = (d.y != 0f) ? (((d.y > 0f) ? (pos.y + 1 - o.y) : (o.y - pos.y)) * deltaY) : float.MaxValue;
+		float maxZ = (d.z != 0f) ? (((d.z > 0f) ? (pos.z + 1 - o.z) : (o.z - pos.z)) * deltaZ) : float.MaxValue;
 		float t = 0f;
 		Vector3i prev = pos;
 		while (t <= _distance)

@@ -341,14 +341,14 @@ public class World : GameWorld
 		for (int i = 0; i < 10; i++)
 		{
 			float angle = (float)this.GetRand().NextDouble() * 2f * (float)System.Math.PI;
-			float dist = (float)_minRange + (float)this.GetRand().NextDouble() * (float)(_maxRange - _minRange);
+			float dist = _minRange + (float)this.GetRand().NextDouble() * (_maxRange - _minRange);
 			int x = Mathf.FloorToInt(_pos.x + Mathf.Cos(angle) * dist);
 			int z = Mathf.FloorToInt(_pos.z + Mathf.Sin(angle) * dist);
 			IChunk chunk = this.ChunkCache.GetChunkFromWorldPos(x, 0, z);
 			if (chunk != null)
 			{
-				float y = _bOnGround ? (float)(chunk.GetHeight(ChunkCoordinates.ToLocalIndex(x, z)) + 1) : _pos.y;
-				_position = new Vector3((float)x + 0.5f, y, (float)z + 0.5f);
+				float y = _bOnGround ? chunk.GetHeight(ChunkCoordinates.ToLocalIndex(x, z)) + 1 : _pos.y;
+				_position = new Vector3(x + 0.5f, y, z + 0.5f);
 				return true;
 			}
 		}
@@ -423,6 +423,6 @@ public class World : GameWorld
 
 	public static Vector3 blockToTransformPos(Vector3i _blockPos)
 	{
-		return new Vector3((float)_blockPos.x, (float)_blockPos.y, (float)_blockPos.z);
+		return new Vector3(_blockPos.x, _blockPos.y, _blockPos.z);
 	}
 }

@@ -36,7 +36,7 @@ namespace UnityEngine
 
 		public Vector3 WorldToScreenPoint(Vector3 _position)
 		{
-			return new Vector3((float)Screen.width / 2f, (float)Screen.height / 2f, 0f);
+			return new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
 		}
 	}
 }

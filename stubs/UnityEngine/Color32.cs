@@ -23,7 +23,7 @@ namespace UnityEngine
 
 		public static implicit operator Color(Color32 _c)
 		{
-			return new Color((float)_c.r / 255f, (float)_c.g / 255f, (float)_c.b / 255f, (float)_c.a / 255f);
+			return new Color(_c.r / 255f, _c.g / 255f, _c.b / 255f, _c.a / 255f);
 		}
 
 		private static byte toByte(float _v)

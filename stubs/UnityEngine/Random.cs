@@ -8,7 +8,7 @@ namespace UnityEngine
 		// 0 to 1, both included.
 		public static float value
 		{
-			get { return (float)Random.rnd.Next(16777217) / 16777216f; }
+			get { return Random.rnd.Next(16777217) / 16777216f; }
 		}
 
 		// The maximum is excluded; with _max below _min the result lies in (_max, _min].

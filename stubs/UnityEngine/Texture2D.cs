@@ -185,7 +185,7 @@ namespace UnityEngine
 				}
 				for (int x = 0; x < width; x++)
 				{
-					tex.pixels[x + (height - 1 - y) * width] = new Color((float)row[x * channels] / 255f, (float)row[x * channels + 1] / 255f, (float)row[x * channels + 2] / 255f, (channels == 4) ? ((float)row[x * channels + 3] / 255f) : 1f);
+					tex.pixels[x + (height - 1 - y) * width] = new Color(row[x * channels] / 255f, row[x * channels + 1] / 255f, row[x * channels + 2] / 255f, (channels == 4) ? (row[x * channels + 3] / 255f) : 1f);
 				}
 				prev = row;
 			}
