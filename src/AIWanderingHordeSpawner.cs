@@ -46,7 +46,7 @@ public class AIWanderingHordeSpawner
 				zombie.SetInvestigatePosition(AIWanderingHordeSpawner.RandomPos(this.clusterPos, 3f), 2400);
 				if (this.feral)
 				{
-					zombie.SetAttackTarget(_world.md0065(zombie, AIDirector.kWanderingHordeSpawnDistance + 20), 0);
+					zombie.SetAttackTarget(_world.GetClosestPlayer(zombie, AIDirector.kWanderingHordeSpawnDistance + 20), 0);
 				}
 				this.zombies.Add(zombie);
 			}

@@ -725,7 +725,7 @@ public class AssistAttackTask: TargetTaskBase {
 		this.OwnerEntity.SetMaxViewAngle(360f);
 		this.viewAngleResetTicks = 60;
 		if (this.alertNearby) {
-			foreach ( Entity2 current in this.OwnerEntity.world.md004e( this.OwnerEntity.GetType(), BoundsUtils.Expand(BoundsUtils.FromMinMax(this.OwnerEntity.position.x, this.OwnerEntity.position.y, this.OwnerEntity.position.z, this.OwnerEntity.position.x + 1, this.OwnerEntity.position.y + 1, this.OwnerEntity.position.z + 1)
+			foreach ( Entity2 current in this.OwnerEntity.world.GetEntitiesInBounds( this.OwnerEntity.GetType(), BoundsUtils.Expand(BoundsUtils.FromMinMax(this.OwnerEntity.position.x, this.OwnerEntity.position.y, this.OwnerEntity.position.z, this.OwnerEntity.position.x + 1, this.OwnerEntity.position.y + 1, this.OwnerEntity.position.z + 1)
 					, this.maxXZDistance, 4, this.maxXZDistance)) ) {
 				EntityAlive other = (EntityAlive)current;
 				// Only allies of the same type that have no target yet are given the attacker, for
@@ -775,7 +775,7 @@ public class AssistAttackTask: TargetTaskBase {
 				return false;
 			}
 			if (this.targetClass == typeof(EntityPlayer)) {
-				EntityPlayer entityPlayer = this.OwnerEntity.world.md0065(this.OwnerEntity, this.maxXZDistance);
+				EntityPlayer entityPlayer = this.OwnerEntity.world.GetClosestPlayer(this.OwnerEntity, this.maxXZDistance);
 				if (this.check(entityPlayer)) {
 					this.targetEntity = entityPlayer;
 					this.lastSeenPosition = entityPlayer.GetPosition();
@@ -786,7 +786,7 @@ public class AssistAttackTask: TargetTaskBase {
 				if (this.OwnerEntity.HasInvestigatePosition) {
 					return false;
 				}
-				List<Entity2> nearTargetTo = this.OwnerEntity.world.md004e(this.targetClass, BoundsUtils.Expand(this.OwnerEntity.boundingBox, this.maxXZDistance, 4f, this.maxXZDistance));
+				List<Entity2> nearTargetTo = this.OwnerEntity.world.GetEntitiesInBounds(this.targetClass, BoundsUtils.Expand(this.OwnerEntity.boundingBox, this.maxXZDistance, 4f, this.maxXZDistance));
 				// Candidates are checked in the order given by the sort. The first one that passes
 				// check wins.
 				nearTargetTo.Sort(this.distanceComparer);
@@ -993,7 +993,7 @@ public class FleeFromTypeTask: FleeTask {
 	public override bool CanExecute() {
 		float seeDistance = this.OwnerEntity.GetSeeDistance();
 		Bounds boundingBox = BoundsUtils.FromMinMax(this.OwnerEntity.position.x - seeDistance, this.OwnerEntity.position.y - seeDistance, this.OwnerEntity.position.z - seeDistance, this.OwnerEntity.position.x + seeDistance, this.OwnerEntity.position.y + seeDistance, this.OwnerEntity.position.z + seeDistance);
-		List<Entity2> list = this.OwnerEntity.world.md004e(this.fleeType, boundingBox);
+		List<Entity2> list = this.OwnerEntity.world.GetEntitiesInBounds(this.fleeType, boundingBox);
 		foreach (Entity2 current in list) {
 			// The first entity that can be seen wins. If none can be seen, the first one within 4
 			// units wins (16 is 4 squared).

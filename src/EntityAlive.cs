@@ -239,7 +239,7 @@ public class EntityAlive : Entity2
 			this.revengeTargetId = Entity2.InvalidEntityId;
 		}
 		this.canPathThroughDoorsDecisionTime++;
-		EntityPlayer player = this.world.md0065(this, 64f);
+		EntityPlayer player = this.world.GetClosestPlayer(this, 64f);
 		this.ticksNoPlayerAdjacent = (player != null) ? 0 : this.ticksNoPlayerAdjacent + 1;
 		this.speedForward = 0f;
 		this.speedStrafe = 0f;

@@ -258,7 +258,7 @@ public class World : GameWorld
 	/// <summary>
 	/// The entities of the type (or a subtype) whose position lies in the box.
 	/// </summary>
-	public List<Entity2> md004e(System.Type _type, Bounds _bb)
+	public List<Entity2> GetEntitiesInBounds(System.Type _type, Bounds _bb)
 	{
 		List<Entity2> list = new List<Entity2>();
 		for (int i = 0; i < this.Entities.Count; i++)
@@ -275,7 +275,7 @@ public class World : GameWorld
 	/// <summary>
 	/// The living player nearest the entity within _distance, or null.
 	/// </summary>
-	public EntityPlayer md0065(Entity2 _entity, float _distance)
+	public EntityPlayer GetClosestPlayer(Entity2 _entity, float _distance)
 	{
 		EntityPlayer closest = null;
 		float closestSq = _distance * _distance;
