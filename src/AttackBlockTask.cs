@@ -599,7 +599,7 @@ public class SwimTask : AiTaskBase {
 	public override void Update() {
 		// The call below runs on about 80% of ticks.
 		if (OwnerEntity.GetRandom().NextDouble() < 0.800000011920929) {
-			this.OwnerEntity.md0058().Jump();
+			this.OwnerEntity.Jump();
 		}
 	}
 }

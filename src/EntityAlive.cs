@@ -299,11 +299,6 @@ public class EntityAlive : Entity2
 		this.hasMoveTo = true;
 	}
 
-	public EntityAlive md0058()
-	{
-		return this;
-	}
-
 	// Jumps.
 	public void Jump()
 	{
