@@ -80,9 +80,11 @@ public class Block
 		// Hardness is the larger of the material and shape values, so a hard shape lifts a soft
 		// material and the reverse.
 		Block.BlockHardnessById[this.BlockId] = Math.Max(this.Material.HardnessPoints, (int)this.Shape.hardness);
-		// A missing key throws on this lookup, and a value that fails to parse leaves CanPickUp
-		// false.
-		bool.TryParse(this.Properties.Values[Block.PropCanPickup], out this.CanPickUp);
+		// A missing key, or a value that fails to parse, leaves CanPickUp false.
+		if (this.Properties.Values.ContainsKey(Block.PropCanPickup))
+		{
+			bool.TryParse(this.Properties.Values[Block.PropCanPickup], out this.CanPickUp);
+		}
 		if (this.CanPickUp && this.Properties.Params1.ContainsKey(Block.PropCanPickup))
 		{
 			this.PickupItemName = this.Properties.Params1[Block.PropCanPickup];

@@ -24,6 +24,8 @@ public class ConfigTests
 		Assert.Equal(1, stone.BlockId);
 		Assert.Equal("stone", stone.Material.SurfaceCategory);
 		Assert.True(stone.BlocksMovement && stone.HasItemsToDrop(EnumDropEvent.Destroy));
+		// Stone names no CanPickup, the usual case, and loads as a block that is not picked up.
+		Assert.False(stone.CanPickUp);
 		Block trunk = Block.BlocksById[Block.GetBlockValueByName("treeTrunk").type];
 		Assert.IsType<TreeTrunkBlock>(trunk);
 		Assert.IsType<BlockShapeModelEntity>(trunk.Shape);
