@@ -166,6 +166,8 @@ public class RegionFileManager : WorldChunkCache
 				}
 				if (pooledMemoryStream == null)
 				{
+					// Nothing queued, or the chunk failed to serialize: no key is left in progress.
+					snapshotInProgressKey = InvalidChunk;
 					continue;
 				}
 				iAPICS++;
