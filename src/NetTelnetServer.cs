@@ -73,6 +73,10 @@ public class NetTelnetServer
                 while (!running && !(currentConnections[tcpClient.Client.RemoteEndPoint]))
                 {
                     line = streamReader.ReadLine();
+                    if (line == null)
+                    {
+                        break;
+                    }
                     string cmd = string.Empty;
                     stripInputCommand(ref cmd);
                     cmd = cmd.Trim();
@@ -91,20 +95,24 @@ public class NetTelnetServer
                     }
                 }
 
-                WriteToClient("*** Connected with 7DTD server.");
-                WriteToClient("*** Server version: Alpha 9.0 (b33) Compatibility Version: Alpha 9.0");
-                WriteToClient("*** Dedicated server only build");
-                WriteToClient(string.Empty);
-                WriteToClient("Server IP:   " + (GamePrefs.GetString(EnumGamePrefs.ServerIP) == null || GamePrefs.GetString(EnumGamePrefs.ServerIP).Length == 0 ? "Any" : GamePrefs.GetString(EnumGamePrefs.ServerIP)));
-                WriteToClient("Server port: " + GamePrefs.GetInt(EnumGamePrefs.ServerPort));
-                WriteToClient("Max players: " + GamePrefs.GetInt(EnumGamePrefs.ServerMaxPlayerCount));
-                WriteToClient("Game mode:   " + GamePrefs.GetString(EnumGamePrefs.GameMode));
-                WriteToClient("World:       " + GamePrefs.GetString(EnumGamePrefs.GameWorld));
-                WriteToClient("Game name:   " + GamePrefs.GetString(EnumGamePrefs.GameName));
-                WriteToClient("Difficulty:  " + GamePrefs.GetInt(EnumGamePrefs.GameDifficulty));
-                WriteToClient(string.Empty);
-                WriteToClient("Press 'help' to get a list of all commands. Press 'exit' to end session.");
-                WriteToClient(string.Empty);
+                // A client that left before giving the password gets no greeting.
+                if (line != null)
+                {
+                    WriteToClient("*** Connected with 7DTD server.");
+                    WriteToClient("*** Server version: Alpha 9.0 (b33) Compatibility Version: Alpha 9.0");
+                    WriteToClient("*** Dedicated server only build");
+                    WriteToClient(string.Empty);
+                    WriteToClient("Server IP:   " + (GamePrefs.GetString(EnumGamePrefs.ServerIP) == null || GamePrefs.GetString(EnumGamePrefs.ServerIP).Length == 0 ? "Any" : GamePrefs.GetString(EnumGamePrefs.ServerIP)));
+                    WriteToClient("Server port: " + GamePrefs.GetInt(EnumGamePrefs.ServerPort));
+                    WriteToClient("Max players: " + GamePrefs.GetInt(EnumGamePrefs.ServerMaxPlayerCount));
+                    WriteToClient("Game mode:   " + GamePrefs.GetString(EnumGamePrefs.GameMode));
+                    WriteToClient("World:       " + GamePrefs.GetString(EnumGamePrefs.GameWorld));
+                    WriteToClient("Game name:   " + GamePrefs.GetString(EnumGamePrefs.GameName));
+                    WriteToClient("Difficulty:  " + GamePrefs.GetInt(EnumGamePrefs.GameDifficulty));
+                    WriteToClient(string.Empty);
+                    WriteToClient("Press 'help' to get a list of all commands. Press 'exit' to end session.");
+                    WriteToClient(string.Empty);
+                }
 
                 while (!running)
                 {

@@ -149,6 +149,20 @@ public class ServerTests : IClassFixture<ServerProcess>
 			a.Send("lt");
 			Assert.NotNull(a.ReadUntil("thread_TelnetListenThread"));
 		}
+		// A client that ends its input before giving the password is let go, not prompted again and again.
+		using (TcpClient c = new TcpClient())
+		{
+			c.Connect("127.0.0.1", this.server.TelnetPort);
+			c.ReceiveTimeout = 20000;
+			StreamReader reader = new StreamReader(c.GetStream());
+			c.Client.Shutdown(SocketShutdown.Send);
+			int lines = 0;
+			while (reader.ReadLine() != null && lines < 100)
+			{
+				lines++;
+			}
+			Assert.Equal(1, lines);
+		}
 	}
 
 	[Fact]
