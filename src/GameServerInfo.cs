@@ -362,7 +362,7 @@ public class GameServerInfo
 			
 			returnString += key.ToString();
 			returnString += ":";
-			returnString += dictionary[key];
+			returnString += Uri.EscapeDataString(dictionary[key]);
 		}
 		
 		return returnString;
@@ -379,7 +379,7 @@ public class GameServerInfo
 		foreach( string kvp in contents )
 		{
 			int key = Convert.ToInt32( kvp.Split(':')[0] );
-			string value = kvp.Split(':')[1];
+			string value = Uri.UnescapeDataString(kvp.Split(':')[1]);
 			
 			if(!returnDict.ContainsKey(key))
 				returnDict.Add(key, value);

@@ -442,6 +442,14 @@ public partial class ClientMenuTests : IClassFixture<ClientMenuTests.DedicatedGa
 		Assert.Equal("guess", ConnectionManager.Instance.LastGameServerInfo.GetPassword());
 		Assert.Equal(string.Empty, w.FindInChilds("edtServerPassword").GetComponent<UIInput>().value);
 		Assert.True(this.windowManager.IsWindowOpen(ErrorDialogWindow.ID));
+		// A password with the cache's separators in it is kept whole.
+		GUI.clicked = "Ok";
+		this.Frames(1);
+		ConnectionManager.Instance.gameObject.SendMessage("OnFailedToConnect", NetworkConnectionError.InvalidPassword);
+		this.Wait(0.15f);
+		w.FindInChilds("edtServerPassword").GetComponent<UIInput>().value = "a:b;c%";
+		ClientMenuTests.Click(w, "btnPassSubmit");
+		Assert.Equal("a:b;c%", ConnectionManager.Instance.LastGameServerInfo.GetPassword());
 	}
 
 	[Fact]
