@@ -472,6 +472,14 @@ public class CustomInputs
 			// PlayerPref settings
 			PlayerPrefs.SetInt("Controls_Control_Count", DescriptionString.Length);
 		}
+		// Old strings that already hold a field for every action append nothing above, and are saved as they stand.
+		PlayerPrefs.SetString("Controls_KeyCodes", prior_KeyCodes);
+		PlayerPrefs.SetString("Controls_JoystickCodes", prior_JoyCodes);
+		PlayerPrefs.SetString("Controls_CodeNames", prior_Names);
+		PlayerPrefs.SetString("Controls_Alt_KeyCodes", prior_KeyCodes_2);
+		PlayerPrefs.SetString("Controls_Alt_JoystickCodes", prior_JoyCodes_2);
+		PlayerPrefs.SetString("Controls_Alt_CodeNames", prior_Names_2);
+		PlayerPrefs.SetInt("Controls_Control_Count", DescriptionString.Length);
 	}
 
 	/// <summary>

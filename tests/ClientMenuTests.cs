@@ -554,6 +554,50 @@ public partial class ClientMenuTests : IClassFixture<ClientMenuTests.DedicatedGa
 		Assert.Equal("Z", this.Open(EnumNGUIWindow.OptionsControls).FindInChilds("3 ControlSettingsGrid").GetChild(0).Find("lblValue").GetComponent<UILabel>().text);
 	}
 
+	/// <summary>
+	/// Bindings that an older version saved under its own keys, a field for every action, are taken into the
+	/// present keys at the next start (a new process: its prefs read from the file, its controls made anew).
+	/// </summary>
+	[Fact]
+	public void ControlsSavedInTheOlderFormAreReadAtTheNextStart()
+	{
+		KeyCode[] defaults = CustomInputs.Instance.default_inputKeys;
+		string keys = (int)KeyCode.Z + "*", names = "Z*", none = string.Empty, unbound = string.Empty;
+		for (int i = 1; i < defaults.Length; i++)
+		{
+			keys += (int)defaults[i] + "*";
+			names += defaults[i] + "*";
+		}
+		for (int i = 0; i < defaults.Length; i++)
+		{
+			none += "#*";
+			unbound += "0*";
+		}
+		string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+		File.WriteAllText(file, "s KeyCodes=" + keys + "\ns Joystick_input=" + none + "\ns Names_input=" + names + "\ns KeyCodes2=" + unbound + "\ns Joystick_input2=" + none + "\ns Names_input2=" + unbound + "\n");
+		string keptFile = Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS");
+		System.Reflection.FieldInfo prefs = typeof(PlayerPrefs).GetField("values", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+		System.Reflection.FieldInfo inputs = typeof(CustomInputs).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+		object keptPrefs = prefs.GetValue(null);
+		object keptInputs = inputs.GetValue(null);
+		try
+		{
+			Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", file);
+			prefs.SetValue(null, null);
+			inputs.SetValue(null, null);
+			Transform grid = this.Open(EnumNGUIWindow.OptionsControls).FindInChilds("3 ControlSettingsGrid");
+			Assert.Equal("Z", grid.GetChild(0).Find("lblValue").GetComponent<UILabel>().text);
+			Assert.Equal(KeyCode.Z, CustomInputs.Instance.inputKey[0]);
+			Assert.Equal(defaults[1], CustomInputs.Instance.inputKey[1]);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", keptFile);
+			prefs.SetValue(null, keptPrefs);
+			inputs.SetValue(null, keptInputs);
+		}
+	}
+
 	[Fact]
 	public void LanguageLicenceAndTheCreditsPagesThatFade()
 	{
