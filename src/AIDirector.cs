@@ -336,11 +336,13 @@ public partial class AIDirector
 
 	void RandomizeFeralHordeTime()
 	{
-		// Feral hordes are placed on the current day. Day d starts at (d - 1) * 24000, and the
-		// offset is 14000 to 17999 into that day. Once that moment passes, the next roll still
-		// falls on the same day, and Tick fires again immediately because gameTime is already past
-		// it.
+		// Feral hordes are placed on the current day, 14000 to 17999 after (d - 1) * 24000 for day
+		// d. A moment that has already passed moves to the next day.
 		this.feralHordeTime = (ulong)(StaticDirectories.GetWorldDay(this.world.gameTime) - 1)*24000UL  + (ulong) UnityEngine.Random.Range(14000, AIDirector.kSpawnWanderingHordeMax);
+		if (this.feralHordeTime <= this.world.gameTime)
+		{
+			this.feralHordeTime += 24000UL;
+		}
 
 		this.DisplayWanderingHordeTime();
 	}

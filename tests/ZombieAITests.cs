@@ -155,6 +155,8 @@ public class ZombieAITests
 		Vector3 pos = this.ground(120, 128);
 		bool hordeMeter = GameStats.GetBool(EnumGameStats.ZombieHordeMeter);
 		int airDrops = GameStats.GetInt(EnumGameStats.AirDropFrequency);
+		int difficulty = GameStats.GetInt(EnumGameStats.EnemyDifficulty);
+		ulong time = this.world.gameTime;
 		AIDirector director = this.world.aiDirector;
 		AIDirectorData.smells["aiTestSmell"] = new AIDirectorData.Smell { range = 5, strength = 1, duration = 30 };
 		HashSet<long> chunks = new HashSet<long>(this.world.ChunkCache.chunks.Keys);
@@ -188,9 +190,29 @@ public class ZombieAITests
 			Zombie horde = (Zombie)this.world.Entities.Find(e => e is Zombie && ((Zombie)e).IsHordeZombie);
 			Assert.True(flat(horde.InvestigatePosition, player.position) < 5f);
 			Assert.True(director.NextAirDropTime > this.world.gameTime + 500);
+			// At feral difficulty a feral horde comes once its time of the day has come, and the next is rolled after
+			// the moment it came: late in the evening of each other day, the one then due comes and no other.
+			GameStats.Set(EnumGameStats.EnemyDifficulty, 1);
+			Time.timeScale = 1f;
+			int feral = 0;
+			for (int day = StaticDirectories.GetWorldDay(this.world.gameTime) + 2, trial = 0; trial < 12; day += 2, trial++)
+			{
+				this.game.GameManager.m_GUIConsole.ClearLogEntries();
+				this.world.gameTime = (ulong)(day - 1) * 24000UL + 15950UL;
+				for (int i = 0; i < 3; i++)
+				{
+					PlayerLoop.RunFrame();
+				}
+				int came = LoginRoundTests.ConsoleLines(this.game.GameManager.m_GUIConsole).FindAll(_l => _l.EndsWith("Spawning Feral Horde.")).Count;
+				Assert.InRange(came, 0, 1);
+				feral += came;
+			}
+			Assert.InRange(feral, 11, 12);
 		}
 		finally
 		{
+			this.world.gameTime = time;
+			GameStats.Set(EnumGameStats.EnemyDifficulty, difficulty);
 			GameStats.Set(EnumGameStats.ZombieHordeMeter, hordeMeter);
 			GameStats.Set(EnumGameStats.AirDropFrequency, airDrops);
 			AIDirectorData.smells.Remove("aiTestSmell");
