@@ -104,7 +104,7 @@ public class GameClient
         {
             elapsed = 1.0;
         }
-        TickAccumulator += (float)(elapsed * (double)timeScale * (double)ticksPerSecond);
+        TickAccumulator += (float)(elapsed * (double)ticksPerSecond);
         TickCount = (int)TickAccumulator;
         TickAccumulator -= (float)TickCount;
         // Ticks beyond 10 are dropped, not carried, since the accumulator keeps only the fraction.

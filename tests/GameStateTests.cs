@@ -97,7 +97,8 @@ public class GameStateTests
 
 	/// <summary>
 	/// The game's clock ticks 20 times a second of the game's time, and so it does again once the level is
-	/// loaded anew and the level's time starts from 0.
+	/// loaded anew and the level's time starts from 0, and at half speed, which the debug menu's keypad minus
+	/// steps the time scale down to.
 	/// </summary>
 	[Fact]
 	public void TheClockTicksTwentyTimesASecondAlsoAfterTheLevelIsLoadedAgain()
@@ -114,6 +115,30 @@ public class GameStateTests
 			PlayerLoop.LoadScene(Program.SceneDedicated);
 			this.game.GameManager = null;
 			this.game.RunFrames(() => this.game.GameManager = Object.FindObjectOfType<GameManager>(), () => this.game.GameManager != null && this.game.GameManager.World != null);
+		}
+		this.game.GameManager.m_GUIConsole.QueueCommand("debugmenu");
+		this.game.RunFrames(null, () => GamePrefs.GetBool(EnumGamePrefs.DebugMenuEnabled));
+		try
+		{
+			for (int i = 0; i < 10; i++)
+			{
+				Input.keysDown.Add(KeyCode.KeypadMinus);
+				PlayerLoop.RunFrame();
+				Input.keysDown.Remove(KeyCode.KeypadMinus);
+			}
+			Assert.Equal(0.5f, Time.timeScale, 3);
+			ulong start = GameClient.Instance.TotalTicks;
+			for (int i = 0; i < 200; i++)
+			{
+				PlayerLoop.RunFrame();
+			}
+			Assert.InRange(GameClient.Instance.TotalTicks - start, 39UL, 41UL);
+		}
+		finally
+		{
+			Time.timeScale = 1f;
+			this.game.GameManager.m_GUIConsole.QueueCommand("debugmenu");
+			this.game.RunFrames(null, () => !GamePrefs.GetBool(EnumGamePrefs.DebugMenuEnabled));
 		}
 	}
 }
