@@ -36,8 +36,11 @@ public class BackgroundMusicMono : SingletonMonoBehaviour<BackgroundMusicMono>
     protected void Update()
     {
         int num = GameStats.GetInt(EnumGameStats.GameState);
-        // Runs on the first Update after Start. The clip is unloaded and the object destroyed
-        // then, so the music stops after one frame.
+        // The music plays until the game is over; then the clip is unloaded and the object destroyed.
+        if (num != (int)EnumGameState.Over)
+        {
+            return;
+        }
         Resources.UnloadAsset(this.backgroundMusicClip);
         UnityEngine.Object.Destroy(base.gameObject);
         return;

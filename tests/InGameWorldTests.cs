@@ -226,12 +226,32 @@ public class InGameWorldTests
 		}
 	}
 
+	/// <summary>
+	/// In the game's scene, loaded anew as the dedicated start loads it, the music plays its clip in a loop while
+	/// the game runs, and ends once the console's gameover ends the game.
+	/// </summary>
 	[Fact]
-	public void TheMenuMusicEndsAsTheGameRuns()
+	public void TheMusicPlaysWhileTheGameRunsAndEndsWhenTheGameIsOver()
 	{
-		Assert.NotNull(BackgroundMusicMono.Instance);
-		Assert.False(BackgroundMusicMono.Instance);
-		Assert.True(AudioListener.volume <= 1f);
+		Network.Disconnect();
+		PlayerLoop.LoadScene(Program.SceneDedicated);
+		this.game.GameManager = null;
+		this.game.RunFrames(() => this.game.GameManager = Object.FindObjectOfType<GameManager>(), () => this.game.GameManager != null && this.game.GameManager.World != null);
+		try
+		{
+			this.frames(3);
+			Assert.True(BackgroundMusicMono.Instance);
+			AudioSource audio = BackgroundMusicMono.Instance.GetComponent<AudioSource>();
+			Assert.True(audio.isPlaying && audio.loop);
+			Assert.Same(BackgroundMusicMono.Instance.backgroundMusicClip, audio.clip);
+			Assert.True(AudioListener.volume <= 1f);
+			this.game.GameManager.m_GUIConsole.QueueCommand("gameover");
+			this.game.RunFrames(null, () => !BackgroundMusicMono.Instance);
+		}
+		finally
+		{
+			this.game.GameManager.GetGameStateManager().StartGame(true);
+		}
 	}
 
 	[Fact]
