@@ -22,7 +22,7 @@ public class EntityPositionFinder
 
 	public static Vector3 FindPositionTowards(EntityAlive _entity, int _xzd, int _yd, Vector3 _vec)
 	{
-		Vector3 vec2 = _entity.GetPosition() - _vec;
+		Vector3 vec2 = _vec - _entity.GetPosition();
 		return EntityPositionFinder.FindPosition(_entity, _xzd, _yd, vec2);
 	}
 

@@ -335,6 +335,12 @@ public class ZombieAITests
 			this.run(() => flat(entity.position, target) < 1f);
 			Vector3 random = EntityPositionFinder.FindRandomPosition(entity, 10, 3);
 			Assert.True(Mathf.Abs(random.x - entity.position.x) <= 11f && Mathf.Abs(random.z - entity.position.z) <= 11f && random != Vector3.zero);
+			// An alert zombie's wander goes toward where its target was: positions on that side alone (zero: none found).
+			for (int i = 0; i < 10; i++)
+			{
+				Vector3 towards = EntityPositionFinder.FindPositionTowards(entity, 10, 3, entity.position + new Vector3(20f, 0f, 0f));
+				Assert.True(towards == Vector3.zero || towards.x >= GameUtils.FloorToInt(entity.position.x));
+			}
 			Vector3 ahead = EntityPositionFinder.CalcPositionInDirection(entity.position, new Vector2(-1f, 0f), 8, 0f, this.world);
 			Assert.Equal(62f, ahead.y);
 			Assert.True(ahead.x < entity.position.x - 7f);
