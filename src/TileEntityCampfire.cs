@@ -373,8 +373,8 @@ public class TileEntityCampfire : TileEntity
 		this.isCooking = _br.ReadBoolean();
 		this.cookTimeLeft = _br.ReadSingle();
 		// Clients keep their local input grid unless the UI is opening with a non-empty grid,
-		// cooking is or was active, or this is the server.
-		if ((this.isOpeningUI && !flag) || this.isCooking || this.wasCooking || this.isServer)
+		// cooking is or was active, or this is the server (also before its first tick, as on load).
+		if ((this.isOpeningUI && !flag) || this.isCooking || this.wasCooking || this.isServer || ConnectionManager.Instance.ClientChannel1Connection == null)
 		{
 			this.input = array;
 			this.isOpeningUI = false;

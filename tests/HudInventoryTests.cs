@@ -417,6 +417,13 @@ public partial class HudInventoryTests : IClassFixture<HudInventoryTests.LocalGa
 		list.transform.Find("GridPanel/UIGrid").GetChild(Array.FindIndex(list.GetContent(), _r => _r.text == "meatCooked")).SendMessage("OnClick");
 		Assert.False(campfire.IsInputEmpty());
 		this.game.GameManager.windowManager.Close(CampfireWindowController.ControllerName);
+		// Saved while it does not cook, its raw meat is read back with it.
+		this.game.GameManager.SaveWorld();
+		ChunkProviderDisc provider = new ChunkProviderDisc(new WorldFileHeader(), GamePrefs.GetString(EnumGamePrefs.GameWorld), GamePrefs.GetString(EnumGamePrefs.GameName));
+		World saved = new World();
+		saved.Init(null, provider, null, null, false);
+		provider.GetChunk(0, 0);
+		Assert.False(((TileEntityCampfire)saved.GetTileEntity(pos)).IsInputEmpty());
 		Assert.False(NGUIWindowManager.Instance.IsShowing(EnumNGUIWindow.Campfire));
 		Vector3i plant = new PlayerControlsTests(this.game.Dedicated, this.game).LookAtGround("pickupPlant");
 		PlayerControlsTests.Press(EnumControls.Secondary);
