@@ -52,7 +52,8 @@ public class TileEntityUpdatePackage : Package
 			return;
 		}
 		TileEntity tileEntity = (this.te.entityId == Entity2.InvalidId) ? _world.GetTileEntity(this.pos) : _world.GetTileEntity(this.te.entityId);
-		if (tileEntity == null)
+		// The server can't tell who sent a package, so it takes no client's word for a lock's owner, users or password.
+		if (tileEntity == null || (Network.isServer && tileEntity is ISecureTileEntity))
 		{
 			return;
 		}
