@@ -116,8 +116,8 @@ public class NGuiInvGridEquipment : NGuiInvGrid
 
     private void dropItemStack()
     {
-        // the equipment slot keeps one piece, drop the rest
-        gameManager.DropEntityItemServer((int)items[0].itemValue.rawData, items[0].count - 1, gameManager.World.GetLocalPlayer().GetPosition(), Vector3.zero, new Vector3(0.5f, 0f, 0.5f), BlockConstants.DroppedItemLifetime, gameManager.World.GetLocalPlayer().entityId);
+        // what did not fit into bag and belt is dropped, as the new item takes the equipment slot
+        gameManager.DropEntityItemServer((int)items[0].itemValue.rawData, items[0].count, gameManager.World.GetLocalPlayer().GetPosition(), Vector3.zero, new Vector3(0.5f, 0f, 0.5f), BlockConstants.DroppedItemLifetime, gameManager.World.GetLocalPlayer().entityId);
         gameManager.World.audioManager.PlayOneShot(gameManager.World.GetLocalPlayer().entityId, "itemdropped");
     }
 
