@@ -132,9 +132,10 @@ public class TileEntityCampfire : TileEntity
 		}
 		if (this.cookTimeLeft <= 0f)
 		{
-			// When the timer runs out, one batch is taken from the real input. The timer restarts
-			// only if another batch still fits; otherwise cooking stops.
-			if (this.currentRecipe.RemoveRecipeFromItemStack(InventoryField.Clone(this.input), 1) > 0)
+			// When the timer runs out, one batch is taken from the real input, into an output that is
+			// empty or holds the same item. The timer restarts only if another batch still fits;
+			// otherwise cooking stops.
+			if (this.currentRecipe.RemoveRecipeFromItemStack(InventoryField.Clone(this.input), 1) > 0 && (this.output.IsEmpty() || this.output.itemValue.Equals(this.currentRecipe.itemValue)))
 			{
 				this.currentRecipe.RemoveRecipeFromItemStack(this.input, 1);
 				this.output = new InventoryField(this.currentRecipe.itemValue, this.output.count + 1);
