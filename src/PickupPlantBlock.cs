@@ -210,8 +210,8 @@ public class WoodDoorBlock : Block {
       return;
     }
     string playerId = SingletonMonoBehaviour<Authenticator>.Instance.GetPlayerId(_ea.EntityName);
-    // Only a player who already has access is set as owner.
-    if (!door.IsUserAllowed(playerId)) {
+    // Only a player who already has access is set as owner, and only of a door that has no owner yet.
+    if (!door.IsUserAllowed(playerId) || door.GetOwner() != string.Empty) {
       return;
     }
     door.SetOwner(playerId);
