@@ -116,7 +116,7 @@ public class EntityPositionFinder
 		if (_entity.HasHome())
 		{
 			double num4 = _entity.GetHomePosition().GetDistanceSquared(GameUtils.FloorToInt(_entity.position.x), GameUtils.FloorToInt(_entity.position.y), GameUtils.FloorToInt(_entity.position.z)) + 4.0;
-			double num8 = (double)((float)_entity.GetMaximumHomeDistance() + (float)_xzd);
+			double num8 = (float)_entity.GetMaximumHomeDistance() + (float)_xzd;
 			flag2 = (num4 < num8 * num8);
 		}
 		else
