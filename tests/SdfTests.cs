@@ -16,6 +16,7 @@ public class SdfTests
 		tags.Add("s", new SdfString("s", "héllo world"));
 		tags.Add("bin", new SdfBinary("bin", "raw text"));
 		tags.Add("bytes", new SdfByteArray("bytes", new byte[] { 1, 2, 255 }));
+		tags.Add("big", new SdfByteArray("big", new byte[40000]));
 		using (FileStream fs = File.Create(path))
 		{
 			SdfWriter.Write(fs, tags);

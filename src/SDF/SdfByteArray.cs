@@ -13,8 +13,8 @@ namespace SDF
 		public override void WritePayload(BinaryWriter bw)
         {
 			byte[] b = (byte[])Value;
-            // SdfReader reads this short back as the number of bytes.
-            bw.Write((short)b.Length);
+            // SdfReader reads this int back as the number of bytes.
+            bw.Write(b.Length);
 			bw.Write(b);
         }
 		

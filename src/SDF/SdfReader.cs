@@ -53,9 +53,9 @@ namespace SDF
                     }
                     else if (tagType == SdfTagType.ByteArray)
                     {
-                        // Unlike the name and string prefixes, this short is the actual byte count
+                        // Unlike the name and string prefixes, this int is the actual byte count
                         // to read.
-                        short byteArrayLength = br.ReadInt16();
+                        int byteArrayLength = br.ReadInt32();
                         byte[] bytes = br.ReadBytes(byteArrayLength);
                         var sdfByteArray = new SdfByteArray(name, bytes);
                         sdfTags.Add(name, sdfByteArray);
