@@ -480,7 +480,7 @@ public class RegionFileManager : WorldChunkCache
 
 	private Chunk load(string par0001, long par0002)
 	{
-		if (loadDirectory == null)
+		if (par0001 == null)
 		{
 			return null;
 		}
