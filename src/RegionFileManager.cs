@@ -173,23 +173,34 @@ public class RegionFileManager : WorldChunkCache
 				iAPICS++;
 				int chunkX = WorldChunkCache.extractX(num2);
 				int chunkZ = WorldChunkCache.extractZ(num2);
-				Stream stream = regionFileAccess.GetOutputStream(saveDirectory, chunkX, chunkZ);
-				// The 8 bytes written by save (4 header bytes plus the version) stay uncompressed,
-				// because load reads them before opening the zip stream.
-				byte[] buffer = new byte[8];
-				pooledMemoryStream.Read(buffer, 0, buffer.Length);
-				stream.Write(buffer, 0, buffer.Length);
-				ZipOutputStream zipOutputStream = new ZipOutputStream(stream);
-				zipOutputStream.SetLevel(3);
-				ZipEntry entry = new ZipEntry(string.Empty + chunkX + "/" + chunkZ);
-				zipOutputStream.PutNextEntry(entry);
-				StreamUtils.Copy(pooledMemoryStream, zipOutputStream, bufferInFC);
-				// Closing the zip finishes the entry but leaves the region stream to be closed on
-				// the next line.
-				zipOutputStream.IsStreamOwner = false;
-				zipOutputStream.Close();
-				stream.Close();
-				ChunkMemoryPools.poolMS.FreeSync(pooledMemoryStream);
+				try
+				{
+					Stream stream = regionFileAccess.GetOutputStream(saveDirectory, chunkX, chunkZ);
+					// The 8 bytes written by save (4 header bytes plus the version) stay uncompressed,
+					// because load reads them before opening the zip stream.
+					byte[] buffer = new byte[8];
+					pooledMemoryStream.Read(buffer, 0, buffer.Length);
+					stream.Write(buffer, 0, buffer.Length);
+					ZipOutputStream zipOutputStream = new ZipOutputStream(stream);
+					zipOutputStream.SetLevel(3);
+					ZipEntry entry = new ZipEntry(string.Empty + chunkX + "/" + chunkZ);
+					zipOutputStream.PutNextEntry(entry);
+					StreamUtils.Copy(pooledMemoryStream, zipOutputStream, bufferInFC);
+					// Closing the zip finishes the entry but leaves the region stream to be closed on
+					// the next line.
+					zipOutputStream.IsStreamOwner = false;
+					zipOutputStream.Close();
+					stream.Close();
+					ChunkMemoryPools.poolMS.FreeSync(pooledMemoryStream);
+				}
+				catch (Exception ex)
+				{
+					// A chunk that fails to write is lost, but the thread goes on with the rest and no key
+					// stays in progress.
+					Log.Error("ERROR: " + ex);
+					snapshotInProgressKey = InvalidChunk;
+					continue;
+				}
 				lock (chunksSavedOk)
 				{
 					// From now on this key is read back from saveDirectory.
